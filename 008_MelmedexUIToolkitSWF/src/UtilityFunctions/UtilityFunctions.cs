@@ -1,0 +1,93 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace Melmedex.UI.Toolkit.SWF.UtilityFunctions
+{
+    internal class AlignmentFunctions
+    {
+        internal static ContentAlignment ConvertMelvirenAlignmentToSWFAlignment(Alignment melvirenAlign)
+        {
+            // Converts by member name, so both enums must share names; an unmatched name throws.
+            return (ContentAlignment)Enum.Parse(typeof(ContentAlignment),melvirenAlign.ToString(),false);
+        }
+
+        internal static Alignment ConvertSWFAlignmentToMelvirenAlignment(ContentAlignment swfAlign)
+        {
+            return (Alignment)Enum.Parse(typeof(Alignment), swfAlign.ToString(), false);
+        }
+
+        internal static System.Windows.Forms.HorizontalAlignment ConvertMelvirenHorizontalAlignmentToSWFHorizontalAlignment(HorizontalAlignment melvirenAlign)
+        {
+            return (System.Windows.Forms.HorizontalAlignment)Enum.Parse(typeof(System.Windows.Forms.HorizontalAlignment), melvirenAlign.ToString(), false);
+        }
+
+        internal static HorizontalAlignment ConvertSWFHorizontalAlignmentToMelvirenHorizontalAlignment(System.Windows.Forms.HorizontalAlignment swfAlign)
+        {
+            return (HorizontalAlignment)Enum.Parse(typeof(HorizontalAlignment), swfAlign.ToString(), false);
+        }
+    }
+
+    internal class KeyFunctions
+    {
+
+        /// <summary>
+        /// Low 16 bits hold the modifier and high 16 bits the key code in the toolkit encoding.
+        /// </summary>
+        internal static System.Windows.Forms.Keys ConvertMelvirenKeysToSWFKeys(Keys melvirenKeys)
+        {
+            int modifier = ((int)melvirenKeys) & 0x0000FFFF;
+            Keys key = (Keys)(((int)melvirenKeys) & unchecked((int)0xFFFF0000));
+
+            // Only the ALT-alone modifier gets this mapping, to the framework Menu key plus the
+            // key by name; other values convert by their full name.
+            if (modifier == (int)Keys.ALT)
+            {
+                return System.Windows.Forms.Keys.Menu | (System.Windows.Forms.Keys)Enum.Parse
+                    (typeof(System.Windows.Forms.Keys), key.ToString(), false);
+            }
+
+            return (System.Windows.Forms.Keys)Enum.Parse(typeof(System.Windows.Forms.Keys), melvirenKeys.ToString(), false);
+        }
+
+        internal static Keys ConvertSWFKeysToMelvirenKeys(System.Windows.Forms.Keys swfKeys)
+        {
+            // Framework keys split into key code and modifier bits by the framework masks.
+            System.Windows.Forms.Keys mainKey =  (swfKeys & System.Windows.Forms.Keys.KeyCode);
+            System.Windows.Forms.Keys modifier = (swfKeys & System.Windows.Forms.Keys.Modifiers);
+
+            // Modifier keys pressed on their own map to the toolkit modifier flag combined with
+            // any other held modifiers.
+            switch (mainKey)
+            {
+                case System.Windows.Forms.Keys.Menu:
+                case System.Windows.Forms.Keys.LMenu:
+                case System.Windows.Forms.Keys.RMenu:
+                    return Keys.ALT | (Keys)Enum.Parse(typeof(Keys),
+                        modifier.ToString(), false);
+                case System.Windows.Forms.Keys.LControlKey:
+                case System.Windows.Forms.Keys.RControlKey:
+                    return Keys.CTRL | (Keys)Enum.Parse(typeof(Keys),
+                        modifier.ToString(), false);
+                case System.Windows.Forms.Keys.LShiftKey:
+                case System.Windows.Forms.Keys.RShiftKey:
+                    return Keys.SHIFT | (Keys)Enum.Parse(typeof(Keys),
+                        modifier.ToString(), false);
+                case System.Windows.Forms.Keys.LWin:
+                case System.Windows.Forms.Keys.RWin:
+                    return Keys.WIN | (Keys)Enum.Parse(typeof(Keys),
+                        modifier.ToString(), false);
+            }
+            
+            try
+            {
+                return (Keys)Enum.Parse(typeof(Keys), swfKeys.ToString(), false);
+            }
+            catch
+            {
+                // Any name the toolkit enum lacks gives the default value instead of throwing.
+                return default(Keys);  // The least harmful one
+            }
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using Melmedex.Utilities.Sdk;
+
+namespace Melmedex.UI.Toolkit
+{
+    /// <summary>
+    /// Specifies constants defining which button is the default button
+    /// on a System.Windows.Forms.MessageBox
+    /// </summary>
+    [Published]
+    public enum MessageBoxDefaultButton
+    {
+        /// <summary>
+        /// The first button on the message box is the default button.
+        /// </summary>
+        [Published]
+        Button1 = 100,
+        /// <summary>
+        /// The second button on the message box is the default button.
+        /// </summary>
+        [Published]
+        Button2 = 101,
+        /// <summary>
+        /// The third button on the message box is the default button.
+        /// </summary>
+        [Published]
+        Button3 = 102,
+    }
+}

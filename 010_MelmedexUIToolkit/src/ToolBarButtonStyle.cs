@@ -1,0 +1,32 @@
+using Melmedex.Utilities.Sdk;
+
+namespace Melmedex.UI.Toolkit
+{
+    /// <summary>
+    /// Specifies the style of a ToolBarButton.
+    /// </summary>
+    [Published]
+    public enum ToolBarButtonStyle
+    {
+        /// <summary>
+        /// Icon Only.
+        /// </summary>
+        [Published]
+        IconOnly = 0,
+        /// <summary>
+        /// Text Only.
+        /// </summary>
+        [Published]
+        TextOnly = 1,
+        /// <summary>
+        /// Text Beside Icon.
+        /// </summary>
+        [Published]
+        TextBesideIcon = 2,
+        /// <summary>
+        /// Text Below Icon.
+        /// </summary>
+        [Published]
+        TextBelowIcon = 3
+    }
+}

@@ -1,0 +1,44 @@
+using Melmedex.Core.Messaging;
+using Melmedex.Core.Serialization.Exceptions;
+using Melmedex.UI.Attributes;
+using Melmedex.UI.Interfaces;
+using Melmedex.UI.Locale;
+using System;
+
+namespace Melmedex.UI.Standard.Actions
+{
+
+    [GuiOperation("OptionSpecAction")]
+    [TypedAction(ArgsType = typeof(PropertyEditActionArgs))]
+    public class OptionSpecAction : GuiOperation<PropertyEditActionArgs>
+    {
+        /// <summary>
+        /// Looks up the registry each time it is read; nothing is cached.
+        /// </summary>
+        internal static GuiOperationMetaData ActionMetaData => UIManager.Instance.GuiOperationRegistry.GetMetaDataForType(typeof(OptionSpecAction));
+        internal const string PropertyActionKey = "PropertyActionKey";
+
+        public override void Invoke(GuiOperationContext context, PropertyEditActionArgs args)
+        {
+            try
+            {
+                // The concrete work is supplied through the args under PropertyActionKey; without
+                // an IPropertyAction under that key the edit is cancelled.
+                if (args[PropertyActionKey] is IPropertyAction action)
+                {
+                    action.Execute(context, args);
+                }
+                else
+                {
+                    args.Cancelled = true;
+                }
+            }
+            catch (Exception)
+            {
+                // Any exception from the action cancels the edit instead of propagating.
+                args.Cancelled = true;
+            }
+        }
+    }
+
+}

@@ -1,0 +1,3 @@
+namespace Melmedex.UI.Views
+{
+}
