@@ -2,7 +2,7 @@ using System;
 using System.Globalization;
 
 
-namespace LormeLix
+namespace Melmedex.Utilities
 {
     public class HSVColor
     {

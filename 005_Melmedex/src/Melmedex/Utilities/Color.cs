@@ -1,7 +1,7 @@
 using System;
 
 
-namespace LormeLix
+namespace Melmedex.Utilities
 {
     /// <summary>
     /// Limitation: The Framework does not support 16-bit colors.
