@@ -1,7 +1,7 @@
 using Melmedex.UI.Toolkit;
-using GraphicsImpl;
+using Melmedex.UI.Graphics;
 using System.Runtime.InteropServices;
-using MouseButton = GraphicsImpl.MouseButton;
+using MouseButton = Melmedex.UI.Graphics.MouseButton;
 
 namespace Melmedex.UI.Graphics.Window
 {

@@ -21,7 +21,7 @@ namespace Melmedex.UI.Graphics
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.PreserveSig | System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
         [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.Interface)]
-        public virtual extern ComponentSystem.HandleT Handle();
+        public virtual extern HandleT Handle();
 
         #endregion
 

@@ -146,7 +146,7 @@ namespace Melmedex.UI.Toolkit.SWF
         /// Every visible form containing the point is checked and the last match in OpenForms order
         /// wins, so overlapping forms resolve to the later one and not by z-order.
         /// </summary>
-        public IControl GetControlAtPoint(Drawing.Point point)
+        public IControl GetControlAtPoint(Melmedex.UI.Toolkit.Drawing.Point point)
         {
             System.Drawing.Point pt = SD.UtilityFunctions.DrawingFunctions.ConvertMelvirenPoint(point);
             System.Windows.Forms.Control ctrl = null;

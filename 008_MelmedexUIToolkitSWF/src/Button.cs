@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Melviren = Melmedex.UI.Toolkit;
-using IComponentCollection = Melmedex.UI.Toolkit.Interfaces.IControlCollection<Melmedex.UI.Toolkit.Interfaces.IControl>;
+using IComponentCollection = Melmedex.UI.Toolkit.Interfaces.IControlCollection;
 using IComponentEnumerator = System.Collections.Generic.IEnumerator<Melmedex.UI.Toolkit.Interfaces.IControl>;
 using Swf = System.Windows.Forms;
 

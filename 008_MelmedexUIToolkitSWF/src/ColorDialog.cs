@@ -96,7 +96,7 @@ namespace Melmedex.UI.Toolkit.SWF
         /// A null entry is stored as white. The array length is passed through unchanged, and a
         /// null array throws.
         /// </summary>
-        private int[] ColorsToInt(LormeLix.Color[] colors)
+        private int[] ColorsToInt(Melmedex.Utilities.Color[] colors)
         {
             int[] intColors = new int[colors.Length];
             for (int i = 0; i < colors.Length; i++)
@@ -110,18 +110,18 @@ namespace Melmedex.UI.Toolkit.SWF
         /// Win32 color values carry no alpha, so alpha is lost on the round trip through
         /// CustomColors.
         /// </summary>
-        private int ColorToWinColor(LormeLix.Color clr)
+        private int ColorToWinColor(Melmedex.Utilities.Color clr)
         {
             if (clr == null)
             {
-                clr = LormeLix.Palette.White;
+                clr = Melmedex.Utilities.Palette.White;
             }
             return System.Drawing.ColorTranslator.ToWin32(System.Drawing.Color.FromArgb(clr.Alpha, clr.Red, clr.Green, clr.Blue));
         }
 
-        private LormeLix.Color[] IntToColors(int[] intColors)
+        private Melmedex.Utilities.Color[] IntToColors(int[] intColors)
         {
-            LormeLix.Color[] colors = new LormeLix.Color[intColors.Length];
+            Melmedex.Utilities.Color[] colors = new Melmedex.Utilities.Color[intColors.Length];
             for (int i = 0; i < intColors.Length; i++)
             {
                 colors[i] = WinColorToColor(intColors[i]);
@@ -129,10 +129,10 @@ namespace Melmedex.UI.Toolkit.SWF
             return colors;
         }
 
-        private LormeLix.Color WinColorToColor(int winColor)
+        private Melmedex.Utilities.Color WinColorToColor(int winColor)
         {
             System.Drawing.Color swfColor = System.Drawing.ColorTranslator.FromWin32(winColor);
-            return new LormeLix.Color(swfColor.R, swfColor.G, swfColor.B, swfColor.A);
+            return new Melmedex.Utilities.Color(swfColor.R, swfColor.G, swfColor.B, swfColor.A);
         }
 
         /// <summary>

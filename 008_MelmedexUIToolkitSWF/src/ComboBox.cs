@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using Melviren = Melmedex.UI.Toolkit;
 using Interfaces = Melmedex.UI.Toolkit.Interfaces;
-using IComponentCollection = Melmedex.UI.Toolkit.Interfaces.IControlCollection<Melmedex.UI.Toolkit.Interfaces.IControl>;
+using IComponentCollection = Melmedex.UI.Toolkit.Interfaces.IControlCollection;
 using IComponentEnumerator = System.Collections.Generic.IEnumerator<Melmedex.UI.Toolkit.Interfaces.IControl>;
 using Swf = System.Windows.Forms;
 

@@ -115,10 +115,10 @@ namespace Melmedex.UI.Toolkit.SWF
         public void Show()
         {
             // Opens at the current cursor position in screen coordinates.
-            _contextMenu.Show(Cursor.Position.X,Cursor.Position.Y);
+            _contextMenu.Show(System.Windows.Forms.Cursor.Position.X,System.Windows.Forms.Cursor.Position.Y);
         }
 
-        public void Show(Drawing.Point point)
+        public void Show(Melmedex.UI.Toolkit.Drawing.Point point)
         {
             _contextMenu.Show(point.X, point.Y);
         }

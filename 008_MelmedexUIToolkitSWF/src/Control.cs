@@ -18,6 +18,7 @@ namespace Melmedex.UI.Toolkit.SWF
     using WinFormToolTip = System.Windows.Forms.ToolTip;
 
     using IIControl = Melmedex.UI.Toolkit.Interfaces.IControl;
+    using EventArgs = Melmedex.UI.Toolkit.EventArgs;
 
     /// <summary>
     /// Defines a rectangular window for the controls.

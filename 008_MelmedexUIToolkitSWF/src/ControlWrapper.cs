@@ -337,7 +337,7 @@ namespace Melmedex.UI.Toolkit.SWF
     /// <summary>
     /// This is the DataObject API implementation for the Windows.Forms control toolkit.
     /// </summary>
-    public class DataObject : IDataObject
+    public class DataObject : Interfaces.IDataObject
     {
         #region Private members
 

@@ -3,7 +3,7 @@ using Melmedex.UI.Toolkit.SD.UtilityFunctions;
 
 namespace Melmedex.UI.Toolkit.SWF
 {
-    using Drawing = System.Drawing;
+    using SDI = System.Drawing;
     using Forms = System.Windows.Forms;
 
     /// <summary>
@@ -65,13 +65,13 @@ namespace Melmedex.UI.Toolkit.SWF
             get { return new Point(_globalX, _globalY); }
         }
 
-        internal Drawing.Point GlobalSWFPoint
+        internal SDI.Point GlobalSWFPoint
         {
             get 
             {
                 // Same coordinates as GlobalPoint, in System.Drawing form for direct use with
                 // Windows Forms calls.
-                return new Drawing.Point(_globalX, _globalY);
+                return new SDI.Point(_globalX, _globalY);
             }
         }
 

@@ -1,5 +1,4 @@
 using Melmedex.UI.Toolkit.Interfaces;
-using Melmedex.Utilities.PlatformHelper;
 
 namespace Melmedex.UI.Toolkit.SWF
 {

@@ -14,7 +14,7 @@ namespace Melmedex.UI.Toolkit.SWF
     /// Wraps a WinForms ListView in Details view. Each WinForms item's Tag holds the toolkit
     /// ListViewItem, and the event handlers use that link to map items back.
     /// </summary>
-    public class ListView : Control, IListView
+    public class ListView : Control, IListView, IContextMenuSupport
     {
         private System.Windows.Forms.ListView _listView;
         private ListViewColumnHeaderCollection _columnCollection;
@@ -376,7 +376,7 @@ namespace Melmedex.UI.Toolkit.SWF
             get { return _callbackObj; }
         }
 
-        protected virtual void OnSelectedIndexChanged(object sender, EventArgs e)
+        protected virtual void OnSelectedIndexChanged(object sender, System.EventArgs e)
         {
             if (_callbackObj == null)
             {

@@ -10,11 +10,21 @@ using Color = Melmedex.Utilities.Color;
 
 namespace Melmedex.UI.Toolkit.SWF
 {
+    using EventArgs = System.EventArgs;
+    using MouseEventArgs = System.Windows.Forms.MouseEventArgs;
+    using KeyEventArgs = System.Windows.Forms.KeyEventArgs;
+    using DragEventArgs = System.Windows.Forms.DragEventArgs;
+    using Graphics = System.Drawing.Graphics;
+    using Keys = System.Windows.Forms.Keys;
+    using Pen = System.Drawing.Pen;
+    using SolidBrush = System.Drawing.SolidBrush;
+    using StringFormat = System.Drawing.StringFormat;
+
     /// <summary>
     /// Custom Tree View allowing multi selection, element level
     /// context menu events, etc...
     /// </summary>
-    public class MultiSelectTreeView : TreeView
+    public class MultiSelectTreeView : System.Windows.Forms.TreeView
     {
         public MultiSelectTreeView()
             : base()
@@ -74,10 +84,10 @@ namespace Melmedex.UI.Toolkit.SWF
                     && y < _lastHighlightedNode.Bounds.Bottom
                     && x > _lastHighlightedNode.Bounds.Left)
                 {
-                    // Cursor.Position is already in screen coordinates, so PointToScreen shifts it
+                    // System.Windows.Forms.Cursor.Position is already in screen coordinates, so PointToScreen shifts it
                     // a second time. Both values are passed on as the callback receives them.
-                    Point whatIsThis = this.PointToScreen(Cursor.Position);
-                    TreeViewItemDoubleClickedEventArgs eventArgs = new TreeViewItemDoubleClickedEventArgs(_lastHighlightedNode, Cursor.Position.X, Cursor.Position.Y, whatIsThis.X, whatIsThis.Y);
+                    Point whatIsThis = this.PointToScreen(System.Windows.Forms.Cursor.Position);
+                    TreeViewItemDoubleClickedEventArgs eventArgs = new TreeViewItemDoubleClickedEventArgs(_lastHighlightedNode, System.Windows.Forms.Cursor.Position.X, System.Windows.Forms.Cursor.Position.Y, whatIsThis.X, whatIsThis.Y);
                     // The message is swallowed here, so the native control never sees the
                     // double-click and does not expand the node.
                     _callbackObj.OnItemDoubleClicked(eventArgs);
@@ -230,7 +240,7 @@ namespace Melmedex.UI.Toolkit.SWF
                     prev.EnsureVisible();
 
                     // if no modifiers are being held down --> highlight only the previous node
-                    if ((Control.ModifierKeys & Keys.Control) == 0 && (Control.ModifierKeys & Keys.Shift) == 0)
+                    if ((ModifierKeys & Keys.Control) == 0 && (ModifierKeys & Keys.Shift) == 0)
                     {
                         TreeNode newSelected = prev.Tag as TreeNode;
 
@@ -242,7 +252,7 @@ namespace Melmedex.UI.Toolkit.SWF
 
                         
                     // if the shift button is pressed -- group select up to the previous node
-                    else if ((Control.ModifierKeys & Keys.Shift) != 0)
+                    else if ((ModifierKeys & Keys.Shift) != 0)
                     {
                         this.ClearSelectedNodes();
                         this.GroupSelection(prev);
@@ -271,7 +281,7 @@ namespace Melmedex.UI.Toolkit.SWF
                     next.EnsureVisible();
 
                     // if no modifiers are being held down --> highlight only the next node
-                    if ((Control.ModifierKeys & Keys.Control) == 0 && (Control.ModifierKeys & Keys.Shift) == 0)
+                    if ((ModifierKeys & Keys.Control) == 0 && (ModifierKeys & Keys.Shift) == 0)
                     {
                         TreeNode newSelected = next.Tag as TreeNode;
 
@@ -282,7 +292,7 @@ namespace Melmedex.UI.Toolkit.SWF
                     }
 
                     // if the shift button is pressed -- group select up to the next node
-                    else if ((Control.ModifierKeys & Keys.Shift) != 0)
+                    else if ((ModifierKeys & Keys.Shift) != 0)
                     {
                         this.ClearSelectedNodes();
                         this.GroupSelection(next);
@@ -306,7 +316,7 @@ namespace Melmedex.UI.Toolkit.SWF
                         break;
 
                     // if the outlined node is the highlighted one and control is not pressed, toggle its check box
-                    else if (this._lastOutlinedNode == this._lastHighlightedNode && (Control.ModifierKeys & Keys.Control) == 0)
+                    else if (this._lastOutlinedNode == this._lastHighlightedNode && (ModifierKeys & Keys.Control) == 0)
                     {
                         if (!this.CheckBoxes) break;
 
@@ -334,7 +344,7 @@ namespace Melmedex.UI.Toolkit.SWF
                 {
 
                     // Left and Right act only with no modifiers.
-                    if (null == this._lastOutlinedNode || (Control.ModifierKeys & Keys.Shift) != 0 || (Control.ModifierKeys & Keys.Control) != 0)
+                    if (null == this._lastOutlinedNode || (ModifierKeys & Keys.Shift) != 0 || (ModifierKeys & Keys.Control) != 0)
                         break;
                     
                     // If there is a last outlined node,
@@ -367,7 +377,7 @@ namespace Melmedex.UI.Toolkit.SWF
                 }
                 case Keys.Right:
                 {
-                    if (null == this._lastOutlinedNode || (Control.ModifierKeys & Keys.Shift) != 0 || (Control.ModifierKeys & Keys.Control) != 0)
+                    if (null == this._lastOutlinedNode || (ModifierKeys & Keys.Shift) != 0 || (ModifierKeys & Keys.Control) != 0)
                         break;
 
                     // If there is a last outlined node,
@@ -527,7 +537,7 @@ namespace Melmedex.UI.Toolkit.SWF
                     {
                         // The selection-changed event fires even without Ctrl. The diff then finds
                         // no change and no callback goes out.
-                        if (this._multiSelect && (Control.ModifierKeys & Keys.Control) != 0)
+                        if (this._multiSelect && (ModifierKeys & Keys.Control) != 0)
                         {
                             this.ClearSelectedNodes();
                             this.SelectAllNodes();
@@ -612,7 +622,7 @@ namespace Melmedex.UI.Toolkit.SWF
             {
                 if (null == _autoScrollTimer)
                 {
-                    _autoScrollTimer = new Timer();
+                    _autoScrollTimer = new System.Windows.Forms.Timer();
                     // 200 ms per tick: one row is scrolled about five times a second.
                     _autoScrollTimer.Interval = 200;
                     _autoScrollTimer.Tick += new EventHandler(AutoScrollTimer_Tick);
@@ -625,7 +635,7 @@ namespace Melmedex.UI.Toolkit.SWF
         {
             // The position is read again at each tick, since DragOver is not raised while the
             // mouse is still.
-            Point anotherPointToClient = this.PointToClient(Cursor.Position);
+            Point anotherPointToClient = this.PointToClient(System.Windows.Forms.Cursor.Position);
             System.Windows.Forms.TreeNode nodeAtPoint = this.GetNodeAt(anotherPointToClient);
 
             // With the cursor over empty space no reference row exists, and the tick does nothing.
@@ -1062,8 +1072,8 @@ namespace Melmedex.UI.Toolkit.SWF
             }
             else
             {
-                // Any other negative coordinate pair is labelled RequestedBy.Java.
-                requestedBy = RequestedBy.Java;
+                // Any other negative coordinate pair is labelled RequestedBy.Unknown.
+                requestedBy = RequestedBy.Unknown;
             }
 
 
@@ -1272,7 +1282,7 @@ namespace Melmedex.UI.Toolkit.SWF
 
         // For dragging&dropping autoscroll
         private const int AUTOSCROLL_REGION_THICKNESS = 10;
-        private Timer _autoScrollTimer;
+        private System.Windows.Forms.Timer _autoScrollTimer;
 
         #endregion
     }

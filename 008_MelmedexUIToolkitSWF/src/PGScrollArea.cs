@@ -143,7 +143,7 @@ namespace Melmedex.UI.Toolkit.SWF
             CheckScrollBars();
         }
 
-	    void _childControl_DockChanged(object sender, EventArgs e)
+	    void _childControl_DockChanged(object sender, System.EventArgs e)
 	    {
 		    // the child control needs proper docking determined by the scroll area
 		    WF.Control designee = sender as WF.Control;
@@ -187,7 +187,7 @@ namespace Melmedex.UI.Toolkit.SWF
             }
         }
 
-        protected override void OnResize(EventArgs e)
+        protected override void OnResize(System.EventArgs e)
         {
             base.OnResize(e);
             CheckScrollBars();
@@ -238,7 +238,7 @@ namespace Melmedex.UI.Toolkit.SWF
             if (_vScrollPolicy == ScrollBarPolicy.Auto)
             {
 
-                if (_vStretchPolicy == StretchPolicy.On)
+                if (_vStretchPolicy == StretchPolicy.Stretch)
                 {
                     // if theres room for stretching then stretch our child.
                     this.CheckVStretch();
@@ -306,7 +306,7 @@ namespace Melmedex.UI.Toolkit.SWF
             bool visibilityChanged = false;
             if (_hScrollPolicy == ScrollBarPolicy.Auto)
             {
-                if (_hStretchPolicy == StretchPolicy.On)
+                if (_hStretchPolicy == StretchPolicy.Stretch)
                 {
                     // if theres room for stretching then stretch our child.
                     this.CheckHStretch();
@@ -526,12 +526,12 @@ namespace Melmedex.UI.Toolkit.SWF
             }
 
             // The panel size changes with the spans, so the stretch is applied again.
-            if (_vStretchPolicy == StretchPolicy.On)
+            if (_vStretchPolicy == StretchPolicy.Stretch)
             {
                 // if theres room for stretching then stretch our child.
                 this.CheckVStretch();
             }
-            if (_hStretchPolicy == StretchPolicy.On)
+            if (_hStretchPolicy == StretchPolicy.Stretch)
             {
                 // if theres room for stretching then stretch our child.
                 this.CheckHStretch();
@@ -556,13 +556,13 @@ namespace Melmedex.UI.Toolkit.SWF
                     if (_vScrollPolicy == ScrollBarPolicy.AlwaysOn)
                     {
                         _vScrollVisible = true;
-                        _vStretchPolicy = StretchPolicy.Off;
+                        _vStretchPolicy = StretchPolicy.NoStretch;
                         this.SetScrollbars();
                     }
                     else if (_vScrollPolicy == ScrollBarPolicy.AlwaysOff)
                     {
                         _vScrollVisible = false;
-                        _vStretchPolicy = StretchPolicy.Off;
+                        _vStretchPolicy = StretchPolicy.NoStretch;
                         this.SetScrollbars();
                     }
                     // CheckScrollBars changes visibility only under Auto, so under the fixed
@@ -585,13 +585,13 @@ namespace Melmedex.UI.Toolkit.SWF
                     if (_hScrollPolicy == ScrollBarPolicy.AlwaysOn)
                     {
                         _hScrollVisible = true;
-                        _hStretchPolicy = StretchPolicy.Off;
+                        _hStretchPolicy = StretchPolicy.NoStretch;
                         this.SetScrollbars();
                     }
                     else if (_hScrollPolicy == ScrollBarPolicy.AlwaysOff)
                     {
                         _hScrollVisible = false;
-                        _hStretchPolicy = StretchPolicy.Off;
+                        _hStretchPolicy = StretchPolicy.NoStretch;
                         this.SetScrollbars();
                     }
                     this.CheckScrollBars();
@@ -609,7 +609,7 @@ namespace Melmedex.UI.Toolkit.SWF
                 if (value != _vStretchPolicy)
                 {
                     _vStretchPolicy = value;
-                    if (_vStretchPolicy == StretchPolicy.On)
+                    if (_vStretchPolicy == StretchPolicy.Stretch)
                     {
                         // set the VScrollPolicy back to auto as they conflict
                         _vScrollPolicy = ScrollBarPolicy.Auto;
@@ -684,7 +684,7 @@ namespace Melmedex.UI.Toolkit.SWF
                 if (value != _hStretchPolicy)
                 {
                     _hStretchPolicy = value;
-                    if (_hStretchPolicy == StretchPolicy.On)
+                    if (_hStretchPolicy == StretchPolicy.Stretch)
                     {
                         // set the HScrollPolicy back to auto as they conflict
                         _hScrollPolicy = ScrollBarPolicy.Auto;

@@ -8,7 +8,7 @@ using Tao.Platform.Windows;
 
 namespace Melmedex.UI.Toolkit.SWF
 {
-    internal class SWFGLControl : UserControl
+    internal class SWFGLControl : System.Windows.Forms.UserControl
     {
         private GLContext _context;
         private GLFormat _format;
@@ -130,7 +130,7 @@ namespace Melmedex.UI.Toolkit.SWF
         {
             InitializeGL();
 
-            Drawing.Size size = new Drawing.Size(Size.Width, Size.Height);
+            Melmedex.UI.Toolkit.Drawing.Size size = new Melmedex.UI.Toolkit.Drawing.Size(Size.Width, Size.Height);
             Trace.Assert(_cb != null);
 
             using (GetContextLock())
@@ -159,8 +159,8 @@ namespace Melmedex.UI.Toolkit.SWF
                 _cb.OnPaintGL();
 
                 // Swap the OpenGL buffers if required by the viewport's pixel format
-                if ((_format.Buffers & GLFormat.NamedBuffers.BUF_SWAP) ==
-                    GLFormat.NamedBuffers.BUF_SWAP)
+                if ((_format.Buffers & GLFormat.NamedBuffers.Double) ==
+                    GLFormat.NamedBuffers.Double)
                 {
                     System.Diagnostics.Trace.WriteLine(string.Format("SWF: Swap Buffer (thread={0}, count={1})",
                         System.Threading.Thread.CurrentThread.ManagedThreadId, _context.LockCount));
@@ -175,14 +175,14 @@ namespace Melmedex.UI.Toolkit.SWF
             }
         }
 
-        protected override void OnResize(EventArgs e)
+        protected override void OnResize(System.EventArgs e)
         {
             ResizeGL();
 
             base.OnResize(e);
         }
 
-        protected override void OnPaint(PaintEventArgs e)
+        protected override void OnPaint(System.Windows.Forms.PaintEventArgs e)
         {
             PaintGL();
 

@@ -117,13 +117,13 @@ namespace Melmedex.UI.Toolkit.SWF
         {
             get
             {
-                // This returns the Windows Forms TickStyle directly, without converting it, unlike
+                // The toolkit TickStyle has the Windows Forms values, so it is cast across, unlike
                 // Orientation.
-                return _slider.TickStyle;
+                return (TickStyle)_slider.TickStyle;
             }
             set
             {
-                _slider.TickStyle = value;
+                _slider.TickStyle = (System.Windows.Forms.TickStyle)value;
             }
         }
 

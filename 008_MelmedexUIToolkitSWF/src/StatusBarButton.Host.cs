@@ -30,7 +30,7 @@ namespace Melmedex.UI.Toolkit.SWF
         /// Re-raises the click with this wrapper as the sender, so handlers never see the native
         /// host item.
         /// </summary>
-        private void _button_Click(object sender, EventArgs e)
+        private void _button_Click(object sender, System.EventArgs e)
         {
             if (Click != null)
                 Click(this, e);

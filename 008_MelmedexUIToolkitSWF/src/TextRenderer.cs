@@ -335,7 +335,7 @@ namespace Melmedex.UI.Toolkit.SWF
                     break;
             }
             // Without the wrap mode set, text stays on one line however narrow the rectangle is.
-            if (stringFormat.WrapMode == WordWrap.Wrap)
+            if (stringFormat.WrapMode == WordWrap.Word)
             {
                 // Break lines at word boundaries.
                 retVal |= WFTS.TextFormatFlags.WordBreak;

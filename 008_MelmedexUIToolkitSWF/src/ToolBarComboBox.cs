@@ -273,7 +273,7 @@ namespace Melmedex.UI.Toolkit.SWF
     /// <summary>
     /// Handler for CurrentSelectionChanged event.
     /// </summary>
-    protected virtual void OnCurrentSelectionChanged(object sender, EventArgs e)
+    protected virtual void OnCurrentSelectionChanged(object sender, System.EventArgs e)
     {
       if (_callbackObj != null)
       {
@@ -298,7 +298,7 @@ namespace Melmedex.UI.Toolkit.SWF
     /// Handler for the LostFocus event of the combo box. Notifies the callback object
     /// through OnEditTextFinalized.
     /// </summary>
-    private void OnLostFocus(object sender, EventArgs e)
+    private void OnLostFocus(object sender, System.EventArgs e)
     {
       if (_callbackObj != null)
       {

@@ -74,7 +74,7 @@ namespace Melmedex.UI.Toolkit.SWF
 
       int x = pt.X;
       int y = pt.Y;
-      Cursor cursor = Cursor.Current;
+      System.Windows.Forms.Cursor cursor = System.Windows.Forms.Cursor.Current;
 
       if (cursor != null)
       {

@@ -450,6 +450,15 @@ namespace Melmedex.UI.Toolkit.SWF
             return new Melmedex.UI.Toolkit.SWF.LayoutEngine();
         }
 
+        /// <summary>
+        /// This backend has no browser of its own: the toolkit's WebBrowser hosts the Qt browser
+        /// through ActiveQt.QtWebKitHost when it runs on Windows Forms.
+        /// </summary>
+        public Melmedex.UI.Toolkit.Interfaces.WebBrowser.IWebBrowser newWebBrowser()
+        {
+            throw new System.NotSupportedException("The Windows Forms backend hosts the browser through ActiveQt.QtWebKitHost.");
+        }
+
         #endregion
     }
 }

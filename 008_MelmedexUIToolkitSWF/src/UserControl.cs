@@ -15,7 +15,7 @@ namespace Melmedex.UI.Toolkit.SWF
             // runs, because the base class reaches the control through InternalSWFControl.
             _userControl = new InternalUserControl();
             _userControl.PreferredSizeRequested += new PreferredSizeRequestEvent(OnPreferredSizeRequested);
-            _userControl.MnemonicTriggered += new Melmedex.UI.Toolkit.SWF.EventDelegate(OnMnemonicTriggered);
+            _userControl.MnemonicTriggered += new Melmedex.UI.Toolkit.EventDelegate(OnMnemonicTriggered);
             InitializeControl();
         }
 

@@ -375,7 +375,7 @@ namespace Melmedex.UI.Toolkit.SWF
         {
             if (_callbackObj != null)
             {
-                _callbackObj.OnActivated(new Melmedex.UI.Toolkit.SWF.EventArgs());
+                _callbackObj.OnActivated(new Melmedex.UI.Toolkit.EventArgs());
             }
         }
 
@@ -383,7 +383,7 @@ namespace Melmedex.UI.Toolkit.SWF
         {
             if (_callbackObj != null)
             {
-                _callbackObj.OnDeactivated(new Melmedex.UI.Toolkit.SWF.EventArgs());
+                _callbackObj.OnDeactivated(new Melmedex.UI.Toolkit.EventArgs());
             }
         }
 
@@ -410,7 +410,7 @@ namespace Melmedex.UI.Toolkit.SWF
             if (_callbackObj != null && !inCloseEvent)
             {
                 inCloseEvent = true;
-                Melmedex.UI.Toolkit.SWF.WindowCloseEventArgs evtargs = new WindowCloseEventArgs();
+                Melmedex.UI.Toolkit.WindowCloseEventArgs evtargs = new WindowCloseEventArgs();
 
                 System.Windows.Forms.FormClosingEventArgs fce1 = e as System.Windows.Forms.FormClosingEventArgs;
                 if (fce1 != null)
@@ -482,8 +482,7 @@ namespace Melmedex.UI.Toolkit.SWF
         private DialogStyle _dialogStyle;
 
         /// <summary>
-        /// Loads Melmedex.UI.Toolkit.Connexion.dll from the current working directory, which may
-        /// differ from the executable's folder. It instantiates the last type found that implements
+        /// Loads Melmedex.UI.Toolkit.Connexion.dll from the folder of this assembly. It instantiates the last type found that implements
         /// IMelviren3DConnexion. A failed attempt leaves the device null, so the next call tries
         /// again.
         /// </summary>
@@ -495,7 +494,7 @@ namespace Melmedex.UI.Toolkit.SWF
                 System.Reflection.Assembly assembly;
                 try
                 {
-                    assembly = System.Reflection.Assembly.LoadFile(System.Environment.CurrentDirectory + "\\Melmedex.UI.Toolkit.Connexion.dll");
+                    assembly = System.Reflection.Assembly.LoadFile(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(Window).Assembly.Location), "Melmedex.UI.Toolkit.Connexion.dll"));
                 }
                 catch
                 {

@@ -83,7 +83,7 @@ namespace Melmedex.UI.Toolkit {
 			_text = string.Empty;	
 			_associatedRows = new List<DiagramRow>();
 			_associatedColumns = new List<DiagramColumn>();
-			_foreColor = Palette.Black;
+			_foreColor = Utilities.Palette.Black;
             _backColor = new Color(229, 229, 229);
 		}
 

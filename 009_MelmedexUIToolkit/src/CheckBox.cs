@@ -6,6 +6,7 @@ using Melmedex.UI.Toolkit.Drawing;
 
 namespace Melmedex.UI.Toolkit
 {
+    using Math = System.Math;
     /// <summary>
     /// A single checkbox. Multiple checkboxes can be placed on a single form, 
     /// but they may not be connected together to have the "radio button" behavior.
@@ -597,7 +598,7 @@ namespace Melmedex.UI.Toolkit
                 }
                 else
                 {
-                    pen = new Pen(Palette.Gray);
+                    pen = new Pen(Utilities.Palette.Gray);
                     // When disabled, a white copy is drawn one pixel down and to the right first,
                     // so the gray text appears embossed.
                     TextRenderer.DrawText(args.Graphics, Pens.White, this.Font, Rectangle.Offset(TextBounds, 1, 1), format, this.Text, true);
@@ -613,7 +614,7 @@ namespace Melmedex.UI.Toolkit
                 // never shows focus.
                 if (Focused)
                 {
-                    Pen grayPen = new Pen(Palette.Black);
+                    Pen grayPen = new Pen(Utilities.Palette.Black);
                     grayPen.DashStyle = DashStyle.Dot;
 
                     args.Graphics.DrawRectangle(grayPen, FocusRectangleBounds);

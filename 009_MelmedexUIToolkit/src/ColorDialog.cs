@@ -63,7 +63,7 @@ namespace Melmedex.UI.Toolkit
                 // Null maps to white, matching the documented default.
                 if (value == null)
                 {
-                    _colorDialog.SelectedColor = Palette.White;
+                    _colorDialog.SelectedColor = Utilities.Palette.White;
                     return;
                 }
 

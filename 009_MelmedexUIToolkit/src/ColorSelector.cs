@@ -88,7 +88,7 @@ namespace Melmedex.UI.Toolkit
                 this._colorList.Capacity = (int)p_colorCount;
                 for (int i = 0; i != p_colorCount; ++i)
                 {
-                    this._colorList.Add(Palette.White);
+                    this._colorList.Add(Utilities.Palette.White);
                 }
                 _fixedColorMode = true;
             }
@@ -456,7 +456,7 @@ namespace Melmedex.UI.Toolkit
 			}
 			else
 			{
-				CurrentWheelColor = Palette.White;
+				CurrentWheelColor = Utilities.Palette.White;
 			}
 		}
 
@@ -476,7 +476,7 @@ namespace Melmedex.UI.Toolkit
             }
             // The new white swatch goes right after the selected one. If the list was empty, the
             // selection is -1, so it lands at index 0.
-            _colorList.Insert(_colorBar.SelectedIdx + 1, Palette.White);
+            _colorList.Insert(_colorBar.SelectedIdx + 1, Utilities.Palette.White);
             // Setting Colors on a list that was empty already selects index 0. The following +1 is
             // then out of range and the setter ignores it, so the first added swatch stays
             // selected.
@@ -1030,13 +1030,13 @@ namespace Melmedex.UI.Toolkit
 			{
 				Brush colorB = new SolidBrush(color);
                 graphics.FillRectangle(colorB, new RectangleF(start, top, width, height));
-                Pen border = new Pen(Palette.DarkGray);
+                Pen border = new Pen(Utilities.Palette.DarkGray);
                 graphics.DrawRectangle(border, new RectangleF(start, top, width, height));
                 // The selected swatch gets a dotted black frame inset by one pixel, inside its
                 // gray border.
                 if (_selectedIdx == index)
                 {
-                    border.Color = Palette.Black;
+                    border.Color = Utilities.Palette.Black;
                     border.DashStyle = DashStyle.Dot;
                     graphics.DrawRectangle(border, new RectangleF(start + 1, top + 1, width - 2, height - 2));
                 }

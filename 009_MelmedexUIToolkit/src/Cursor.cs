@@ -20,7 +20,7 @@ namespace Melmedex.UI.Toolkit
         private static ICursor _staticInstance;
 
         [Published]
-        public Cursor(Melmedex.UI.Toolkit.Drawing.Image image)
+        public Cursor(Melmedex.UI.Toolkit.Image image)
         {
             this._cursor = UIFactory.newCursor(image);
             this._cursor.Tag = this;

@@ -61,10 +61,10 @@ namespace Melmedex.UI.Toolkit
             return this._dataObject.GetData(format);
         }
 
-        public Melmedex.UI.Toolkit.Drawing.Image GetImage()
+        public Melmedex.UI.Toolkit.Image GetImage()
         {
             // A new wrapper is made on every call, so callers own each returned image.
-            return new Melmedex.UI.Toolkit.Drawing.Image(this._dataObject.GetImage());
+            return new Melmedex.UI.Toolkit.Image(this._dataObject.GetImage());
         }
 
         public StringCollection GetFileDropList()
@@ -82,7 +82,7 @@ namespace Melmedex.UI.Toolkit
             this._dataObject.SetData(data);
         }
 
-        public void SetImage(Melmedex.UI.Toolkit.Drawing.Image image)
+        public void SetImage(Melmedex.UI.Toolkit.Image image)
         {
             // Only the inner image is passed on; a null image throws here.
             this._dataObject.SetImage(image.InternalImage);

@@ -5,8 +5,8 @@ using Melmedex.Utilities;
 namespace Melmedex.UI.Toolkit {
     internal static class DiagramDrawingHelper {
         public const int SHADOW_OFFSET = 5;
-        public static readonly Color PreviewColor = Palette.Gray;
-        public static readonly Color PreviewHighlightColor = Palette.Blue;
+        public static readonly Color PreviewColor = Utilities.Palette.Gray;
+        public static readonly Color PreviewHighlightColor = Utilities.Palette.Blue;
 
         public static void DrawBlockShadow(Graphics graphics, RectangleF blockBounds) {
             // The shadow is shifted 5 units right and down, so a block at (10,10) gets a shadow
@@ -28,7 +28,7 @@ namespace Melmedex.UI.Toolkit {
         }
 
         public static void DrawFocusedBorder(Graphics graphics, RectangleF bounds, bool parentControlHasFocus) {
-            Pen borderPen = new Pen(Palette.Black);
+            Pen borderPen = new Pen(Utilities.Palette.Black);
             borderPen.Width = 2;
             // A dotted border marks focus while the control itself is unfocused, and a solid
             // border marks it while it has focus.
@@ -49,7 +49,7 @@ namespace Melmedex.UI.Toolkit {
             if(parentControlHasFocus) {
                 blendColor = new Color(41, 74, 173, 70);
             }else {
-                blendColor = Palette.Transparent;
+                blendColor = Utilities.Palette.Transparent;
             }
 
             SolidBrush blendBrush = new SolidBrush(blendColor);

@@ -7,7 +7,7 @@ using Melmedex.UI.Toolkit.InPlaceEditing;
 
 #region Namespace UIToolkit
 
-using Image = Melmedex.UI.Toolkit.Drawing.Image;
+using Image = Melmedex.UI.Toolkit.Image;
 
 namespace Melmedex.UI.Toolkit
 {
@@ -66,7 +66,7 @@ namespace Melmedex.UI.Toolkit
         /// <summary>
         /// Gets/Sets text alignment option
         /// </summary>
-        public Melmedex.UI.Toolkit.Diagrams.Alignment TextAlignment
+        public Melmedex.UI.Toolkit.Alignment TextAlignment
         {
             get
             {

@@ -23,7 +23,7 @@ namespace Melmedex.UI.Toolkit
 			_areClientCoords = areClientCoords;
 			_color = color;
 			// Transparent means no fill is drawn; OnPaint tests for exactly this value.
-			_backColor = Palette.Transparent;
+			_backColor = Utilities.Palette.Transparent;
 			_dashStyle = DashStyle.Dot;
 			_text = string.Empty;
         }
@@ -118,7 +118,7 @@ namespace Melmedex.UI.Toolkit
 			graphics.Antialiasing = true;
 
 			// fill the rect if we need to
-			if ( BackColor != Palette.Transparent )
+			if ( BackColor != Utilities.Palette.Transparent )
 			{
 				SolidBrush brush = new SolidBrush( BackColor );
 				graphics.FillRectangle( brush, Bounds );

@@ -88,7 +88,7 @@ namespace Melmedex.UI.Toolkit
 
             // Defaults for a new link: black, one unit thick, selectable. LinkStyle keeps the
             // enum's default value.
-            _linkColor = Palette.Black;
+            _linkColor = Utilities.Palette.Black;
             _thickness = 1.0f;
             _selectable = true;
         }

@@ -23,7 +23,7 @@ namespace Melmedex.UI.Toolkit
             _padding = new Padding( 30, 30, 30, 30 );
             _message = string.Empty;
             // Gray foreground so the preview does not look like a real block.
-            this.ForeColor = Palette.Gray;
+            this.ForeColor = Utilities.Palette.Gray;
             this.Text = text;
         }
 

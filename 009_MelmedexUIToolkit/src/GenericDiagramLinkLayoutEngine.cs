@@ -4,6 +4,7 @@ using Melmedex.UI.Toolkit.Drawing;
 
 namespace Melmedex.UI.Toolkit
 {
+    using Math = System.Math;
     public class GenericDiagramLinkLayoutEngine
     {
         private DiagramLink _currentLink;

@@ -6,6 +6,12 @@ namespace Melmedex.UI.Toolkit
     {
         // Reason the cell is going into edit mode.
         private Melmedex.UI.Toolkit.InPlaceEditing.EditEngine.BeginEditReason _reason;
+
+        internal GridViewBeforeCellEditEventArgs(GridViewCell cell, object value, Melmedex.UI.Toolkit.InPlaceEditing.EditEngine.BeginEditReason reason) :
+            base(cell, value, reason == Melmedex.UI.Toolkit.InPlaceEditing.EditEngine.BeginEditReason.Mouse ? EditReason.MouseClickEdit : EditReason.Unknown)
+        {
+            _reason = reason;
+        }
     }
 
     /// <summary>

@@ -1,7 +1,7 @@
 using System;
 using Melmedex.UI.Toolkit.Drawing;
 using Melmedex.Utilities;
-using Melmedex.UI.Toolkit.InPlaceEditing.EditEngine;
+using static Melmedex.UI.Toolkit.InPlaceEditing.EditEngine;
 using System.Collections.Generic;
 using Melmedex.Math;
 
@@ -230,7 +230,7 @@ namespace Melmedex.UI.Toolkit
                     if (ParentGridView != null)
                         return ParentGridView.CellBackColor;
 
-                    return Palette.White;
+                    return Utilities.Palette.White;
                 }
 
                 return _backColor;
@@ -257,7 +257,7 @@ namespace Melmedex.UI.Toolkit
                     if (ParentGridView != null)
                         return ParentGridView.CellForeColor;
 
-                    return Palette.Black;
+                    return Utilities.Palette.Black;
                 }
 
                 return _foreColor;
@@ -284,7 +284,7 @@ namespace Melmedex.UI.Toolkit
                     if (ParentGridView != null)
                         return ParentGridView.CellBorderColor;
 
-                    return Palette.Gray;
+                    return Utilities.Palette.Gray;
                 }
 
                 return _borderColor;

@@ -1,5 +1,5 @@
 using System;
-using Melmedex.UI.Toolkit.InPlaceEditing.EditEngine;
+using static Melmedex.UI.Toolkit.InPlaceEditing.EditEngine;
 
 namespace Melmedex.UI.Toolkit
 {

@@ -635,7 +635,7 @@ namespace Melmedex.UI.Toolkit
 
             // Marks the change as user resizing when the grid is in its resizing state, or when
             // the left button is down over a resize region.
-            if (ParentGridView.CurrentControlState is GridViewResizingColumnState || ((Application.MouseButtons & MouseButtons.Left) != 0 && ParentGridView.ColumnResizingEngine != null && ParentGridView.ColumnResizingEngine.InResizingRegion(ParentGridView.WorldConverter.TransformToWorldPoint((PointF)ParentGridView.PointToClient(Cursor.Position)))!=null))
+            if (ParentGridView.CurrentControlState is GridViewResizingColumnState || ((Application.MouseButtons & MouseButton.Left) != 0 && ParentGridView.ColumnResizingEngine != null && ParentGridView.ColumnResizingEngine.InResizingRegion(ParentGridView.WorldConverter.TransformToWorldPoint((PointF)ParentGridView.PointToClient(Cursor.Position)))!=null))
             {
                 changingColumnWidth = true;
             }

@@ -5,6 +5,7 @@ using Melmedex.UI.Toolkit.Drawing;
 
 namespace Melmedex.UI.Toolkit
 {
+    using Math = System.Math;
     /// <summary>
     /// Header cell above a single column; AssociatedColumns[0] is always the column it labels.
     /// </summary>
@@ -106,7 +107,7 @@ namespace Melmedex.UI.Toolkit
             // click to the grid as an event.
             if (ParentGridView.ColumnHeaderCellClickBehavior == GridView.DefaultHeaderClickBehavior)
             {
-                SelectAssociatedCells(args.Button, (args.Modifiers & KeyModifiers.Ctrl) != 0, (args.Modifiers & KeyModifiers.Shift) != 0);
+                SelectAssociatedCells(args.Button, (args.Modifiers & Keys.Control) != 0, (args.Modifiers & Keys.Shift) != 0);
                 return;
             }
 
@@ -195,7 +196,7 @@ namespace Melmedex.UI.Toolkit
         {
             // Selected columns get an amber gradient under the normal flat drawing, which then
             // paints text on top.
-            if (ParentIsSelected && HeaderStyle == CellHeaderStyle.Flat) // draw a gradient-filled background if the column is selected
+            if (ParentIsSelected && HeaderStyle == GridViewHeaderStyle.Flat) // draw a gradient-filled background if the column is selected
             {
                 RectangleF bounds = Bounds;
                 

@@ -5,6 +5,7 @@ using Melmedex.UI.Toolkit.Drawing;
 
 namespace Melmedex.UI.Toolkit
 {
+    using Math = System.Math;
     // this class resizes a column in fill mode by modifying the FillWeight property of that column
     internal class GridViewColumnResizingEngine
     {

@@ -192,7 +192,7 @@ namespace Melmedex.UI.Toolkit {
             GridViewColumn curColumn = _gridView.Columns[colIndex];
 
             RectangleF cellBounds = new RectangleF(curColumn.XCoordinate, curRow.YCoordinate, curColumn.Width, curRow.Height);
-            SolidBrush backBrush = new SolidBrush(Palette.White);
+            SolidBrush backBrush = new SolidBrush(Utilities.Palette.White);
             graphics.FillRectangle(backBrush, cellBounds);
             graphics.DrawRectangle(Pens.Gray,cellBounds);
             backBrush.Dispose();

@@ -296,7 +296,7 @@ namespace Melmedex.UI.Toolkit
                 {
                     // Without focus the fill is transparent, so cells lose their tint but the
                     // focus border is still drawn below.
-                    backColor = Palette.Transparent;
+                    backColor = Utilities.Palette.Transparent;
                 }
 
                 SolidBrush selectionBrush = new SolidBrush(backColor);
@@ -385,7 +385,7 @@ namespace Melmedex.UI.Toolkit
                     return;
                 }
 
-                Pen pen = new Pen(Palette.Black);
+                Pen pen = new Pen(Utilities.Palette.Black);
                 pen.Width = 2;
 
                 // A dotted border marks focus when the grid is inactive. The cell being edited

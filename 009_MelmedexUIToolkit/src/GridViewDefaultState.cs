@@ -74,7 +74,7 @@ namespace Melmedex.UI.Toolkit {
             }
         }
 
-        internal override void OnMouseLeave(System.EventArgs args) {
+        internal override void OnMouseLeave(EventArgs args) {
             base.OnMouseLeave(args);
 
             if (_lastCellMouseWasOver != null) {
@@ -239,7 +239,7 @@ namespace Melmedex.UI.Toolkit {
             _gridView.HidHandler.ProcessKeyUp(args);
         }
 
-        internal override void OnLostFocus(System.EventArgs args) {
+        internal override void OnLostFocus(EventArgs args) {
             base.OnLostFocus(args);
             // A pressed cell left over after focus is lost would otherwise turn a later mouse move
             // into a drag.

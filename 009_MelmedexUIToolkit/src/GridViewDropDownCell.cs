@@ -468,7 +468,7 @@ namespace Melmedex.UI.Toolkit
             }
 
             _editingListBox.ForeColor = ForeColor;
-            _editingListBox.BackColor = Palette.White;
+            _editingListBox.BackColor = Utilities.Palette.White;
 
             base.OnBeforeDropDownShown();
         }

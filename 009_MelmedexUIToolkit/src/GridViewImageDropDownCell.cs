@@ -1,6 +1,6 @@
 using System;
 using Melmedex.UI.Toolkit.Drawing;
-using Melmedex.UI.Toolkit.Drawing.Imaging;
+using ImagePosition = Melmedex.UI.Toolkit.GridViewTextCell.ImagePosition;
 using Melmedex.Utilities;
 
 namespace Melmedex.UI.Toolkit

@@ -24,7 +24,7 @@ namespace Melmedex.UI.Toolkit {
             if (_curCellMouseIsOver!=null && _curEffect != DragDropEffects.None) {
                 RectangleF bounds = _curCellMouseIsOver.Bounds;
 
-                Pen highlightPen = new Pen(Palette.Gray);
+                Pen highlightPen = new Pen(Utilities.Palette.Gray);
                 highlightPen.Width = 3;
                 args.Graphics.DrawRectangle(highlightPen, bounds);
                 highlightPen.Dispose();

@@ -587,7 +587,7 @@ namespace Melmedex.UI.Toolkit
             // A resize counts as user-driven when the grid is in the row resizing state, or the
             // left button is held while the cursor is over a row resize region.
             if (ParentGridView.CurrentControlState is GridViewResizingRowState ||
-                ((Application.MouseButtons & MouseButtons.Left) != 0
+                ((Application.MouseButtons & MouseButton.Left) != 0
                && ParentGridView.RowResizingEngine != null 
                && ParentGridView.RowResizingEngine.InResizingRegion(ParentGridView.WorldConverter.TransformToWorldPoint((PointF)ParentGridView.PointToClient(Cursor.Position))) != null))
             {

@@ -75,7 +75,7 @@ namespace Melmedex.UI.Toolkit
             // Only the built-in setting selects cells here; any other setting hands the click to
             // the grid view with a read-only row list.
             if (ParentGridView.RowHeaderCellClickBehavior == GridViewHeaderCellClickBehavior.BuiltInBehaviorOnly)
-                SelectAssociatedCells(args.Button, (args.Modifiers & KeyModifierKeys.Control) != KeyModifierKeys.None, (args.Modifiers & KeyModifierKeys.Shift) != KeyModifierKeys.None);
+                SelectAssociatedCells(args.Button, (args.Modifiers & Keys.Control) != Keys.None, (args.Modifiers & Keys.Shift) != Keys.None);
             else
                 ParentGridView.ProcessRowHeaderCellClick(new GridViewRowHeaderCellClickEventArgs(AssociatedRows.AsReadOnly(), args));
         }

@@ -4,6 +4,7 @@ using Melmedex.UI.Toolkit.Drawing;
 
 namespace Melmedex.UI.Toolkit
 {
+    using Math = System.Math;
     /// <summary>
     /// Calculates and implements resizing of row of <see cref="GridView"/>.
     /// </summary>

@@ -5,6 +5,7 @@ using Melmedex.Utilities;
 
 namespace Melmedex.UI.Toolkit
 {
+    using Math = System.Math;
     /// <summary>
     /// Represents a GridView cell that has a slider.
     /// </summary>

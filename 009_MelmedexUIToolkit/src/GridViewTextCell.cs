@@ -328,7 +328,7 @@ namespace Melmedex.UI.Toolkit
             {
 		        // The raw text is drawn when wrapping is off for the grid or for this cell;
 		        // otherwise the rendered, wrapped text is used.
-		        DrawText(!ParentGridView.TextWrapEnabled || this.TextWrap == TextWrapEnabled.False ? Text : RenderedText, Font, graphics);
+		        DrawText(!ParentGridView.TextWrapEnabled || this.TextWrap == TextWrap.None ? Text : RenderedText, Font, graphics);
             }
             DrawImage(graphics);
         }
@@ -660,7 +660,7 @@ namespace Melmedex.UI.Toolkit
                 // cut with ellipses.
                 displayText = new String(_maskChar, text.Length);
             }
-            else if (TextWrap == TextWrapEnabled.False)
+            else if (TextWrap == TextWrap.None)
             {
                 displayText = UseEllipsis ? TextRenderer.GetStringWithEllipsis (graphics, font, text, bounds.Width + 1)
                                           : text;

@@ -58,7 +58,7 @@ namespace Melmedex.UI.Toolkit {
             _prevState.OnMouseDown(args);
         }
 
-        internal override void OnMouseLeave(System.EventArgs args) {
+        internal override void OnMouseLeave(EventArgs args) {
             try {
                 _toolTip.Hide();
             }

@@ -30,7 +30,7 @@ namespace Melmedex.UI.Toolkit
                 if (cell == null) return;
 
                 // used only during edit so draw the rectangle around the edited text
-                Pen p = new Pen(Palette.Black);
+                Pen p = new Pen(Utilities.Palette.Black);
                 RectangleF bounds;
 
                 if (Application.IsUsingQt)
@@ -52,7 +52,7 @@ namespace Melmedex.UI.Toolkit
             }
 
             SolidBrush sb = new SolidBrush(new Color(10, 36, 106));
-            Pen pen = new Pen(Palette.White);
+            Pen pen = new Pen(Utilities.Palette.White);
 
             // Draw selected cells
             foreach (GridViewCell cel in gridView.SelectedCells)

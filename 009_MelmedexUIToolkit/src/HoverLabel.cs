@@ -134,7 +134,7 @@ namespace Melmedex.UI.Toolkit
             // Leaving restores the theme background and a regular font, whichever behaviours were
             // applied.
             BackColor = Theme.DataLabelBackColor;
-            Font = new Font(Font.FamilyName, Font.PointSize, FontStyle.Regular);
+            Font = new Font(Font.FamilyName, Font.PointSize, FontStyle.Normal);
             base.OnMouseLeave(args);
         }
 

@@ -127,7 +127,7 @@ namespace Melmedex.UI.Toolkit
 
             // Filling with transparent first leaves areas the grayscale drawing does not cover
             // transparent.
-            SolidBrush brush = new SolidBrush(Palette.Transparent);
+            SolidBrush brush = new SolidBrush(Utilities.Palette.Transparent);
             g.FillRectangle(brush, new Rectangle(0, 0, origSize.Width, origSize.Height));
             brush.Dispose();
 

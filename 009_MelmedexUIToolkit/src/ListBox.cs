@@ -808,7 +808,7 @@ namespace Melmedex.UI.Toolkit
                                               new Size(width + 1, itemRectangle.Height));
 
             // draw a rect around it
-            Pen focusPen = new Pen(Palette.Black);
+            Pen focusPen = new Pen(Utilities.Palette.Black);
             focusPen.DashStyle = DashStyle.Dot;
             graphics.DrawRectangle(focusPen, textRectangle);
             focusPen.Dispose();

@@ -195,7 +195,7 @@ namespace Melmedex.UI.Toolkit
             StringFormat format = new StringFormat();
             format.HorizontalAlignment = StringAlignment.Center;
             format.VerticalAlignment = StringAlignment.Near;
-            format.WrapMode = WordWrap.Wrap;
+            format.WrapMode = WordWrap.Word;
 
             //Calculate the size of the text to be drawn
             Size size = new Size(_owner.Size.Width - 28, _owner.Size.Height - 40);

@@ -216,7 +216,7 @@ namespace Melmedex.UI.Toolkit
             _prevState.OnMouseDown(args);
         }
 
-        internal override void OnMouseLeave(System.EventArgs args)
+        internal override void OnMouseLeave(EventArgs args)
         {
             base.OnMouseLeave(args);
             _toolTip.Hide();

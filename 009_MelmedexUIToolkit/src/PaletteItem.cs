@@ -544,11 +544,11 @@ namespace Melmedex.UI.Toolkit
             Pen textPen;
             if (Enabled)
             {
-                textPen = new Pen(Palette.Black);
+                textPen = new Pen(Utilities.Palette.Black);
             }
             else
             {
-                textPen = new Pen(Palette.LightGray);
+                textPen = new Pen(Utilities.Palette.LightGray);
             }
 
             // Text starts 28 pixels in, past the 16-pixel icon drawn at x offset 7.
@@ -666,11 +666,11 @@ namespace Melmedex.UI.Toolkit
 
             if (Enabled)
             {
-                msb1 = new Pen(Palette.Black);
+                msb1 = new Pen(Utilities.Palette.Black);
             }
             else
             {
-                msb1 = new Pen(Palette.LightGray);
+                msb1 = new Pen(Utilities.Palette.LightGray);
             }
 
             // Text occupies the lower band, 3 to 97 across and 36 to 70 down, below the icon.
@@ -719,13 +719,13 @@ namespace Melmedex.UI.Toolkit
             SolidBrush wb1;
             if (Enabled)
             {
-                wb1 = new SolidBrush(Palette.Black);
+                wb1 = new SolidBrush(Utilities.Palette.Black);
             }
             else
             {
-                wb1 = new SolidBrush(Palette.LightGray);
+                wb1 = new SolidBrush(Utilities.Palette.LightGray);
             }
-            SolidBrush wb2 = new SolidBrush(Palette.White);
+            SolidBrush wb2 = new SolidBrush(Utilities.Palette.White);
 
             g.FillRectangle(wb1, r1);
             g.FillRectangle(wb2, r2);
@@ -748,13 +748,13 @@ namespace Melmedex.UI.Toolkit
             Brush wb1;
             if (Enabled)
             {
-                wb1 = new SolidBrush(Palette.Black);
+                wb1 = new SolidBrush(Utilities.Palette.Black);
             }
             else
             {
-                wb1 = new SolidBrush(Palette.LightGray);
+                wb1 = new SolidBrush(Utilities.Palette.LightGray);
             }
-            Brush wb2 = new SolidBrush(Palette.White);
+            Brush wb2 = new SolidBrush(Utilities.Palette.White);
 
             g.FillRectangle(wb1, r1);
             g.FillRectangle(wb2, r2);

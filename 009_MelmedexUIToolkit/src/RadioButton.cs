@@ -519,7 +519,7 @@ namespace Melmedex.UI.Toolkit
                 StringFormat sf = new StringFormat();
                 sf.VerticalAlignment = StringAlignment.Center;
                 sf.HorizontalAlignment = StringAlignment.Near;
-                sf.WrapMode = WordWrap.Wrap;
+                sf.WrapMode = WordWrap.Word;
 
                 Pen pen;
                 if (Enabled)
@@ -528,7 +528,7 @@ namespace Melmedex.UI.Toolkit
                 }
                 else
                 {
-                    pen = new Pen(Palette.Gray);
+                    pen = new Pen(Utilities.Palette.Gray);
                     // When disabled, a white copy is drawn one pixel down and right first, then
                     // gray text on top, to give an embossed look.
                     TextRenderer.DrawText(
@@ -547,7 +547,7 @@ namespace Melmedex.UI.Toolkit
             // The focus frame is drawn last so nothing covers its dotted outline.
             if (this.Focused)
             {
-                Pen focusRectanglePen = new Pen(Palette.Black);
+                Pen focusRectanglePen = new Pen(Utilities.Palette.Black);
                 focusRectanglePen.DashStyle = DashStyle.Dot;
                 args.Graphics.DrawRectangle(focusRectanglePen, FocusRectangleBounds);
                 focusRectanglePen.Dispose();

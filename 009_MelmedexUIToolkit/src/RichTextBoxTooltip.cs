@@ -6,6 +6,7 @@ using Melmedex.Utilities;
 
 namespace Melmedex.UI.Toolkit
 {
+    using Math = System.Math;
     /// <summary>
     /// Pop-up note editor that grows from 3 to 15 lines of text as the user types, then closes and
     /// raises NotesTextChanged when focus leaves the text box.

@@ -6,6 +6,7 @@ using Melmedex.Utilities.Sdk;
 
 namespace Melmedex.UI.Toolkit
 {
+    using Math = System.Math;
   /// <summary>
   /// Represents a control that supports scrolling.
   /// </summary>

@@ -17,13 +17,13 @@ namespace Melmedex.UI.Toolkit
         /// Basic color of the button, when there is no error pending. If alert is set to true, then the orginial color is set to Orange.
         /// </summary>
         [Published]
-        public static readonly Color BasicColor = Palette.LightGray;
+        public static readonly Color BasicColor = Utilities.Palette.LightGray;
 
         /// <summary>
         /// Color of the button, when an error is pending. An alert color could be Orange.
         /// </summary>
         [Published]
-        public static readonly Color AlertColor = Palette.Orange;
+        public static readonly Color AlertColor = Utilities.Palette.Orange;
 
         private IStatusBarButton _statusBarButton;
 
@@ -297,7 +297,7 @@ namespace Melmedex.UI.Toolkit
         [Published]
         public void Blink()
         {
-            Blink(Palette.Orange, 5);
+            Blink(Utilities.Palette.Orange, 5);
         }
 
         /// <summary>
@@ -317,7 +317,7 @@ namespace Melmedex.UI.Toolkit
         [Published]
         public void Blink(int numberOfBlinks)
         {
-            Blink(Palette.Orange, numberOfBlinks);
+            Blink(Utilities.Palette.Orange, numberOfBlinks);
         }
 
         private void StartBlinkTimer()

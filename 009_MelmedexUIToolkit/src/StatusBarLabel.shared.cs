@@ -103,7 +103,7 @@ namespace Melmedex.UI.Toolkit
         }
 
         [Published]
-        protected override void OnPaint(PaintEventArgs args)
+        protected override void OnPaint(Drawing.PaintEventArgs args)
         {
             // The whole background is filled first, so the text and icon are drawn over the
             // previous frame.
@@ -143,7 +143,7 @@ namespace Melmedex.UI.Toolkit
             // Only the Underline flag is tested here; Highlight has no effect on how the label is
             // drawn.
             FontStyle newFontStyle = (_mouseOverLabel && (LabelMouseOverBehavior & MouseOverBehavior.Underline) == MouseOverBehavior.Underline) ?
-                FontStyle.Underline : FontStyle.Regular;
+                FontStyle.Underline : FontStyle.Normal;
 
             Font regularFont = this.Font;
             // A temporary font carries the hover style and is disposed at the end of the method.

@@ -4,6 +4,7 @@ using System.Threading;
 
 namespace Melmedex.UI.Toolkit
 {
+    using Math = System.Math;
     /// <summary>
     /// Runs one mover per tab and tracks them in CurrentMoveOps; a new move for a tab stops the
     /// previous one.

@@ -246,7 +246,7 @@ namespace Melmedex.UI.Toolkit
             // edges.
             if (this.ParentTabControl.Focused)
             {
-                Pen focusPen = new Pen(Palette.Black);
+                Pen focusPen = new Pen(Utilities.Palette.Black);
                 focusPen.DashStyle = DashStyle.Dot;
 
                 graphics.DrawRectangle(focusPen, Rectangle.Inflate(this.ParentTabControl.SelectedTab.HeaderBounds, -4, -4));

@@ -26,7 +26,7 @@ namespace Melmedex.UI.Toolkit
 		{
 		}
 
-		internal virtual void OnMouseLeave(System.EventArgs args)
+		internal virtual void OnMouseLeave(EventArgs args)
 		{
 		}
 

@@ -1,7 +1,7 @@
 using System;
 using Melmedex.UI.Toolkit.Drawing;
 using Melmedex.UI.Toolkit.Drawing.Imaging;
-using Image = Melmedex.UI.Toolkit.Drawing.Image;
+using Image = Melmedex.UI.Toolkit.Image;
 
 namespace Melmedex.UI.Toolkit
 {

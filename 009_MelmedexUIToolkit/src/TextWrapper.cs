@@ -5,6 +5,7 @@ using Melmedex.UI.Toolkit.Drawing;
 
 namespace Melmedex.UI.Toolkit
 {
+    using Math = System.Math;
     class TextWrapper
     {
         /// <summary>

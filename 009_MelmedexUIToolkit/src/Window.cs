@@ -146,7 +146,7 @@ namespace Melmedex.UI.Toolkit
 						_navigator.Visible = false;
 						_navigator.Style = DialogStyle.CustomMask;
 						_navigator.Margins = Padding.Empty;
-						_navigator.BackColor = Palette.Black;
+						_navigator.BackColor = Utilities.Palette.Black;
 					}
 					// Subscribed on every switch into navigator mode and removed on every switch
 					// out, keeping exactly one subscription while the mode is on.

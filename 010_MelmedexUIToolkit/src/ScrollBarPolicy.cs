@@ -15,6 +15,9 @@ namespace Melmedex.UI.Toolkit
         AlwaysOn,
 
         //! the scoll bar is never shown
-        AlwaysOff
+        AlwaysOff,
+
+        //! same as AsNeeded
+        Auto = AsNeeded
     }
 }

@@ -27,6 +27,25 @@ namespace Melmedex.UI.Toolkit
         /// Text Below Icon.
         /// </summary>
         [Published]
-        TextBelowIcon = 3
+        TextBelowIcon = 3,
+        // Other names callers use for the same styles.
+        [Published]
+        Image = IconOnly,
+        [Published]
+        IMAGE = IconOnly,
+        [Published]
+        Text = TextOnly,
+        [Published]
+        TEXT = TextOnly,
+        [Published]
+        ImageAndTextHorizontal = TextBesideIcon,
+        [Published]
+        TEXTRIGHT = TextBesideIcon,
+        [Published]
+        ImageAndTextVertical = TextBelowIcon,
+        [Published]
+        TEXTBOTTOM = TextBelowIcon,
+        [Published]
+        TextUnderIcon = TextBelowIcon
     }
 }

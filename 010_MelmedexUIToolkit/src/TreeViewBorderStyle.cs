@@ -22,6 +22,11 @@ namespace Melmedex.UI.Toolkit
         /// 3D bordering. 
         /// </summary>
         [Published]
-        Fixed3D = 54
+        Fixed3D = 54,
+        /// <summary>
+        /// Same as None.
+        /// </summary>
+        [Published]
+        NoBorder = None
     }
 }

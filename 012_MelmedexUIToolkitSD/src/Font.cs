@@ -19,9 +19,8 @@ namespace Melmedex.UI.Toolkit.SD
 
         public Font(string familyName, float pointSize, Melmedex.UI.Toolkit.Drawing.FontStyle style)
         {
-            // The toolkit FontStyle is passed straight to the GDI+ constructor, so it must convert
-            // to the GDI+ style.
-            _font = new System.Drawing.Font(familyName, pointSize, style);
+            // The toolkit FontStyle has the GDI+ style's flag values, so it is cast straight across.
+            _font = new System.Drawing.Font(familyName, pointSize, (System.Drawing.FontStyle)style);
         }
 
         /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using Melmedex.UI.Toolkit.QT.CustomMarshalers;
 using Melmedex.UI.Toolkit.Interfaces;
-using ContentAlignment = Melmedex.UI.Toolkit.ContentAlignment;
 using Melmedex.Utilities;
 using ARC_COLOR = Melmedex.Utilities.Color;
 

@@ -6,6 +6,7 @@ namespace Melmedex.UI.Toolkit.QT
     using Melmedex.UI.Toolkit.QTC.Drawing;
     using Melmedex.Utilities;
     using System;
+    using EventArgs = Melmedex.UI.Toolkit.EventArgs;
     using System.Collections.Generic;
     using Melmedex.UI.Toolkit.Drawing;
     using IMelvirenRectangle = Melmedex.UI.Toolkit.Drawing.Rectangle;
@@ -939,7 +940,7 @@ namespace Melmedex.UI.Toolkit.QT
         {
             // this is null on dispose
             if (ControlCallbackObj != null)
-                ControlCallbackObj.OnMouseMove(MouseFunctions.ConvertQtMouseEvent(button, x, y, globalX, globalY, (UI.Toolkit.Keys)modifiers));
+                ControlCallbackObj.OnMouseMove(MouseFunctions.ConvertQtMouseEvent(button, x, y, globalX, globalY, (Keys)modifiers));
         }
 
         /// <summary>
@@ -957,7 +958,7 @@ namespace Melmedex.UI.Toolkit.QT
                     _suppressNextMouseDown = false;
                     return;
                 }
-                ControlCallbackObj.OnMouseDown(MouseFunctions.ConvertQtMouseEvent(button, x, y, globalX, globalY, (UI.Toolkit.Keys)modifiers));
+                ControlCallbackObj.OnMouseDown(MouseFunctions.ConvertQtMouseEvent(button, x, y, globalX, globalY, (Keys)modifiers));
             }
         }
 
@@ -965,7 +966,7 @@ namespace Melmedex.UI.Toolkit.QT
         {
             // this is null on dispose
             if (ControlCallbackObj != null)
-                ControlCallbackObj.OnMouseUp(MouseFunctions.ConvertQtMouseEvent(button, x, y, globalX, globalY, (UI.Toolkit.Keys)modifiers));
+                ControlCallbackObj.OnMouseUp(MouseFunctions.ConvertQtMouseEvent(button, x, y, globalX, globalY, (Keys)modifiers));
         }
 
         /// <summary>
@@ -980,10 +981,10 @@ namespace Melmedex.UI.Toolkit.QT
             {
                 // Workaround for CQ 11372 (Double-click on template in template manager causes "stuck" image):
                 // We must call MouseDown handler before MouseDoubleClick handler to prevent the above problem
-                ControlCallbackObj.OnMouseDown(MouseFunctions.ConvertQtMouseEvent(button, x, y, globalX, globalY, (UI.Toolkit.Keys)modifiers));
+                ControlCallbackObj.OnMouseDown(MouseFunctions.ConvertQtMouseEvent(button, x, y, globalX, globalY, (Keys)modifiers));
                 // The flag is set only after both handlers return, so a MouseDown raised from
                 // inside those handlers is not swallowed.
-                ControlCallbackObj.OnMouseDoubleClick(MouseFunctions.ConvertQtMouseEvent(button, x, y, globalX, globalY, (UI.Toolkit.Keys)modifiers));
+                ControlCallbackObj.OnMouseDoubleClick(MouseFunctions.ConvertQtMouseEvent(button, x, y, globalX, globalY, (Keys)modifiers));
 
                 // It was decided that because MouseDown is called before MouseDoubleClick that MouseDown will also
                 // be called after MouseDoubleClick (which normally wouldn't happen) but we don't want it to so we
@@ -996,7 +997,7 @@ namespace Melmedex.UI.Toolkit.QT
         {
             // this is null on dispose
             if (ControlCallbackObj != null)
-                ControlCallbackObj.OnMouseWheel(MouseFunctions.ConvertQtWheelEvent(delta, x, y, globalX, globalY, (UI.Toolkit.Keys)modifiers));
+                ControlCallbackObj.OnMouseWheel(MouseFunctions.ConvertQtWheelEvent(delta, x, y, globalX, globalY, (Keys)modifiers));
         }
 
         protected virtual void OnMouseEnter()

@@ -812,7 +812,7 @@ namespace Melmedex.UI.Toolkit.QT
 
             if (_callbackObj != null)
             {
-                Melmedex.UI.Toolkit.QT.WindowCloseEventArgs e = new Melmedex.UI.Toolkit.QT.WindowCloseEventArgs();
+                Melmedex.UI.Toolkit.WindowCloseEventArgs e = new Melmedex.UI.Toolkit.WindowCloseEventArgs();
                 _callbackObj.OnBeforeClose(e);
                 // InterruptClose keeps the dialog open. _closeApproved stays false, so a later
                 // Close can try again.

@@ -5,6 +5,7 @@ using Melmedex.UI.Toolkit.QTC;
 using Melmedex.UI.Toolkit.QT.CustomMarshalers;
 using Melmedex.UI.Toolkit.Interfaces.Drawing;
 using Melmedex.UI.Toolkit.QT.Drawing;
+using Image = Melmedex.UI.Toolkit.QT.Drawing.Image;
 using Melviren_UI_Toolkit = Melmedex.UI.Toolkit.QTC;
 namespace Melmedex.UI.Toolkit.QT 
 {

@@ -3,7 +3,6 @@ using Melmedex.UI.Toolkit.QTC;
 using static Melmedex.UI.Toolkit.QTC.ListView;
 using DrawingPoint = Melmedex.UI.Toolkit.Drawing.Point;
 using Melmedex.UI.Toolkit.QT.CustomMarshalers;
-using Melmedex.UI.Toolkit.Utilities;
 using Melmedex.UI.Toolkit.Interfaces;
 using Melmedex.UI.Toolkit.QT.UtilityFunctions;
 

@@ -5,6 +5,7 @@ using static Melmedex.UI.Toolkit.QTC.ListViewItem;
 using Melmedex.UI.Toolkit.Interfaces;
 using Melmedex.UI.Toolkit.Interfaces.Drawing;
 using Melmedex.UI.Toolkit.QT.Drawing;
+using Image = Melmedex.UI.Toolkit.QT.Drawing.Image;
 using Melmedex.UI.Toolkit.QT.CustomMarshalers;
 using Point = Melmedex.UI.Toolkit.Drawing.Point;
 

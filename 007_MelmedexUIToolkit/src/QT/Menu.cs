@@ -7,6 +7,7 @@ using Melmedex.UI.Toolkit.QT.CustomMarshalers;
 using Melmedex.UI.Toolkit.Interfaces;
 using Melmedex.UI.Toolkit.Interfaces.Drawing;
 using Melmedex.UI.Toolkit.QT.Drawing;
+using Image = Melmedex.UI.Toolkit.QT.Drawing.Image;
 using Melmedex.Utilities;
 using Melviren_UI_Toolkit = Melmedex.UI.Toolkit.QTC;
 

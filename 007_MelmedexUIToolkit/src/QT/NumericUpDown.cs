@@ -34,7 +34,7 @@ namespace Melmedex.UI.Toolkit.QT
       InitializeControl();
     }
 
-    public HorizontalAlignment Alignment
+    public Melmedex.UI.Toolkit.HorizontalAlignment Alignment
     {
       get
       {

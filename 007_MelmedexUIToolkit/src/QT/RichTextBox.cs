@@ -242,12 +242,12 @@ namespace Melmedex.UI.Toolkit.QT
             }
         }
 
-        public HorizontalAlignment SelectionAlignment
+        public Melmedex.UI.Toolkit.HorizontalAlignment SelectionAlignment
         {
             get
             {
                 CheckDisposed();
-                HorizontalAlignment toReturn;
+                Melmedex.UI.Toolkit.HorizontalAlignment toReturn;
                 QTC.RichTextBox.melviren_qt_RichTextBox_getSelectionAlignment(_pTextBox, out toReturn);
                 return toReturn;
             }

@@ -210,7 +210,7 @@ namespace Melmedex.UI.Toolkit.QT
       {
         // Only the screen position comes from native code. The button is always reported as Left,
         // the local coordinates as 0,0, and the modifiers as none.
-        _callback.OnDoubleClick(new MouseEventArgs(MouseButton.Left, 0, 0, globalX, globalY, Keys.None));
+        _callback.OnDoubleClick(new MouseEventArgs(MouseButton.Left, 0, 0, globalX, globalY, UI.Toolkit.Keys.None));
       }
     }
 

@@ -58,7 +58,7 @@ namespace Melmedex.UI.Toolkit.QT
 			{
 				CheckDisposed();
 				int val = QTC.TextBox.melviren_qt_TextBox_getAlignment(_pTextBox);
-				return (HorizontalAlignment)UI.Toolkit.QT.UtilityFunctions.AlignmentFunctions.ConvertQtHorizontalAlignmentToMelvirenHorizontalAlignment(val);
+				return UI.Toolkit.QT.UtilityFunctions.AlignmentFunctions.ConvertQtHorizontalAlignmentToMelvirenHorizontalAlignment(val);
 			}
 			set
 			{

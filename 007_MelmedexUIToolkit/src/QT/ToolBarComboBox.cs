@@ -182,13 +182,13 @@ namespace Melmedex.UI.Toolkit.QT
 
         #region Private helpers
 
-        protected void OnCurrentSelectionChanged(object sender, EventArgs e)
+        protected void OnCurrentSelectionChanged(object sender, System.EventArgs e)
         {
             if (_callbackObj != null)
                 _callbackObj.OnCurrentSelectionChanged(new ComboBoxSelectionChangedEventArgs(SelectedIndex));
         }
 
-        protected void OnEditTextFinalized(object sender, EventArgs e)
+        protected void OnEditTextFinalized(object sender, System.EventArgs e)
         {
             if (_callbackObj != null)
                 _callbackObj.OnEditTextFinalized(new ComboBoxEditTextFinalizedEventArgs(_combBox.Focused));

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
 
-using Melmedex.UI.Toolkit.Utilities;
 using Melmedex.UI.Toolkit.Interfaces;
 using Melmedex.UI.Toolkit.QT.UtilityFunctions;
 using Melmedex.UI.Toolkit.QTC;

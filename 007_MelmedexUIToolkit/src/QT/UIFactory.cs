@@ -309,7 +309,7 @@ namespace Melmedex.UI.Toolkit.QT
             return new SystemTrayIcon();
         }
 
-        public IDataObject newDataObject()
+        public Interfaces.IDataObject newDataObject()
         {
             return new DataObject();
         }

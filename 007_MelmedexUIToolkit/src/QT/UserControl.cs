@@ -1,6 +1,6 @@
 using System;
 using Melmedex.UI.Toolkit.Interfaces;
-using Melmedex.UI.Toolkit.QTC.UserControl;
+using static Melmedex.UI.Toolkit.QTC.UserControl;
 
 namespace Melmedex.UI.Toolkit.QT
 {

@@ -2,7 +2,7 @@ using System;
 using System.Text.RegularExpressions;
 using Melmedex.UI.Toolkit.Drawing;
 using Melmedex.UI.Toolkit.Interfaces;
-using Melmedex.UI.Toolkit.QTC.WhatsThis;
+using static Melmedex.UI.Toolkit.QTC.WhatsThis;
 
 namespace Melmedex.UI.Toolkit.QT
 {

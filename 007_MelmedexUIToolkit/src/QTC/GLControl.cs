@@ -1,9 +1,9 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.InteropServices;
-using DispObjCFunctions;
+using static Melmedex.UI.Toolkit.QTC.DisposableObject;
 using Melmedex.UI.Toolkit.Base;
-using Win32.SafeHandles;
+using Microsoft.Win32.SafeHandles;
 
 namespace Melmedex.UI.Toolkit.QTC
 {

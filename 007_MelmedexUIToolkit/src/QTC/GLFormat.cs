@@ -1,7 +1,7 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.InteropServices;
-using DispObjCFunctions;
-using Win32.SafeHandles;
+using static Melmedex.UI.Toolkit.QTC.DisposableObject;
+using Microsoft.Win32.SafeHandles;
 
 namespace Melmedex.UI.Toolkit.QTC
 {

@@ -1,10 +1,10 @@
 using Melmedex.UI.Toolkit.Drawing;
 using Melmedex.UI.Toolkit.QTC;
-using DispObjCFunctions;
+using static Melmedex.UI.Toolkit.QTC.DisposableObject;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.InteropServices;
-using Win32.SafeHandles;
+using Microsoft.Win32.SafeHandles;
 
 namespace Melmedex.UI.Toolkit.QTC
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
-using Icon = Melmedex.UI.Toolkit.Drawing.Icon;
+using Icon = Melmedex.UI.Toolkit.QTC.Drawing.Icon;
 
 namespace Melmedex.UI.Toolkit.QTC
 {

@@ -1,7 +1,7 @@
 using Melmedex.UI.Toolkit.Drawing;
 using System;
 using System.Runtime.InteropServices;
-using Icon = Melmedex.UI.Toolkit.Drawing.Icon;
+using Icon = Melmedex.UI.Toolkit.QTC.Drawing.Icon;
 
 namespace Melmedex.UI.Toolkit.QTC
 {

@@ -170,7 +170,7 @@ namespace Melmedex.UI.Toolkit.QTC
         /// <param name="p">The p<see cref="System.IntPtr"/></param>
         /// <returns>The <see cref="Drawing.Size"/></returns>
         [DllImport("Melviren.QT.dll")]
-        public static extern Drawing.Size melviren_qt_TreeNode_getSize(System.IntPtr p);
+        public static extern Toolkit.Drawing.Size melviren_qt_TreeNode_getSize(System.IntPtr p);
 
         /// <summary>
         /// Defines the melviren_qt_TreeNode_addChild

@@ -38,7 +38,7 @@ namespace Melmedex.UI.Toolkit.QTC
         /// Drawing.Rectangle layout must match the native struct exactly.
         /// </summary>
         [DllImport("Melviren.QT.dll")]
-        public static extern void melviren_qt_WebFrame_getBounds(IntPtr p, out Drawing.Rectangle bounds);
+        public static extern void melviren_qt_WebFrame_getBounds(IntPtr p, out Toolkit.Drawing.Rectangle bounds);
 
         [DllImport("Melviren.QT.dll")]
         public static extern IntPtr melviren_qt_WebFrame_getParentQWebFrame(IntPtr p);
@@ -54,7 +54,7 @@ namespace Melmedex.UI.Toolkit.QTC
         public static extern IntPtr melviren_qt_WebFrame_documentElement(IntPtr p);
 
         [DllImport("Melviren.QT.dll")]
-        public static extern void melviren_qt_WebFrame_getContentSize(IntPtr p, out Drawing.Size size);
+        public static extern void melviren_qt_WebFrame_getContentSize(IntPtr p, out Toolkit.Drawing.Size size);
 
         [DllImport("Melviren.QT.dll")]
         public static extern int melviren_qt_WebFrame_getHorizontalScrollBarValue(IntPtr p);
@@ -79,10 +79,10 @@ namespace Melmedex.UI.Toolkit.QTC
         public static extern int melviren_qt_WebFrame_getVerticalScrollBarMaximumValue(IntPtr p);
 
         [DllImport("Melviren.QT.dll")]
-        public static extern void melviren_qt_WebFrame_getHorizontalScrollBarBounds(IntPtr p, out Drawing.Rectangle bounds);
+        public static extern void melviren_qt_WebFrame_getHorizontalScrollBarBounds(IntPtr p, out Toolkit.Drawing.Rectangle bounds);
 
         [DllImport("Melviren.QT.dll")]
-        public static extern void melviren_qt_WebFrame_getVerticalScrollBarBounds(IntPtr p, out Drawing.Rectangle bounds);
+        public static extern void melviren_qt_WebFrame_getVerticalScrollBarBounds(IntPtr p, out Toolkit.Drawing.Rectangle bounds);
 
         /// <summary>
         /// The selector is passed as a null-terminated UTF-16 string, and the result is a single
@@ -99,7 +99,7 @@ namespace Melmedex.UI.Toolkit.QTC
         /// expects.
         /// </summary>
         [DllImport("Melviren.QT.dll")]
-        public static extern System.IntPtr melviren_qt_WebFrame_doHitTest(System.IntPtr p, Drawing.Point pt);
+        public static extern System.IntPtr melviren_qt_WebFrame_doHitTest(System.IntPtr p, Toolkit.Drawing.Point pt);
 
         /// <summary>
         /// The script is passed as UTF-16 text, and this call returns no result.

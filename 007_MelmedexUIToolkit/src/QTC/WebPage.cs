@@ -43,7 +43,7 @@ namespace Melmedex.UI.Toolkit.QTC
         public static extern void melviren_qt_WebPage_setObjectCacheEnabled(IntPtr p, [MarshalAs(UnmanagedType.I1)] bool value);
 
         [DllImport("Melviren.QT.dll")]
-        public static extern IntPtr melviren_qt_WebPage_getQWebFrameAtPoint(IntPtr p, Drawing.Point pt);
+        public static extern IntPtr melviren_qt_WebPage_getQWebFrameAtPoint(IntPtr p, Toolkit.Drawing.Point pt);
 
         /// <summary>
         /// Callback delegates use Cdecl so they match the native caller. Whoever registers a
@@ -51,7 +51,7 @@ namespace Melmedex.UI.Toolkit.QTC
         /// collector can free the thunk.
         /// </summary>
         [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-        public delegate void melviren_qt_WebPage_geometryChangeRequestedEvent(Drawing.Rectangle bounds);
+        public delegate void melviren_qt_WebPage_geometryChangeRequestedEvent(Toolkit.Drawing.Rectangle bounds);
         [DllImport("Melviren.QT.dll")]
         public static extern void melviren_qt_WebPage_setGeometryChangeRequestedCallback(IntPtr p, [MarshalAs(UnmanagedType.FunctionPtr)] melviren_qt_WebPage_geometryChangeRequestedEvent del);
 

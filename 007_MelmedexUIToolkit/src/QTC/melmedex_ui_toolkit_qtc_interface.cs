@@ -1,4 +1,3 @@
-using Melmedex.UI.Toolkit.Base.Interop;
 using System;
 using System.Runtime.InteropServices;
 using Geom = Melmedex.UI.Toolkit.Drawing;

@@ -292,11 +292,11 @@ namespace Melmedex.UI.Toolkit.SWF.UtilityFunctions
                     return ScrollBarScrollEventType.LargeIncrement;
                 case swf.ScrollEventType.ThumbPosition:
                 case swf.ScrollEventType.ThumbTrack:
-                    return ScrollBarScrollEventType.ThumbPosition;
+                    return ScrollBarScrollEventType.Thumb;
                 case swf.ScrollEventType.First:
-                    return ScrollBarScrollEventType.First;
+                    return ScrollBarScrollEventType.Minimum;
                 case swf.ScrollEventType.Last:
-                    return ScrollBarScrollEventType.Last;
+                    return ScrollBarScrollEventType.Maximum;
                 // EndScroll has no case, so an end-of-scroll event makes this method throw.
                 default:
                     throw new System.ArgumentException("Uknown ScrollBarScrollEventType");

@@ -40,7 +40,7 @@ namespace Melmedex.UI.Toolkit.SWF.UtilityFunctions
             switch (button)
             {
                 case swf.MouseButtons.None:
-                    result = MouseButton.None;
+                    result = MouseButton.NoButton;
                     break;
                 case swf.MouseButtons.Left:
                     result = MouseButton.Left;
@@ -58,7 +58,7 @@ namespace Melmedex.UI.Toolkit.SWF.UtilityFunctions
                     result = MouseButton.XButton2;
                     break;
                 default:
-                    result = MouseButton.None;
+                    result = MouseButton.NoButton;
                     break;
             }
 

@@ -41,7 +41,7 @@ namespace Melmedex.UI.Toolkit.SWF.UtilityFunctions
 
             // Only the ALT-alone modifier gets this mapping, to the framework Menu key plus the
             // key by name; other values convert by their full name.
-            if (modifier == (int)Keys.ALT)
+            if (modifier == (int)Keys.Alt)
             {
                 return System.Windows.Forms.Keys.Menu | (System.Windows.Forms.Keys)Enum.Parse
                     (typeof(System.Windows.Forms.Keys), key.ToString(), false);
@@ -63,19 +63,19 @@ namespace Melmedex.UI.Toolkit.SWF.UtilityFunctions
                 case System.Windows.Forms.Keys.Menu:
                 case System.Windows.Forms.Keys.LMenu:
                 case System.Windows.Forms.Keys.RMenu:
-                    return Keys.ALT | (Keys)Enum.Parse(typeof(Keys),
+                    return Keys.Alt | (Keys)Enum.Parse(typeof(Keys),
                         modifier.ToString(), false);
                 case System.Windows.Forms.Keys.LControlKey:
                 case System.Windows.Forms.Keys.RControlKey:
-                    return Keys.CTRL | (Keys)Enum.Parse(typeof(Keys),
+                    return Keys.Control | (Keys)Enum.Parse(typeof(Keys),
                         modifier.ToString(), false);
                 case System.Windows.Forms.Keys.LShiftKey:
                 case System.Windows.Forms.Keys.RShiftKey:
-                    return Keys.SHIFT | (Keys)Enum.Parse(typeof(Keys),
+                    return Keys.Shift | (Keys)Enum.Parse(typeof(Keys),
                         modifier.ToString(), false);
                 case System.Windows.Forms.Keys.LWin:
                 case System.Windows.Forms.Keys.RWin:
-                    return Keys.WIN | (Keys)Enum.Parse(typeof(Keys),
+                    return Keys.MetaKey | (Keys)Enum.Parse(typeof(Keys),
                         modifier.ToString(), false);
             }
             

@@ -23,7 +23,7 @@ namespace Melmedex.UI.Toolkit.Drawing
         public Font(string familyName, float pointSize)
         {
             // The Tag on the back-end font points back to this wrapper, tying the two together.
-            _font = UIFactory.newFont(familyName, pointSize, FontStyle.Regular);
+            _font = UIFactory.newFont(familyName, pointSize, FontStyle.Normal);
             _font.Tag = this;
         }
 
@@ -114,7 +114,7 @@ namespace Melmedex.UI.Toolkit.Drawing
             {
                 // The style is rebuilt from the four flags each time it is read, starting from
                 // Regular and adding each set flag.
-                FontStyle style = FontStyle.Regular;
+                FontStyle style = FontStyle.Normal;
 
                 if (Bold)
                     style |= FontStyle.Bold;

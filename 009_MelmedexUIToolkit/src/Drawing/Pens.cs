@@ -1048,7 +1048,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 				{
 					// The new pen is stored before it is returned, so the next read finds it
 					// cached instead of building a second one.
-					_aliceblue = new Pen(Palette.AliceBlue);
+					_aliceblue = new Pen(Utilities.Palette.AliceBlue);
 				}
 
 				// Callers share this instance. It belongs to this class and is released only
@@ -1069,7 +1069,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_antiquewhite == null)
 	            {
-	                _antiquewhite = new Pen(Palette.AntiqueWhite);
+	                _antiquewhite = new Pen(Utilities.Palette.AntiqueWhite);
 	            }
 
 	            return _antiquewhite;
@@ -1085,7 +1085,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_aqua == null)
 	            {
-	                _aqua = new Pen(Palette.Aqua);
+	                _aqua = new Pen(Utilities.Palette.Aqua);
 	            }
 
 	            return _aqua;
@@ -1101,7 +1101,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_aquamarine == null)
 	            {
-	                _aquamarine = new Pen(Palette.Aquamarine);
+	                _aquamarine = new Pen(Utilities.Palette.Aquamarine);
 	            }
 
 	            return _aquamarine;
@@ -1117,7 +1117,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_azure == null)
 	            {
-	                _azure = new Pen(Palette.Azure);
+	                _azure = new Pen(Utilities.Palette.Azure);
 	            }
 
 	            return _azure;
@@ -1133,7 +1133,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_beige == null)
 	            {
-	                _beige = new Pen(Palette.Beige);
+	                _beige = new Pen(Utilities.Palette.Beige);
 	            }
 
 	            return _beige;
@@ -1149,7 +1149,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_bisque == null)
 	            {
-	                _bisque = new Pen(Palette.Bisque);
+	                _bisque = new Pen(Utilities.Palette.Bisque);
 	            }
 
 	            return _bisque;
@@ -1165,7 +1165,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_black == null)
 	            {
-	                _black = new Pen(Palette.Black);
+	                _black = new Pen(Utilities.Palette.Black);
 	            }
 
 	            return _black;
@@ -1181,7 +1181,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_blanchedalmond == null)
 	            {
-	                _blanchedalmond = new Pen(Palette.BlanchedAlmond);
+	                _blanchedalmond = new Pen(Utilities.Palette.BlanchedAlmond);
 	            }
 
 	            return _blanchedalmond;
@@ -1197,7 +1197,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_blue == null)
 	            {
-	                _blue = new Pen(Palette.Blue);
+	                _blue = new Pen(Utilities.Palette.Blue);
 	            }
 
 	            return _blue;
@@ -1213,7 +1213,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_blueviolet == null)
 	            {
-	                _blueviolet = new Pen(Palette.BlueViolet);
+	                _blueviolet = new Pen(Utilities.Palette.BlueViolet);
 	            }
 
 	            return _blueviolet;
@@ -1229,7 +1229,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_brown == null)
 	            {
-	                _brown = new Pen(Palette.Brown);
+	                _brown = new Pen(Utilities.Palette.Brown);
 	            }
 
 	            return _brown;
@@ -1245,7 +1245,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_burlywood == null)
 	            {
-	                _burlywood = new Pen(Palette.BurlyWood);
+	                _burlywood = new Pen(Utilities.Palette.BurlyWood);
 	            }
 
 	            return _burlywood;
@@ -1261,7 +1261,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_cadetblue == null)
 	            {
-	                _cadetblue = new Pen(Palette.CadetBlue);
+	                _cadetblue = new Pen(Utilities.Palette.CadetBlue);
 	            }
 
 	            return _cadetblue;
@@ -1277,7 +1277,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_chartreuse == null)
 	            {
-	                _chartreuse = new Pen(Palette.Chartreuse);
+	                _chartreuse = new Pen(Utilities.Palette.Chartreuse);
 	            }
 
 	            return _chartreuse;
@@ -1293,7 +1293,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_chocolate == null)
 	            {
-	                _chocolate = new Pen(Palette.Chocolate);
+	                _chocolate = new Pen(Utilities.Palette.Chocolate);
 	            }
 
 	            return _chocolate;
@@ -1309,7 +1309,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_coral == null)
 	            {
-	                _coral = new Pen(Palette.Coral);
+	                _coral = new Pen(Utilities.Palette.Coral);
 	            }
 
 	            return _coral;
@@ -1325,7 +1325,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_cornflowerblue == null)
 	            {
-	                _cornflowerblue = new Pen(Palette.CornflowerBlue);
+	                _cornflowerblue = new Pen(Utilities.Palette.CornflowerBlue);
 	            }
 
 	            return _cornflowerblue;
@@ -1341,7 +1341,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_cornsilk == null)
 	            {
-	                _cornsilk = new Pen(Palette.Cornsilk);
+	                _cornsilk = new Pen(Utilities.Palette.Cornsilk);
 	            }
 
 	            return _cornsilk;
@@ -1357,7 +1357,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_crimson == null)
 	            {
-	                _crimson = new Pen(Palette.Crimson);
+	                _crimson = new Pen(Utilities.Palette.Crimson);
 	            }
 
 	            return _crimson;
@@ -1373,7 +1373,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_cyan == null)
 	            {
-	                _cyan = new Pen(Palette.Cyan);
+	                _cyan = new Pen(Utilities.Palette.Cyan);
 	            }
 
 	            return _cyan;
@@ -1389,7 +1389,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_darkblue == null)
 	            {
-	                _darkblue = new Pen(Palette.DarkBlue);
+	                _darkblue = new Pen(Utilities.Palette.DarkBlue);
 	            }
 
 	            return _darkblue;
@@ -1405,7 +1405,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_darkcyan == null)
 	            {
-	                _darkcyan = new Pen(Palette.DarkCyan);
+	                _darkcyan = new Pen(Utilities.Palette.DarkCyan);
 	            }
 
 	            return _darkcyan;
@@ -1421,7 +1421,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_darkgoldenrod == null)
 	            {
-	                _darkgoldenrod = new Pen(Palette.DarkGoldenrod);
+	                _darkgoldenrod = new Pen(Utilities.Palette.DarkGoldenrod);
 	            }
 
 	            return _darkgoldenrod;
@@ -1437,7 +1437,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_darkgray == null)
 	            {
-	                _darkgray = new Pen(Palette.DarkGray);
+	                _darkgray = new Pen(Utilities.Palette.DarkGray);
 	            }
 
 	            return _darkgray;
@@ -1453,7 +1453,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_darkgreen == null)
 	            {
-	                _darkgreen = new Pen(Palette.DarkGreen);
+	                _darkgreen = new Pen(Utilities.Palette.DarkGreen);
 	            }
 
 	            return _darkgreen;
@@ -1469,7 +1469,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_darkkhaki == null)
 	            {
-	                _darkkhaki = new Pen(Palette.DarkKhaki);
+	                _darkkhaki = new Pen(Utilities.Palette.DarkKhaki);
 	            }
 
 	            return _darkkhaki;
@@ -1485,7 +1485,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_darkmagenta == null)
 	            {
-	                _darkmagenta = new Pen(Palette.DarkMagenta);
+	                _darkmagenta = new Pen(Utilities.Palette.DarkMagenta);
 	            }
 
 	            return _darkmagenta;
@@ -1501,7 +1501,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_darkolivegreen == null)
 	            {
-	                _darkolivegreen = new Pen(Palette.DarkOliveGreen);
+	                _darkolivegreen = new Pen(Utilities.Palette.DarkOliveGreen);
 	            }
 
 	            return _darkolivegreen;
@@ -1517,7 +1517,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_darkorange == null)
 	            {
-	                _darkorange = new Pen(Palette.DarkOrange);
+	                _darkorange = new Pen(Utilities.Palette.DarkOrange);
 	            }
 
 	            return _darkorange;
@@ -1533,7 +1533,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_darkorchid == null)
 	            {
-	                _darkorchid = new Pen(Palette.DarkOrchid);
+	                _darkorchid = new Pen(Utilities.Palette.DarkOrchid);
 	            }
 
 	            return _darkorchid;
@@ -1549,7 +1549,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_darkred == null)
 	            {
-	                _darkred = new Pen(Palette.DarkRed);
+	                _darkred = new Pen(Utilities.Palette.DarkRed);
 	            }
 
 	            return _darkred;
@@ -1565,7 +1565,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_darksalmon == null)
 	            {
-	                _darksalmon = new Pen(Palette.DarkSalmon);
+	                _darksalmon = new Pen(Utilities.Palette.DarkSalmon);
 	            }
 
 	            return _darksalmon;
@@ -1581,7 +1581,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_darkseagreen == null)
 	            {
-	                _darkseagreen = new Pen(Palette.DarkSeaGreen);
+	                _darkseagreen = new Pen(Utilities.Palette.DarkSeaGreen);
 	            }
 
 	            return _darkseagreen;
@@ -1597,7 +1597,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_darkslateblue == null)
 	            {
-	                _darkslateblue = new Pen(Palette.DarkSlateBlue);
+	                _darkslateblue = new Pen(Utilities.Palette.DarkSlateBlue);
 	            }
 
 	            return _darkslateblue;
@@ -1613,7 +1613,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_darkslategray == null)
 	            {
-	                _darkslategray = new Pen(Palette.DarkSlateGray);
+	                _darkslategray = new Pen(Utilities.Palette.DarkSlateGray);
 	            }
 
 	            return _darkslategray;
@@ -1629,7 +1629,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_darkturquoise == null)
 	            {
-	                _darkturquoise = new Pen(Palette.DarkTurquoise);
+	                _darkturquoise = new Pen(Utilities.Palette.DarkTurquoise);
 	            }
 
 	            return _darkturquoise;
@@ -1645,7 +1645,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_darkviolet == null)
 	            {
-	                _darkviolet = new Pen(Palette.DarkViolet);
+	                _darkviolet = new Pen(Utilities.Palette.DarkViolet);
 	            }
 
 	            return _darkviolet;
@@ -1661,7 +1661,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_deeppink == null)
 	            {
-	                _deeppink = new Pen(Palette.DeepPink);
+	                _deeppink = new Pen(Utilities.Palette.DeepPink);
 	            }
 
 	            return _deeppink;
@@ -1677,7 +1677,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_deepskyblue == null)
 	            {
-	                _deepskyblue = new Pen(Palette.DeepSkyBlue);
+	                _deepskyblue = new Pen(Utilities.Palette.DeepSkyBlue);
 	            }
 
 	            return _deepskyblue;
@@ -1693,7 +1693,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_dimgray == null)
 	            {
-	                _dimgray = new Pen(Palette.DimGray);
+	                _dimgray = new Pen(Utilities.Palette.DimGray);
 	            }
 
 	            return _dimgray;
@@ -1709,7 +1709,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_dodgerblue == null)
 	            {
-	                _dodgerblue = new Pen(Palette.DodgerBlue);
+	                _dodgerblue = new Pen(Utilities.Palette.DodgerBlue);
 	            }
 
 	            return _dodgerblue;
@@ -1725,7 +1725,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_firebrick == null)
 	            {
-	                _firebrick = new Pen(Palette.Firebrick);
+	                _firebrick = new Pen(Utilities.Palette.Firebrick);
 	            }
 
 	            return _firebrick;
@@ -1741,7 +1741,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_floralwhite == null)
 	            {
-	                _floralwhite = new Pen(Palette.FloralWhite);
+	                _floralwhite = new Pen(Utilities.Palette.FloralWhite);
 	            }
 
 	            return _floralwhite;
@@ -1757,7 +1757,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_forestgreen == null)
 	            {
-	                _forestgreen = new Pen(Palette.ForestGreen);
+	                _forestgreen = new Pen(Utilities.Palette.ForestGreen);
 	            }
 
 	            return _forestgreen;
@@ -1773,7 +1773,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_fuchsia == null)
 	            {
-	                _fuchsia = new Pen(Palette.Fuchsia);
+	                _fuchsia = new Pen(Utilities.Palette.Fuchsia);
 	            }
 
 	            return _fuchsia;
@@ -1789,7 +1789,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_gainsboro == null)
 	            {
-	                _gainsboro = new Pen(Palette.Gainsboro);
+	                _gainsboro = new Pen(Utilities.Palette.Gainsboro);
 	            }
 
 	            return _gainsboro;
@@ -1805,7 +1805,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_ghostwhite == null)
 	            {
-	                _ghostwhite = new Pen(Palette.GhostWhite);
+	                _ghostwhite = new Pen(Utilities.Palette.GhostWhite);
 	            }
 
 	            return _ghostwhite;
@@ -1821,7 +1821,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_gold == null)
 	            {
-	                _gold = new Pen(Palette.Gold);
+	                _gold = new Pen(Utilities.Palette.Gold);
 	            }
 
 	            return _gold;
@@ -1837,7 +1837,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_goldenrod == null)
 	            {
-	                _goldenrod = new Pen(Palette.Goldenrod);
+	                _goldenrod = new Pen(Utilities.Palette.Goldenrod);
 	            }
 
 	            return _goldenrod;
@@ -1853,7 +1853,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_gray == null)
 	            {
-	                _gray = new Pen(Palette.Gray);
+	                _gray = new Pen(Utilities.Palette.Gray);
 	            }
 
 	            return _gray;
@@ -1869,7 +1869,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_green == null)
 	            {
-	                _green = new Pen(Palette.Green);
+	                _green = new Pen(Utilities.Palette.Green);
 	            }
 
 	            return _green;
@@ -1885,7 +1885,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_greenyellow == null)
 	            {
-	                _greenyellow = new Pen(Palette.GreenYellow);
+	                _greenyellow = new Pen(Utilities.Palette.GreenYellow);
 	            }
 
 	            return _greenyellow;
@@ -1901,7 +1901,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_honeydew == null)
 	            {
-	                _honeydew = new Pen(Palette.Honeydew);
+	                _honeydew = new Pen(Utilities.Palette.Honeydew);
 	            }
 
 	            return _honeydew;
@@ -1917,7 +1917,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_hotpink == null)
 	            {
-	                _hotpink = new Pen(Palette.HotPink);
+	                _hotpink = new Pen(Utilities.Palette.HotPink);
 	            }
 
 	            return _hotpink;
@@ -1933,7 +1933,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_indianred == null)
 	            {
-	                _indianred = new Pen(Palette.IndianRed);
+	                _indianred = new Pen(Utilities.Palette.IndianRed);
 	            }
 
 	            return _indianred;
@@ -1949,7 +1949,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_indigo == null)
 	            {
-	                _indigo = new Pen(Palette.Indigo);
+	                _indigo = new Pen(Utilities.Palette.Indigo);
 	            }
 
 	            return _indigo;
@@ -1965,7 +1965,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_ivory == null)
 	            {
-	                _ivory = new Pen(Palette.Ivory);
+	                _ivory = new Pen(Utilities.Palette.Ivory);
 	            }
 
 	            return _ivory;
@@ -1981,7 +1981,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_khaki == null)
 	            {
-	                _khaki = new Pen(Palette.Khaki);
+	                _khaki = new Pen(Utilities.Palette.Khaki);
 	            }
 
 	            return _khaki;
@@ -1997,7 +1997,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_lavender == null)
 	            {
-	                _lavender = new Pen(Palette.Lavender);
+	                _lavender = new Pen(Utilities.Palette.Lavender);
 	            }
 
 	            return _lavender;
@@ -2013,7 +2013,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_lavenderblush == null)
 	            {
-	                _lavenderblush = new Pen(Palette.LavenderBlush);
+	                _lavenderblush = new Pen(Utilities.Palette.LavenderBlush);
 	            }
 
 	            return _lavenderblush;
@@ -2029,7 +2029,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_lawngreen == null)
 	            {
-	                _lawngreen = new Pen(Palette.LawnGreen);
+	                _lawngreen = new Pen(Utilities.Palette.LawnGreen);
 	            }
 
 	            return _lawngreen;
@@ -2045,7 +2045,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_lemonchiffon == null)
 	            {
-	                _lemonchiffon = new Pen(Palette.LemonChiffon);
+	                _lemonchiffon = new Pen(Utilities.Palette.LemonChiffon);
 	            }
 
 	            return _lemonchiffon;
@@ -2061,7 +2061,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_lightblue == null)
 	            {
-	                _lightblue = new Pen(Palette.LightBlue);
+	                _lightblue = new Pen(Utilities.Palette.LightBlue);
 	            }
 
 	            return _lightblue;
@@ -2077,7 +2077,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_lightcoral == null)
 	            {
-	                _lightcoral = new Pen(Palette.LightCoral);
+	                _lightcoral = new Pen(Utilities.Palette.LightCoral);
 	            }
 
 	            return _lightcoral;
@@ -2093,7 +2093,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_lightcyan == null)
 	            {
-	                _lightcyan = new Pen(Palette.LightCyan);
+	                _lightcyan = new Pen(Utilities.Palette.LightCyan);
 	            }
 
 	            return _lightcyan;
@@ -2109,7 +2109,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_lightgoldenrodyellow == null)
 	            {
-	                _lightgoldenrodyellow = new Pen(Palette.LightGoldenrodYellow);
+	                _lightgoldenrodyellow = new Pen(Utilities.Palette.LightGoldenrodYellow);
 	            }
 
 	            return _lightgoldenrodyellow;
@@ -2125,7 +2125,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_lightgray == null)
 	            {
-	                _lightgray = new Pen(Palette.LightGray);
+	                _lightgray = new Pen(Utilities.Palette.LightGray);
 	            }
 
 	            return _lightgray;
@@ -2141,7 +2141,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_lightgreen == null)
 	            {
-	                _lightgreen = new Pen(Palette.LightGreen);
+	                _lightgreen = new Pen(Utilities.Palette.LightGreen);
 	            }
 
 	            return _lightgreen;
@@ -2157,7 +2157,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_lightpink == null)
 	            {
-	                _lightpink = new Pen(Palette.LightPink);
+	                _lightpink = new Pen(Utilities.Palette.LightPink);
 	            }
 
 	            return _lightpink;
@@ -2173,7 +2173,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_lightsalmon == null)
 	            {
-	                _lightsalmon = new Pen(Palette.LightSalmon);
+	                _lightsalmon = new Pen(Utilities.Palette.LightSalmon);
 	            }
 
 	            return _lightsalmon;
@@ -2189,7 +2189,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_lightseagreen == null)
 	            {
-	                _lightseagreen = new Pen(Palette.LightSeaGreen);
+	                _lightseagreen = new Pen(Utilities.Palette.LightSeaGreen);
 	            }
 
 	            return _lightseagreen;
@@ -2205,7 +2205,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_lightskyblue == null)
 	            {
-	                _lightskyblue = new Pen(Palette.LightSkyBlue);
+	                _lightskyblue = new Pen(Utilities.Palette.LightSkyBlue);
 	            }
 
 	            return _lightskyblue;
@@ -2221,7 +2221,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_lightslategray == null)
 	            {
-	                _lightslategray = new Pen(Palette.LightSlateGray);
+	                _lightslategray = new Pen(Utilities.Palette.LightSlateGray);
 	            }
 
 	            return _lightslategray;
@@ -2237,7 +2237,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_lightsteelblue == null)
 	            {
-	                _lightsteelblue = new Pen(Palette.LightSteelBlue);
+	                _lightsteelblue = new Pen(Utilities.Palette.LightSteelBlue);
 	            }
 
 	            return _lightsteelblue;
@@ -2253,7 +2253,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_lightyellow == null)
 	            {
-	                _lightyellow = new Pen(Palette.LightYellow);
+	                _lightyellow = new Pen(Utilities.Palette.LightYellow);
 	            }
 
 	            return _lightyellow;
@@ -2269,7 +2269,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_lime == null)
 	            {
-	                _lime = new Pen(Palette.Lime);
+	                _lime = new Pen(Utilities.Palette.Lime);
 	            }
 
 	            return _lime;
@@ -2285,7 +2285,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_limegreen == null)
 	            {
-	                _limegreen = new Pen(Palette.LimeGreen);
+	                _limegreen = new Pen(Utilities.Palette.LimeGreen);
 	            }
 
 	            return _limegreen;
@@ -2301,7 +2301,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_linen == null)
 	            {
-	                _linen = new Pen(Palette.Linen);
+	                _linen = new Pen(Utilities.Palette.Linen);
 	            }
 
 	            return _linen;
@@ -2317,7 +2317,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_magenta == null)
 	            {
-	                _magenta = new Pen(Palette.Magenta);
+	                _magenta = new Pen(Utilities.Palette.Magenta);
 	            }
 
 	            return _magenta;
@@ -2333,7 +2333,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_maroon == null)
 	            {
-	                _maroon = new Pen(Palette.Maroon);
+	                _maroon = new Pen(Utilities.Palette.Maroon);
 	            }
 
 	            return _maroon;
@@ -2349,7 +2349,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_mediumaquamarine == null)
 	            {
-	                _mediumaquamarine = new Pen(Palette.MediumAquamarine);
+	                _mediumaquamarine = new Pen(Utilities.Palette.MediumAquamarine);
 	            }
 
 	            return _mediumaquamarine;
@@ -2365,7 +2365,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_mediumblue == null)
 	            {
-	                _mediumblue = new Pen(Palette.MediumBlue);
+	                _mediumblue = new Pen(Utilities.Palette.MediumBlue);
 	            }
 
 	            return _mediumblue;
@@ -2381,7 +2381,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_mediumorchid == null)
 	            {
-	                _mediumorchid = new Pen(Palette.MediumOrchid);
+	                _mediumorchid = new Pen(Utilities.Palette.MediumOrchid);
 	            }
 
 	            return _mediumorchid;
@@ -2397,7 +2397,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_mediumpurple == null)
 	            {
-	                _mediumpurple = new Pen(Palette.MediumPurple);
+	                _mediumpurple = new Pen(Utilities.Palette.MediumPurple);
 	            }
 
 	            return _mediumpurple;
@@ -2413,7 +2413,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_mediumseagreen == null)
 	            {
-	                _mediumseagreen = new Pen(Palette.MediumSeaGreen);
+	                _mediumseagreen = new Pen(Utilities.Palette.MediumSeaGreen);
 	            }
 
 	            return _mediumseagreen;
@@ -2429,7 +2429,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_mediumslateblue == null)
 	            {
-	                _mediumslateblue = new Pen(Palette.MediumSlateBlue);
+	                _mediumslateblue = new Pen(Utilities.Palette.MediumSlateBlue);
 	            }
 
 	            return _mediumslateblue;
@@ -2445,7 +2445,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_mediumspringgreen == null)
 	            {
-	                _mediumspringgreen = new Pen(Palette.MediumSpringGreen);
+	                _mediumspringgreen = new Pen(Utilities.Palette.MediumSpringGreen);
 	            }
 
 	            return _mediumspringgreen;
@@ -2461,7 +2461,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_mediumturquoise == null)
 	            {
-	                _mediumturquoise = new Pen(Palette.MediumTurquoise);
+	                _mediumturquoise = new Pen(Utilities.Palette.MediumTurquoise);
 	            }
 
 	            return _mediumturquoise;
@@ -2477,7 +2477,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_mediumvioletred == null)
 	            {
-	                _mediumvioletred = new Pen(Palette.MediumVioletRed);
+	                _mediumvioletred = new Pen(Utilities.Palette.MediumVioletRed);
 	            }
 
 	            return _mediumvioletred;
@@ -2493,7 +2493,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_midnightblue == null)
 	            {
-	                _midnightblue = new Pen(Palette.MidnightBlue);
+	                _midnightblue = new Pen(Utilities.Palette.MidnightBlue);
 	            }
 
 	            return _midnightblue;
@@ -2509,7 +2509,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_mintcream == null)
 	            {
-	                _mintcream = new Pen(Palette.MintCream);
+	                _mintcream = new Pen(Utilities.Palette.MintCream);
 	            }
 
 	            return _mintcream;
@@ -2525,7 +2525,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_mistyrose == null)
 	            {
-	                _mistyrose = new Pen(Palette.MistyRose);
+	                _mistyrose = new Pen(Utilities.Palette.MistyRose);
 	            }
 
 	            return _mistyrose;
@@ -2541,7 +2541,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_moccasin == null)
 	            {
-	                _moccasin = new Pen(Palette.Moccasin);
+	                _moccasin = new Pen(Utilities.Palette.Moccasin);
 	            }
 
 	            return _moccasin;
@@ -2557,7 +2557,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_navajowhite == null)
 	            {
-	                _navajowhite = new Pen(Palette.NavajoWhite);
+	                _navajowhite = new Pen(Utilities.Palette.NavajoWhite);
 	            }
 
 	            return _navajowhite;
@@ -2573,7 +2573,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_navy == null)
 	            {
-	                _navy = new Pen(Palette.Navy);
+	                _navy = new Pen(Utilities.Palette.Navy);
 	            }
 
 	            return _navy;
@@ -2589,7 +2589,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_oldlace == null)
 	            {
-	                _oldlace = new Pen(Palette.OldLace);
+	                _oldlace = new Pen(Utilities.Palette.OldLace);
 	            }
 
 	            return _oldlace;
@@ -2605,7 +2605,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_olive == null)
 	            {
-	                _olive = new Pen(Palette.Olive);
+	                _olive = new Pen(Utilities.Palette.Olive);
 	            }
 
 	            return _olive;
@@ -2621,7 +2621,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_olivedrab == null)
 	            {
-	                _olivedrab = new Pen(Palette.OliveDrab);
+	                _olivedrab = new Pen(Utilities.Palette.OliveDrab);
 	            }
 
 	            return _olivedrab;
@@ -2637,7 +2637,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_orange == null)
 	            {
-	                _orange = new Pen(Palette.Orange);
+	                _orange = new Pen(Utilities.Palette.Orange);
 	            }
 
 	            return _orange;
@@ -2653,7 +2653,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_orangered == null)
 	            {
-	                _orangered = new Pen(Palette.OrangeRed);
+	                _orangered = new Pen(Utilities.Palette.OrangeRed);
 	            }
 
 	            return _orangered;
@@ -2669,7 +2669,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_orchid == null)
 	            {
-	                _orchid = new Pen(Palette.Orchid);
+	                _orchid = new Pen(Utilities.Palette.Orchid);
 	            }
 
 	            return _orchid;
@@ -2685,7 +2685,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_palegoldenrod == null)
 	            {
-	                _palegoldenrod = new Pen(Palette.PaleGoldenrod);
+	                _palegoldenrod = new Pen(Utilities.Palette.PaleGoldenrod);
 	            }
 
 	            return _palegoldenrod;
@@ -2701,7 +2701,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_palegreen == null)
 	            {
-	                _palegreen = new Pen(Palette.PaleGreen);
+	                _palegreen = new Pen(Utilities.Palette.PaleGreen);
 	            }
 
 	            return _palegreen;
@@ -2717,7 +2717,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_paleturquoise == null)
 	            {
-	                _paleturquoise = new Pen(Palette.PaleTurquoise);
+	                _paleturquoise = new Pen(Utilities.Palette.PaleTurquoise);
 	            }
 
 	            return _paleturquoise;
@@ -2733,7 +2733,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_palevioletred == null)
 	            {
-	                _palevioletred = new Pen(Palette.PaleVioletRed);
+	                _palevioletred = new Pen(Utilities.Palette.PaleVioletRed);
 	            }
 
 	            return _palevioletred;
@@ -2749,7 +2749,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_papayawhip == null)
 	            {
-	                _papayawhip = new Pen(Palette.PapayaWhip);
+	                _papayawhip = new Pen(Utilities.Palette.PapayaWhip);
 	            }
 
 	            return _papayawhip;
@@ -2765,7 +2765,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_peachpuff == null)
 	            {
-	                _peachpuff = new Pen(Palette.PeachPuff);
+	                _peachpuff = new Pen(Utilities.Palette.PeachPuff);
 	            }
 
 	            return _peachpuff;
@@ -2781,7 +2781,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_peru == null)
 	            {
-	                _peru = new Pen(Palette.Peru);
+	                _peru = new Pen(Utilities.Palette.Peru);
 	            }
 
 	            return _peru;
@@ -2797,7 +2797,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_pink == null)
 	            {
-	                _pink = new Pen(Palette.Pink);
+	                _pink = new Pen(Utilities.Palette.Pink);
 	            }
 
 	            return _pink;
@@ -2813,7 +2813,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_plum == null)
 	            {
-	                _plum = new Pen(Palette.Plum);
+	                _plum = new Pen(Utilities.Palette.Plum);
 	            }
 
 	            return _plum;
@@ -2829,7 +2829,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_powderblue == null)
 	            {
-	                _powderblue = new Pen(Palette.PowderBlue);
+	                _powderblue = new Pen(Utilities.Palette.PowderBlue);
 	            }
 
 	            return _powderblue;
@@ -2845,7 +2845,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_purple == null)
 	            {
-	                _purple = new Pen(Palette.Purple);
+	                _purple = new Pen(Utilities.Palette.Purple);
 	            }
 
 	            return _purple;
@@ -2861,7 +2861,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_red == null)
 	            {
-	                _red = new Pen(Palette.Red);
+	                _red = new Pen(Utilities.Palette.Red);
 	            }
 
 	            return _red;
@@ -2877,7 +2877,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_rosybrown == null)
 	            {
-	                _rosybrown = new Pen(Palette.RosyBrown);
+	                _rosybrown = new Pen(Utilities.Palette.RosyBrown);
 	            }
 
 	            return _rosybrown;
@@ -2893,7 +2893,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_royalblue == null)
 	            {
-	                _royalblue = new Pen(Palette.RoyalBlue);
+	                _royalblue = new Pen(Utilities.Palette.RoyalBlue);
 	            }
 
 	            return _royalblue;
@@ -2909,7 +2909,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_saddlebrown == null)
 	            {
-	                _saddlebrown = new Pen(Palette.SaddleBrown);
+	                _saddlebrown = new Pen(Utilities.Palette.SaddleBrown);
 	            }
 
 	            return _saddlebrown;
@@ -2925,7 +2925,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_salmon == null)
 	            {
-	                _salmon = new Pen(Palette.Salmon);
+	                _salmon = new Pen(Utilities.Palette.Salmon);
 	            }
 
 	            return _salmon;
@@ -2941,7 +2941,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_sandybrown == null)
 	            {
-	                _sandybrown = new Pen(Palette.SandyBrown);
+	                _sandybrown = new Pen(Utilities.Palette.SandyBrown);
 	            }
 
 	            return _sandybrown;
@@ -2957,7 +2957,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_seagreen == null)
 	            {
-	                _seagreen = new Pen(Palette.SeaGreen);
+	                _seagreen = new Pen(Utilities.Palette.SeaGreen);
 	            }
 
 	            return _seagreen;
@@ -2973,7 +2973,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_seashell == null)
 	            {
-	                _seashell = new Pen(Palette.SeaShell);
+	                _seashell = new Pen(Utilities.Palette.SeaShell);
 	            }
 
 	            return _seashell;
@@ -2989,7 +2989,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_sienna == null)
 	            {
-	                _sienna = new Pen(Palette.Sienna);
+	                _sienna = new Pen(Utilities.Palette.Sienna);
 	            }
 
 	            return _sienna;
@@ -3005,7 +3005,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_silver == null)
 	            {
-	                _silver = new Pen(Palette.Silver);
+	                _silver = new Pen(Utilities.Palette.Silver);
 	            }
 
 	            return _silver;
@@ -3021,7 +3021,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_skyblue == null)
 	            {
-	                _skyblue = new Pen(Palette.SkyBlue);
+	                _skyblue = new Pen(Utilities.Palette.SkyBlue);
 	            }
 
 	            return _skyblue;
@@ -3037,7 +3037,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_slateblue == null)
 	            {
-	                _slateblue = new Pen(Palette.SlateBlue);
+	                _slateblue = new Pen(Utilities.Palette.SlateBlue);
 	            }
 
 	            return _slateblue;
@@ -3053,7 +3053,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_slategray == null)
 	            {
-	                _slategray = new Pen(Palette.SlateGray);
+	                _slategray = new Pen(Utilities.Palette.SlateGray);
 	            }
 
 	            return _slategray;
@@ -3069,7 +3069,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_snow == null)
 	            {
-	                _snow = new Pen(Palette.Snow);
+	                _snow = new Pen(Utilities.Palette.Snow);
 	            }
 
 	            return _snow;
@@ -3085,7 +3085,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_springgreen == null)
 	            {
-	                _springgreen = new Pen(Palette.SpringGreen);
+	                _springgreen = new Pen(Utilities.Palette.SpringGreen);
 	            }
 
 	            return _springgreen;
@@ -3101,7 +3101,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_steelblue == null)
 	            {
-	                _steelblue = new Pen(Palette.SteelBlue);
+	                _steelblue = new Pen(Utilities.Palette.SteelBlue);
 	            }
 
 	            return _steelblue;
@@ -3117,7 +3117,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_tan == null)
 	            {
-	                _tan = new Pen(Palette.Tan);
+	                _tan = new Pen(Utilities.Palette.Tan);
 	            }
 
 	            return _tan;
@@ -3133,7 +3133,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_teal == null)
 	            {
-	                _teal = new Pen(Palette.Teal);
+	                _teal = new Pen(Utilities.Palette.Teal);
 	            }
 
 	            return _teal;
@@ -3149,7 +3149,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_thistle == null)
 	            {
-	                _thistle = new Pen(Palette.Thistle);
+	                _thistle = new Pen(Utilities.Palette.Thistle);
 	            }
 
 	            return _thistle;
@@ -3165,7 +3165,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_tomato == null)
 	            {
-	                _tomato = new Pen(Palette.Tomato);
+	                _tomato = new Pen(Utilities.Palette.Tomato);
 	            }
 
 	            return _tomato;
@@ -3178,14 +3178,14 @@ namespace Melmedex.UI.Toolkit.Drawing
         public static Pen Transparent
 		{
 			// This getter uses the same create-once pattern as the colour properties. It takes its
-			// colour from Palette.Transparent and is released by Dispose like every other pen.
+			// colour from Utilities.Palette.Transparent and is released by Dispose like every other pen.
 			get
 			{
 				if (_transparent == null)
 				{
 					// As with the other pens, this one is built only on the first read after
 					// startup or after a Dispose call.
-					_transparent = new Pen(Palette.Transparent);
+					_transparent = new Pen(Utilities.Palette.Transparent);
 				}
 
 				return _transparent;
@@ -3201,7 +3201,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_turquoise == null)
 	            {
-	                _turquoise = new Pen(Palette.Turquoise);
+	                _turquoise = new Pen(Utilities.Palette.Turquoise);
 	            }
 
 	            return _turquoise;
@@ -3217,7 +3217,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_violet == null)
 	            {
-	                _violet = new Pen(Palette.Violet);
+	                _violet = new Pen(Utilities.Palette.Violet);
 	            }
 
 	            return _violet;
@@ -3233,7 +3233,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_wheat == null)
 	            {
-	                _wheat = new Pen(Palette.Wheat);
+	                _wheat = new Pen(Utilities.Palette.Wheat);
 	            }
 
 	            return _wheat;
@@ -3249,7 +3249,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_white == null)
 	            {
-	                _white = new Pen(Palette.White);
+	                _white = new Pen(Utilities.Palette.White);
 	            }
 
 	            return _white;
@@ -3265,7 +3265,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_whitesmoke == null)
 	            {
-	                _whitesmoke = new Pen(Palette.WhiteSmoke);
+	                _whitesmoke = new Pen(Utilities.Palette.WhiteSmoke);
 	            }
 
 	            return _whitesmoke;
@@ -3281,7 +3281,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_yellow == null)
 	            {
-	                _yellow = new Pen(Palette.Yellow);
+	                _yellow = new Pen(Utilities.Palette.Yellow);
 	            }
 
 	            return _yellow;
@@ -3299,7 +3299,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	            // this one and a block in Dispose, all three together.
 	            if (_yellowgreen == null)
 	            {
-	                _yellowgreen = new Pen(Palette.YellowGreen);
+	                _yellowgreen = new Pen(Utilities.Palette.YellowGreen);
 	            }
 
 	            return _yellowgreen;

@@ -32,7 +32,7 @@ namespace Melmedex.UI.Toolkit.FlowControl
             this._font = Theme.ControlFont;
 
             this.Color = new Color(80, 130, 255, 255);
-            this._textColor = _outlineColor = Palette.Black;
+            this._textColor = _outlineColor = Utilities.Palette.Black;
             this._inLinks = new List<Link>();
             this._outLinks = new List<Link>();
 

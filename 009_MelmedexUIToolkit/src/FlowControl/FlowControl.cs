@@ -36,7 +36,7 @@ namespace Melmedex.UI.Toolkit.FlowControl
         public FlowControl()
             : base()
         {
-            this.BackColor = Palette.White;
+            this.BackColor = Utilities.Palette.White;
             this._blocks = new List<Block>();
             this._blockIDMap = new Id2ObjectList<Block>();
             this._links = new List<Link>();

@@ -6,6 +6,7 @@ using Rectangle = Melmedex.UI.Toolkit.Drawing.Rectangle;
 
 namespace Melmedex.UI.Toolkit.InPlaceEditing
 {
+    using Math = System.Math;
     /// <summary>
     /// Represents an <see cref="IEditor"/> for a text editor implementation.
     /// </summary>

@@ -343,14 +343,14 @@ namespace Melmedex.UI.Toolkit.PodsAndExplorers
         {
             // Gray title bar when the explorer is not the active dialog, just like the title bar in the real world works.
             _isActive = false;
-            TextColor = Palette.Gray;
+            TextColor = Utilities.Palette.Gray;
         }
 
         private void _parentExplorer_Activated(object sender, EventArgs args)
         {
             // Black title bar when the explorer is the active dialog, just like the title bar in the real world works.
             _isActive = true;
-            TextColor = Palette.Black;
+            TextColor = Utilities.Palette.Black;
         }
 
         private void closeButton_Click(object sender, EventArgs args)

@@ -37,7 +37,7 @@ namespace Melmedex.UI.Toolkit.PodsAndExplorers
             _owner = owner;
 
             _text = string.Empty;
-            _textColor = Palette.Black;
+            _textColor = Utilities.Palette.Black;
             // Only the left value is used here, as the expansion box's x position.
             _headerPadding = new Padding(2, 2, 6, 6);
         }

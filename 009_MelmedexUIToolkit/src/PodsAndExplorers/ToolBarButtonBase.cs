@@ -313,7 +313,7 @@ namespace Melmedex.UI.Toolkit.PodsAndExplorers
         /// Gets the padding for the contents of the button.  Padding is the space between the
         /// content and the edge of the button.
         /// </summary>
-        protected Melmedex.UI.Toolkit.Drawing.Padding Padding
+        protected Melmedex.UI.Toolkit.Padding Padding
         {
             get { return _padding; }
         }
@@ -439,7 +439,7 @@ namespace Melmedex.UI.Toolkit.PodsAndExplorers
             }
             else
             {
-                pen = new Pen(Palette.Gray);
+                pen = new Pen(Utilities.Palette.Gray);
             }
             
             graphics.DrawText(pen, this.ParentToolBar.Font, this.TextBounds, this.Text);

@@ -512,7 +512,7 @@ namespace Melmedex.UI.Toolkit.PodsAndExplorers
             // over this button. That keeps a click on the button that toggles the panel from
             // hiding it first and then reopening it.
             if (focusedControl == null || (!_controlsToMonitorFocus.ContainsKey(focusedControl.Handle) &&
-                (focusedControl != ParentToolBar || ParentToolBar.GetButtonAtPoint(ParentToolBar.PointToClient(Melmedex.Utilities.Cursor.Position)) != this)))
+                (focusedControl != ParentToolBar || ParentToolBar.GetButtonAtPoint(ParentToolBar.PointToClient(Cursor.Position)) != this)))
             {
                 HideDropDown();
             }

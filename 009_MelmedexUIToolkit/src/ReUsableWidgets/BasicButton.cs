@@ -474,7 +474,7 @@ namespace Melmedex.UI.Toolkit.ReUsableWidgets
 
     private void DrawText(Graphics graphics)
     {
-      Color textColor = Enabled ? Palette.Black : Palette.DarkGray;
+      Color textColor = Enabled ? Utilities.Palette.Black : Utilities.Palette.DarkGray;
       Pen foreBrush = new Pen(textColor);
       StringFormat centered = new StringFormat();
       centered.HorizontalAlignment = StringAlignment.Center;

@@ -1,10 +1,10 @@
 using System;
 using System.IO;
 using System.Reflection;
-using Interfaces = global::Melmedex.UI.Toolkit.Interfaces.WebBrowser;
 
 namespace Melmedex.UI.Toolkit.WebBrowser
 {
+    using Interfaces = global::Melmedex.UI.Toolkit.Interfaces.WebBrowser;
     /// <summary>
     /// Interface to a property for the DataObject or WebSocket 
     /// used for communication between the browser and other 
@@ -185,10 +185,10 @@ namespace Melmedex.UI.Toolkit.WebBrowser
                 _callback = callback;
             }
 
-            public void OnValueChanged(EventArgs args)
+            public void OnValueChanged(System.EventArgs args)
             {
                 // ValueChanged is raised on the toolkit Property, with the Property as sender.
-                _callback.OnValueChanged(args);
+                _callback.OnValueChanged(args as EventArgs ?? new EventArgs());
             }
         }
         #endregion

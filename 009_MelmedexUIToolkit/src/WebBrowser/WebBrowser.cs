@@ -871,19 +871,19 @@ namespace Melmedex.UI.Toolkit.WebBrowser
             /// <summary>
             /// Handles the LoadFinished callback
             /// </summary>
-            public void OnLoadFinished(EventArgs args)
+            public void OnLoadFinished(System.EventArgs args)
             {
                 if (_callback != null)
-                    _callback.OnLoadFinished(args);
+                    _callback.OnLoadFinished(args as EventArgs ?? new EventArgs());
             }
 
             /// <summary>
             /// Handles the LoadStarted callback
             /// </summary>
-            public void OnLoadStarted(EventArgs args)
+            public void OnLoadStarted(System.EventArgs args)
             {
                 if (_callback != null)
-                    _callback.OnLoadStarted(args);
+                    _callback.OnLoadStarted(args as EventArgs ?? new EventArgs());
             }
 
             /// <summary>

@@ -1,8 +1,8 @@
 using System;
-using Interfaces =  Melmedex.UI.Toolkit.Interfaces.WebBrowser;
 
 namespace Melmedex.UI.Toolkit.WebBrowser
 {
+    using Interfaces =  Melmedex.UI.Toolkit.Interfaces.WebBrowser;
     /// <summary>
     /// Provides data for the WebBrowser.CreateWindow event.
     /// </summary>

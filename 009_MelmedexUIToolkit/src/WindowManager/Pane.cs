@@ -888,7 +888,7 @@ namespace Melmedex.UI.Toolkit.WindowManager
         /// <summary>
         /// Called from Window.Controls.NavigateWindow
         /// </summary>
-        public void AttachWindow(Window window, Rectangle newBounds)
+        internal void AttachWindow(Window window, Rectangle newBounds)
         {
             // Cleanup the floating state (if we've been called from there)
             if (ActiveState is FloatingPaneState)
@@ -1092,10 +1092,10 @@ namespace Melmedex.UI.Toolkit.WindowManager
 
                 // Non-standard header styles are 8 pixels taller; for example with HeaderHeight 18
                 // a non-standard header takes 26.
-                int headerHeight = _header.Style == HeaderStyle.Standard ? HeaderHeight : HeaderHeight + 8;
+                int headerHeight = _header.Style == Style.Normal ? HeaderHeight : HeaderHeight + 8;
                 // Only the standard header is clipped to a short pane; for example a pane 10 high
                 // gets a 10-high header and a controls area of 0.
-                if (_header.Style == HeaderStyle.Standard && value.Height < headerHeight)
+                if (_header.Style == Style.Normal && value.Height < headerHeight)
                 {
                     headerHeight = value.Height;
                 }
@@ -1126,7 +1126,7 @@ namespace Melmedex.UI.Toolkit.WindowManager
                         }
                     }
                 }
-                else if (_header.Style == HeaderStyle.Standard)
+                else if (_header.Style == Style.Normal)
                 {
                     // A hidden standard header collapses to zero size; other styles keep their
                     // last size.
@@ -1284,7 +1284,7 @@ namespace Melmedex.UI.Toolkit.WindowManager
 
         }
 
-        public void OnWindowActivationChange(bool activated, Window win)
+        internal void OnWindowActivationChange(bool activated, Window win)
         {
             // Don't update size if animating
             if (_animator != null)

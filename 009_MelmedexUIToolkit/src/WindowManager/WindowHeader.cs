@@ -55,10 +55,10 @@ namespace Melmedex.UI.Toolkit.WindowManager
         private string[] _tooltipTextMap;
         private Image _leftImage;
         private Image _arrangeImage;
-        internal Melmedex.Utilities.Color _activeStartColor = Palette.Navy;
-        internal Melmedex.Utilities.Color _activeEndColor = Palette.LightBlue;
-        internal Melmedex.Utilities.Color _inactiveStartColor = Palette.Gray;
-        internal Melmedex.Utilities.Color _inactiveEndColor = Palette.LightGray;
+        internal Melmedex.Utilities.Color _activeStartColor = Utilities.Palette.Navy;
+        internal Melmedex.Utilities.Color _activeEndColor = Utilities.Palette.LightBlue;
+        internal Melmedex.Utilities.Color _inactiveStartColor = Utilities.Palette.Gray;
+        internal Melmedex.Utilities.Color _inactiveEndColor = Utilities.Palette.LightGray;
         private Style _style;
         private bool _pinState;
         private bool _keepOnTopState;
@@ -172,18 +172,18 @@ namespace Melmedex.UI.Toolkit.WindowManager
                 // share the inactive colours.
                 switch (_style)
                 {
-                    case Style.White:
-                        _activeStartColor = Palette.Navy;
-                        _activeEndColor = Palette.LightBlue;
-                        _inactiveStartColor = Palette.Gray;
-                        _inactiveEndColor = Palette.LightGray;
+                    case Style.Enhanced:
+                        _activeStartColor = Utilities.Palette.Navy;
+                        _activeEndColor = Utilities.Palette.LightBlue;
+                        _inactiveStartColor = Utilities.Palette.Gray;
+                        _inactiveEndColor = Utilities.Palette.LightGray;
                         break;
   
                     default:
-                        _activeStartColor = Palette.Blue;
-                        _activeEndColor = Palette.LightBlue;
-                        _inactiveStartColor = Palette.Gray;
-                        _inactiveEndColor = Palette.LightGray;
+                        _activeStartColor = Utilities.Palette.Blue;
+                        _activeEndColor = Utilities.Palette.LightBlue;
+                        _inactiveStartColor = Utilities.Palette.Gray;
+                        _inactiveEndColor = Utilities.Palette.LightGray;
                         break;
                 }
                 // Repaints even when the style is set to its current value.
@@ -1196,7 +1196,7 @@ namespace Melmedex.UI.Toolkit.WindowManager
             // The White style gets a flatter highlight raised by one pixel; the other styles grow
             // it by 2 px on every side. The rectangle is passed by value, so the caller's bounds
             // do not change.
-            if (this.Style == Style.White)
+            if (this.Style == Style.Enhanced)
             {
                 buttonBounds.Inflate(2, 1);
                 buttonBounds.Y -= 1;
@@ -1238,7 +1238,7 @@ namespace Melmedex.UI.Toolkit.WindowManager
             DrawHighlight(ButtonRegion.Close, graphics, bounds);
             // The White style uses the smaller glyph; every other style uses the large one.
             graphics.DrawImage(
-                this.Style == Style.White ?
+                this.Style == Style.Enhanced ?
                 EmbeddedImageAndIconLibrary.LittleX_16x16 :
                    EmbeddedImageAndIconLibrary.X_16x16, bounds);
         }
@@ -1265,7 +1265,7 @@ namespace Melmedex.UI.Toolkit.WindowManager
             }
             Rectangle bounds = MinimizeButtonBounds;
             DrawHighlight(ButtonRegion.Minimize, graphics, bounds);
-            graphics.DrawImage(this.Style == Style.White ?
+            graphics.DrawImage(this.Style == Style.Enhanced ?
                 EmbeddedImageAndIconLibrary.MinimizeSmall_16x16 : EmbeddedImageAndIconLibrary.Minimize_16x16, bounds);
         }
 
@@ -1314,7 +1314,7 @@ namespace Melmedex.UI.Toolkit.WindowManager
 
             Rectangle bounds = DropDownButtonBounds;
             DrawHighlight(ButtonRegion.DropDown, graphics, bounds);
-            if (this.Style == Style.White)
+            if (this.Style == Style.Enhanced)
             {
                 graphics.DrawImage(EmbeddedImageAndIconLibrary.DropdownBlueSmall_16x16, bounds);
             }

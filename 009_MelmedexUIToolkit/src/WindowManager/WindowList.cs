@@ -10,6 +10,7 @@ using System.Globalization;
 
 namespace Melmedex.UI.Toolkit.WindowManager
 {
+    using Math = System.Math;
     // The layout consists of a hierarchical set of WindowLists, and leaves consists of Windows.
     internal class WindowList : IWindow
     {

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace Melmedex.UI.Toolkit.WindowManager
 {
-	public class WindowManager : Melmedex.UI.Toolkit.Base.UserControl
+	public class WindowManager : Melmedex.UI.Toolkit.UserControl
 	{
 		public event PaneEventDelegate OnPaneEvent;
 
@@ -1291,7 +1291,7 @@ namespace Melmedex.UI.Toolkit.WindowManager
 			if (!StartFloatingPaneInNormalState)
 				pane.FloatingWindowState = (Melmedex.UI.Toolkit.WindowState)Enum.Parse(typeof(Melmedex.UI.Toolkit.WindowState), sFloatState);
 			else
-				pane.FloatingWindowState = Melmedex.UI.Toolkit.WindowState.NORMAL;
+				pane.FloatingWindowState = Melmedex.UI.Toolkit.WindowState.Normal;
 			string state = paneKey.GetStringValue("ActiveState");
 			floating = state == "Floating";
 			if (floating)
@@ -1330,7 +1330,7 @@ namespace Melmedex.UI.Toolkit.WindowManager
 		/// <summary>
 		/// Called when the size of our container has been changed.
 		/// </summary>
-		protected override void OnSizeChanged(Base.SizeChangedEventArgs args)
+		protected override void OnSizeChanged(SizeChangedEventArgs args)
 		{
 			UpdateAll();
 		}
@@ -1346,7 +1346,7 @@ namespace Melmedex.UI.Toolkit.WindowManager
 			Invalidate(new Drawing.Rectangle(0, Height - dockSize, Width, dockSize));
 		}
 
-		protected override void OnMouseMove(Melmedex.UI.Toolkit.Drawing.MouseEventArgs args)
+		protected override void OnMouseMove(MouseEventArgs args)
 		{
 			if (!HasVisibleDockedPane)
 			{
@@ -1357,7 +1357,7 @@ namespace Melmedex.UI.Toolkit.WindowManager
 			Invalidate(new Drawing.Rectangle(0, Height - dockSize, Width, dockSize));
 		}
 
-		protected override void OnMouseDown(Melmedex.UI.Toolkit.Drawing.MouseEventArgs args)
+		protected override void OnMouseDown(MouseEventArgs args)
 		{
 			// Clicks only restore panes when they fall inside the bottom strip, and only for
 			// buttons whose pane the active layout contains.

@@ -2,9 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using Melmedex.UI.Toolkit.Base.DataModel;
-using Melmedex.UI.Toolkit.Base.Enumerations;
-using Melmedex.UI.Toolkit.Base.Events;
 using Melmedex.UI.Toolkit.Interfaces;
 using ANSBASE = Melmedex.UI.Toolkit;
 
@@ -279,7 +276,7 @@ namespace Melmedex.UI.Toolkit.SD.UtilityFunctions
             {
                 case ANSBASE.Drawing.CombineMode.Replace: return System.Drawing.Drawing2D.CombineMode.Replace;
                 case ANSBASE.Drawing.CombineMode.Intersect: return System.Drawing.Drawing2D.CombineMode.Intersect;
-                case ANSBASE.Drawing.CombineMode.Union: return System.Drawing.Drawing2D.CombineMode.Union;
+                case ANSBASE.Drawing.CombineMode.Unite: return System.Drawing.Drawing2D.CombineMode.Union;
             }
 
             throw new ArgumentException("Unsupported CombineMode");

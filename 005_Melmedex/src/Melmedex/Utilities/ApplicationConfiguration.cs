@@ -242,7 +242,8 @@ namespace Melmedex.Utilities
                         splits[0] = Path.DirectorySeparatorChar.ToString();
                     int j = splits.Length - 2;
                     t = splits[j--]; // The second-from-last split is the unique mono directory
-                    _monoEtcDirectory = Path.Combine(t, "etc");
+                    // A /usr prefix (Debian's packaged Mono) keeps its configuration in /etc.
+                    _monoEtcDirectory = Path.Combine(t == "/usr" ? "/" : t, "etc");
                     _monoLibDirectory = Path.Combine(t, "lib");
                     _monoBinDirectory = Path.Combine(t, "bin");
                     // Puts lib back between the earlier parts. Example:

@@ -61,5 +61,13 @@ namespace Melmedex.Utilities
 
             return result;
         }
+
+        /// <summary>
+        /// A copy of the sequence as it is now, so it can be enumerated while the source changes.
+        /// </summary>
+        public static List<T> Capture<T>(this IEnumerable<T> source)
+        {
+            return new List<T>(source);
+        }
     }
 }

@@ -159,4 +159,13 @@ namespace Melmedex.Utilities
 			return builder.ToString();
 		}
 	}
+
+	/// <summary>A static helper class for constructing new Pair instances</summary>
+	public static class Pair
+	{
+		public static Pair<T1, T2> Make<T1, T2>(T1 first, T2 second)
+		{
+			return new Pair<T1, T2>(first, second);
+		}
+	}
 }

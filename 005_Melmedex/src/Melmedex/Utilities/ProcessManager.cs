@@ -18,7 +18,7 @@ namespace Melmedex.Utilities
 
         public static void ExecShellCommand(String cmd, System.IO.Stream outputStream, Boolean hidden)
         {
-            Process process = new Process();
+            System.Diagnostics.Process process = new System.Diagnostics.Process();
             ProcessOutputMonitor monitor = null;
 
             // Must be created before Start, because the monitor sets the redirect flags on
@@ -70,7 +70,7 @@ namespace Melmedex.Utilities
         /// </summary>
         public class ProcessOutputMonitor
         {
-            Process _process = null;
+            System.Diagnostics.Process _process = null;
             StreamWriter _outputStream = null;
             AutoResetEvent _readyWaitHandle = null;
             AutoResetEvent _dataWaitHandle = null;
@@ -78,7 +78,7 @@ namespace Melmedex.Utilities
             Boolean _stderrClosed = false;
             Boolean _stdoutClosed = false;
 
-            public ProcessOutputMonitor(Process p, System.IO.Stream stream)
+            public ProcessOutputMonitor(System.Diagnostics.Process p, System.IO.Stream stream)
             {
                 _process = p;
 

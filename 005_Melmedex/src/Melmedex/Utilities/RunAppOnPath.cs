@@ -36,7 +36,7 @@ namespace Melmedex.Utilities
         private bool _redirectStdOutput;
         private bool _redirectStdErr;
         private bool _createNoWindow=true;
-        private Process _curProcess;
+        private System.Diagnostics.Process _curProcess;
         private bool _useMono;
 
         /**
@@ -223,7 +223,7 @@ namespace Melmedex.Utilities
         /// the Run function with a null output specified if you do
         /// not want to wait for the process to complete before continuing.
         /// </summary>
-        public Process CurrentProcess
+        public System.Diagnostics.Process CurrentProcess
         {
             get
             {
@@ -391,7 +391,7 @@ namespace Melmedex.Utilities
             // Stays set on the instance for later runs. Redirection needs UseShellExecute to be
             // false, or Process.Start throws.
             RedirectStdOutput = true;
-            Process curProcess = Run(iProg, iArgs);
+            System.Diagnostics.Process curProcess = Run(iProg, iArgs);
 
             // StdErr is only cleared here; the child's error stream is never read.
             _stderr = "";
@@ -480,7 +480,7 @@ namespace Melmedex.Utilities
         /// <summary>
         /// This function takes in the arguments as a collection and converts it into a command line arguments
         /// </summary>
-        public Process Run(string iProg, IEnumerable<string> iArgs)
+        public System.Diagnostics.Process Run(string iProg, IEnumerable<string> iArgs)
         {
             string cmdLineArguments = CommandLineArguments(iArgs);
             return Run(iProg, cmdLineArguments);
@@ -501,7 +501,7 @@ namespace Melmedex.Utilities
         /// directories in the PATH.
         /// </param>
         /// <param name="iArgs">A collection of arguments that will be passed to the program.</param>
-        public Process Run(string iProg, string iArgs)
+        public System.Diagnostics.Process Run(string iProg, string iArgs)
         {
             string progfull = FindProgOnPath(iProg);
             if (progfull == "")
@@ -534,7 +534,7 @@ namespace Melmedex.Utilities
             pInfo.RedirectStandardOutput = RedirectStdOutput;
             pInfo.RedirectStandardError = RedirectStdErr;
             pInfo.CreateNoWindow = CreateNoWindow;
-            Process myProcess = new Process();
+            System.Diagnostics.Process myProcess = new System.Diagnostics.Process();
             myProcess.StartInfo = pInfo;
             // Returns once the process has started, without waiting. CurrentProcess is not updated
             // here.
@@ -547,7 +547,7 @@ namespace Melmedex.Utilities
         /// This function takes in the arguments as a collection and converts it into a command line arguments and calls the
         /// RunOnAlbionPath overload that accepts the command line args as a string.
         /// </summary>
-        public Process RunOnAlbionPath(string iProg, IEnumerable<string> iArgs)
+        public System.Diagnostics.Process RunOnAlbionPath(string iProg, IEnumerable<string> iArgs)
         {
             string cmdLineArguments = CommandLineArguments(iArgs);
             return RunOnAlbionPath(iProg, cmdLineArguments);
@@ -557,7 +557,7 @@ namespace Melmedex.Utilities
         /// This is like the normal Run function, except that it adds the Albion dll and bin paths 
         /// to the path before searching for the program to run.
         /// </summary>
-        public Process RunOnAlbionPath(string iProg, string iArgs)
+        public System.Diagnostics.Process RunOnAlbionPath(string iProg, string iArgs)
         {
             bool savedPath = false;
             string curpath = Path;
@@ -593,7 +593,7 @@ namespace Melmedex.Utilities
                 // If we can't find Albion dll, we give up on trying to set the path properly.
             }
 
-            Process retProc = null;
+            System.Diagnostics.Process retProc = null;
             try
             {
                 retProc = Run(iProg, iArgs);

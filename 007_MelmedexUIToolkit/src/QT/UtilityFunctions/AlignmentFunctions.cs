@@ -1,6 +1,5 @@
 using System;
 using Melmedex.UI.Toolkit;
-using Melmedex.UI.Toolkit.Utilities;
 
 namespace Melmedex.UI.Toolkit.QT.UtilityFunctions
 {

@@ -5,7 +5,6 @@ using DrawPaintEventArgs = Melmedex.UI.Toolkit.Interfaces.PaintEventArgs;
 using DrawMatrix = Melmedex.UI.Toolkit.QT.Drawing.Matrix;
 using DrawGraphics = Melmedex.UI.Toolkit.QT.Drawing.Graphics;
 
-using Melmedex.UI.Toolkit.Utilities;
 
 namespace Melmedex.UI.Toolkit.QT.UtilityFunctions
 {

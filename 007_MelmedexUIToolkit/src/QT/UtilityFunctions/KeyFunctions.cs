@@ -1,6 +1,5 @@
 using System;
 
-using Melmedex.UI.Toolkit.Utilities;
 using Melmedex.UI.Toolkit;
 
 namespace Melmedex.UI.Toolkit.QT.UtilityFunctions

@@ -6,7 +6,7 @@ using Melmedex.UI.Toolkit.QTC;
 
 namespace Melmedex.UI.Toolkit.QT.UtilityFunctions
 {
-    using DragDropEffects = Melmedex.UI.Toolkit.QTC.DragDropEffects;
+    using DragDropEffects = Melmedex.UI.Toolkit.QT.DragDropEffects;
 
     /// <summary>
     /// Static converters between the Qt-side drag, effect and scroll codes and the toolkit's own

@@ -4,7 +4,7 @@ namespace Melmedex.UI.Toolkit.QT.UtilityFunctions
 {
     internal class MouseFunctions
     {
-        internal static MouseEventArgs ConvertQtMouseEvent(int button, int x, int y, int globalX, int globalY, Melmedex.UI.Toolkit.QTC.Keys modifiers)
+        internal static MouseEventArgs ConvertQtMouseEvent(int button, int x, int y, int globalX, int globalY, Melmedex.UI.Toolkit.QT.Keys modifiers)
         {
             MouseButton but = ConvertQtMouseButton(button);
             Melmedex.UI.Toolkit.Keys modifierKeys = QT.UtilityFunctions.KeyFunctions.ConvertQtKeysToMelvirenKeys(modifiers);
@@ -16,7 +16,7 @@ namespace Melmedex.UI.Toolkit.QT.UtilityFunctions
         /// A wheel event carries a delta instead of a button, so it goes through the MouseEventArgs
         /// overload that takes the delta.
         /// </summary>
-        internal static MouseEventArgs ConvertQtWheelEvent(int delta, int x, int y, int globalX, int globalY, Melmedex.UI.Toolkit.QTC.Keys modifiers)
+        internal static MouseEventArgs ConvertQtWheelEvent(int delta, int x, int y, int globalX, int globalY, Melmedex.UI.Toolkit.QT.Keys modifiers)
         {
             Melmedex.UI.Toolkit.Keys modifierKeys = QT.UtilityFunctions.KeyFunctions.ConvertQtKeysToMelvirenKeys(modifiers);
 

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Melmedex.Utilities;
-using Melmedex.Utilities.Logging;
-using qut;
 using ICSharpCode.SharpZipLib.GZip;
 using ICSharpCode.SharpZipLib.Tar;
 using ICSharpCode.SharpZipLib.Zip.Compression.Streams;

@@ -1,13 +1,11 @@
 using System;
 using System.Collections.Generic;
-using qut;
 using ICSharpCode.SharpZipLib.BZip2;
 using ICSharpCode.SharpZipLib.GZip;
 using ICSharpCode.SharpZipLib.Tar;
 using ICSharpCode.SharpZipLib.Zip.Compression.Streams;
 using System.IO;
 using Melmedex.Utilities;
-using Melmedex.Utilities.Logging;
 using System.Globalization;
 using Melmedex.Utilities.Sdk;
 

@@ -74,7 +74,7 @@ namespace Melmedex.Utilities.Archives
           Dictionary<string, string> ArchiveFileAddedToZipTracker = new Dictionary<string, string>();
           _stageOneProgressRatio = calculateStageOneProgressRatio(totalEntries);
           foreach (string file in filteredFileSet) {
-            if (!File.Exists(file) && ErrorBehavior == ArchiveErrorBehavior.Fail) 
+            if (!File.Exists(file) && ErrorBehavior == ArchiveErrorBehavior.Stop) 
               throw new FileNotFoundException(String.Format(CultureInfo.InvariantCulture, "File '{0}' does not exist.", file));
             
             float progress;

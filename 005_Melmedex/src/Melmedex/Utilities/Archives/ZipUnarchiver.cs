@@ -5,7 +5,7 @@ using System.Security.Principal;
 using System.Collections.ObjectModel;
 using System.Collections.Generic;
 using System.IO;
-using ICSharpCode.SharpZipLib.Checksums;
+using ICSharpCode.SharpZipLib.Checksum;
 using ICSharpCode.SharpZipLib.Zip;
 using Melmedex.Utilities;
 using Melmedex.Utilities.Sdk;
@@ -39,7 +39,7 @@ namespace Melmedex.Utilities.Archives
 
         // SharpZipLib reads entry names through this process-wide static, so concurrent
         // unarchivers with different encodings interfere with each other.
-        ZipConstants.DefaultCodePage = Encoding.CodePage;
+        ZipStrings.CodePage = Encoding.CodePage;
 
         using (ZipInputStream inputStream = new ZipInputStream(this.ArchiveFile.OpenRead()))
         {
@@ -120,7 +120,7 @@ namespace Melmedex.Utilities.Archives
 
       try
       {
-        ZipConstants.DefaultCodePage = Encoding.CodePage;
+        ZipStrings.CodePage = Encoding.CodePage;
 
         using (ZipFile zf = new ZipFile(ArchiveFile.FullName))
         {
@@ -227,7 +227,7 @@ namespace Melmedex.Utilities.Archives
         if (!ArchiveFile.Exists)
           throw new ArchiveException(String.Format(CultureInfo.InvariantCulture, "Zip file '{0}' does not exist.", ArchiveFile.FullName));
 
-        ZipConstants.DefaultCodePage = Encoding.CodePage;
+        ZipStrings.CodePage = Encoding.CodePage;
 
         using (ZipInputStream inputStream = new ZipInputStream(ArchiveFile.OpenRead()))
         {

@@ -72,7 +72,7 @@ namespace Melmedex.Utilities.Expression
 
 		protected override void Initialize()
 		{
-			base.InitSpecialTokens((int)Tokens.ERROR, (int)Tokens.EOF);
+			base.InitSpecialTokens((int)Tokens.error, (int)Tokens.EOF);
 			base.InitStates(states);
 			base.InitRules(rules);
 			base.InitNonTerminals(nonTerms);

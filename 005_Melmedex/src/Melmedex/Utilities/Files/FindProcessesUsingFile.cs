@@ -7,6 +7,7 @@ using System.Text;
 
 namespace Melmedex.Utilities.Files
 {
+    using Process = System.Diagnostics.Process;
     /// <summary>
     /// Utility to inspect processes using a file
     /// </summary>

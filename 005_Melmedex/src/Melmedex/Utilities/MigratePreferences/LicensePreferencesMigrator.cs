@@ -4,6 +4,7 @@ using System.IO;
 
 namespace Melmedex.Utilities.MigratePreferences
 {
+    using Process = System.Diagnostics.Process;
     /// <summary>
     /// Hands licence preference migration to the new release's licensing utility instead of copying
     /// the file.

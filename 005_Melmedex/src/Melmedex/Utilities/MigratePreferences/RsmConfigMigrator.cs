@@ -4,6 +4,7 @@ using System.IO;
 
 namespace Melmedex.Utilities.MigratePreferences
 {
+    using Process = System.Diagnostics.Process;
     /// <summary>
     /// Runs the new release's RSM executable to import configuration from the old release's RSM
     /// directory.

@@ -9,6 +9,9 @@ namespace Melmedex.Utilities.Sdk
     {
         public SupportLevel Level;
 
+        /// <summary>The named-argument form of <see cref="Level"/>.</summary>
+        public SupportLevel SupportLevel { get { return Level; } set { Level = value; } }
+
         public PublishedAttribute(SupportLevel level)
         {
             this.Level = level;

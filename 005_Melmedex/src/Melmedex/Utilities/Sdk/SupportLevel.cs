@@ -13,5 +13,8 @@ namespace Melmedex.Utilities.Sdk
 		/// surface.
 		/// </summary>
 		MelmedexInternal = 1,
+
+		/// <summary>The further levels that published members name.</summary>
+		Internal, External, Unsupported, Limited, Extension, Supported, Provisional, Wrapable, BC, SemiPublic, Fully, SupportedPre160, Public, BETA, PrivateForPrireza, Experimental, EDT, Deprecated,
 	}
 }

@@ -1,0 +1,9 @@
+namespace Melmedex.UI.Toolkit.Interfaces.Drawing
+{
+    /// <summary>
+    /// A backend brush that fills shapes.
+    /// </summary>
+    public interface IBrush
+    {
+    }
+}

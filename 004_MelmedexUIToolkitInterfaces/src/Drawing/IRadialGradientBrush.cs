@@ -1,0 +1,6 @@
+namespace Melmedex.UI.Toolkit.Interfaces.Drawing
+{
+    public interface IRadialGradientBrush : IBrush, System.IDisposable
+    {
+    }
+}

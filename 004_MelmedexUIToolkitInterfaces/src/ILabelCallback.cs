@@ -1,0 +1,6 @@
+namespace Melmedex.UI.Toolkit.Interfaces
+{
+    public interface ILabelCallback : IControlCallback
+    {
+    }
+}

@@ -1,0 +1,4 @@
+namespace Melmedex.Core.Commands
+{
+    public delegate void CommandCompletionHandler(CommandAsyncResult sender, CommandCompletionEventArgs eventArgs);
+}

@@ -1,0 +1,9 @@
+namespace Melmedex.Core.Commands
+{
+    public enum CommandCompletionReason
+    {
+        Success,
+        Failure,
+        Cancelled
+    }
+}

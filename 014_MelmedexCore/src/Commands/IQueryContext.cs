@@ -1,0 +1,21 @@
+using System;
+using Melmedex.Core.Addins;
+using Melmedex.Core.Project;
+
+namespace Melmedex.Core.Commands
+{
+    /// <summary>What every command context offers: the project to read and the commands to run.</summary>
+    public interface IQueryContext
+    {
+        ProjectModel Project { get; }
+        AddinManager AddinManager { get; }
+
+        /// <summary>Holds the project for reading until disposed.</summary>
+        IDisposable ContainerReadLock(object container);
+        IDisposable ContainerReadLockRecursive(object container);
+
+        /// <summary>Runs the named command with arguments given as name, value pairs.</summary>
+        CommandAsyncResult InvokeAsync(string commandName, params object[] arguments);
+        CommandAsyncResult InvokeAsync(string commandName, CommandManager.ArgDictionary arguments);
+    }
+}

@@ -1,0 +1,8 @@
+namespace Melmedex.Core.DataSpecs
+{
+    public class BooleanSpec : GenericDataSpec<bool>
+    {
+        /// <summary>The labels for false and true when shown as a drop-down; null for the plain words.</summary>
+        public string[] OptionLabels { get; set; }
+    }
+}

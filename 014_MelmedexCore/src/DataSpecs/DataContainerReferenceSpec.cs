@@ -1,0 +1,8 @@
+using Melmedex.Core.DataModel.ProjectSystem;
+
+namespace Melmedex.Core.DataSpecs
+{
+    public class DataContainerReferenceSpec : GenericDataSpec<DataContainerReference>
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using Melmedex.Core.DataModel;
+
+namespace Melmedex.Core.DataSpecs
+{
+    public class DataReferenceSetSpec : GenericDataSpec<DataReferenceSet>
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace Melmedex.Core.DataSpecs
+{
+    public class DateTimeSpec : GenericDataSpec<DateTime>
+    {
+    }
+}

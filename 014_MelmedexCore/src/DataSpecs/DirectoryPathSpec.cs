@@ -1,0 +1,7 @@
+namespace Melmedex.Core.DataSpecs
+{
+    public class DirectoryPathSpec : PathSpec
+    {
+        public bool IsWriteAccessRequired { get; set; }
+    }
+}

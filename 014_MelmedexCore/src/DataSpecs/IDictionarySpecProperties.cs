@@ -1,0 +1,7 @@
+namespace Melmedex.Core.DataSpecs
+{
+    public interface IDictionarySpecProperties
+    {
+        DataSpec ElementSpec { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Melmedex.Core.DataSpecs
+{
+    /// <summary>A string naming a file system path.</summary>
+    public class PathSpec : StringSpec
+    {
+    }
+}

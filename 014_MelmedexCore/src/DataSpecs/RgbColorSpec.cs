@@ -1,0 +1,8 @@
+using Melmedex.Utilities;
+
+namespace Melmedex.Core.DataSpecs
+{
+    public class RgbColorSpec : GenericDataSpec<Color>
+    {
+    }
+}

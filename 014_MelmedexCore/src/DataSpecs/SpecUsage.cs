@@ -1,0 +1,8 @@
+namespace Melmedex.Core.DataSpecs
+{
+    public enum SpecUsage
+    {
+        Active,
+        Local
+    }
+}

@@ -1,0 +1,20 @@
+using System;
+
+namespace Melmedex.Core.Events
+{
+    /// <summary>What a progress event tells; flags, so that a filter can take several.</summary>
+    [Flags]
+    public enum ProgressEventType
+    {
+        TASK_INIT = 1,
+        TASK_PROGRESS = 2,
+        TASK_COMPLETE = 4,
+        TASK_ABORT = 8,
+        TASK_INTERRUPT = 16,
+        PROGRESS_ABORT = 32,
+        PROGRESS_INTERRUPT = 64,
+        ActionTaskStarted = 128,
+        ActionTaskCompleted = 256,
+        TaskStatusChanged = 512
+    }
+}

@@ -1,0 +1,12 @@
+using Melmedex.Core.Commands;
+
+namespace Melmedex.Core.FileManagement.Queries
+{
+    public static class IsProjectOpenedFromArchiveQuery
+    {
+        public static bool InvokeAndWait(IQueryContext context)
+        {
+            return context.Project.FileManager.OpenedFromArchive != null;
+        }
+    }
+}

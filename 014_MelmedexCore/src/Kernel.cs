@@ -1,0 +1,79 @@
+using System;
+using System.IO;
+using Melmedex.Core.Addins;
+using Melmedex.Core.Commands;
+using Melmedex.Core.Events;
+using Melmedex.Core.Persistence;
+using Melmedex.Core.Persistence.Commands;
+using Melmedex.Core.Project;
+
+namespace Melmedex.Core
+{
+    /// <summary>
+    /// The program's core: its event manager, its commands (and their root context), its add-ins and
+    /// the project that is open.
+    /// </summary>
+    public class Kernel
+    {
+        public Kernel()
+        {
+            CommandManager = new CommandManager(this);
+            EventManager = new EventManager("Framework", CommandManager.RootContext, false);
+            EventManager.FrameworkInstance = EventManager;
+            CurrentContext.Default = CommandManager.RootContext;
+            AddinManager = new AddinManager(this);
+            Session = new Session();
+            Project = new ProjectModel(this);
+            StandardCommands.RegisterAll(CommandManager);
+        }
+
+        /// <summary>Reports each step of the start.</summary>
+        public event AddinManager.AddinManagerEventDelegate StartupProgressEvent;
+
+        public EventManager EventManager { get; private set; }
+        public CommandManager CommandManager { get; private set; }
+        public AddinManager AddinManager { get; private set; }
+        public ProjectModel Project { get; internal set; }
+        public Session Session { get; private set; }
+        public bool IsRunning { get; private set; }
+
+        public RootCommandContext RootCommandContext
+        {
+            get { return CommandManager.RootContext; }
+        }
+
+        /// <summary>Loads the add-ins found in the Addins folder beside the program and starts.</summary>
+        public void Start()
+        {
+            ReportProgress(Locale.Message.Format("Loading addins..."));
+            AddinManager.LoadAddins(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Addins"));
+            IsRunning = true;
+            ReportProgress(Locale.Message.Format("Workbench started"));
+        }
+
+        public void Stop()
+        {
+            IsRunning = false;
+            Project.FileManager.RemoveTemporaryDirectory();
+            EventManager.Stop();
+        }
+
+        /// <summary>Puts a new project in place of the open one and tells the observers.</summary>
+        internal void ReplaceProject(ProjectModel project)
+        {
+            ProjectModel old = Project;
+            Project = project;
+            CommandManager.ClearHistory();
+            if (old != null && old != project)
+                old.FileManager.RemoveTemporaryDirectory();
+            EventManager.PublishAndWait(new StandardEvent("ProjectReplaced", "Project", "Kernel"));
+        }
+
+        private void ReportProgress(string message)
+        {
+            var handler = StartupProgressEvent;
+            if (handler != null)
+                handler(new StandardMessageEvent(Messaging.MessageType.Info, "StartupProgress", "Kernel", message, null));
+        }
+    }
+}

@@ -1,0 +1,10 @@
+// Stands in for the native component system's list interface, which 006 passes to the graphics engine.
+using System.Runtime.InteropServices;
+
+namespace Melviren.ComponentSystem
+{
+  [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
+  public interface IListCpp
+  {
+  }
+}

@@ -1,0 +1,17 @@
+// Stands in for the native component system (MiniCom) that creates the native graphics engine's
+// objects. The engine is a renderer that is not here, so every class is reported as not registered.
+using System;
+using System.Runtime.InteropServices;
+
+namespace Melviren.ComponentSystem.Interop
+{
+  public static class MiniCom
+  {
+    const int REGDB_E_CLASSNOTREG = unchecked((int)0x80040154);
+
+    public static IntPtr MelvirenCoCreateInstance(Type type, IntPtr outer)
+    {
+      throw new COMException("No native component is registered for " + type.FullName + " (" + type.GUID + ")", REGDB_E_CLASSNOTREG);
+    }
+  }
+}

@@ -1,0 +1,111 @@
+using System;
+using System.IO;
+using System.Linq;
+using Melmedex.Core;
+using Melmedex.Core.FileManagement;
+using Melmedex.Core.FileManagement.Commands;
+using Melmedex.Core.Persistence.Commands;
+using Xunit;
+
+namespace Melmedex.Tests
+{
+    public class CoreKernelTests : IDisposable
+    {
+        private readonly string _dir = Path.Combine(Path.GetTempPath(), "coretest-" + Guid.NewGuid().ToString("N"));
+        private readonly Kernel _kernel;
+
+        public CoreKernelTests()
+        {
+            Directory.CreateDirectory(_dir);
+            RecentlyUsedFilesManager.StoragePath = Path.Combine(_dir, "recent.txt");
+            _kernel = new Kernel();
+        }
+
+        public void Dispose()
+        {
+            _kernel.Stop();
+            Directory.Delete(_dir, true);
+        }
+
+        private string UserFile(string name)
+        {
+            string path = Path.Combine(_kernel.Project.FileManager.GetUserFilesDirectoryPath(), name);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllText(path, "data");
+            return path;
+        }
+
+        [Fact]
+        public void NewSaveOpenRoundTripKeepsDataAndFiles()
+        {
+            var context = _kernel.CommandManager.RootContext;
+            _kernel.Project.SetValue("Title", "Pump");
+            RegisterFileCommand.InvokeAndWait(context, UserFile("geometry.txt"), "Text", null);
+            string projectFile = Path.Combine(_dir, "pump.wbpj");
+            SaveCommand.InvokeAndWait(context, null, projectFile, false);
+            Assert.False(_kernel.Project.IsModified());
+
+            ResetCommand.InvokeAndWait(context);
+            Assert.Null(_kernel.Project.GetValue("Title"));
+            Assert.Empty(_kernel.Project.FileManager.GetRegisteredFiles());
+
+            OpenCommand.InvokeAndWait(context, projectFile);
+            Assert.Equal("Pump", _kernel.Project.GetValue("Title"));
+            RegisteredFile file = _kernel.Project.FileManager.GetRegisteredFiles().Single();
+            Assert.Equal(Path.Combine(FileManager.GetUserFilesDirectory(projectFile), "geometry.txt"), file.Path);
+            Assert.True(File.Exists(file.Path));
+            Assert.False(_kernel.Project.IsModified());
+        }
+
+        [Fact]
+        public void UndoThenRedoOfARegisteredFile()
+        {
+            var context = _kernel.CommandManager.RootContext;
+            string path = UserFile("a.txt");
+            Assert.False(context.CanUndo());
+            RegisterFileCommand.InvokeAndWait(context, path, "Text", null);
+            Assert.Equal("Register File", context.NextUndoName());
+
+            context.InvokeUndo().Wait();
+            Assert.Null(_kernel.Project.FileManager.GetRegisteredFile(path));
+            Assert.True(context.CanRedo());
+            Assert.False(context.CanUndo());
+
+            context.InvokeRedo().Wait();
+            Assert.NotNull(_kernel.Project.FileManager.GetRegisteredFile(path));
+            Assert.False(context.CanRedo());
+        }
+
+        [Fact]
+        public void ArchiveThenRestoreBringsBackTheSavedProject()
+        {
+            var context = _kernel.CommandManager.RootContext;
+            _kernel.Project.SetValue("Title", "Valve");
+            RegisterFileCommand.InvokeAndWait(context, UserFile("mesh.txt"), "Text", null);
+            SaveCommand.InvokeAndWait(context, null, Path.Combine(_dir, "valve.wbpj"), false);
+            string archive = Path.Combine(_dir, "valve.wbpz");
+            ArchiveCommand.InvokeAndWait(context, null, archive, true, true, false, false);
+
+            string restored = Path.Combine(_dir, "restored", "copy.wbpj");
+            UnarchiveCommand.InvokeAndWait(context, null, archive, restored, false);
+            Assert.Equal(restored, _kernel.Project.FileManager.GetProjectFilePath());
+            Assert.Equal("Valve", _kernel.Project.GetValue("Title"));
+            Assert.True(File.Exists(_kernel.Project.FileManager.GetRegisteredFiles().Single().Path));
+        }
+
+        [Fact]
+        public void RecentFilesAreMostRecentFirstAndLimited()
+        {
+            RecentlyUsedFilesManager.MaxEntries = 3;
+            foreach (string name in new[] { "a", "b", "c", "a", "d" })
+                RecentlyUsedFilesManager.AddFile(Path.Combine(_dir, name + ".wbpj"), FileTypesContainer.Project_FileType_Name);
+            RecentlyUsedFilesManager.AddFile(Path.Combine(_dir, "s.wbjn"), FileTypesContainer.Journal_FileType_Name);
+
+            RecentlyUsedFilesManager.UpdateFileList();
+            Assert.Equal(new[] { "d", "a", "c" }, Enumerable.Range(0, 4)
+                .Select(i => RecentlyUsedFilesManager.GetFileAtIndex(i, FileTypesContainer.Project_FileType_Name))
+                .Where(p => p != null).Select(Path.GetFileNameWithoutExtension));
+            Assert.Equal("s.wbjn", Path.GetFileName(RecentlyUsedFilesManager.GetFileAtIndex(0, FileTypesContainer.Journal_FileType_Name)));
+        }
+    }
+}

@@ -1,0 +1,96 @@
+using System;
+using System.IO;
+using Melmedex.Utilities;
+using Melmedex.Utilities.Archives;
+using Melmedex.Utilities.Expression;
+using Melmedex.Utilities.Registry;
+using Xunit;
+
+namespace Melmedex.Tests
+{
+    public class UtilitiesTests
+    {
+        static string NewTempDir()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "melmedex-utilities-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+
+        // Packs a small project folder with the archiver, unpacks it elsewhere, and compares.
+        static void RoundTrip(IArchiver archiver, IUnarchiver unarchiver, string archiveName)
+        {
+            string dir = NewTempDir();
+            string project = Path.Combine(dir, "project");
+            Directory.CreateDirectory(Path.Combine(project, "files", "dp0"));
+            File.WriteAllText(Path.Combine(project, "design.wbpj"), "project file");
+            File.WriteAllText(Path.Combine(project, "files", "dp0", "result ü.txt"), "result");
+
+            archiver.ArchiveFile = new FileInfo(Path.Combine(dir, archiveName));
+            archiver.BaseDirectory = project;
+            archiver.Files = new FileSet();
+            archiver.Files.AddDirectory(project);
+            archiver.Compress(6);
+
+            unarchiver.ArchiveFile = archiver.ArchiveFile;
+            unarchiver.DestinationDirectory = new DirectoryInfo(Path.Combine(dir, "restored"));
+            unarchiver.Extract();
+
+            string restored = unarchiver.DestinationDirectory.FullName;
+            Assert.Equal("project file", File.ReadAllText(Path.Combine(restored, "design.wbpj")));
+            Assert.Equal("result", File.ReadAllText(Path.Combine(restored, "files", "dp0", "result ü.txt")));
+            Directory.Delete(dir, true);
+        }
+
+        [Fact]
+        public void ZipArchiveRestoresWhatWasArchived()
+        {
+            RoundTrip(new ZipArchiver2(), new ZipUnarchiver(), "project.zip");
+        }
+
+        [Fact]
+        public void TarGzArchiveRestoresWhatWasArchived()
+        {
+            RoundTrip(new TarArchiver(TarCompressionType.GZip), new TarUnarchiver(TarCompressionType.GZip), "project.tar.gz");
+        }
+
+        [Fact]
+        public void RegistryKeepsTypedValuesAcrossSaveAndLoad()
+        {
+            string dir = NewTempDir(), file = Path.Combine(dir, "user.reg");
+            Registry.Load(file, RegistryObjectType.User);
+            RegistryKey key = Registry.CreateKey("UserInterface/ArchiveOptions");
+            key.SetValue("Comment", "tab\there ü");
+            key.SetValue("Level", 7);
+            key.SetValue("Size", 1L << 40);
+            key.SetValue("Scale", 0.1);
+            key.SetValue("IncludeResults", true);
+            key.Close();
+            Registry.Save();
+            Registry.Unload();
+            Assert.Null(Registry.TryOpenKey("UserInterface"));
+
+            Registry.Load(file, RegistryObjectType.User);
+            key = Registry.OpenKey("UserInterface").OpenSubKey("ArchiveOptions");
+            Assert.Equal("tab\there ü", key.GetValue("Comment"));
+            Assert.Equal(7, key.GetValue("Level"));
+            Assert.Equal(1L << 40, key.GetValue("Size"));
+            Assert.Equal(0.1, key.GetValue("Scale"));
+            Assert.Equal(true, key.GetValue("IncludeResults"));
+            Assert.Equal(5, key.NumberOfValues);
+            Assert.Throws<RegistryException>(() => key.GetInt32Value("Comment"));
+            Registry.Unload();
+            Directory.Delete(dir, true);
+        }
+
+        [Fact]
+        public void BooleanExpressionsFollowAndOrAndParentheses()
+        {
+            var evaluator = new BooleanExpressionEvaluator();
+            Assert.True(evaluator.EvaluateConstant("true or false and false"));
+            Assert.False(evaluator.EvaluateConstant("(true or false) and F"));
+            Assert.True(evaluator.EvaluateConstant("t && (f || True)"));
+            Assert.Throws<FormatException>(() => evaluator.EvaluateConstant("true and (false"));
+        }
+    }
+}
