@@ -3,6 +3,7 @@ using System.IO;
 using Melmedex.Utilities;
 using Melmedex.Utilities.Archives;
 using Melmedex.Utilities.Expression;
+using Melmedex.Utilities.Files;
 using Melmedex.Utilities.Registry;
 using Xunit;
 
@@ -91,6 +92,42 @@ namespace Melmedex.Tests
             Assert.False(evaluator.EvaluateConstant("(true or false) and F"));
             Assert.True(evaluator.EvaluateConstant("t && (f || True)"));
             Assert.Throws<FormatException>(() => evaluator.EvaluateConstant("true and (false"));
+        }
+
+        class FailingBehavior : IArchiveBehavior, IUnarchiveDiffBehavior
+        {
+            public ArchiveErrorBehavior ErrorBehavior => ArchiveErrorBehavior.Stop;
+            public void OnFileError(string path, Exception error) => throw error;
+            public void OnFail(Exception e, string directory, string changeLog) => throw e;
+            public void OnFileDelete(string fullPathToFile) { }
+        }
+
+        // A folder's changes since it was recorded travel in an archive and are replayed onto a copy of its old state.
+        [Fact]
+        public void DirectoryChangesArchivedAndReplayedOntoOldCopy()
+        {
+            string dir = NewTempDir(), work = Path.Combine(dir, "work"), copy = Path.Combine(dir, "copy");
+            Directory.CreateDirectory(Path.Combine(work, "sub"));
+            File.WriteAllText(Path.Combine(work, "changed.txt"), "old");
+            File.WriteAllText(Path.Combine(work, "sub", "gone.txt"), "gone");
+            FileSystem.CopyDirectory(work, copy, true, DuplicateFileResolvePolicy.Overwrite);
+            var checker = new DirectoryDiffChecker(work);
+            checker.RecordStateOfTrackedDirectory();
+            Assert.False(checker.HasChange());
+            File.WriteAllText(Path.Combine(work, "changed.txt"), "new text");
+            File.Delete(Path.Combine(work, "sub", "gone.txt"));
+            Directory.CreateDirectory(Path.Combine(work, "added"));
+            File.WriteAllText(Path.Combine(work, "added", "new.txt"), "new");
+            Assert.True(checker.HasChange());
+
+            string archive = Path.Combine(dir, "changes.zip");
+            checker.SerializeAndArchiveChanges(new FailingBehavior(), archive);
+            new DirectoryDiffChecker(copy).DeserializeChanges(new FailingBehavior(), archive);
+            Assert.Equal("new text", File.ReadAllText(Path.Combine(copy, "changed.txt")));
+            Assert.Equal("new", File.ReadAllText(Path.Combine(copy, "added", "new.txt")));
+            Assert.False(File.Exists(Path.Combine(copy, "sub", "gone.txt")));
+            Assert.False(File.Exists(Path.Combine(copy, DirectoryDiffChecker.DiffFileName)));
+            Directory.Delete(dir, true);
         }
     }
 }

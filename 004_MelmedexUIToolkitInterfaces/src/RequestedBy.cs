@@ -8,6 +8,9 @@ namespace Melmedex.UI.Toolkit.Interfaces
   {
     Unknown = 0,
     Mouse = 1,
-    Keyboard = 2
+    Keyboard = 2,
+    // Other names callers use for the same sources.
+    KeyBoard = Keyboard,
+    MouseRightClick = Mouse
   };
 }

@@ -37,6 +37,11 @@ namespace Melmedex.UI.Toolkit.Interfaces
     void SetCallbackObject(IWindowCallback obj);
 
     void Close();
+
+    /// <summary>
+    /// Forces a resize and reposition of the window.
+    /// </summary>
+    void JiggleWindowSize();
   }
 
   public interface IWindowCallback : IControlCallback

@@ -386,6 +386,7 @@ namespace Melmedex.UI.Toolkit
             }
         }
 
+        string _text;
         Image _leftImage;
         Image _rightImage;
         Alignment _textAlignment;

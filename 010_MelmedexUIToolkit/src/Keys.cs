@@ -85,6 +85,11 @@ namespace Melmedex.UI.Toolkit
         [Published]
         AltKey = 18,
         /// <summary>
+        /// The ALT key, under its Windows name.
+        /// </summary>
+        [Published]
+        Menu = AltKey,
+        /// <summary>
         /// The PAUSE key.
         /// </summary>
         [Published]
@@ -369,6 +374,11 @@ namespace Melmedex.UI.Toolkit
         /// </summary>
         [Published]
         MetaKey = 91,
+        /// <summary>
+        /// The left Windows logo key, under its Windows name.
+        /// </summary>
+        [Published]
+        LWin = MetaKey,
         /// <summary>
         /// The application menu key, the one after the Windows logo key. Value 92 is not declared
         /// here, so the right Windows logo key has no named member. Unlike its neighbours this

@@ -4,7 +4,7 @@ namespace Melmedex.UI.Toolkit
     /// Carries no data; the event itself is the whole signal to the handler.
     /// </summary>
     [Melmedex.Utilities.Sdk.Published]
-    public class MenuItemClickEventArgs : System.EventArgs
+    public class MenuItemClickEventArgs : EventArgs
     {
         public MenuItemClickEventArgs()
         {}

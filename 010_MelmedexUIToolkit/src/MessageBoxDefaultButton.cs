@@ -24,5 +24,9 @@ namespace Melmedex.UI.Toolkit
         /// </summary>
         [Published]
         Button3 = 102,
+        // Other names callers use for the same buttons.
+        [Published] BUTTON1 = Button1,
+        [Published] BUTTON2 = Button2,
+        [Published] BUTTON3 = Button3,
     }
 }

@@ -27,6 +27,14 @@ namespace Melmedex.UI.Toolkit
         /// The message box should display errors.
         /// </summary>
         [Published]
-        Error = 13
+        Error = 13,
+        /// <summary>
+        /// The message box shows the message with no particular kind; backends show it as info.
+        /// </summary>
+        [Published]
+        Extended = 14,
+        // Other names callers use for Info.
+        [Published] Information = Info,
+        [Published] OK = Info
     }
 }

@@ -35,6 +35,12 @@ namespace Melmedex.UI.Toolkit
         /// <summary>
         /// The second XButton mouse was pressed.
         /// </summary>
-        XButton2 = 0x10
+        XButton2 = 0x10,
+        // Other names callers use for the same buttons.
+        [Published] None = NoButton,
+        [Published] MouseButton1 = Left,
+        [Published] MouseButton2 = Right,
+        Back = XButton1,
+        Forward = XButton2
     }
 }

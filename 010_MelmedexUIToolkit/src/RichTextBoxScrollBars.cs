@@ -43,6 +43,11 @@ namespace Melmedex.UI.Toolkit
         /// Deprecated. Same as Both.
         /// </summary>
         [Published]
-        ForcedBoth = 0x13
+        ForcedBoth = 0x13,
+        /// <summary>
+        /// Same as None: no scroll bar at all.
+        /// </summary>
+        [Published]
+        Disabled = None
     }
 }

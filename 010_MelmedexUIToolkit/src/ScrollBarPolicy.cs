@@ -18,6 +18,11 @@ namespace Melmedex.UI.Toolkit
         AlwaysOff,
 
         //! same as AsNeeded
-        Auto = AsNeeded
+        Auto = AsNeeded,
+
+        //! the names the Qt backend uses for the same policies
+        ScrollBarAsNeeded = AsNeeded,
+        ScrollBarAlwaysOn = AlwaysOn,
+        ScrollBarOff = AlwaysOff
     }
 }

@@ -47,6 +47,13 @@ namespace Melmedex.UI.Toolkit
         /// The value is at the maximum.
         /// </summary>
         [Published]
-        Maximum = 6
+        Maximum = 6,
+
+        // Other names callers use: a move or the release of the thumb, and a click in the track,
+        // which pages.
+        [Published] SliderMove = Thumb,
+        [Published] ThumbPosition = Thumb,
+        [Published] SliderClickDecrement = LargeDecrement,
+        [Published] SliderClickIncrement = LargeIncrement
     }
 }

@@ -12,6 +12,11 @@ namespace Melmedex.UI.Toolkit
         /// <summary>
         /// This value is used to Stretch.
         /// </summary>
-        Stretch = 1
+        Stretch = 1,
+        // Other names callers use for the same policies.
+        Fixed = NoStretch,
+        GrowAndShrink = Stretch,
+        Fill = Stretch,
+        Always = Stretch
     }
 }

@@ -29,6 +29,11 @@ namespace Melmedex.UI.Toolkit
         /// A tick mark is drawn on both sides of the slider.
         /// </summary>
         [Published]
-        Both = 3
+        Both = 3,
+        /// <summary>
+        /// Same as None.
+        /// </summary>
+        [Published]
+        NoTicks = None
     }
 }

@@ -46,6 +46,10 @@ namespace Melmedex.UI.Toolkit
         [Published]
         TEXTBOTTOM = TextBelowIcon,
         [Published]
-        TextUnderIcon = TextBelowIcon
+        TextUnderIcon = TextBelowIcon,
+        [Published]
+        Standard = IconOnly,
+        [Published]
+        ImageAndText = TextBesideIcon
     }
 }

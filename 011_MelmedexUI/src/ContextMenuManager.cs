@@ -2,14 +2,12 @@ using System.Collections.Generic;
 using System.Linq;
 using Melmedex.UI.Interfaces;
 using Melmedex.UI.Views;
-using Melmedex.UI.Skinning;
 using Melmedex.UI.Toolkit;
 using Melmedex.UI.Toolkit.Drawing;
 using UIControl = Melmedex.UI.Toolkit.Control;
 using Melmedex.Utilities;
 using Melmedex.Utilities.Collections;
 using Melmedex.Utilities.Sdk;
-using Melmedex.Core.Common.Sdk;
 using Melmedex.Core.Events;
 
 namespace Melmedex.UI

@@ -1,5 +1,4 @@
 using Melmedex.UI.Toolkit;
-using Melmedex.UI.Toolkit.Controls;
 using Melmedex.UI.Views;
 using System;
 using System.Collections;
@@ -12,7 +11,6 @@ using Melmedex.UI.Interfaces;
 using Melmedex.Core.Commands;
 using System.Threading;
 using Melmedex.Utilities;
-using Melmedex.UI.Popups;
 
 namespace Melmedex.UI
 {

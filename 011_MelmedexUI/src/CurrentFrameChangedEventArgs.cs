@@ -1,12 +1,8 @@
 using System;
-using Melmedex.UI.Common.Menubar;
 using Melmedex.UI.Interfaces;
 using Melmedex.UI.Views;
 using Melmedex.Core;
 using Melmedex.Core.Events;
-using Melmedex.Core.Common;
-using Melmedex.Core.Common.Sdk;
-using Melmedex.Core.Internal;
 using Melmedex.Utilities;
 using Melmedex.Utilities.Collections;
 using Melmedex.Utilities.Sdk;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Melmedex.Core.DataModel.ProjectSystem;
 using Melmedex.Core.Events;
-using Melmedex.UI.GlobalBehaviors;
 
 namespace Melmedex.UI
 {

@@ -13,8 +13,6 @@ using Melmedex.Core.Commands;
 using Melmedex.Utilities.Collections;
 using Melmedex.UI.Standard;
 using Melmedex.UI.Views;
-using Melmedex.UI.Toolkit.Controls;
-using Melmedex.Core.Metadata;
 
 
 namespace Melmedex.UI

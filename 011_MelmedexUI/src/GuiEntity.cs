@@ -5,10 +5,9 @@ using Melmedex.UI.Toolkit;
 using Melmedex.UI.Attributes;
 using Melmedex.UI.Views;
 using Melmedex.UI.Workspaces;
-using Melmedex.Core.Application;
 using Microsoft.Win32;
 using Melmedex.Utilities;
-using Melmedex.Utilities.Profiler;
+using static Melmedex.Utilities.Profiler;
 
 namespace Melmedex.UI
 {

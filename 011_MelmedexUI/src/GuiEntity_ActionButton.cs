@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 
 using Melmedex.UI.Toolkit;
-using Melmedex.Core.Workspace;
 
 using Image = Melmedex.UI.Toolkit.Image;
 using Melmedex.UI.Views;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Melmedex.Core.Collections;
 using Melmedex.Core.Locale;
 using Melmedex.UI.Toolkit;
 using Melmedex.UI.Views;

@@ -4,7 +4,6 @@ using System.Diagnostics.CodeAnalysis;
 using Melmedex.UI.Toolkit;
 using Melmedex.UI.Views;
 using Melmedex.Utilities;
-using Melmedex.Core.Util;
 using Melmedex.Core.Locale;
 
 namespace Melmedex.UI

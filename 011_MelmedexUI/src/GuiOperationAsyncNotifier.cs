@@ -1,6 +1,5 @@
 using System;
 using Melmedex.Core.Events;
-using Melmedex.Core.Interop;
 using Melmedex.Core.Commands;
 using Melmedex.Utilities;
 using System.Timers;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Melmedex.UI;
 using Melmedex.UI.Toolkit;
 using System.Runtime.InteropServices;
-using Melmedex.UI.MigrateToMelmedex;
 using Melmedex.UI.Interfaces;
 using Melmedex.UI.Attributes;
 

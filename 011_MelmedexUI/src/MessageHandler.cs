@@ -6,9 +6,6 @@ namespace Melmedex.UI
     using Melmedex.Core.DataModel.ProjectSystem;
     using Melmedex.Core.Events;
     using Melmedex.Core.Messaging;
-    using Melmedex.Core.Messaging.Queries;
-    using Melmedex.UI.Common.Options;
-    using Melmedex.UI.Controls;
     using Melmedex.UI.Dialogs;
     using Melmedex.Utilities;
     using Melmedex.Utilities.Collections;

@@ -5,7 +5,6 @@ namespace Melmedex.UI
   using Melmedex.Core.DataModel;
   using Melmedex.Core.DataSpecs;
 
-  using Melmedex.UI.Core.DataSpecServices;
 
   /// <summary>
   /// Defines a Preference Action Jot UI element

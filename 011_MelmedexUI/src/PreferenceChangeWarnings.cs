@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using Melmedex.Core.App;
 using Melmedex.Core.DataModel;
 using Melmedex.Core.DataSpecs;
 using Melmedex.Core.Events;
@@ -12,7 +11,6 @@ using Melmedex.Core.Messaging;
 using Melmedex.Utilities.Collections;
 
 using Melmedex.UI;
-using Melmedex.UI.Core;
 using Melmedex.UI.Dialogs;
 
 namespace Melmedex.UI

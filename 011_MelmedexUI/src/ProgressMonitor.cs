@@ -1,6 +1,6 @@
+using Melmedex.UI.Workspaces;
 using System;
 
-using Melmedex.Core.App;
 using Melmedex.Core.Events;
 using Melmedex.Core.Messaging;
 using Melmedex.Core.ProgressMonitoring;
@@ -8,7 +8,6 @@ using Melmedex.Core.ProgressMonitoring;
 using Melmedex.Utilities;
 using Melmedex.Utilities.Sdk;
 
-using Melmedex.UI.Core;
 
 namespace Melmedex.UI
 {

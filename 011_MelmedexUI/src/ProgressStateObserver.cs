@@ -11,7 +11,6 @@ using Melmedex.Core.ProgressMonitoring;
 
 using Melmedex.Utilities.Sdk;
 using Melmedex.UI;
-using Melmedex.UI.Core;
 using Melmedex.UI.Dialogs;
 using System;
 namespace Melmedex.UI

@@ -1,13 +1,11 @@
 using System;
 using System.Timers;
 
-using Melmedex.Core.App;
 using Melmedex.Core.Events;
 using Melmedex.Core.Messaging;
 using Melmedex.Core.ProgressMonitoring;
 
 using Melmedex.UI;
-using Melmedex.UI.Core;
 using Melmedex.UI.Dialogs;
 
 namespace Melmedex.UI

@@ -3,7 +3,6 @@ using Melmedex.Core.FileManagement;
 using Melmedex.Core.Locale;
 using Melmedex.UI.Toolkit;
 using Melmedex.UI.Views;
-using Melmedex.UI.Views.View;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,5 +1,4 @@
 using Melmedex.Core.Commands;
-using Melmedex.UI.Views.View;
 using Melmedex.Utilities;
 using System.Threading;
 

@@ -329,7 +329,7 @@ namespace Melmedex.UI
                 }
 
                 // Actually return the data from readLine, using as many bytes as this invocation of Read() can handle, up to the end of readLine's input.
-                int length = Math.Min(count, _readBytes.Length - _readBytesOffset);
+                int length = System.Math.Min(count, _readBytes.Length - _readBytesOffset);
                 if (length > 0)
                 {
                     System.Array.ConstrainedCopy(_readBytes, _readBytesOffset, buffer, offset, length);

@@ -5,6 +5,7 @@ using Melmedex.Core.Messaging;
 using Melmedex.Core.Events;
 using Melmedex.Core.Addins;
 using Melmedex.Utilities;
+using Palette = Melmedex.Utilities.Palette;
 using Melmedex.UI.Toolkit;
 
 namespace Melmedex.UI

@@ -1,5 +1,4 @@
 using Melmedex.Core.Events;
-using Melmedex.UI.ToolkitEvents;
 using Melmedex.UI.Toolkit;
 using Melmedex.UI.Views;
 

@@ -5,7 +5,6 @@ using Melmedex.UI.Toolkit.Base;
 using Melmedex.UI.Views;
 using Melmedex.UI.Workspaces;
 using Melmedex.UI.Widgets;
-using Melmedex.Core.Data;
 
 
 namespace Melmedex.UI

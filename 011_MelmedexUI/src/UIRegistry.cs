@@ -4,7 +4,6 @@ using Melmedex.Utilities.Registry;
 using Melmedex.Utilities;
 using Melmedex.UI.Toolkit;
 using Melmedex.UI.Toolkit.Drawing;
-using Melmedex.Utilities.Logging;
 using Melmedex.UI.Views;
 
 namespace Melmedex.UI

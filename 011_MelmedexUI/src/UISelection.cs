@@ -3,7 +3,6 @@ using Melmedex.Utilities;
 using Melmedex.Utilities.Sdk;
 using Melmedex.Core.Events;
 using System.Collections.Generic;
-using Melmedex.Core.DebugLog;
 using System.Collections;
 using Melmedex.UI.Interfaces;
 

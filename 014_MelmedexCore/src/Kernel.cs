@@ -5,6 +5,7 @@ using Melmedex.Core.Commands;
 using Melmedex.Core.Events;
 using Melmedex.Core.Persistence;
 using Melmedex.Core.Persistence.Commands;
+using Melmedex.Core.Preference;
 using Melmedex.Core.Project;
 
 namespace Melmedex.Core
@@ -23,6 +24,8 @@ namespace Melmedex.Core
             CurrentContext.Default = CommandManager.RootContext;
             AddinManager = new AddinManager(this);
             Session = new Session();
+            Preferences = new PreferenceManager(Path.Combine(Path.Combine(
+                Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Melmedex"), "Preferences.xml"));
             Project = new ProjectModel(this);
             StandardCommands.RegisterAll(CommandManager);
         }
@@ -35,6 +38,7 @@ namespace Melmedex.Core
         public AddinManager AddinManager { get; private set; }
         public ProjectModel Project { get; internal set; }
         public Session Session { get; private set; }
+        public PreferenceManager Preferences { get; private set; }
         public bool IsRunning { get; private set; }
 
         public RootCommandContext RootCommandContext
@@ -42,13 +46,17 @@ namespace Melmedex.Core
             get { return CommandManager.RootContext; }
         }
 
-        /// <summary>Loads the add-ins found in the Addins folder beside the program and starts.</summary>
         public void Start()
+        {
+            IsRunning = true;
+            ReportProgress(Locale.Message.Format("Workbench started"));
+        }
+
+        /// <summary>Loads the add-ins found in the Addins folder beside the program (once the user interface observes their events).</summary>
+        public void LoadAddins()
         {
             ReportProgress(Locale.Message.Format("Loading addins..."));
             AddinManager.LoadAddins(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Addins"));
-            IsRunning = true;
-            ReportProgress(Locale.Message.Format("Workbench started"));
         }
 
         public void Stop()

@@ -45,7 +45,8 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// and the Region B constrains the area in which a Graphics instance can draw to the rectangle (50, 50, 150, 150),
         /// the union of Region A and Region B is the area that is in the rectangle (0, 0, 100, 100) or in the rectangle (50, 50, 150, 150) or that is in both—that is, (0, 0, 150, 150).
         /// </summary>
-        Unite = 3
+        Unite = 3,
+        Union = Unite
     }
 
     /// <summary>
@@ -108,7 +109,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// Strikeout font style
         /// </summary>
         [Published]
-        Strikeout = 8
+        Strikeout = 8,
+        // Other names callers use for the same styles.
+        [Published] Regular = Normal,
+        [Published] Underlined = Underline
     }
 
     /// <summary>
@@ -132,6 +136,9 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         [Published]
         Png = 2,
+        // Other names callers use for the same formats.
+        [Published] PNG = Png,
+        [Published] BMP = Bmp,
     }
 
     /// <summary>
@@ -232,7 +239,11 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// <summary>
         /// Qt.ElideRight
         /// </summary>
-        Word = 0x02
+        Word = 0x02,
+        /// <summary>
+        /// Qt.ElideRight, with an ellipsis at the last whole character.
+        /// </summary>
+        EllipsisCharacter = 0x03
     }
 
     /// <summary>
@@ -247,6 +258,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// <summary>
         /// Qt.TextWordWrap
         /// </summary>
-        Word = 1
+        Word = 1,
+        /// <summary>
+        /// Same as Word.
+        /// </summary>
+        WordWrap = Word
     }
 }

@@ -5,7 +5,6 @@ using Melmedex.Core.Commands;
 using Melmedex.Core.DataModel.ProjectSystem;
 using Melmedex.Core.Events;
 using Melmedex.Core.ProgressMonitoring;
-using Melmedex.Core.Utilities;
 using System.Collections.Generic;
 
 #endregion

@@ -1,12 +1,10 @@
 #region Using Directives
 
 using Melmedex.UI.Dialogs;
-using Melmedex.ProductionAgent.AlwaysAvailableServices;
 using Melmedex.Core.Commands;
 using Melmedex.Core.DataModel.ProjectSystem;
 using Melmedex.Core.Events;
 using Melmedex.Core.ProgressMonitoring;
-using Melmedex.Core.Utilities;
 using Melmedex.UI.Toolkit;
 using Melmedex.Utilities;
 using Melmedex.UI.Views;

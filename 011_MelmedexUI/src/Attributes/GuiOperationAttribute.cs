@@ -1,5 +1,4 @@
 using System;
-using Melmedex.Core.Operations;
 using Melmedex.UI.Toolkit;
 using Melmedex.UI.Views;
 using Melmedex.Utilities;

@@ -1,4 +1,3 @@
-using Melmedex.Core.Operations;
 using Melmedex.UI.Views;
 
 namespace Melmedex.UI.Attributes

@@ -1,7 +1,4 @@
 using System;
-using Melmedex.Core.Hoops;
-using Melmedex.Core.Operations;
-using Melmedex.Core.Util;
 
 namespace Melmedex.UI.Attributes
 {

@@ -1,6 +1,4 @@
 using System;
-using Melmedex.Core.Hoops;
-using Melmedex.Core.Operations;
 
 namespace Melmedex.UI.Attributes
 {

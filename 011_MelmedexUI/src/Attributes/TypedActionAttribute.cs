@@ -1,5 +1,4 @@
 using System;
-using Melmedex.Core.Operations;
 
 namespace Melmedex.UI.Attributes
 {

@@ -4,6 +4,7 @@ using Melmedex.Core.Locale;
 using Melmedex.UI.Toolkit;
 using Melmedex.UI.Toolkit.Drawing;
 using Melmedex.Utilities;
+using Palette = Melmedex.Utilities.Palette;
 
 namespace Melmedex.UI.Dialogs
 {

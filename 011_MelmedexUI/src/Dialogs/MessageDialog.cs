@@ -33,7 +33,7 @@ namespace Melmedex.UI.Dialogs
         /// ratio, rounded to one decimal. For example, a 1920x1040 working area gives 1.846, which
         /// rounds to 1.8.
         /// </summary>
-        private static float MinRatio = (float)Math.Round((float)workingArea.Width / workingArea.Height, 1);
+        private static float MinRatio = (float)System.Math.Round((float)workingArea.Width / workingArea.Height, 1);
         /// <summary>
         /// For the 1920x1040 example, this is 3.6. The dialog may be up to twice as wide (relative
         /// to its height) as the screen.

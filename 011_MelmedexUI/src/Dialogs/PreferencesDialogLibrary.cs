@@ -770,8 +770,8 @@ namespace Melmedex.UI.Dialogs
             // Negative indices fall back to the first option. For example, CurrentValueIndex -1
             // selects Options[0]. The spec is cloned, so the original spec object is left
             // unchanged.
-            var currentOption = newOptionsSpec.Options[Math.Max(changedOption.CurrentValueIndex, 0)];
-            var defaultOption = newOptionsSpec.Options[Math.Max(changedOption.DefaultValueIndex, 0)];
+            var currentOption = newOptionsSpec.Options[System.Math.Max(changedOption.CurrentValueIndex, 0)];
+            var defaultOption = newOptionsSpec.Options[System.Math.Max(changedOption.DefaultValueIndex, 0)];
             newOptionsSpec.Default = new string[] { defaultOption };
             optionWidget.Spec = newOptionsSpec;
             optionWidget.SetValue(new string[] { currentOption });

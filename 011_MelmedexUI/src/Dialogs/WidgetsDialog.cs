@@ -2,6 +2,7 @@ using Melmedex.Core.DataSpecs;
 using Melmedex.UI.Toolkit;
 using Melmedex.UI.Toolkit.Drawing;
 using Melmedex.Utilities;
+using Palette = Melmedex.Utilities.Palette;
 using Melmedex.UI.Widgets;
 using Melmedex.Core.Locale;
 

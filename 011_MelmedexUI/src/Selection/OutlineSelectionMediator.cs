@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Melmedex.Core.DataModel;
 using Melmedex.Core.Events;
 using Melmedex.Core.Locale;
-using Melmedex.UI.Standard.ExploreOperation;
+using static Melmedex.UI.Standard.ExploreOperation;
 using Melmedex.UI.Views;
 
 namespace Melmedex.UI.Selection

@@ -7,8 +7,8 @@ namespace Melmedex.UI.Standard
     /// <summary>
     /// This entry starts hidden, and the callback below decides its visibility.
     /// </summary>
-    [ContextMenuEntry(Priority = 3.1)]
-    [MenuEntry("View", Priority = 2.2)]
+    [ContextMenuEntry(Priority = 3.1f)]
+    [MenuEntry("View", Priority = 2.2f)]
     [Visibility(AttributeOptions.InitialVisibilityOff | AttributeOptions.InitialEnablingOn | AttributeOptions.UseCallback)]
     [ToggleVisibility(typeof(Core.DataModel.DataReference))]
     public class AddFileOperation : GuiOperation

@@ -9,7 +9,6 @@ using Melmedex.UI.Attributes;
 using Melmedex.Utilities;
 using Melmedex.UI.Toolkit.WindowManager;
 using Melmedex.UI.Toolkit.PodsAndExplorers;
-using Melmedex.Core.Jupiter;
 
 namespace Melmedex.UI.Standard
 {

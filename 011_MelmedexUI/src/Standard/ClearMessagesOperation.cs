@@ -10,7 +10,7 @@ namespace Melmedex.UI.Standard
     /// Gui Operation to clear the messages
     /// </summary>
     [GuiOperation("Clear Messages")]
-    [ContextMenuEntry(Priority = 10.5)]
+    [ContextMenuEntry(Priority = 10.5f)]
     [Visibility(AttributeOptions.InitialVisibilityOff | AttributeOptions.InitialEnablingOn | AttributeOptions.UseCallback)]
     [ApplicableView("Messages")]
     public class ClearMessagesOperation : GuiOperation

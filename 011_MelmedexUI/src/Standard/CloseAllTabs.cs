@@ -7,7 +7,7 @@ namespace Melmedex.UI.Standard
     /// Closes all tabs beyond the first two
     /// </summary>
     [GuiOperation("Close all")]
-    [ContextMenuEntry(Priority = 1.1, ContextMenuName = "MainUITabs")]
+    [ContextMenuEntry(Priority = 1.1f, ContextMenuName = "MainUITabs")]
     [Visibility(AttributeOptions.InitialVisibilityOff | AttributeOptions.InitialEnablingOff | AttributeOptions.UseCallback)]
     public class CloseAllTabs : GuiOperation
     {

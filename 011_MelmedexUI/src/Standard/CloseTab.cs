@@ -8,7 +8,7 @@ namespace Melmedex.UI.Standard
 	/// Closes the selected tab
 	/// </summary>
 	[GuiOperation("Close")]
-	[ContextMenuEntry(Priority = 1.0,ContextMenuName = "MainUITabs")]
+	[ContextMenuEntry(Priority = 1.0f,ContextMenuName = "MainUITabs")]
 	[Visibility(AttributeOptions.InitialVisibilityOff | AttributeOptions.InitialEnablingOff | AttributeOptions.UseCallback)]
 	public class CloseTab : GuiOperation
 	{

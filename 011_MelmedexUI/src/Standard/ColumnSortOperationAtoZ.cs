@@ -1,6 +1,6 @@
 using Melmedex.UI.Attributes;
 using Melmedex.UI.Views;
-using Melmedex.UI.Views.TableModel;
+using static Melmedex.UI.Views.TableModel;
 
 namespace Melmedex.UI.Standard
 {
@@ -9,7 +9,7 @@ namespace Melmedex.UI.Standard
     /// </summary>
     [GuiOperation("Ascending", ImageName = "sortAToZ", IsNestableOperation = true)]
     [Preferences("SortAToZ", AttributePreferences.Checkable)]
-    [ContextMenuEntry(Priority = 5.2, ContextMenuName = "TableHeaderButton")]
+    [ContextMenuEntry(Priority = 5.2f, ContextMenuName = "TableHeaderButton")]
     [Visibility(AttributeOptions.InitialVisibilityOff | AttributeOptions.InitialEnablingOn | AttributeOptions.UseCallback)]
     public class ColumnSortOperationAtoZ : ColumnSortOperationBase
     {

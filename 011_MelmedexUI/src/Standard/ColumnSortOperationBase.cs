@@ -1,6 +1,6 @@
 using Melmedex.UI.Attributes;
 using Melmedex.UI.Views;
-using Melmedex.UI.Views.TableModel;
+using static Melmedex.UI.Views.TableModel;
 
 
 namespace Melmedex.UI.Standard

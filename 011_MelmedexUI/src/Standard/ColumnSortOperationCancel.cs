@@ -1,6 +1,6 @@
 using Melmedex.UI.Attributes;
 using Melmedex.UI.Views;
-using Melmedex.UI.Views.TableModel;
+using static Melmedex.UI.Views.TableModel;
 
 namespace Melmedex.UI.Standard
 {
@@ -8,7 +8,7 @@ namespace Melmedex.UI.Standard
     /// Negate previous sort settings
     /// </summary>
     [GuiOperation("Cancel sorting", ImageName="CancelSort16x16", IsNestableOperation = true)]
-    [ContextMenuEntry(Priority = 6.5, ContextMenuName = "TableHeaderButton")]
+    [ContextMenuEntry(Priority = 6.5f, ContextMenuName = "TableHeaderButton")]
     [Visibility(AttributeOptions.InitialVisibilityOff | AttributeOptions.InitialEnablingOn | AttributeOptions.UseCallback)]
     public class ColumnSortOperationCancel : ColumnSortOperationBase
     {

@@ -1,6 +1,6 @@
 using Melmedex.UI.Attributes;
 using Melmedex.UI.Views;
-using Melmedex.UI.Views.TableModel;
+using static Melmedex.UI.Views.TableModel;
 
 namespace Melmedex.UI.Standard
 {
@@ -9,7 +9,7 @@ namespace Melmedex.UI.Standard
     /// </summary>
     [GuiOperation("Descending", ImageName = "sortZToA", IsNestableOperation = true)]
     [Preferences("SortZToA", AttributePreferences.Checkable)]
-    [ContextMenuEntry(Priority = 5.3, ContextMenuName = "TableHeaderButton")]
+    [ContextMenuEntry(Priority = 5.3f, ContextMenuName = "TableHeaderButton")]
     [Visibility(AttributeOptions.InitialVisibilityOff | AttributeOptions.InitialEnablingOn | AttributeOptions.UseCallback)]
     public class ColumnSortOperationZtoA : ColumnSortOperationBase
     {

@@ -1,6 +1,6 @@
 using Melmedex.UI.Attributes;
 using Melmedex.UI.Views;
-using Melmedex.UI.Views.TableModel;
+using static Melmedex.UI.Views.TableModel;
 using Melmedex.UI.Dialogs;
 
 namespace Melmedex.UI.Standard
@@ -9,7 +9,7 @@ namespace Melmedex.UI.Standard
     /// Open a modal dialog for the user to specify the sort settings
     /// </summary>
     [GuiOperation("Sort Settings...", IsNestableOperation = true)]
-    [ContextMenuEntry(Priority = 5.4, ContextMenuName = "TableHeaderButton")]
+    [ContextMenuEntry(Priority = 5.4f, ContextMenuName = "TableHeaderButton")]
     [Visibility(AttributeOptions.InitialVisibilityOff | AttributeOptions.InitialEnablingOn | AttributeOptions.UseCallback)]
     public class ColumnSortOptionOperation : ColumnSortOperationBase
     {

@@ -7,7 +7,7 @@ namespace Melmedex.UI.Standard
     /// Invokable item for the edit copy.
     /// </summary>
     [ContextMenuEntry(Priority = 1)]
-    [MenuEntry("Edit", Priority = 1.1)]
+    [MenuEntry("Edit", Priority = 1.1f)]
     [Visibility(AttributeOptions.InitialVisibilityOn | AttributeOptions.InitialEnablingOn)]
     [ToggleEnabling(typeof(IGuiNoSelection))]
     public class CopyOperation : GuiOperation

@@ -1,6 +1,5 @@
 using System;
 using System.Threading;
-using Melmedex.Core.Jupiter;
 using Melmedex.Utilities;
 using Melmedex.Core.Jupiter.Interfaces;
 using Melmedex.UI.Dialogs;

@@ -6,7 +6,7 @@ using Melmedex.UI.Views;
 
 namespace Melmedex.UI.Standard
 {
-    [GuiOperation(Caption = "Explore Entity")]
+    [GuiOperation("Explore Entity")]
     [TypedAction(ArgsType = typeof(PropertyEditActionArgs))]
     public class ExploreEntityPropertyOperation : GuiOperation<PropertyEditActionArgs>
     {

@@ -12,7 +12,7 @@ using Melmedex.UI.Views;
 
 namespace Melmedex.UI.Standard
 {
-    [GuiOperation(Caption = "Explore...")]
+    [GuiOperation("Explore...")]
     [TypedAction(ArgsType = typeof(ExploreEntityArgs))]
     [Visibility(AttributeOptions.InitialVisibilityOff | AttributeOptions.InitialEnablingOn | AttributeOptions.UseCallback)]
     [ContextMenuEntry(Priority = 3.1f)]

@@ -1,6 +1,4 @@
 using System.IO;
-using Melmedex.Core.Application;
-using Melmedex.Core.ApplicationSettings;
 using Melmedex.Core.Commands;
 using Melmedex.Core.FileManagement.Queries;
 using Melmedex.Core.Locale;
@@ -10,7 +8,7 @@ using Melmedex.UI.Toolkit;
 
 namespace Melmedex.UI.Standard
 {
-    [GuiOperation(Caption = "Archive...", AllowNestedOperations = true, ImageName = "archive")]
+    [GuiOperation("Archive...", AllowNestedOperations = true, ImageName = "archive")]
     [MenuEntry("File", Priority = 2.3f)]
     [Visibility(AttributeOptions.InitialVisibilityOn | AttributeOptions.InitialEnablingOn | AttributeOptions.UseCallback)]
     public class ExportArchiveOperation : GuiOperation
@@ -81,7 +79,7 @@ namespace Melmedex.UI.Standard
     /// <summary>
     /// File menu.
     /// </summary>
-    [GuiOperation(Caption = "&File", IsNestableOperation = true)]
+    [GuiOperation("&File", IsNestableOperation = true)]
     [Melmedex.Utilities.Sdk.Published(Melmedex.Utilities.Sdk.SupportLevel.SupportedPre160)]
     [Menu(Priority = 1.0f)]
     [Visibility(AttributeOptions.InitialVisibilityOn | AttributeOptions.InitialEnablingOn)]

@@ -5,7 +5,7 @@ using System;
 
 namespace Melmedex.UI.Standard
 {
-    [GuiOperation(Caption = "File Test")]
+    [GuiOperation("File Test")]
     [MenuEntry("File")]
     [ContextMenuEntry()]
     [Visibility(AttributeOptions.InitialVisibilityOff | AttributeOptions.InitialEnablingOn | AttributeOptions.UseCallback)]

@@ -10,7 +10,7 @@ namespace Melmedex.UI.Standard
     /// <summary>
     /// Opens the File Type Filter dialog.
     /// </summary>
-    [GuiOperation(Caption = "File Type Filter...", IsNestableOperation = true)]
+    [GuiOperation("File Type Filter...", IsNestableOperation = true)]
     [MenuEntry("View", Priority = 7.2f)]
     [ContextMenuEntry(Priority=7.2f)]
     [Visibility(AttributeOptions.InitialVisibilityOff | AttributeOptions.InitialEnablingOn | AttributeOptions.UseCallback)]

@@ -72,7 +72,7 @@ namespace Melmedex.UI.Standard
 
         internal override void OnActivate()
         {
-            Melmedex.UI.Workspaces.Workspace activeWorkspace = Melmedex.UI.Standard.UIManager.Instance.GetActiveWorkspace();
+            Melmedex.UI.Workspaces.Workspace activeWorkspace = Melmedex.UI.UIManager.Instance.GetActiveWorkspace();
             Toolkit.Window pWindow = activeWorkspace.FrameWindow.Window;
             // The workspace frame window is raised by handle before the navigation pane is
             // notified.

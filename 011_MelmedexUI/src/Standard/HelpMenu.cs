@@ -10,7 +10,7 @@ namespace Melmedex.UI.Standard
     /// <summary>
     /// Help Operation.
     /// </summary>
-    [GuiOperation(Caption = "&Help", IsNestableOperation = true)]
+    [GuiOperation("&Help", IsNestableOperation = true)]
     [Visibility(AttributeOptions.InitialVisibilityOn | AttributeOptions.InitialEnablingOn)]
     [Menu(Priority = 10000.0f)]
     public class HelpMenu : IGuiOperation, IGuiOperationContainer

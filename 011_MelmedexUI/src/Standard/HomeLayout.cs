@@ -1,16 +1,14 @@
 using Melmedex.UI.Attributes;
-using Melmedex.UI.ToolConnection;
 using Melmedex.UI.Toolkit;
 using Melmedex.UI.Views;
 using Melmedex.Core.DataModel;
-using Melmedex.UI.Toolkit.Layout;
 
 namespace Melmedex.UI.Standard
 {
     /// <summary>
     /// Opens the Home Layout
     /// </summary>
-    [GuiOperation(Caption = "Start Page", ImageName = "Project")]
+    [GuiOperation("Start Page", ImageName = "Project")]
     [MenuEntry("View", Priority = 60.5f)]
     [Visibility(AttributeOptions.InitialVisibilityOff | AttributeOptions.InitialEnablingOn | AttributeOptions.UseCallback)]
     public class HomeLayout : GuiOperation

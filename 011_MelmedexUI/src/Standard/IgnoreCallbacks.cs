@@ -4,7 +4,7 @@ using Melmedex.UI.Toolkit;
 
 namespace Melmedex.UI.Standard
 {    
-    [GuiOperation(Caption = "Ignore Callbacks (WARNING - MIGHT RESULT IN EXCEPTIONS)")]
+    [GuiOperation("Ignore Callbacks (WARNING - MIGHT RESULT IN EXCEPTIONS)")]
     [MenuEntry("Development", Priority = 3.2f)]
     [Visibility(AttributeOptions.InitialVisibilityOn | AttributeOptions.InitialEnablingOn)]
     [Preferences("mgIgnoreCallbacks", AttributePreferences.Checkable)]

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using Melmedex.Core.Application;
-using Melmedex.Core.ApplicationSettings;
 using Melmedex.Core.Commands;
 using Melmedex.Core.FileManagement.Queries;
 using Melmedex.Core.Locale;
@@ -14,7 +12,7 @@ using Melmedex.UI.Toolkit;
 
 namespace Melmedex.UI.Standard
 {
-    [GuiOperation(Caption = "Restore Archive...", AllowNestedOperations = true, ImageName="archive")]
+    [GuiOperation("Restore Archive...", AllowNestedOperations = true, ImageName="archive")]
     [MenuEntry("File", Priority = 2.5f)]
     [Visibility(AttributeOptions.InitialVisibilityOff | AttributeOptions.InitialEnablingOn)]
     public class ImportArchiveOperation : ProductionUserInvokedOperation<AbstractImportArchiveOperation>

@@ -1,10 +1,7 @@
 using Melmedex.Core.FileManagement;
-using Melmedex.Core.Import;
 using Melmedex.Core.Locale;
 using Melmedex.Core.Persistence;
 using Melmedex.Core.Project;
-using Melmedex.Core.Project.FileManagement;
-using Melmedex.Core.Project.FileManagement.Queries;
 using Melmedex.UI.Abstract;
 using Melmedex.UI.Attributes;
 using Melmedex.UI.Toolkit;
@@ -12,7 +9,7 @@ using Melmedex.UI.Dialogs;
 
 namespace Melmedex.UI.Standard
 {
-    [GuiOperation(Caption = "Import...", AllowNestedOperations = true, ImageName = "import")]
+    [GuiOperation("Import...", AllowNestedOperations = true, ImageName = "import")]
     [ToolbarButton(Priority = 2.1f, ToolTipText = "Import into Project...")]
     [MenuEntry("File", Priority = 2.1f)]
     [Visibility(AttributeOptions.InitialVisibilityOn | AttributeOptions.InitialEnablingOn | AttributeOptions.UseCallback)]

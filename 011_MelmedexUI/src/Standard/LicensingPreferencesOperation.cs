@@ -6,7 +6,6 @@ using Melmedex.Core.Messaging;
 using Melmedex.UI.Attributes;
 using Melmedex.UI.Dialogs;
 using Melmedex.Utilities;
-using Melmedex.Utilities.Settings;
 
 namespace Melmedex.UI.Standard
 {

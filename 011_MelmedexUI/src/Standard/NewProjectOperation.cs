@@ -1,8 +1,6 @@
 using Melmedex.Core.Commands;
-using Melmedex.Core.Commands.UndoRedo;
 using Melmedex.Core.Locale;
 using Melmedex.Core.Events;
-using Melmedex.Core.Events.Standard;
 using Melmedex.Core.FileManagement.Commands;
 using Melmedex.UI.Attributes;
 

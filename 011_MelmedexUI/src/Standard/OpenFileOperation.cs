@@ -15,7 +15,6 @@ using MelvirenAttributeOptions = Melmedex.UI.Attributes.AttributeOptions;
 using Melmedex.Utilities;
 using System.IO;
 using Melmedex.Core.Events;
-using Melmedex.Core.Events.Standard;
 
 namespace Melmedex.UI.Standard
 {

@@ -6,12 +6,10 @@ using Melmedex.UI.Toolkit;
 
 using MelvirenAttributeOptions = Melmedex.UI.Attributes.AttributeOptions;
 using Melmedex.Core.Events;
-using Melmedex.Core.Events.Standard;
 using Melmedex.UI.Dialogs;
 using Melmedex.UI.Abstract;
 using Melmedex.Core.DataModel;
 using Melmedex.Core.Scripting.Commands;
-using Melmedex.Core.Commands.Interfaces;
 using Melmedex.Utilities;
 
 namespace Melmedex.UI.Standard

@@ -1,7 +1,5 @@
 using Melmedex.Core.Commands;
-using Melmedex.Core.Commands.UndoRedo;
 using Melmedex.Core.DataModel;
-using Melmedex.Core.Options;
 
 using Melmedex.Math;
 

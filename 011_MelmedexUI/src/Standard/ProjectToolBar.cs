@@ -2,7 +2,6 @@ using Melmedex.Core.Locale;
 using Melmedex.UI.Attributes;
 using Melmedex.UI.Dialogs;
 using Melmedex.UI.Interfaces;
-using Melmedex.UI.Inquiry;
 using Melmedex.UI.Toolkit;
 using Melmedex.UI.Views;
 using Melmedex.UI.Workspaces;

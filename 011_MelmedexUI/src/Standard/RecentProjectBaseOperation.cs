@@ -4,11 +4,9 @@ using Melmedex.Core.Messaging;
 using Melmedex.UI.Attributes;
 using Melmedex.UI.Dialogs;
 using Melmedex.UI.Interfaces;
-using Melmedex.UI.Inquiry;
 using Melmedex.UI.Toolkit;
 using Melmedex.UI.Views;
 using Melmedex.UI.Workspaces;
-using Melmedex.Core.Settings;
 namespace Melmedex.UI.Standard
 {
     /// <summary>

@@ -1,12 +1,8 @@
-using Melmedex.Core.Application;
 using Melmedex.Core.Commands;
 using Melmedex.Core.Events;
 using Melmedex.Core.Locale;
-using Melmedex.Core.Options;
 using Melmedex.Core.FileManagement;
 using Melmedex.UI.Attributes;
-using Melmedex.UI.Base;
-using Melmedex.UI.Base.Options;
 using Melmedex.UI.Dialogs;
 using Melmedex.UI.Standard;
 using Melmedex.UI.Toolkit;

@@ -1,11 +1,7 @@
 using System;
 using System.IO;
-using Melmedex.Core.Application;
-using Melmedex.Core.Utilities;
 using Melmedex.UI.Attributes;
-using Melmedex.UI.Base.Options;
 using Melmedex.UI.Dialogs;
-using Melmedex.UI.Base;
 using Melmedex.UI.Toolkit;
 using Melmedex.Core.FileManagement;
 using Melmedex.Core.Locale;

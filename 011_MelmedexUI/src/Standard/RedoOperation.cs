@@ -1,6 +1,5 @@
 using Melmedex.Core.Commands;
 using Melmedex.UI.Attributes;
-using Melmedex.UI.Base;
 using Melmedex.UI.Toolkit;
 using System;
 

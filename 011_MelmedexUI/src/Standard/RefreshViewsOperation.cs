@@ -1,8 +1,6 @@
 using Melmedex.Core.Commands;
 using Melmedex.Core.Commands.Standard;
-using Melmedex.Core.Options;
 using Melmedex.UI.Attributes;
-using Melmedex.UI.Base;
 using Melmedex.UI.Toolkit;
 using Melmedex.UI.Views;
 

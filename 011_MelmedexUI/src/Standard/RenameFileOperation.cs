@@ -21,7 +21,7 @@ namespace Melmedex.UI.Standard
     [Visibility(AttributeOptions.UseCallback |
                 AttributeOptions.InitialVisibilityOff |
                 AttributeOptions.InitialEnablingOn)]
-    public class ReLinkFileOperation : UI.Standard.GuiOperation
+    public class ReLinkFileOperation : UI.GuiOperation
     {
         /// <summary>
         /// ctor
@@ -260,7 +260,7 @@ namespace Melmedex.UI.Standard
     [Visibility(AttributeOptions.UseCallback |
                 AttributeOptions.InitialVisibilityOn |
                 AttributeOptions.InitialEnablingOn)]
-    public class RenameFileOperation : UI.Standard.GuiOperation
+    public class RenameFileOperation : UI.GuiOperation
     {
         /// <summary>
         /// ctor

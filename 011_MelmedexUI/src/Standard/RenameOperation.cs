@@ -12,7 +12,7 @@ namespace Melmedex.UI.Standard
     [ToggleEnabling(typeof(IGuiNoSelection))]
     [Visibility(AttributeOptions.InitialVisibilityOn |
                 AttributeOptions.InitialEnablingOn)]
-    public class RenameOperation : UI.Standard.GuiOperation
+    public class RenameOperation : UI.GuiOperation
     {	
         /// <summary>
         /// ctor

@@ -9,9 +9,6 @@ using Melmedex.Core.Messaging;
 using Melmedex.Core.Commands.Standard;
 using Melmedex.Core.Commands;
 using Melmedex.Utilities;
-using Melmedex.Utilities.String;
-using Melmedex.Utilities.Uri;
-using Melmedex.Utilities.Conversion;
 
 namespace Melmedex.UI.Standard
 {

@@ -14,7 +14,7 @@ namespace Melmedex.UI.Standard
     [Visibility(AttributeOptions.InitialVisibilityOn |
                 AttributeOptions.InitialEnablingOn)]
     [ApplicableView("Data")]
-    public class ResetActiveDataViewToDefault : UI.Standard.GuiOperation
+    public class ResetActiveDataViewToDefault : UI.GuiOperation
     {
         public ResetActiveDataViewToDefault() : base()
         {

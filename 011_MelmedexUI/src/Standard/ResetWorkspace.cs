@@ -2,7 +2,6 @@ using Melmedex.UI.Attributes;
 using Melmedex.UI.Interfaces;
 using Melmedex.Utilities;
 using Melmedex.Core;
-using Melmedex.Utilities.Uri;
 
 namespace Melmedex.UI.Standard
 {

@@ -1,7 +1,6 @@
 using Melmedex.Core;
 using Melmedex.Core.Commands.Standard;
 using Melmedex.Core.FileManagement.Commands;
-using Melmedex.Core.Workspaces;
 using Melmedex.UI.Attributes;
 using Melmedex.UI.Interfaces;
 using Melmedex.UI.Views;
@@ -16,7 +15,7 @@ namespace Melmedex.UI.Standard
     [Visibility(AttributeOptions.InitialVisibilityOn |
                 AttributeOptions.InitialEnablingOn)]
     [ApplicableView("Data")]
-    public class SetActiveDataViewToTest : UI.Standard.GuiOperation
+    public class SetActiveDataViewToTest : UI.GuiOperation
     {
         public SetActiveDataViewToTest() : base()
         {

@@ -1,8 +1,6 @@
-using Melmedex.TabularData;
 
 using Melmedex.Core.Locale;
 using Message = Melmedex.Core.Locale.Message;
-using Message2 = Melmedex.Utilities.Locale.Message;
 
 using Melmedex.UI;
 using Melmedex.UI.Attributes;

@@ -3,10 +3,7 @@ using System.Linq;
 using Melmedex.UI.Interfaces;
 using Melmedex.UI.Views;
 using TableView = Melmedex.UI.Views.TableView;
-using Melmedex.Utilities.String;
-using Melmedex.Utilities.Uri;
 using Melmedex.Utilities;
-using Melmedex.Utilities.Conversion;
 using Melmedex.Utilities.Table;
 
 namespace Melmedex.UI.Standard

@@ -1,7 +1,7 @@
 using Melmedex.UI.Attributes;
 using Melmedex.UI.Toolkit;
 using Melmedex.UI.Views;
-using Melmedex.UI.Views.TableModel;
+using static Melmedex.UI.Views.TableModel;
 using Melmedex.Utilities;
 using Clipboard = Melmedex.UI.Toolkit.Clipboard;
 

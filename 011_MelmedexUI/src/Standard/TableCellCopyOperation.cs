@@ -9,7 +9,7 @@ namespace Melmedex.UI.Standard
     /// </summary>
     [GuiOperation("Copy", ImageName = "copy", ShortcutKeys = Keys.Control | Keys.C)]
     [MenuEntry("Edit")]
-    [ContextMenuEntry(Priority = 9.1)]
+    [ContextMenuEntry(Priority = 9.1f)]
     [Visibility(AttributeOptions.InitialVisibilityOff | AttributeOptions.InitialEnablingOff | AttributeOptions.UseCallback)]
     public class TableCellCopyOperation : TableCellClipBoardOperation
     {

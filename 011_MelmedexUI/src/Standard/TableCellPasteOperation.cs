@@ -12,7 +12,7 @@ namespace Melmedex.UI.Standard
     /// </summary>
     [GuiOperation("Paste", ShortcutKeys = Keys.Control | Keys.V)]
     [MenuEntry("Edit")]
-    [ContextMenuEntry(Priority = 9.2)]
+    [ContextMenuEntry(Priority = 9.2f)]
     [Visibility(AttributeOptions.InitialVisibilityOff | AttributeOptions.InitialEnablingOff | AttributeOptions.UseCallback)]
     public class TableCellPasteOperation : TableCellClipBoardOperation
     {

@@ -1,15 +1,10 @@
 using Melmedex.UI.Attributes;
 using Melmedex.Utilities.Table;
 using Melmedex.UI.Interfaces;
-using Melmedex.UI.Locale;
 using Melmedex.UI.Toolkit;
-using Melmedex.UI.Controls;
 using Melmedex.UI.Views;
 using Melmedex.UI.Dialogs;
-using Melmedex.UI.Views.TableModel;
-using Melmedex.UI.Dialogs.Actions;
-using Melmedex.UI.Common.Events;
-using Melmedex.UI.ViewOptions;
+using static Melmedex.UI.Views.TableModel;
 
 namespace Melmedex.UI.Standard
 {

@@ -1,7 +1,6 @@
 using Melmedex.Utilities.Sdk;
 using Melmedex.UI.Attributes;
 using Melmedex.UI.Interfaces;
-using Melmedex.UI.Locale;
 
 namespace Melmedex.UI.Standard
 {

@@ -1,6 +1,5 @@
 using Melmedex.UI.Attributes;
 using Melmedex.UI.Interfaces;
-using Melmedex.UI.Locale;
 using Melmedex.UI.Toolkit;
 using Melmedex.UI.Views;
 

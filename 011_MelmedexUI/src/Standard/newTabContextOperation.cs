@@ -3,11 +3,11 @@ using System.Drawing;
 
 using Melmedex.UI.Interfaces;
 using Melmedex.UI.Toolkit;
+using EventArgs = Melmedex.UI.Toolkit.EventArgs;
 using Melmedex.UI.Toolkit.Drawing;
 using Melmedex.UI.Attributes;
 using Melmedex.UI.Views;
 using Melmedex.UI.Workspaces;
-using Melmedex.Utilities.TypeInspector;
 using Message = Melmedex.Core.Locale.Message;
 using Environment = System.Environment;
 

@@ -9,7 +9,6 @@ using Melmedex.UI.Toolkit.Drawing;
 using Melmedex.UI.Attributes;
 using Melmedex.UI.Views;
 using Melmedex.UI.Workspaces;
-using Melmedex.Utilities.TypeInspector;
 using Message = Melmedex.Core.Locale.Message;
 using Melmedex.UI.Dialogs;
 

@@ -8,7 +8,6 @@ using Melmedex.Core.Locale;
 using Melmedex.UI.Attributes;
 using Melmedex.UI.Toolkit;
 using Melmedex.Core.DataSpecs;
-using Melmedex.Core.DataMgt;
 using Melmedex.UI.Toolkit.Interfaces;
 using System.Linq;
 

@@ -1,15 +1,13 @@
 using Melmedex.Core;
-using Melmedex.Core.Analytics;
 using Melmedex.Core.DataModel;
 using Melmedex.Core.DataModel.ProjectSystem;
 using Melmedex.UI.Attributes;
 using Melmedex.Utilities;
-using Melmedex.UI.Interactivity;
+using Palette = Melmedex.Utilities.Palette;
 using System;
 using System.Collections.Generic;
 using Melmedex.UI.Toolkit;
 using Melmedex.UI.Toolkit.Base;
-using Melmedex.UI.Toolkit.Format;
 using Melmedex.UI.Toolkit.PodsAndExplorers;
 using Melmedex.UI.Widgets;
 using Melmedex.UI.Workspaces;

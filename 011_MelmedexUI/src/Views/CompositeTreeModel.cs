@@ -6,8 +6,7 @@ using Melmedex.Core.DataModel.ProjectSystem;
 using Melmedex.Utilities;
 using D=Melmedex.UI.Toolkit;
 using Melmedex.UI.Toolkit;
-using Melmedex.UI.Toolkit.Events;
-using Melmedex.UI.Toolkit.DataContainers;
+using EventArgs = System.EventArgs;
 
 namespace Melmedex.UI.Views
 {

@@ -2,12 +2,9 @@ namespace Melmedex.UI.Views
 {
     using System;
     using Melmedex.Core.DataModel;
-    using Melmedex.Core.DataModel.Interface;
     using Melmedex.UI.Toolkit.Base;
     using Melmedex.Core.Events;
     using Melmedex.Core.FileManagement;	
-	using Melmedex.Core.UI.UIObject;
-    using Melmedex.Interface.DataModel;
 
     using Melmedex.Utilities;
     

@@ -5,7 +5,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using Melmedex.UI.Views;
 using Melmedex.UI.Views.Property;
-using Melmedex.Core.Analytics;
 
 
 namespace Melmedex.UI.Views

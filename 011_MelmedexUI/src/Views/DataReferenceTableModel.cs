@@ -10,14 +10,11 @@ namespace Melmedex.UI.Views
     using Melmedex.Core.Events;
     using Melmedex.Core.Expressions;
     using Melmedex.Core.Locale;
-    using Melmedex.Core.Tracing;
     using Melmedex.Math;
     using Melmedex.UI.Dialogs;
-    using Melmedex.UI.Extensibility;
     using Melmedex.UI.Standard;
     using Melmedex.UI.Standard.Actions;
     using Melmedex.UI.Toolkit;
-    using Melmedex.UI.Viewer;
     using Melmedex.UI.Widgets;
     using Melmedex.UI.Workspaces;
     using Melmedex.Utilities;
@@ -25,7 +22,6 @@ namespace Melmedex.UI.Views
     using Melmedex.UI.Views.Property;
     using Melmedex.Utilities.Sdk;
     using Melmedex.Utilities.Table;
-    using Melmedex.Utilities.UI.Toolkit;
 
     
 

@@ -9,11 +9,8 @@ using Melmedex.UI.Toolkit;
 using Melmedex.Core.DataModel;
 using Melmedex.Core.DataModel.ProjectSystem;
 using Melmedex.Utilities;
-using Melmedex.UI.Toolkit.DataContainers;
 
-using Melmedex.Core.Logging;
 using Melmedex.Core.Events;
-using Melmedex.Core.Serviceability;
 
 namespace Melmedex.UI.Views
 {

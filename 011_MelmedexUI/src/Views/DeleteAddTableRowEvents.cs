@@ -1,5 +1,4 @@
 using System;
-using Melmedex.Core.Model2;
 using Melmedex.UI.Views;
 using Melmedex.Core.DataModel;
 using Melmedex.Utilities.Table;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Melmedex.Core;
 using Melmedex.Core.Events;
-using Melmedex.Core.Workspace;
 using Melmedex.UI.Toolkit;
 using Melmedex.Utilities;
 using DragEventArgs = Melmedex.UI.Toolkit.DragEventArgs;

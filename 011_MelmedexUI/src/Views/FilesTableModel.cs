@@ -4,7 +4,6 @@ using System.IO;
 using Melmedex.Core;
 using Melmedex.Core.Commands;
 using Melmedex.Core.DataModel;
-using Melmedex.Core.DataModel.DataElements;
 using Melmedex.Core.DataModel.ProjectSystem;
 using Melmedex.Core.Events;
 using Melmedex.Core.FileManagement;
@@ -15,6 +14,7 @@ using Melmedex.Core.Messaging;
 using Melmedex.UI.Standard;
 using Melmedex.UI.Toolkit;
 using Melmedex.Utilities;
+using Palette = Melmedex.Utilities.Palette;
 
 using UT = Melmedex.Utilities.Table;
 

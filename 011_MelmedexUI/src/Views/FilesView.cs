@@ -4,9 +4,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 
 using Melmedex.Core.Locale;
-using Melmedex.Core.Modeler;
-using Melmedex.Core.Operations;
-using Melmedex.Core.Plugins;
 using Melmedex.UI.Toolkit;
 using Melmedex.UI.Toolkit.Base;
 using Melmedex.Utilities;

@@ -3,6 +3,8 @@ using System.Linq;
 using Melmedex.UI.Toolkit;
 using Melmedex.UI.Toolkit.Drawing;
 using Melmedex.UI.Toolkit.PodsAndExplorers;
+using ToolBar = Melmedex.UI.Toolkit.PodsAndExplorers.ToolBar;
+using ToolBarButton = Melmedex.UI.Toolkit.PodsAndExplorers.ToolBarButton;
 using Melmedex.Utilities;
 
 namespace Melmedex.UI.Views

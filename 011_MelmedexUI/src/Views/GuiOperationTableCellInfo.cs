@@ -1,13 +1,9 @@
 using System;
 using Melmedex.Core.Units;
 using Melmedex.Core.DataModel;
-using Melmedex.Core.Model2;
 using Melmedex.Utilities;
 using Melmedex.UI.Toolkit;
 using Melmedex.Core.DataSpecs;
-using Melmedex.Core.Property.Icons;
-using Melmedex.Core.Support;
-using Melmedex.Core.Model2.Constructs;
 using Melmedex.Utilities.Sdk;
 
 namespace Melmedex.UI.Views

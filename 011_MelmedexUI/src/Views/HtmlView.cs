@@ -8,6 +8,7 @@ using System.Web.Script.Serialization;
 using Melmedex.Utilities.Sdk;
 using Melmedex.UI.Toolkit;
 using Melmedex.UI.Toolkit.WebBrowser;
+using DataObject = Melmedex.UI.Toolkit.WebBrowser.DataObject;
 
 namespace Melmedex.UI.Views
 {
@@ -56,7 +57,7 @@ namespace Melmedex.UI.Views
         protected WebBrowser _wb;
         protected DataObject _dataObj;
         protected List<string> _actions;
-        protected Property _propJson = null;
+        protected Toolkit.WebBrowser.Property _propJson = null;
 
         protected JavaScriptSerializer _jsonSerializer;
         protected View _hostView;
@@ -264,12 +265,12 @@ namespace Melmedex.UI.Views
                 {
                     if (!string.IsNullOrEmpty(htmlViewModel.JSONNotificationName))
                         NotifyBrowserWithUserObject(htmlViewModel.JSONNotificationName, content);
-                    _propJson = new Property();
+                    _propJson = new Toolkit.WebBrowser.Property();
                 }
 
                 // Property handlers are wired before navigation so that Go attaches a data object
                 // that already holds them.
-                foreach (Property p in htmlViewModel.GetProperties())
+                foreach (Toolkit.WebBrowser.Property p in htmlViewModel.GetProperties())
                 {
                     p.ValueChanged += new EventDelegate(PropertyValueChanged);
                     _dataObj.Properties.Add(p);
@@ -278,9 +279,9 @@ namespace Melmedex.UI.Views
             }
             else
             {
-                foreach (Property p in htmlViewModel.GetProperties())
+                foreach (Toolkit.WebBrowser.Property p in htmlViewModel.GetProperties())
                 {
-                    Property currProp = FindProperty(p.Id);
+                    Toolkit.WebBrowser.Property currProp = FindProperty(p.Id);
                     if (currProp == null)
                     {
                         p.ValueChanged += new EventDelegate(PropertyValueChanged);
@@ -404,11 +405,11 @@ namespace Melmedex.UI.Views
             return data;
         }
 
-        protected Property CreateProperty(string name, object tag, object value)
+        protected Toolkit.WebBrowser.Property CreateProperty(string name, object tag, object value)
         {
             try
             {
-                Property prop = ViewHelper.CreateProperty(name, tag, value, true, new EventDelegate(PropertyValueChanged));
+                Toolkit.WebBrowser.Property prop = ViewHelper.CreateProperty(name, tag, value, true, new EventDelegate(PropertyValueChanged));
                 if (prop != null)
                 {
                     CheckDataObject();
@@ -423,10 +424,10 @@ namespace Melmedex.UI.Views
             return null;
         }
 
-        protected Property FindProperty(string Id)
+        protected Toolkit.WebBrowser.Property FindProperty(string Id)
         {
             CheckDataObject();
-            Property prop = null;
+            Toolkit.WebBrowser.Property prop = null;
             for (int i = 0; i < _dataObj.Properties.Count; ++i)
             {
                 if (_dataObj.Properties[i].Id == Id)
@@ -443,7 +444,7 @@ namespace Melmedex.UI.Views
         {
             try
             {
-                Property prop = ViewHelper.CreateActionProperty(name, new EventDelegate(PropertyValueChanged));
+                Toolkit.WebBrowser.Property prop = ViewHelper.CreateActionProperty(name, new EventDelegate(PropertyValueChanged));
                 if (prop != null)
                 {
                     CheckDataObject();
@@ -490,7 +491,7 @@ namespace Melmedex.UI.Views
             }
         }
 
-        protected virtual void OnPropertyModified(Property sender, Toolkit.EventArgs args)
+        protected virtual void OnPropertyModified(Toolkit.WebBrowser.Property sender, Toolkit.EventArgs args)
         {
             HtmlViewModel htmlModel = Model as HtmlViewModel;
             if (htmlModel == null)
@@ -591,7 +592,7 @@ namespace Melmedex.UI.Views
         #endregion
 
         #region Protect/Internal Methods
-        protected internal virtual IEnumerable<Property> GetProperties()
+        protected internal virtual IEnumerable<Toolkit.WebBrowser.Property> GetProperties()
         {
             return new Property[] { };
         }
@@ -601,7 +602,7 @@ namespace Melmedex.UI.Views
             return new string[] { };
         }
 
-        protected internal virtual void OnPropertyModified(Property sender, Toolkit.EventArgs args)
+        protected internal virtual void OnPropertyModified(Toolkit.WebBrowser.Property sender, Toolkit.EventArgs args)
         {
         }
 

@@ -28,7 +28,7 @@ namespace Melmedex.UI.Views
             IconCellID = iconCellID;
             // The icon is converted from the file at a fixed width of 8. Use the overload that
             // takes iconWidth for any other size.
-            ButtonImage = Melmedex.Core.Util.ImageHelper.ConvertImageToIcon(imagePath, 8);
+            ButtonImage = Melmedex.UI.ImageHelper.ConvertImageToIcon(imagePath, 8);
         }
 
         /// <summary>
@@ -42,7 +42,7 @@ namespace Melmedex.UI.Views
         {
             ImagePath = imagePath;
             IconCellID = iconCellID;
-            ButtonImage = Melmedex.Core.Util.ImageHelper.ConvertImageToIcon(imagePath, iconWidth);
+            ButtonImage = Melmedex.UI.ImageHelper.ConvertImageToIcon(imagePath, iconWidth);
 
         }
 

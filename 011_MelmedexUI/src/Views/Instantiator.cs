@@ -1,7 +1,6 @@
 namespace Melmedex.UI.Views
 {
     using Melmedex.Core.Events;
-    using Melmedex.Talbedor.Utilities.UI.Interactive;
     using Melmedex.UI.Workspaces;
     using Melmedex.Utilities.Sdk;
 

@@ -2,7 +2,6 @@ using System;
 using Melmedex.Core.Events;
 using Melmedex.Core.Messaging;
 using Melmedex.UI.Attributes;
-using Melmedex.UI.Services.Events;
 using Melmedex.UI.Standard;
 using Melmedex.UI.Toolkit;
 using Melmedex.Utilities;

@@ -5,7 +5,6 @@ namespace Melmedex.UI.Views
     using System;
     using System.Collections.Generic;
     using Melmedex.UI.Toolkit.WindowManager;
-    using Melmedex.UI.Serialization.Registries.Entities;
     using Melmedex.Utilities;
 
     /// <summary>

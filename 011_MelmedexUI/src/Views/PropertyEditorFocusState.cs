@@ -2,22 +2,15 @@ namespace Melmedex.UI.Views
 {
     using Melmedex.Core;
     using Melmedex.Core.DataModel;
-    using Melmedex.Core.DataModel.Archive;
     using Melmedex.Core.DataModel.ProjectSystem;
     using Melmedex.Core.DataSpecs;
     using Melmedex.Core.Expressions;
     using Melmedex.Core.Locale;
-    using Melmedex.Core.Solution;
     using Melmedex.Core.Units;
-    using Melmedex.UI.Core.OptionsDialog;
     using Melmedex.UI.Interfaces;
     using Melmedex.UI.Toolkit;
-    using Melmedex.UI.Toolkit.Base.UIAction;
-    using Melmedex.UI.Toolkit.Base.UIAction.Builder;
-    using Melmedex.UI.Toolkit.Menus;
     using Melmedex.Utilities;
     using Melmedex.Utilities.Table;
-    using Melmedex.TabularData.IO;
     using System;
     using System.Collections;
     using System.Collections.Generic;

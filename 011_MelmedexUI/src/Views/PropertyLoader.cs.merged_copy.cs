@@ -5,7 +5,7 @@ using Melmedex.Core.DataSpecs;
 using Melmedex.Core.Expressions;
 using Melmedex.Core.Locale;
 using Melmedex.Utilities;
-using DataReferenceTableModel;
+using static Melmedex.UI.Views.DataReferenceTableModel;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -4,7 +4,6 @@ using System.Linq;
 using Melmedex.Core.DataModel;
 using Melmedex.Core.DataSpecs;
 using Melmedex.UI.Workspaces;
-using Melmedex.Core.Events.DataModelEvents;
 using Melmedex.Core.Events;
 using Melmedex.Utilities.Sdk;
 using Melmedex.UI.Toolkit;

@@ -1,27 +1,18 @@
 using System;
 using Melmedex.Core;
-using Melmedex.Core.Download;
-using Melmedex.Core.Globalization;
-using Melmedex.Core.Hooks;
 using Melmedex.Core.Locale;
-using Melmedex.Core.Registry;
 using Melmedex.Core.Units;
 using Melmedex.UI.Toolkit;
 using Melmedex.UI.Toolkit.Base;
 using Melmedex.Utilities.Registry;
 using Melmedex.UI.Attributes;
-using Melmedex.UI.Common.Utilities.Search;
-using Melmedex.UI.Toolkit.Utility;
-using Melmedex.UI.Common.Utilities;
 using Melmedex.UI.Interfaces;
 using Melmedex.UI.Workspaces;
-using Melmedex.UI.Focus;
 using Melmedex.Core.Events;
 using Melmedex.Math;
 using Melmedex.Core.DataSpecs;
 using Melmedex.Core.DataModel;
 using Melmedex.UI.Views.Property;
-using Melmedex.UI.Toolkit.MenuToolStrip;
 
 using Message = Melmedex.Core.Locale.Message;
 using RectangleF = System.Drawing.RectangleF;
@@ -283,7 +274,7 @@ namespace Melmedex.UI.Views
         {
             // F1 opens the sidebar help for properties. Returning true marks the request as
             // handled, so it is not passed on.
-            Melmedex.UI.Focus.Help.ShowSidebarHelp(context, "wb2sb_properties", true);
+            Melmedex.UI.Help.ShowSidebarHelp(context, "wb2sb_properties", true);
             return true;
         }
         #endregion

@@ -13,7 +13,7 @@ using Melmedex.UI.Attributes;
 namespace Melmedex.UI.Views
 {
     [RegisterView(ViewName, ViewCategory.Other)]
-    public class RSSView : Melmedex.UI.Toolkit.View
+    public class RSSView : Melmedex.UI.Views.View
     {
         public const string ViewName = "RSS";
         HtmlViewer _htmlViewer;

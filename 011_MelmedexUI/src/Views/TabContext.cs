@@ -1,7 +1,7 @@
+using Melmedex.UI.Interfaces;
 using System;
 using System.Collections.Generic;
 
-using Melmedex.UI.Common;
 using Melmedex.UI.Toolkit;
 using Melmedex.Utilities;
 

@@ -4,7 +4,6 @@ using Melmedex.UI.Interfaces;
 using Melmedex.UI.Toolkit;
 using Melmedex.UI.Toolkit.Drawing;
 using Melmedex.UI.Workspaces;
-using Melmedex.Core.Presentation;
 using Melmedex.Utilities;
 using Melmedex.UI.Dialogs;
 using Melmedex.UI.Attributes;

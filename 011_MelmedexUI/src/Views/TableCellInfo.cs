@@ -2,9 +2,9 @@ using System;
 using System.Linq;
 using Melmedex.Core.DataModel;
 using Melmedex.Core.DataSpecs;
-using Melmedex.Core.Model2;
 using Melmedex.Core.Units;
 using Melmedex.Utilities;
+using Palette = Melmedex.Utilities.Palette;
 using Melmedex.UI.Toolkit;
 using System.Globalization;
 

@@ -614,7 +614,7 @@ namespace Melmedex.UI.Views
             args.Effect = DragDropEffects.None;
         }
 
-        public virtual void OnDragMove(DragEventArgs args, Melmedex.UI.Toolkit.View view, Row row, Column column)
+        public virtual void OnDragMove(DragEventArgs args, Melmedex.UI.Views.View view, Row row, Column column)
         {
             TableModelClipboardOperationArgs clipargs = null;
             // since sort is not applicable for drag-drop implementation, column and row should not be 

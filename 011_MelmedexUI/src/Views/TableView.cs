@@ -8,23 +8,21 @@ namespace Melmedex.UI.Views
     using System.Runtime.InteropServices;
 
     using Melmedex.Core;
-    using Melmedex.Core.Application;
     using Melmedex.Core.DataModel;
     using Melmedex.Core.DataModel.ProjectSystem;
     using Melmedex.Core.DataSpecs;
-    using Melmedex.Core.Document;
     using Melmedex.Core.Events;
     using Melmedex.Core.Locale;
     using Melmedex.Core.Messaging;
     using Melmedex.Core.Units;
     using Melmedex.UI.Toolkit;
     using Melmedex.UI.Toolkit.Drawing;
-    using Melmedex.UI.Toolkit.Styling;
     using Melmedex.Utilities;
+    using Palette = Melmedex.Utilities.Palette;
     using Melmedex.Utilities.Collections;
     using Melmedex.Utilities.Registry;
     using Melmedex.Utilities.Table;
-    using Melmedex.Utilities.Table.Sorter;
+    using static Melmedex.Utilities.Table.Sorter;
     using Melmedex.UI.Widgets;
     using Image = Melmedex.UI.Toolkit.Drawing.Image;
     using Color = Melmedex.Utilities.Color;
@@ -555,7 +553,7 @@ namespace Melmedex.UI.Views
                 return;
             }
 
-            DataObject obj = new DataObject();
+            Melmedex.UI.Toolkit.DataObject obj = new Melmedex.UI.Toolkit.DataObject();
             string copyText;
             ClipboardOption copyOption = GetCopyOption(args.Item, out copyText);
             // If the cell's content can be copied, dragging copies it as text; otherwise the

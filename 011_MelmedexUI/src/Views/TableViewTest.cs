@@ -3,11 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Melviren.TabularData;
 using Melmedex.Core.Commands;
-using Melmedex.Core.Commands.DataModelCommands;
 using Melmedex.Core.DataModel;
 using Melmedex.Core.DataSpecs;
-using Melmedex.Core.Services.UIStateManagement;
-using Melmedex.UI.Services;
 using Melmedex.Utilities.Table;
 
 

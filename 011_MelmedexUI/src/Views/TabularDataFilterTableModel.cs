@@ -3,11 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Melviren.TabularData;
 using Melmedex.Core.DataModel;
-using Melmedex.Core.DataModel.Attributes;
 using Melmedex.Core.Events;
-using Melmedex.Core.Services.UIStateManagement;
 using Melmedex.Core.Units;
-using Melmedex.UI.Services;
 using Melmedex.Utilities.Table;
 
 namespace Melmedex.UI.Views

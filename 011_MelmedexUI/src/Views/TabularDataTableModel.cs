@@ -7,11 +7,9 @@ using System.Globalization;
 using Melviren.TabularData;
 
 using Melmedex.Core.Commands;
-using Melmedex.Core.Data;
 using Melmedex.Core.DataModel;
 using Melmedex.Core.DataSpecs;
 using Melmedex.Core.Events;
-using Melmedex.Core.Extensions;
 using Melmedex.Core.Locale;
 using Melmedex.Core.Units;
 

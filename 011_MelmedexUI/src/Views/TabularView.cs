@@ -3,12 +3,9 @@ using System;
 using System.Drawing.Design;
 
 using Melmedex.Utilities;
-using Melmedex.UI.Interactions;
-using Melmedex.UI.Toolkit.GridView;
 using Melmedex.UI.Toolkit;
 using Melmedex.UI.Graphics;
 using Melmedex.Core.Units;
-using Melmedex.Core.Units.Dimension;
 
 using EventArgs = Melmedex.UI.Toolkit.EventArgs;
 using Melmedex.Core.Locale;
@@ -18,7 +15,7 @@ namespace Melmedex.UI.Views
     /// <summary>
     /// View that renders the TabularModel in a tabular view.
     /// </summary>
-    [Melmedex.UI.Attributes.RegisterView(ViewName, Attributes.ViewCategory.TabularData)]
+    [Melmedex.UI.Attributes.RegisterView(ViewName, ViewCategory.TabularData)]
     public class TabularView : UI.Views.TableView, Abstract.IUserInteractionTabularView
     {
         /// <summary>
@@ -112,7 +109,7 @@ namespace Melmedex.UI.Views
             // Columns whose widths are stored in the UI state keep them; only the columns after
             // the stored count are resized to their contents.
             base.AssignColumnProperties(columns);
-            UI.Interactions.TableViewUIState state = Model.UIState as TableViewUIState;
+            TableViewUIState state = Model.UIState as TableViewUIState;
             int maxIndex = 0;
             if (state != null)
             {

@@ -5,7 +5,6 @@ using Melmedex.UI.Toolkit;
 using Melmedex.UI.Workspaces;
 using Melmedex.Core;
 using Melmedex.Core.Commands;
-using Melmedex.UI.Toolkit.DataContainers;
 
 
 namespace Melmedex.UI.Views

@@ -1,5 +1,4 @@
 using System;
-using Melmedex.Core.Plugin;
 
 namespace Melmedex.UI.Views
 {

@@ -6,7 +6,6 @@ using Melmedex.Core.Units;
 using Melmedex.UI.Attributes;
 using Melmedex.UI.Toolkit;
 using Melmedex.UI.Toolkit.Drawing;
-using Melmedex.UI.Toolkit.ImageEditor;
 using Melmedex.Utilities;
 using Melmedex.Utilities.Registry;
 using Melmedex.UI.Workspaces;

@@ -1,10 +1,9 @@
 using System.Collections.Generic;
 using Melmedex.Core.DataModel;
 using Melmedex.Core.DataSpecs;
-using Melmedex.UI.Process;
 using Melmedex.UI.Toolkit;
-using Melmedex.UI.Toolkit.Content;
 using Melmedex.Utilities;
+using Palette = Melmedex.Utilities.Palette;
 using Melmedex.Utilities.Sdk;
 
 namespace Melmedex.UI.Views

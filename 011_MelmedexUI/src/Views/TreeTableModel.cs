@@ -2,16 +2,11 @@ using System;
 using System.Collections.Generic;
 using Melmedex.Utilities;
 using Melmedex.Utilities.Table;
-using Melmedex.Utilities.Eval;
 using Melmedex.Core.DataSpecs;
-using Melmedex.Core.Crosswalk;
 using Melmedex.UI.Graphics;
 using Melmedex.Core.Units;
-using Melmedex.Core.Units.Dimension;
 using Image = Melmedex.UI.Toolkit.Image;
-using Melmedex.UI.Interactions;
 using Melmedex.Core.Locale;
-using Melmedex.Core.Attributes;
 
 
 namespace Melmedex.UI.Views

@@ -5,6 +5,7 @@ using Melmedex.UI.Toolkit.PodsAndExplorers;
 using Melmedex.UI.Toolkit;
 using Melmedex.UI.Toolkit.Drawing;
 using Melmedex.Utilities;
+using Palette = Melmedex.Utilities.Palette;
 
 namespace Melmedex.UI.Views
 {

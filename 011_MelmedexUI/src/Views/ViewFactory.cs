@@ -90,7 +90,7 @@ namespace Melmedex.UI.Views
         {
             // commitActionType must be registered with CreateEntityArgs as its argument type;
             // otherwise this throws before any model is built.
-            Melmedex.UI.Views.GuiOperationMetaData meta = UIManager.Instance.GuiOperationRegistry.GetMetaDataForType(commitActionType);
+            Melmedex.UI.GuiOperationMetaData meta = UIManager.Instance.GuiOperationRegistry.GetMetaDataForType(commitActionType);
             if (meta == null || meta.ArgsType != typeof(CreateEntityArgs))
                 throw new ArgumentException("commitActionType must be a GuiOperation and implement IGuiOperation<CreateEntityArgs>.");
 

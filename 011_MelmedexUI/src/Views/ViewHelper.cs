@@ -9,8 +9,8 @@ namespace Melmedex.UI.Views
     using Melmedex.UI.Workspaces;
     using Melmedex.Utilities;
     using Melmedex.Utilities.Table;
-    using Melmedex.Utilities.Table.Column;
-    using Melmedex.Utilities.Table.Sorter;
+    using static Melmedex.Utilities.Table.Column;
+    using static Melmedex.Utilities.Table.Sorter;
     using System;
     using System.Collections.Generic;
     using System.Globalization;
@@ -280,7 +280,7 @@ namespace Melmedex.UI.Views
         {
             foreach (Melmedex.UI.Workspaces.Workspace workspace in UIManager.Instance.AllWorkspaces)
             {
-                foreach (Melmedex.UI.Workspaces.View view in workspace.Views)
+                foreach (Melmedex.UI.Views.View view in workspace.Views)
                 {
                     if ((string.IsNullOrEmpty(viewName) || (view.Name == viewName)) || ((viewName == "Property") && (UIExplorerManager.GetExplorer(view) != null)))
                     {
@@ -295,11 +295,11 @@ namespace Melmedex.UI.Views
             }
         }
 
-        public static IEnumerable<Melmedex.UI.Workspaces.View> GetAllViews(string viewName)
+        public static IEnumerable<Melmedex.UI.Views.View> GetAllViews(string viewName)
         {
             foreach (Melmedex.UI.Workspaces.Workspace workspace in UIManager.Instance.AllWorkspaces)
             {
-                foreach (Melmedex.UI.Workspaces.View view in workspace.Views)
+                foreach (Melmedex.UI.Views.View view in workspace.Views)
                 {
                     if ((string.IsNullOrEmpty(viewName) || (view.Name == viewName)) || ((viewName == "Property") && (UIExplorerManager.GetExplorer(view) != null)))
                     {
@@ -309,11 +309,11 @@ namespace Melmedex.UI.Views
             }
         }
 
-        public static IEnumerable<Melmedex.UI.Workspaces.View> GetAllViews(string viewName, bool inCurrentLayout)
+        public static IEnumerable<Melmedex.UI.Views.View> GetAllViews(string viewName, bool inCurrentLayout)
         {
             foreach (Melmedex.UI.Workspaces.Workspace workspace in UIManager.Instance.AllWorkspaces)
             {
-                foreach (Melmedex.UI.Workspaces.View view in workspace.Views)
+                foreach (Melmedex.UI.Views.View view in workspace.Views)
                 {
                     if (string.IsNullOrEmpty(viewName) || (view.Name == viewName) || ((viewName == "Property") && (UIExplorerManager.GetExplorer(view) != null)))
                     {
@@ -458,12 +458,12 @@ namespace Melmedex.UI.Views
         /// Any exception while the property is being filled is swallowed. The caller may then get a
         /// partly set Property, or null if the constructor itself threw.
         /// </summary>
-        public static Property CreateProperty(string name, object tag, object value, bool canWrite, EventDelegate modifiedHandler)
+        public static Toolkit.WebBrowser.Property CreateProperty(string name, object tag, object value, bool canWrite, EventDelegate modifiedHandler)
         {
-            Property property = null;
+            Toolkit.WebBrowser.Property property = null;
             try
             {
-                property = new Property();
+                property = new Toolkit.WebBrowser.Property();
                 property.Name = name;
                 property.Value = value;
                 property.Tag = tag;
@@ -480,7 +480,7 @@ namespace Melmedex.UI.Views
             return property;
         }
 
-        public static Property CreateActionProperty(string name, EventDelegate modifiedHandler) => 
+        public static Toolkit.WebBrowser.Property CreateActionProperty(string name, EventDelegate modifiedHandler) => 
             CreateProperty(name, null, 0, false, modifiedHandler);
 
         private static Dictionary<string, Melmedex.UI.Toolkit.Drawing.Font> _fonts = new Dictionary<string, Melmedex.UI.Toolkit.Drawing.Font>();

@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 
 using Melmedex.UI.Toolkit;
+using EventArgs = Melmedex.UI.Toolkit.EventArgs;
 using Melmedex.Core.DataSpecs;
 
 namespace Melmedex.UI.Widgets

@@ -1,6 +1,7 @@
 using System;
 
 using Melmedex.UI.Toolkit;
+using EventArgs = Melmedex.UI.Toolkit.EventArgs;
 using Melmedex.UI.Toolkit.Drawing;
 using Melmedex.Core.DataSpecs;
 

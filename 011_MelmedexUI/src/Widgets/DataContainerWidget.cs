@@ -1,8 +1,6 @@
 using Melmedex.Core.DataModel;
 using Melmedex.Core.DataModel.DataObjects;
 using Melmedex.Core.DataSpecs;
-using Melmedex.Core.InfoModel;
-using Melmedex.Core.InfoModel.InfoObjects;
 using Melmedex.UI.Toolkit;
 
 namespace Melmedex.UI.Widgets

@@ -1,11 +1,11 @@
 using System.Collections.Generic;
 using Melmedex.Core.DataSpecs;
 using Melmedex.UI.Interfaces;
-using Melmedex.UI.MenuManager;
 using Melmedex.UI.Toolkit;
 using Melmedex.UI.Toolkit.Base;
 using Melmedex.UI.Views;
 using Melmedex.Utilities;
+using Palette = Melmedex.Utilities.Palette;
 using Image = Melmedex.UI.Toolkit.Image;
 using Label = Melmedex.UI.Toolkit.Label;
 using TableLayoutPanel = Melmedex.UI.Toolkit.TableLayoutPanel;

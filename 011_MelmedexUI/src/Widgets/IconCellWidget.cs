@@ -1,4 +1,3 @@
-using Melmedex.Core.UI.MelvirenUIScript;
 using Melmedex.UI.Toolkit;
 
 namespace Melmedex.UI.Widgets

@@ -4,6 +4,7 @@ using Melmedex.Core.DataSpecs;
 using Melmedex.UI.Toolkit;
 using Melmedex.UI.Views;
 using Melmedex.Utilities;
+using Palette = Melmedex.Utilities.Palette;
 
 namespace Melmedex.UI.Widgets
 {

@@ -2,17 +2,13 @@ using System;
 
 using Melmedex.Utilities;
 
+using Palette = Melmedex.Utilities.Palette;
+
 using Melmedex.UI.Selection;
 using Melmedex.UI.Toolkit;
 using Melmedex.UI.Toolkit.WindowManager;
 using Melmedex.UI.Toolkit.Base;
-using Melmedex.Utilities.ApplicationInfo;
-using Melmedex.UI.Toolkit.Data;
 using Melmedex.UI.Views;
-using Melmedex.UI.Serialization;
-using Melmedex.Core.Components;
-using Melmedex.UI.ViewModels;
-using Melmedex.UI.Common;
 
 namespace Melmedex.UI.Workspaces
 {

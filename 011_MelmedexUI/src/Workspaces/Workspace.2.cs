@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Melmedex.UI.Attributes;
-using Melmedex.UI.Automation.Objects;
-using Melmedex.UI.Automation.Interfaces;
-using Melmedex.UI.Standard.ExploreOperation;
 using Melmedex.UI.Toolkit;
 using Melmedex.UI.Toolkit.Base;
 using Melmedex.UI.Views;

@@ -5,7 +5,6 @@ using System.Text;
 using Melmedex.Core.Events;
 using Melmedex.Core.Locale;
 using Melmedex.Core.Messaging;
-using Melmedex.Math.DataSources;
 using Melmedex.UI.Interfaces;
 using Melmedex.UI.Views;
 using Melmedex.Utilities;

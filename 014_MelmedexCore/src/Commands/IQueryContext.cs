@@ -1,18 +1,21 @@
 using System;
 using Melmedex.Core.Addins;
+using Melmedex.Core.DataModel.ProjectSystem;
+using Melmedex.Core.Preference;
 using Melmedex.Core.Project;
 
 namespace Melmedex.Core.Commands
 {
     /// <summary>What every command context offers: the project to read and the commands to run.</summary>
-    public interface IQueryContext
+    public interface IQueryContext : IReadLockContainer
     {
         ProjectModel Project { get; }
         AddinManager AddinManager { get; }
+        QueryPreferences QueryPreferences { get; }
+        EditabilityManager EditabilityManager { get; }
 
         /// <summary>Holds the project for reading until disposed.</summary>
-        IDisposable ContainerReadLock(object container);
-        IDisposable ContainerReadLockRecursive(object container);
+        IDisposable ContainerReadLockRecursive(DataContainerReference container);
 
         /// <summary>Runs the named command with arguments given as name, value pairs.</summary>
         CommandAsyncResult InvokeAsync(string commandName, params object[] arguments);

@@ -1,16 +1,16 @@
 namespace Melmedex.Core.Commands
 {
     /// <summary>An output argument: the command sets it, the caller reads it after the run.</summary>
-    public class Output
+    public class Output<T>
     {
-        private object _value;
+        private T _value;
 
-        public object Get()
+        public T Get()
         {
             return _value;
         }
 
-        public void Set(object value)
+        public void Set(T value)
         {
             _value = value;
         }

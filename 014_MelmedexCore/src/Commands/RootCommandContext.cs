@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
 using Melmedex.Core.Addins;
+using Melmedex.Core.DataModel.ProjectSystem;
 using Melmedex.Core.Events;
 using Melmedex.Core.Messaging;
 using Melmedex.Core.Persistence;
+using Melmedex.Core.Preference;
 using Melmedex.Core.Project;
 
 namespace Melmedex.Core.Commands
@@ -14,6 +16,7 @@ namespace Melmedex.Core.Commands
         private readonly Kernel _kernel;
         private readonly CommandManager _commands;
         private readonly List<CommandExecutionAdapter> _adapters = new List<CommandExecutionAdapter>();
+        private readonly EditabilityManager _editability = new EditabilityManager();
 
         internal RootCommandContext(Kernel kernel, CommandManager commands)
         {
@@ -24,6 +27,21 @@ namespace Melmedex.Core.Commands
         public ProjectModel Project
         {
             get { return _kernel.Project; }
+        }
+
+        IReadDataModel IExecutionContext.Project
+        {
+            get { return _kernel.Project; }
+        }
+
+        public QueryPreferences QueryPreferences
+        {
+            get { return new QueryPreferences(_kernel.Preferences); }
+        }
+
+        public EditabilityManager EditabilityManager
+        {
+            get { return _editability; }
         }
 
         public AddinManager AddinManager
@@ -61,12 +79,12 @@ namespace Melmedex.Core.Commands
             get { lock (_adapters) return new List<CommandExecutionAdapter>(_adapters); }
         }
 
-        public IDisposable ContainerReadLock(object container)
+        public IDisposable ContainerReadLock(DataContainerReference container)
         {
             return _kernel.Project.ReadLock();
         }
 
-        public IDisposable ContainerReadLockRecursive(object container)
+        public IDisposable ContainerReadLockRecursive(DataContainerReference container)
         {
             return _kernel.Project.ReadLock();
         }

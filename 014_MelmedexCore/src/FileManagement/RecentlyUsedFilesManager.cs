@@ -70,6 +70,41 @@ namespace Melmedex.Core.FileManagement
             Notify();
         }
 
+        /// <summary>Puts a file fetched from a repository at the top of the list of its type (kept for this session only).</summary>
+        internal static void AddRepositoryFile(string path, string fileType, RepositoryFileInfo repositoryFile)
+        {
+            lock (_files)
+            {
+                Load();
+                _files.RemoveAll(f => f.RepositoryFile != null && f.Type == fileType && RepositoryHelper.CreateInitialBrowserLocation(f.RepositoryFile)
+                    == RepositoryHelper.CreateInitialBrowserLocation(repositoryFile));
+                _files.Insert(0, new RecentFileInfo(path, fileType, repositoryFile));
+                Trim();
+            }
+            Notify();
+        }
+
+        /// <summary>The index-th (from 0) repository file of the type(s), or null.</summary>
+        public static RecentFileInfo GetRecentRepositoryFile(int index, string fileType)
+        {
+            return GetRecentRepositoryFile(index, new[] { fileType });
+        }
+
+        public static RecentFileInfo GetRecentRepositoryFile(int index, IEnumerable<string> fileTypes)
+        {
+            return GetRecentList(true).Where(f => f.RepositoryFile != null && fileTypes.Contains(f.Type)).ElementAtOrDefault(index);
+        }
+
+        /// <summary>Drops the repository file from the list of its type.</summary>
+        public static void DeleteFile(RepositoryFileInfo repositoryFile, string fileType)
+        {
+            string location = RepositoryHelper.CreateInitialBrowserLocation(repositoryFile);
+            lock (_files)
+                _files.RemoveAll(f => f.RepositoryFile != null && f.Type == fileType
+                    && RepositoryHelper.CreateInitialBrowserLocation(f.RepositoryFile) == location);
+            Notify();
+        }
+
         public static ReadOnlyCollection<TypeNamePair> GetFileList()
         {
             lock (_files)

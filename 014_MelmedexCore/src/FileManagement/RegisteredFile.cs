@@ -1,6 +1,8 @@
+using Melmedex.Core.DataModel;
+
 namespace Melmedex.Core.FileManagement
 {
-    /// <summary>A file the project holds: its path, file type and whether the project may delete it.</summary>
+    /// <summary>A file the project holds: its path, file type, whether the project may delete it, and its entity in the data model.</summary>
     public class RegisteredFile
     {
         public RegisteredFile(string path, string fileType, bool deletable)
@@ -13,5 +15,6 @@ namespace Melmedex.Core.FileManagement
         public string Path { get; internal set; }
         public string FileType { get; internal set; }
         public bool Deletable { get; internal set; }
+        public DataReference Reference { get; internal set; }
     }
 }

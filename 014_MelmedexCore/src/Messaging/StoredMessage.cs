@@ -4,7 +4,7 @@ namespace Melmedex.Core.Messaging
 {
     /// <summary>A message as the project's message storage keeps it.</summary>
     [Serializable]
-    public class StoredMessage
+    public class StoredMessage : IStoredMessage
     {
         public StoredMessage(IMessage message, string association, object designPoint, MessageCategory category)
         {

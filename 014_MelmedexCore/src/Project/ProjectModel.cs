@@ -17,14 +17,17 @@ namespace Melmedex.Core.Project
     {
         private readonly object _lock = new object();
         private readonly SortedDictionary<string, string> _data = new SortedDictionary<string, string>(StringComparer.Ordinal);
+        private readonly Kernel _kernel;
         private int _changes;
+        private int _unmarked;
         private int _savedChanges;
 
         public ProjectModel(Kernel kernel)
         {
+            _kernel = kernel;
             Status = new ProjectStatus();
             DataModel = new ProjectDataModel();
-            DataModel.Modified += MarkModified;
+            DataModel.Modified += OnDataModified;
             FileManager = new FileManager(this);
             MessageStorage = new MessageStorage(this, kernel);
         }
@@ -89,6 +92,45 @@ namespace Melmedex.Core.Project
             lock (_lock)
                 _changes++;
         }
+
+        private void OnDataModified()
+        {
+            lock (_lock)
+                if (_unmarked == 0)
+                    _changes++;
+        }
+
+        /// <summary>Changes of the data model made until the result is disposed do not make the project modified.</summary>
+        internal IDisposable Unmarked()
+        {
+            lock (_lock)
+                _unmarked++;
+            return new Melmedex.Utilities.ScopedOperation(() => { lock (_lock) _unmarked--; });
+        }
+
+        /// <summary>The object an entity stands for (a stored message, a preference or preference category).</summary>
+        public T Bind<T>(DataReference entity)
+        {
+            object bound = Find(entity);
+            if (bound == null)
+                throw new DataEntityNotFoundException(Locale.Message.Format("No object is bound to {0}.", entity));
+            return (T)bound;
+        }
+
+        /// <summary>As Bind, but default(T) when no object of type T is bound to the entity.</summary>
+        public T TryBind<T>(DataReference entity)
+        {
+            object bound = Find(entity);
+            return bound is T ? (T)bound : default(T);
+        }
+
+        private object Find(DataReference entity)
+        {
+            return (object)MessageStorage.GetStoredMessage(entity) ?? (_kernel == null ? null : _kernel.Preferences.Find(entity));
+        }
+
+        public bool HasExpression(DataReference entity, string propertyName) => DataModel.GetPropertyExpression(entity, propertyName).HasExpression;
+        public Expressions.ExpressionCore GetExpressionObject(DataReference entity, string propertyName) => DataModel.GetPropertyExpression(entity, propertyName);
 
         internal void MarkSaved()
         {

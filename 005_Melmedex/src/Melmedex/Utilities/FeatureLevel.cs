@@ -8,6 +8,10 @@ namespace Melmedex.Utilities
         Off,
         Release,
         Beta,
-        Development
+        Development,
+        // Other names for Beta and Development (the UI writes them so); declared last so that the first names stay
+        // the ones printed.
+        BetaDefault = Beta,
+        DevelopmentOnly = Development
     }
 }

@@ -10,6 +10,8 @@ namespace Melmedex.Utilities
         INFO,
         WARN,
         ERROR,
-        FATAL
+        FATAL,
+        // Another name for DEBUG (the UI writes it so); declared last so that DEBUG stays the name printed.
+        Debug = DEBUG
     }
 }

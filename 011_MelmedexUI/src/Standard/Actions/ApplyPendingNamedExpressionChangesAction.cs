@@ -2,7 +2,6 @@ using Melmedex.Core.Commands;
 using Melmedex.Core.DataModel;
 using Melmedex.Core.DataModel.ProjectSystem;
 using Melmedex.UI.Attributes;
-using Melmedex.UI.Locale;
 
 namespace Melmedex.UI.Standard.Actions
 {

@@ -4,7 +4,6 @@ using Melmedex.Core.Commands;
 using Melmedex.Core.DataModel;
 using Melmedex.Core.DataModel.DataObjects;
 using Melmedex.UI.Attributes;
-using Melmedex.UI.Locale;
 using Melmedex.Core.Messaging;
 
 

@@ -1,7 +1,6 @@
 using Melmedex.Core.DataModel;
 using Melmedex.Core.Expressions;
 using Melmedex.UI.Attributes;
-using Melmedex.UI.Locale;
 
 namespace Melmedex.UI.Standard.Actions
 {

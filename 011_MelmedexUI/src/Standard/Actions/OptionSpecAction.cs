@@ -1,8 +1,6 @@
 using Melmedex.Core.Messaging;
-using Melmedex.Core.Serialization.Exceptions;
 using Melmedex.UI.Attributes;
 using Melmedex.UI.Interfaces;
-using Melmedex.UI.Locale;
 using System;
 
 namespace Melmedex.UI.Standard.Actions

@@ -1,4 +1,3 @@
-using Melmedex.UI.Toolkit.Internal.ControlTree;
 using System;
 
 namespace Melmedex.UI.Views.Property

@@ -773,6 +773,19 @@ namespace Melmedex.UI.Views.Property
             PropertyRecord.AddCategory(category);
 		}
 
+		/// <summary>
+		/// Only property nodes have options (PropertyControlNode overrides these); other nodes have none.
+		/// </summary>
+		public virtual void ExcludeOption(string option) { }
+
+		public virtual void IncludeOption(string option) { }
+
+		public virtual bool HasOption(string option) { return false; }
+
+		public virtual bool HasOptions() { return false; }
+
+		public virtual void SetUntranslatedOptionLabel(string translationContext, string option, string untranslatedOptionLabel, params object[] arguments) { }
+
         /// <summary>
         /// Build a string containing data about the control model
         /// Useful for debugging purposes

@@ -1,6 +1,5 @@
 using Melmedex.Core.DataModel;
 using Melmedex.Core.Locale;
-using Melmedex.UI.Views.Interfaces.Property;
 using Melmedex.Utilities;
 using Melmedex.Utilities.Collections;
 using System;

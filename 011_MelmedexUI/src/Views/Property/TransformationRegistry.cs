@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 
-using Melmedex.Core.Application;
 using Melmedex.Core.DataModel;
 using Melmedex.Core.Events;
 using Melmedex.Core.Locale;

@@ -1,5 +1,5 @@
 using Melmedex.Core.Commands;
-using Melmedex.Core.Events;
+using Melmedex.Core.DataModel;
 
 namespace Melmedex.Core.FileManagement.Commands
 {
@@ -25,16 +25,31 @@ namespace Melmedex.Core.FileManagement.Commands
             {
                 kernel.CommandManager.RecordUndo(new UndoEntry(Locale.Message.Format("Register File"),
                     () => files.UnregisterFile(file.Path), () => files.RegisterFile(file.Path, file.FileType, file.Deletable)));
-                Publish(context, "FileRegistered", file);
+                Publish(context, "FilesRegistered", file);
             }
             return file;
         }
 
+        /// <summary>The registered file given as a RegisteredFile, its entity or its path; or the one at the path.</summary>
+        internal static RegisteredFile Find(FileManager files, object file, string path)
+        {
+            if (file is RegisteredFile)
+                return (RegisteredFile)file;
+            if (file is DataReference)
+                return files.GetRegisteredFile((DataReference)file);
+            string p = file as string ?? path;
+            return string.IsNullOrEmpty(p) ? null : files.GetRegisteredFile(p);
+        }
+
         internal static void Publish(IProtectedContext context, string name, RegisteredFile file)
         {
-            var fileEvent = new StandardEvent(name, "File", "FileManager");
-            fileEvent.AddData("FilePath", file.Path);
-            context.EventManager.PublishAndWait(fileEvent);
+            Publish(context, name, file.Reference, file.Path, null);
+        }
+
+        internal static void Publish(IProtectedContext context, string name, DataReference file, string path, string secondPath)
+        {
+            context.EventManager.PublishAndWait(new FileEvent(name, "FileManager", new[] { file }, new[] { path },
+                secondPath == null ? null : new[] { secondPath }));
         }
     }
 }

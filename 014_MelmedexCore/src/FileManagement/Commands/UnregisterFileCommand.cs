@@ -16,7 +16,7 @@ namespace Melmedex.Core.FileManagement.Commands
         {
             FileManager files = context.Project.FileManager;
             object value = args.Get<object>("File");
-            RegisteredFile file = value as RegisteredFile ?? files.GetRegisteredFile(value.ToString());
+            RegisteredFile file = RegisterFileCommand.Find(files, value, null);
             if (file == null || !files.UnregisterFile(file.Path))
                 return false;
             if (args.Get<bool>("DeleteFile") && file.Deletable && System.IO.File.Exists(file.Path))
@@ -24,7 +24,7 @@ namespace Melmedex.Core.FileManagement.Commands
             else
                 CommandHelper.KernelOf(context).CommandManager.RecordUndo(new UndoEntry(Locale.Message.Format("Unregister File"),
                     () => files.RegisterFile(file.Path, file.FileType, file.Deletable), () => files.UnregisterFile(file.Path)));
-            RegisterFileCommand.Publish(context, "FileUnregistered", file);
+            RegisterFileCommand.Publish(context, "FilesUnregistered", file);
             return true;
         }
     }

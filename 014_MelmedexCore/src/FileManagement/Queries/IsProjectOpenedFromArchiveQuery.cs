@@ -6,7 +6,7 @@ namespace Melmedex.Core.FileManagement.Queries
     {
         public static bool InvokeAndWait(IQueryContext context)
         {
-            return context.Project.FileManager.OpenedFromArchive != null;
+            return context.Project.FileManager.ProjectArchiveFilePath != null;
         }
     }
 }

@@ -51,7 +51,7 @@ namespace Melmedex.Core.Persistence.Commands
             }
             Kernel kernel = CommandHelper.KernelOf(context);
             kernel.ReplaceProject(ProjectFile.Read(kernel, target));
-            kernel.Project.FileManager.OpenedFromArchive = archive;
+            kernel.Project.FileManager.ProjectArchiveFilePath = archive;
             return null;
         }
 
