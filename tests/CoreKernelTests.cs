@@ -2,8 +2,12 @@ using System;
 using System.IO;
 using System.Linq;
 using Melmedex.Core;
+using Melmedex.Core.DataModel;
+using Melmedex.Core.Events;
 using Melmedex.Core.FileManagement;
 using Melmedex.Core.FileManagement.Commands;
+using Melmedex.Core.Messaging;
+using Melmedex.Core.Messaging.Commands;
 using Melmedex.Core.Persistence.Commands;
 using Xunit;
 
@@ -106,6 +110,38 @@ namespace Melmedex.Tests
                 .Select(i => RecentlyUsedFilesManager.GetFileAtIndex(i, FileTypesContainer.Project_FileType_Name))
                 .Where(p => p != null).Select(Path.GetFileNameWithoutExtension));
             Assert.Equal("s.wbjn", Path.GetFileName(RecentlyUsedFilesManager.GetFileAtIndex(0, FileTypesContainer.Journal_FileType_Name)));
+        }
+    
+
+        [Fact]
+        public void RevertPutsTheFilesFolderBackAsLastSaved()
+        {
+            var context = _kernel.CommandManager.RootContext;
+            UserFile("kept.txt");
+            string projectFile = Path.Combine(_dir, "revert.wbpj");
+            SaveCommand.InvokeAndWait(context, null, projectFile, false);
+            string kept = Path.Combine(FileManager.GetUserFilesDirectory(projectFile), "kept.txt");
+            File.WriteAllText(kept, "changed");
+            string added = UserFile("added.txt");
+            Assert.Equal(new[] { added }, _kernel.Project.FileManager.GetFilesToDeleteForRevert());
+
+            RevertFilesCommand.InvokeAndWait(context, null);
+            Assert.False(File.Exists(added));
+            Assert.Equal("data", File.ReadAllText(kept));
+        }
+
+        [Fact]
+        public void MessagesAreEntitiesThatLeaveTheProjectUnmodified()
+        {
+            var context = _kernel.CommandManager.RootContext;
+            _kernel.EventManager.PublishAndWait(new StandardMessageEvent(MessageType.Warning, "W", "Solver", "careful", null));
+            DataReference message = GetMessagesQuery.InvokeAndWait(context).Single();
+            Assert.Equal("careful", _kernel.Project.Bind<StoredMessage>(message).Summary);
+            Assert.False(_kernel.Project.IsModified());
+
+            ClearMessagesCommand.InvokeAndWait(context);
+            Assert.Empty(GetMessagesQuery.InvokeAndWait(context));
+            Assert.False(message.IsAlive);
         }
     }
 }

@@ -1,10 +1,72 @@
 using Xunit;
 using Melmedex.UI.Graphics;
+using TK = Melmedex.UI.Toolkit;
+using Melmedex.UI.Toolkit.WindowManager;
 
 namespace Melmedex.Tests
 {
+    [Collection("SWF")]
     public class ToolkitTests
     {
+        // Docking a pane Left of another at 25% gives it 25% of the width less half a splitter
+        // (6 px); the split pane keeps the rest, right of the splitter.
+        [Fact]
+        public void WindowManagerDocksPaneLeftAtSplitPercent()
+        {
+            Assert.True(TK.Application.Initialize());
+            var wm = new WindowManager { Size = new TK.Drawing.Size(400, 300) };
+            var a = new Pane("A", wm) { ShowHeader = false };
+            var b = new Pane("B", wm) { ShowHeader = false };
+            var ca = new TK.Label();
+            var cb = new TK.Label();
+            a.AddControl(ca, null, "A");
+            b.AddControl(cb, null, "B");
+            Layout page = wm.CreateNewLayout("Page");
+            page.Add(a, null, WindowDockLocation.Left, 1f);
+            page.Add(b, a, WindowDockLocation.Left, 0.25f);
+            wm.ActivateLayout("Page");
+            Assert.Equal(new TK.Drawing.Rectangle(0, 0, 97, 300), cb.Bounds);
+            Assert.Equal(new TK.Drawing.Rectangle(103, 0, 297, 300), ca.Bounds);
+        }
+
+        // Shift+Down from the focused cell extends the selection from the cell focused when Shift
+        // went down, so two presses select the three cells of the column.
+        [Fact]
+        public void GridViewShiftDownExtendsSelectionFromAnchor()
+        {
+            Assert.True(TK.Application.Initialize());
+            var grid = new KeyGrid();
+            grid.Columns.Add();
+            grid.Columns.Add();
+            for (int r = 0; r < 4; r++)
+            {
+                grid.Rows.Add();
+                for (int c = 0; c < 2; c++)
+                    grid.Cells.SetCell(r, c, new TK.GridViewTextCell(r + "," + c));
+            }
+            grid.Cells[0, 0].Selected = true;
+            grid.FocusedCell = grid.Cells[0, 0];
+            grid.Key(TK.Keys.ShiftKey | TK.Keys.Shift);
+            grid.Key(TK.Keys.Down | TK.Keys.Shift);
+            grid.Key(TK.Keys.Down | TK.Keys.Shift);
+            Assert.Same(grid.Cells[2, 0], grid.FocusedCell);
+            Assert.Equal(new[] { "0,0", "1,0", "2,0" }, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.OrderBy(System.Linq.Enumerable.Select(grid.SelectedCells, x => x.Text), t => t)));
+        }
+
+        // A grid block names its rows 1, 2, ... and its columns like a spreadsheet: A..Z, then AA, AB.
+        [Fact]
+        public void DiagramGridBlockNamesRowsAndColumnsByPosition()
+        {
+            var block = new TK.DiagramGridBlock(2, 28);
+            Assert.Equal(new[] { "1", "2" }, new[] { block.Rows[0].Text, block.Rows[1].Text });
+            Assert.Equal(new[] { "A", "Z", "AA", "AB" }, new[] { block.Columns[0].Text, block.Columns[25].Text, block.Columns[26].Text, block.Columns[27].Text });
+        }
+
+        class KeyGrid : TK.GridView
+        {
+            public void Key(TK.Keys keys) { OnKeyDown(new TK.KeyEventArgs(keys)); }
+        }
+
         // Construct.Color(uint) unpacks RRGGBBAA, most significant byte first, into the r,g,b,a fields.
         [Fact]
         public void ConstructColorUnpacksRgbaFromHighByte()

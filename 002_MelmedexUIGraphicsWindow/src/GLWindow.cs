@@ -286,18 +286,18 @@ namespace Melmedex.UI.Graphics.Window
       mod = GetModifier(args.Modifiers);
       switch (args.Button)
       {
-        // Any button other than left, right or middle reaches the engine as MOUSE_UNDEFINED.
+        // Any button other than left, right or middle reaches the engine as MouseNone.
         default:
-          button = MouseButton.MOUSE_UNDEFINED;
+          button = MouseButton.MouseNone;
           break;
         case Melmedex.UI.Toolkit.MouseButton.Left:
-          button = MouseButton.MOUSE_LEFT;
+          button = MouseButton.MouseLeft;
           break;
         case Melmedex.UI.Toolkit.MouseButton.Right:
-          button = MouseButton.MOUSE_RIGHT;
+          button = MouseButton.MouseRight;
           break;
         case Melmedex.UI.Toolkit.MouseButton.Middle:
-          button = MouseButton.MOUSE_MIDDLE;
+          button = MouseButton.MouseMiddle;
           break;
       }
       // Coordinates are cast straight to uint.
@@ -309,20 +309,20 @@ namespace Melmedex.UI.Graphics.Window
     {
       Modifier mod;
       // Only a single exact modifier matches a case; a combination such as Control with Shift
-      // falls to MOD_UNDEFINED.
+      // falls to ModifierNone.
       switch (modIn)
       {
         default:
-          mod = Modifier.MOD_UNDEFINED;
+          mod = Modifier.ModifierNone;
           break;
         case Keys.Alt:
-          mod = Modifier.MOD_ALT;
+          mod = Modifier.ModifierAlt;
           break;
         case Keys.Shift:
-          mod = Modifier.MOD_SHIFT;
+          mod = Modifier.ModifierShift;
           break;
         case Keys.Control:
-          mod = Modifier.MOD_CONTROL;
+          mod = Modifier.ModifierCtrl;
           break;
       }
       return mod;

@@ -32,7 +32,7 @@ namespace Melmedex.UI.Toolkit
         public DialogResult ShowDialog()
         {
             // A null parent is passed to AdjustedParent, which decides the owner window.
-            return _colorDialog.ShowDialog(WindowManager.WindowManager.AdjustedParent(null));
+            return _colorDialog.ShowDialog(WindowManager.WindowManager.AdjustedParent((Window)null));
         }
 
         /// <summary>

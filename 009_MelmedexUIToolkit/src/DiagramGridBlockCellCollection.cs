@@ -139,6 +139,7 @@ namespace Melmedex.UI.Toolkit
       DiagramGridBlockRow row = new DiagramGridBlockRow(this, true);
       _cells.AddRow();
       _rows.Add(row);
+      row.Text = null; // the default number needs the row's place in Rows
       return row;
     }
 
@@ -147,6 +148,7 @@ namespace Melmedex.UI.Toolkit
       DiagramGridBlockColumn column = new DiagramGridBlockColumn(this, true);
       _cells.AddColumn();
       _columns.Add(column);
+      column.Text = null; // the default letters need the column's place in Columns
       return column;
     }
 

@@ -688,6 +688,13 @@ namespace Melmedex.UI.Toolkit
         {
         }
 
+        /// <summary>
+        /// Completes an in-place edit of this cell; cells that can be edited override it.
+        /// </summary>
+        public virtual void EndEdit()
+        {
+        }
+
         internal void ProcessDeleteValue()
         {
             OnDeleteValue();
@@ -1134,7 +1141,7 @@ namespace Melmedex.UI.Toolkit
 
                 // A Default cell takes tree styling from its first spanned column. An explicit
                 // non-tree style overrides the column.
-                if (Style == GridViewCellStyle.Default && AssociatedColumns.Count != 0 && AssociatedColumns[0].Style == GridViewColumnStyle.Tree)
+                if (Style == GridViewCellStyle.InheritFromColumn && AssociatedColumns.Count != 0 && AssociatedColumns[0].Style == GridViewColumnStyle.Tree)
                     return true;
 
                 return false;
@@ -1166,7 +1173,7 @@ namespace Melmedex.UI.Toolkit
             }
         }
 
-        void group_HiearchyLevelChanged(object sender, EventArgs e)
+        void group_HiearchyLevelChanged(object sender, System.EventArgs e)
         {
             MarkCachedSizeInvalid();
         }

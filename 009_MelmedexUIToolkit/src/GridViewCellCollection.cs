@@ -160,7 +160,7 @@ namespace Melmedex.UI.Toolkit
 
         public IEnumerator<GridViewCell> GetEnumerator()
         {
-            return new Enumerator(_cells.GetEnumerator());
+            return new Enumerator(new DynamicMatrix<GridViewCell>.Enumerator(_cells));
         }
 
         IEnumerator IEnumerable.GetEnumerator()

@@ -184,7 +184,7 @@ namespace Melmedex.UI.Toolkit
             if (this.ReadOnly)
             {
                 if (!string.IsNullOrEmpty(this.ReadOnlyClickedText))
-                    MessageBox.Show(null, this.ReadOnlyClickedText, "Melmedex Workbench", MessageBoxType.Warning, MessageBoxButtons.OK);
+                    MessageBox.Show((Window)null, this.ReadOnlyClickedText, "Melmedex Workbench", MessageBoxType.Warning, MessageBoxButtons.OK);
             }
             else
             {

@@ -688,7 +688,7 @@ namespace Melmedex.UI.Toolkit
 
                         // Wrapping text cells in Default style are capped at 240 pixels, or 120
                         // per spanned column, so long text wraps before it widens the column.
-                        if (Style == GridViewColumnStyle.Default && cell.TextWrap != TextWrap.NonWrapping &&
+                        if (Style == GridViewColumnStyle.Normal && cell.TextWrap != TextWrap.None &&
                             cell is GridViewTextCell)
                         {
                             int cutSize = 240;

@@ -197,7 +197,7 @@ namespace Melmedex.UI.Toolkit
         public void Clear()
         {
             BeginUpdate();
-            _selectedCells.InternalClear();
+            _selectedCells.InternalClear(false);
             _focusedCell = null;
             Rows.Clear();
             Columns.Clear();
@@ -547,10 +547,10 @@ namespace Melmedex.UI.Toolkit
             /// <summary>
             /// Deselects every cell without firing the change event per cell.
             /// </summary>
-            internal void InternalClear()
+            internal void InternalClear(bool fireSelectionChangedEvent)
             {
                 foreach (GridViewCell cell in _cells.ToArray())
-                    if (cell.IsSelectable) cell.InternalSetSelected(false, false);
+                    if (cell.IsSelectable) cell.InternalSetSelected(false, fireSelectionChangedEvent);
                 _cells.Clear();
             }
         }

@@ -57,12 +57,12 @@ namespace Melmedex.UI.Toolkit {
                 if (_lastCellMouseWasOver != null) {
                     // Each cell change restarts the hover timer, so only a cell hovered
                     // continuously for the interval gets a tooltip.
-                    _lastCellMouseWasOver.ProcessMouseLeave(new System.EventArgs());
+                    _lastCellMouseWasOver.ProcessMouseLeave(new EventArgs());
                     _hoverTimer.Stop();
                 }
 
                 if (curCell != null) {
-                    curCell.ProcessMouseEnter(new System.EventArgs());
+                    curCell.ProcessMouseEnter(new EventArgs());
                     _hoverTimer.Start();
                 }
                 _lastCellMouseWasOver = curCell;

@@ -772,7 +772,7 @@ namespace Melmedex.UI.Toolkit
             _editEngine.BeginEdit();
         }
 
-        public void EndEdit()
+        public override void EndEdit()
         {
             _editEngine.EndEdit();
         }

@@ -31,7 +31,7 @@ namespace Melmedex.UI.Toolkit
             // property throws.
             if(!string.IsNullOrEmpty((_host as GridViewCell).ReadOnlyClickedText))
             {
-                MessageBox.Show(null, (_host as GridViewCell).ReadOnlyClickedText, "Melmedex Workbench", MessageBoxType.OK, MessageBoxButtons.OK);
+                MessageBox.Show((Window)null, (_host as GridViewCell).ReadOnlyClickedText, "Melmedex Workbench", MessageBoxType.OK, MessageBoxButtons.OK);
             }
         }
 

@@ -144,7 +144,7 @@ namespace Melmedex.UI.Toolkit
                 if (value != ButtonMode)
                 {
                     _buttonMode = value;
-                    MarkCellDirty(redrawOnlyIfSelected: false);
+                    MarkCellDirty();
                 }
             }
         }
@@ -192,7 +192,7 @@ namespace Melmedex.UI.Toolkit
                         Value = Minimum;
                     }
 
-                    MarkCellDirty(redrawOnlyIfSelected: false);
+                    MarkCellDirty();
                 }
             }
         }
@@ -223,7 +223,7 @@ namespace Melmedex.UI.Toolkit
                         Value = Maximum;
                     }
 
-                    MarkCellDirty(redrawOnlyIfSelected: false);
+                    MarkCellDirty();
                 }
             }
         }
@@ -255,7 +255,7 @@ namespace Melmedex.UI.Toolkit
                     }
 
                     _currentValue = value;
-                    MarkCellDirty(redrawOnlyIfSelected: false);
+                    MarkCellDirty();
                 }
             }
         }
@@ -522,7 +522,7 @@ namespace Melmedex.UI.Toolkit
 
         void BasicButton.IBasicButtonHost.MarkButtonBoundsDirty()
         {
-            MarkCellDirty(redrawOnlyIfSelected: false);
+            MarkCellDirty();
         }
 
         void BasicButton.IBasicButtonHost.MarkButtonSizeChanged()

@@ -590,7 +590,7 @@ namespace Melmedex.UI.Toolkit
             if (RowCount == 0)
                 return null;
 
-            PointF point = _gridView.WorldConverter.TransformToWorldPoint(new Point(0, _gridView.VisibleSize.Height));
+            PointF point = _gridView.WorldConverter.TransformToWorldPoint(new PointF(0, _gridView.VisibleSize.Height));
             GridViewRow row = GetRowAtPoint(point);
 
             if (row == null)    // extra ordinary circumstances (grid is scrolled downwards till end, and last row has no height)

@@ -74,7 +74,7 @@ namespace Melmedex.UI.Toolkit
         {
             // Only the built-in setting selects cells here; any other setting hands the click to
             // the grid view with a read-only row list.
-            if (ParentGridView.RowHeaderCellClickBehavior == GridViewHeaderCellClickBehavior.BuiltInBehaviorOnly)
+            if (ParentGridView.RowHeaderCellClickBehavior == GridViewHeaderCellClickBehavior.AutoSelectAssociatedCells)
                 SelectAssociatedCells(args.Button, (args.Modifiers & Keys.Control) != Keys.None, (args.Modifiers & Keys.Shift) != Keys.None);
             else
                 ParentGridView.ProcessRowHeaderCellClick(new GridViewRowHeaderCellClickEventArgs(AssociatedRows.AsReadOnly(), args));

@@ -358,7 +358,7 @@ namespace Melmedex.UI.Toolkit
         /// <summary>
         /// Ends editing the text of the cell.
         /// </summary>
-        public void EndEdit()
+        public override void EndEdit()
         {
             _editEngine.EndEdit();
         }

@@ -226,7 +226,7 @@ namespace Melmedex.UI.Toolkit
             _editEngine.BeginEdit (initValue, select, EditEngine.BeginEditReason.Unknown);
         }
 
-        public void EndEdit ()
+        public override void EndEdit ()
         {
             _editEngine.EndEdit ();
         }

@@ -11,6 +11,9 @@ namespace Melmedex.UI.Toolkit
         /// </summary>
         List,
         SmallIcon,
-        LargeIcon
+        LargeIcon,
+        Full,
+        Split,
+        VerticalIcons
     }
 }

@@ -10,7 +10,7 @@ namespace Melmedex.UI.Toolkit
     /// All properties and methods are public so TabCollection2 can be used by anyone, but it's actually
     /// tied to a given TabControl2, closely, and is used by that control only
     /// </summary>
-    public class TabCollection2 : IToolkitList<Tab2>, ICollection<Tab2>
+    public class TabCollection2 : IToolkitList<Tab2>, ICollection<Tab2>, IList<Tab2>
     {
         #region [Member Variables]
 

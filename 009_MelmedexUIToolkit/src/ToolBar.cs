@@ -42,7 +42,7 @@ namespace Melmedex.UI.Toolkit
             base.SetControlStylesForCurrentTheme();
             // The theme's toolbar font is applied on every theme change, replacing any font set
             // earlier.
-            this.Font = this.Theme.ToolBarFont;
+            this.Font = Theme.ToolBarFont;
         }
 
         private class Callback: Control.ControlCallback,

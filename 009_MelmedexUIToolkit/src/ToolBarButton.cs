@@ -19,7 +19,7 @@ namespace Melmedex.UI.Toolkit
         {
             this._toolBarButton = UIFactory.newToolBarButton();
             // Starts with the theme's toolbar font; a later theme change does not update it.
-            this._toolBarButton.Font = this.Theme.ToolBarFont.InternalObject;
+            this._toolBarButton.Font = Theme.ToolBarFont.InternalObject;
             // The backend Tag points back here so the item collection can map backend items to
             // this wrapper.
             this._toolBarButton.Tag = this;

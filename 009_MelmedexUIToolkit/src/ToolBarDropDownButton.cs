@@ -18,7 +18,7 @@ namespace Melmedex.UI.Toolkit
         {
             this._toolBarButton = UIFactory.newToolBarDropDownButton();
             // Starts with the theme's toolbar font, like ToolBarButton.
-            this._toolBarButton.Font = this.Theme.ToolBarFont.InternalObject;
+            this._toolBarButton.Font = Theme.ToolBarFont.InternalObject;
             this._toolBarButton.Tag = this;
             // The menu wrapper is built once around the backend menu, so ButtonMenu always returns
             // the same instance.

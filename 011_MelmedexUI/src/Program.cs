@@ -21,11 +21,12 @@ namespace Melmedex.UI
             Registry.Load(Path.Combine(userDir, "user.reg"), RegistryObjectType.User);
 
             Kernel kernel = new Kernel();
+            kernel.Start();
             UIManager ui = new UIManager(kernel);
             ui.ImageLibrary.AddImagesFromDirectory(Path.Combine(Path.GetDirectoryName(typeof(Program).Assembly.Location), "Images"));
             ui.IconLibrary["Workbench"] = new Melmedex.UI.Toolkit.Drawing.Icon(ui.ImageLibrary["Workbench"]);
             ui.Initialize();
-            kernel.Start();
+            kernel.LoadAddins();
 
             ui.CreateWindow("Workbench");
             Melmedex.UI.Toolkit.Application.OnIdle += ui.OnIdle;

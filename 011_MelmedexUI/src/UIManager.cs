@@ -37,7 +37,7 @@ namespace Melmedex.UI
             EventManager.Subscribe(this);
             UIEventSource = new UIEventSource();
             ImageLibrary = new ImageLibrary();
-            IconLibrary = new Dictionary<string, Icon>();
+            IconLibrary = new Dictionary<string, Melmedex.UI.Toolkit.Drawing.Icon>();
             GuiOperationRegistry = new GuiOperationRegistry(new GuiOperationContext());
             ViewRegistry = new ViewRegistry();
             TreeModelRegistry = new TreeModelRegistry();
@@ -80,7 +80,7 @@ namespace Melmedex.UI
         public Kernel Kernel { get; private set; }
         public UIEventManager EventManager { get; private set; }
         public ImageLibrary ImageLibrary { get; private set; }
-        public Dictionary<string, Icon> IconLibrary { get; private set; }
+        public Dictionary<string, Melmedex.UI.Toolkit.Drawing.Icon> IconLibrary { get; private set; }
         public MainWindow MainWindow { get; internal set; }
         public UIEventSource UIEventSource { get; private set; }
         internal TransactionLevel Transaction { get; private set; }

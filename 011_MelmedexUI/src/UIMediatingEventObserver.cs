@@ -4,7 +4,6 @@ using Melmedex.Utilities;
 using Melmedex.UI.Views;
 using Melmedex.UI.Toolkit.WindowManager;
 using Melmedex.UI.Toolkit.Base;
-using WindowCategory = Melmedex.UI.Toolkit.WindowManager.WindowCategory;
 
 namespace Melmedex.UI
 {

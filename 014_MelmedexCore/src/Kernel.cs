@@ -62,7 +62,7 @@ namespace Melmedex.Core
         public void Stop()
         {
             IsRunning = false;
-            Project.FileManager.RemoveTemporaryDirectory();
+            Project.FileManager.Close();
             EventManager.Stop();
         }
 
@@ -73,7 +73,7 @@ namespace Melmedex.Core
             Project = project;
             CommandManager.ClearHistory();
             if (old != null && old != project)
-                old.FileManager.RemoveTemporaryDirectory();
+                old.FileManager.Close();
             EventManager.PublishAndWait(new StandardEvent("ProjectReplaced", "Project", "Kernel"));
         }
 

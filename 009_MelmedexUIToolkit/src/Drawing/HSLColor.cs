@@ -23,7 +23,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 
         public double Saturation { get { return _saturation; } }
 
-        public double Luminance { get { return _luminance; } }
+        public double Luminance { get { return _luminance; } set { _luminance = value; } }
 
         public static HSLColor FromRGBColor(Melmedex.Utilities.Color color)
         {

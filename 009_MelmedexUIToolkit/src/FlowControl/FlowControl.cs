@@ -10,6 +10,8 @@ using Melmedex.UI.Toolkit.FlowControl.ControlStates;
 
 namespace Melmedex.UI.Toolkit.FlowControl
 {
+    using ControlState = Melmedex.UI.Toolkit.FlowControl.ControlStates.ControlState;
+
     /// <summary>
     /// Diagram control that delegates painting, mouse handling, hit testing and fitting to the
     /// current ControlState. It keeps the blocks in draw order and the links in a separate list.

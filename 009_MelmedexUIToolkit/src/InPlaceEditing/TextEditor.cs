@@ -179,7 +179,7 @@ namespace Melmedex.UI.Toolkit.InPlaceEditing
             {
                 case Keys.Tab:
                     // Shift+Tab is reported separately so the host can move backward.
-                    _editEngine.EndEdit(false, args.Shift ? EditEngine.EndEditReason.BackTabKeyPressed : EditEngine.EndEditReason.TabKeyPressed);
+                    _editEngine.EndEdit(false, args.Shift ? EditEngine.EndEditReason.ShiftTabKeyPressed : EditEngine.EndEditReason.TabKeyPressed);
                     // Prevent tab propagation to the parent
                     args.SuppressKeyPress = true;
                     break;

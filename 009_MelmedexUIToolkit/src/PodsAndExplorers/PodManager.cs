@@ -272,7 +272,7 @@ namespace Melmedex.UI.Toolkit.PodsAndExplorers
 
             if (_parentWindow.ToolBars.Count != 0)
             {
-                foreach (ToolBar toolBar in _parentWindow.ToolBars)
+                foreach (Toolkit.ToolBar toolBar in _parentWindow.ToolBars)
                 {
                     if (toolBar.Visible)
                     {

@@ -66,7 +66,7 @@ namespace Melmedex.UI.Toolkit.WindowManager
 
 			// Only a left press on the title region can start a drag, so clicks on header buttons
 			// don't float the pane.
-			if (args.Button == MouseButton.Left && _pane.Header.RegionMouseIsIn == Style.Region.Title)
+			if (args.Button == MouseButton.Left && _pane.Header.RegionMouseIsIn == WindowHeader.ButtonRegion.None)
 			{
 				_dragging = true;
 			}

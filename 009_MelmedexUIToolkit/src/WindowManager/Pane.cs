@@ -888,7 +888,7 @@ namespace Melmedex.UI.Toolkit.WindowManager
         /// <summary>
         /// Called from Window.Controls.NavigateWindow
         /// </summary>
-        internal void AttachWindow(Window window, Rectangle newBounds)
+        internal void AttachWindow(Toolkit.Window window, Rectangle newBounds)
         {
             // Cleanup the floating state (if we've been called from there)
             if (ActiveState is FloatingPaneState)
@@ -1250,7 +1250,7 @@ namespace Melmedex.UI.Toolkit.WindowManager
                 return;
 
             // When the window is collapsed, don't let it re-show itself, mess with the AutoMenu (sometimes)
-            if (control is Window && (control as Window).WindowState != WindowState.Normal)
+            if (control is Toolkit.Window && (control as Toolkit.Window).WindowState != WindowState.Normal)
                 return;
 
             // Add some hysteresis, by shrinking the region we stay in the full view of the pane
@@ -1284,7 +1284,7 @@ namespace Melmedex.UI.Toolkit.WindowManager
 
         }
 
-        internal void OnWindowActivationChange(bool activated, Window win)
+        internal void OnWindowActivationChange(bool activated, Toolkit.Window win)
         {
             // Don't update size if animating
             if (_animator != null)
@@ -1347,7 +1347,7 @@ namespace Melmedex.UI.Toolkit.WindowManager
             // so a shrink that interrupts another shrink does not overwrite the saved state.
             if (!_shrunk)
             {
-                Window win = control as Window;
+                Toolkit.Window win = control as Toolkit.Window;
                 if (win != null)
                 {
                     _statusBarVisibleBeforeAnimator = win.StatusBar.Visible;
@@ -1368,7 +1368,7 @@ namespace Melmedex.UI.Toolkit.WindowManager
                 return;
             }
 
-            Window win = _animator.Control as Window;
+            Toolkit.Window win = _animator.Control as Toolkit.Window;
 
             // Buttons and status bar return only once full size is reached; a finished shrink
             // leaves them hidden.
@@ -1451,7 +1451,7 @@ namespace Melmedex.UI.Toolkit.WindowManager
 
             // Double clicks on the header's buttons are ignored; only the plain header area
             // triggers the state action.
-            if (_header.RegionMouseIsIn != WindowHeader.Region.Header)
+            if (_header.RegionMouseIsIn != WindowHeader.ButtonRegion.None)
             {
                 return;
             }

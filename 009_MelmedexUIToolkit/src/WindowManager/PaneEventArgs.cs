@@ -23,7 +23,8 @@ namespace Melmedex.UI.Toolkit.WindowManager
             /// <summary>
             /// NavMode is 20 (16 | 4), so it also makes SizeChanged true.
             /// </summary>
-            NavMode = 16 | 4    // NavMode Event include size changed.
+            NavMode = 16 | 4,   // NavMode Event include size changed.
+            Docking = Location | Size   // a pane docked or undocked moves and takes a new size
         }
 		private Pane _pane;
 		private bool _visibleChanged;

@@ -10,7 +10,6 @@ using Melmedex.Core.FileManagement;
 using Melmedex.UI.Dialogs;
 using Melmedex.Core.Messaging;
 using Melmedex.Core.Locale;
-using Melmedex.Core.Jupiter.Interfaces;
 using Melmedex.UI.Attributes;
 
 namespace Melmedex.UI.Standard

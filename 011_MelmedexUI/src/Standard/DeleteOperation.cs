@@ -1,4 +1,3 @@
-using Melmedex.Core.Jupiter.Interfaces;
 using Melmedex.Utilities;
 using Melmedex.UI.Dialogs;
 using Melmedex.Core.Locale;

@@ -1,7 +1,6 @@
 using System;
 using System.Threading;
 using Melmedex.Utilities;
-using Melmedex.Core.Jupiter.Interfaces;
 using Melmedex.UI.Dialogs;
 using Melmedex.UI.Toolkit;
 using Melmedex.Core.Locale;
@@ -19,7 +18,7 @@ namespace Melmedex.UI.Standard
     [MenuEntry("File", Priority = 10000.0f)]
     [State(OpClass.Close)]
     [Visibility(AttributeOptions.InitialVisibilityOn | AttributeOptions.InitialEnablingOn)]
-    [EnabledInLicenseTimeoutReadOnlyModeAttribute]
+    [EnabledInLicenseTimeoutReadOnlyMode]
     public class ExitOperation : GuiOperation
     {
         #region Construction and Destruction

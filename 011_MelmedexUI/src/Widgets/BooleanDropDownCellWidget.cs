@@ -2,7 +2,6 @@ using Melmedex.Core.DataSpecs;
 using Melmedex.UI.Toolkit;
 using Melmedex.UI.Toolkit.Drawing;
 using Melmedex.UI.Views;
-using DockStyle = Melmedex.UI.Toolkit.DockStyle;
 
 namespace Melmedex.UI.Widgets
 {

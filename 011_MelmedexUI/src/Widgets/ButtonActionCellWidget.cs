@@ -4,7 +4,6 @@ using Melmedex.UI.Toolkit;
 using Melmedex.UI.Toolkit.Drawing;
 using Melmedex.UI.Views;
 using Melmedex.Utilities;
-using DockStyle = Melmedex.UI.Toolkit.DockStyle;
 
 namespace Melmedex.UI.Widgets
 {

@@ -3,7 +3,6 @@ using Melmedex.UI.Toolkit.WindowManager;
 using Melmedex.Core.Addins;
 using Melmedex.Core.Commands;
 using Melmedex.Utilities;
-using WindowCategory = Melmedex.UI.Toolkit.WindowManager.WindowCategory;
 
 namespace Melmedex.UI.Workspaces
 {

@@ -7,12 +7,13 @@ using Melmedex.Core.Project;
 namespace Melmedex.Core.Commands
 {
     /// <summary>What every command context offers: the project to read and the commands to run.</summary>
-    public interface IQueryContext : IReadLockContainer
+    public interface IQueryContext : IExecutionContext, IReadLockContainer
     {
-        ProjectModel Project { get; }
+        new ProjectModel Project { get; }
         AddinManager AddinManager { get; }
         QueryPreferences QueryPreferences { get; }
         EditabilityManager EditabilityManager { get; }
+        Melmedex.Utilities.Apip.IApipService ApipService { get; }
 
         /// <summary>Holds the project for reading until disposed.</summary>
         IDisposable ContainerReadLockRecursive(DataContainerReference container);

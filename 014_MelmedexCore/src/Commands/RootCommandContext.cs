@@ -44,6 +44,16 @@ namespace Melmedex.Core.Commands
             get { return _editability; }
         }
 
+        /// <summary>The usage-report service the utilities' container provides.</summary>
+        public Melmedex.Utilities.Apip.IApipService ApipService
+        {
+            get
+            {
+                return Autofac.ResolutionExtensions.Resolve<Melmedex.Utilities.Apip.IApipService>(
+                    Melmedex.Utilities.Ioc.ModuleRegister.GetOrExtendBuilderFor<Melmedex.Utilities.Ioc.UtilitiesModule>().Scope);
+            }
+        }
+
         public AddinManager AddinManager
         {
             get { return _kernel.AddinManager; }

@@ -270,6 +270,14 @@ namespace Melmedex.Core.FileManagement
                 _files.Clear();
         }
 
+        /// <summary>The project is closed: its temporary folder goes, and its backup too unless the user kept the files for the next session.</summary>
+        internal void Close()
+        {
+            RemoveTemporaryDirectory();
+            if (_projectFilePath != null && !AbortRevertProjectFiles)
+                RemoveProjectBackupDirectory(_projectFilePath);
+        }
+
         internal void RemoveTemporaryDirectory()
         {
             if (_temporaryDirectory != null && Directory.Exists(_temporaryDirectory))

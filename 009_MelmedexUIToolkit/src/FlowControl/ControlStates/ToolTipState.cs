@@ -30,7 +30,7 @@ namespace Melmedex.UI.Toolkit.FlowControl.ControlStates
 
             // Invoke runs ShowToolTip on the control's UI thread, because the tooltip must be
             // created and shown on that thread.
-            this._parent.Invoke(new ShowToolTipDelegate(ShowToolTip), block.ToolTipText);
+            this._parent.Invoke(new ShowToolTipDelegate(ShowToolTip), new object[] { block.ToolTipText });
         }
 
         /// <summary>
@@ -44,7 +44,7 @@ namespace Melmedex.UI.Toolkit.FlowControl.ControlStates
             _previousState = currentState;
             _link = link;
 
-            this._parent.Invoke(new ShowToolTipDelegate(ShowToolTip), link.ToolTipText);
+            this._parent.Invoke(new ShowToolTipDelegate(ShowToolTip), new object[] { link.ToolTipText });
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using Melmedex.Core.Commands;
 using Melmedex.Core.DataModel;
 
@@ -24,8 +25,8 @@ namespace Melmedex.Core.FileManagement.Commands
             string directory = Path.Combine(Path.Combine(files.GetUserFilesDirectoryPath(), repositoryFile.Server), repositoryFile.Workspace);
             string path = global::FileRepository.RepositoryServer.Fetch(repositoryFile.Server, repositoryFile.Workspace, repositoryFile.FilePath, directory);
             RegisteredFile file = RegisterFileCommand.InvokeAndWait(context, path, null, null);
-            RecentlyUsedFilesManager.AddRepositoryFile(path, FileTypesContainer.GetFileTypesByExtension(Path.GetExtension(path)) is var types
-                && types.GetEnumerator().MoveNext() ? System.Linq.Enumerable.First(types).BaseName : null, repositoryFile);
+            DataReference type = FileTypesContainer.GetFileTypesByExtension(Path.GetExtension(path)).FirstOrDefault();
+            RecentlyUsedFilesManager.AddRepositoryFile(path, type == null ? null : type.BaseName, repositoryFile);
             return file.Reference;
         }
     }

@@ -23,6 +23,7 @@ namespace Melmedex.Core.Persistence.Commands
             Kernel kernel = CommandHelper.KernelOf(context);
             CommandHelper.Step(args, Locale.Message.Format("Opening project"));
             kernel.ReplaceProject(ProjectFile.Read(kernel, args.Get<string>("FilePath")));
+            kernel.Project.FileManager.RefreshBackup();
             FileManagement.RecentlyUsedFilesManager.AddFile(kernel.Project.FileManager.GetProjectFilePath(), FileManagement.FileTypesContainer.Project_FileType_Name);
             return null;
         }

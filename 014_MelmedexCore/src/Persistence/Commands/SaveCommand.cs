@@ -27,7 +27,8 @@ namespace Melmedex.Core.Persistence.Commands
             if (filePath == null)
                 throw new PersistenceException(Locale.Message.Format("The project has no file yet; give one to save it to."), null);
             filePath = Path.GetFullPath(filePath);
-            bool sameFile = filePath == files.GetProjectFilePath();
+            string oldFilePath = files.GetProjectFilePath();
+            bool sameFile = filePath == oldFilePath;
             if (!sameFile && File.Exists(filePath) && !args.Get<bool>("Overwrite"))
                 throw new PersistenceException(Locale.Message.Format("The file \"{0}\" already exists.", filePath), null);
             CommandHelper.Step(args, Locale.Message.Format("Saving project"));
@@ -45,6 +46,9 @@ namespace Melmedex.Core.Persistence.Commands
             }
             ProjectFile.Write(project, filePath);
             project.MarkSaved();
+            if (oldFilePath != null && !sameFile)
+                FileManager.RemoveProjectBackupDirectory(oldFilePath);
+            files.RefreshBackup();
             RecentlyUsedFilesManager.AddFile(filePath, FileTypesContainer.Project_FileType_Name);
             context.EventManager.PublishAndWait(new Events.StandardEvent("ProjectSaved", "Project", filePath));
             return null;

@@ -52,6 +52,7 @@ namespace Melmedex.Core.Persistence.Commands
             Kernel kernel = CommandHelper.KernelOf(context);
             kernel.ReplaceProject(ProjectFile.Read(kernel, target));
             kernel.Project.FileManager.ProjectArchiveFilePath = archive;
+            kernel.Project.FileManager.RefreshBackup();
             return null;
         }
 
