@@ -70,6 +70,24 @@ namespace Melmedex.Tests
             Assert.True(length.IsSyntaxError);
         }
 
+        class TableObject : DataObject, System.ComponentModel.IListSource
+        {
+            public TableObject() : base(new DataEntitySpec("Table"), "Table 1") { }
+            public bool ContainsListCollection => false;
+            public System.Collections.IList GetList() => new int[0];
+        }
+
+        [Fact]
+        public void DataObjectAddedToAContainerIsWhatItsEntityBindsTo()
+        {
+            var kernel = new Kernel();
+            var table = new TableObject();
+            DataReference entity = new DataObjectContainer(kernel.Project.DataModel.AddContainer("Design", "Design 1")).AddDataObject(table);
+            Assert.True(kernel.Project.Implements<System.ComponentModel.IListSource>(entity));
+            Assert.Same(table, kernel.Project.Bind<System.ComponentModel.IListSource>(entity));
+            Assert.Null(kernel.Project.TryBind<System.IDisposable>(entity));
+        }
+
         [Fact]
         public void DataReferenceLeadsToItsContainer()
         {

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using Melmedex.Core;
 using Melmedex.Core.DataModel;
+using Melmedex.Core.DataSpecs;
 using Melmedex.Core.Events;
 using Melmedex.Core.FileManagement;
 using Melmedex.Core.FileManagement.Commands;
@@ -40,10 +41,15 @@ namespace Melmedex.Tests
         }
 
         [Fact]
-        public void NewSaveOpenRoundTripKeepsDataAndFiles()
+        public void NewSaveOpenRoundTripKeepsDataEntitiesAndFiles()
         {
             var context = _kernel.CommandManager.RootContext;
             _kernel.Project.SetValue("Title", "Pump");
+            var impellerType = new DataEntitySpec("Impeller");
+            impellerType.AddMember("Stages", new IntegerSpec<int> { Min = 1, Max = 10 });
+            _kernel.Project.DataModel.RegisterType(impellerType);
+            DataReference impeller = _kernel.Project.DataModel.AddEntity(_kernel.Project.DataModel.AddContainer("Design", "Design"), "Impeller", "Impeller1");
+            _kernel.Project.DataModel.SetProperty(impeller, "Stages", 3);
             RegisterFileCommand.InvokeAndWait(context, UserFile("geometry.txt"), "Text", null);
             string projectFile = Path.Combine(_dir, "pump.wbpj");
             SaveCommand.InvokeAndWait(context, null, projectFile, false);
@@ -59,6 +65,10 @@ namespace Melmedex.Tests
             Assert.Equal(Path.Combine(FileManager.GetUserFilesDirectory(projectFile), "geometry.txt"), file.Path);
             Assert.True(File.Exists(file.Path));
             Assert.False(_kernel.Project.IsModified());
+            DataReference reopened = _kernel.Project.GetAllDataReferences(_kernel.Project.GetContainersByType("Design").Single()).Single();
+            Assert.Equal("Impeller1", reopened.Name);
+            Assert.Equal(3, _kernel.Project.GetProperty(reopened, "Stages"));
+            Assert.Throws<Melmedex.Core.Units.ValidationException>(() => _kernel.Project.DataModel.SetProperty(reopened, "Stages", 11));
         }
 
         [Fact]

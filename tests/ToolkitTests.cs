@@ -62,6 +62,25 @@ namespace Melmedex.Tests
             Assert.Equal(new[] { "A", "Z", "AA", "AB" }, new[] { block.Columns[0].Text, block.Columns[25].Text, block.Columns[26].Text, block.Columns[27].Text });
         }
 
+        // Ending an edit cancelled through a plain GridViewCell reference (as a table view's
+        // Cancel button does) drops the typed text and ends the edit.
+        [Fact]
+        public void GridViewCellEndEditCancelledKeepsOldText()
+        {
+            Assert.True(TK.Application.Initialize());
+            var grid = new KeyGrid();
+            grid.Columns.Add();
+            grid.Rows.Add();
+            var text = new TK.GridViewTextCell("old");
+            grid.Cells.SetCell(0, 0, text);
+            text.BeginEdit("new", false);
+            Assert.True(text.IsEditing);
+            TK.GridViewCell cell = text;
+            cell.EndEdit(true);
+            Assert.False(text.IsEditing);
+            Assert.Equal("old", text.Text);
+        }
+
         class KeyGrid : TK.GridView
         {
             public void Key(TK.Keys keys) { OnKeyDown(new TK.KeyEventArgs(keys)); }

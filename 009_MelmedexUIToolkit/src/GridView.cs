@@ -34,7 +34,9 @@ namespace Melmedex.UI.Toolkit
         AllCells,
         AllCellsExceptHeader,
         Header,
-        Fill
+        Fill,
+        Off = None,
+        All = AllCells
     }
 
     /// <summary>
@@ -65,7 +67,8 @@ namespace Melmedex.UI.Toolkit
         /// Normal is member 0 and so the default column style.
         /// </summary>
         Normal,
-        Tree
+        Tree,
+        None = Normal
     }
 
     public enum GridViewHeaderCellClickBehavior
@@ -91,7 +94,8 @@ namespace Melmedex.UI.Toolkit
     public enum GridViewStyles
     {
         Default,
-        Tree
+        Tree,
+        Generic = Default
     }
 
     public delegate void GridViewCellEditEventDelegate(object sender, GridViewCellEditEventArgs args);

@@ -695,6 +695,13 @@ namespace Melmedex.UI.Toolkit
         {
         }
 
+        /// <summary>
+        /// Completes an in-place edit, keeping or cancelling the new value.
+        /// </summary>
+        public virtual void EndEdit(bool cancelled)
+        {
+        }
+
         internal void ProcessDeleteValue()
         {
             OnDeleteValue();

@@ -211,7 +211,7 @@ namespace Melmedex.UI.Toolkit
         /// Adds a set of items to this cell's drop down item list
         /// </summary>
         /// <param name="items"></param>
-        public void AddItems(string[] items)
+        public void AddItems(params string[] items)
         {
             // A null entry becomes an item with empty text, because the item setter turns null
             // into an empty string.
@@ -777,7 +777,7 @@ namespace Melmedex.UI.Toolkit
             _editEngine.EndEdit();
         }
 
-        public void EndEdit(bool cancelled)
+        public override void EndEdit(bool cancelled)
         {
             _editEngine.EndEdit(cancelled);
         }

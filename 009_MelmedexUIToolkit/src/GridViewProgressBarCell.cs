@@ -44,8 +44,10 @@ namespace Melmedex.UI.Toolkit
             /// <summary>
             /// Leave white space for the button.
             /// </summary>
-            LeaveWhiteSpaceForButton
+            LeaveWhiteSpaceForButton,
 
+            OnMouseOver = ShowButton,
+            AlwaysHide = None
         }
         #region Public events
 

@@ -366,7 +366,7 @@ namespace Melmedex.UI.Toolkit
         /// <summary>
         /// Ends editing the text of the cell, optionally cancelling the edit.
         /// </summary>
-        public void EndEdit(bool cancelled)
+        public override void EndEdit(bool cancelled)
         {
             _editEngine.EndEdit(cancelled);
         }

@@ -231,7 +231,7 @@ namespace Melmedex.UI.Toolkit
             _editEngine.EndEdit ();
         }
 
-        public void EndEdit (bool cancelled)
+        public override void EndEdit (bool cancelled)
         {
             _editEngine.EndEdit (cancelled);
         }

@@ -14,6 +14,7 @@ namespace Melmedex.UI.Toolkit
             TabReordered,
             TabMovedToNewTabControl,
             TabDroppedOustideOfBounds,
+            MovedToAnotherTabControl = TabMovedToNewTabControl,
         }
 
         private TabDragResult _result;

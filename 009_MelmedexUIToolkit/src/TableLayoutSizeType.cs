@@ -24,6 +24,9 @@ namespace Melmedex.UI.Toolkit
         /// This enum member indicates that the corresponding cell must be sized automatically.
         /// </summary>
         [Melmedex.Utilities.Sdk.PublishedAttribute]
-        AutoSize
+        AutoSize,
+        // Other names callers use for the same modes: stretching, fixed, content-sized.
+        Ratio = Percent, Relative = Percent, Percentage = Percent, PERCENTAGE = Percent,
+        Length = Absolute, ABSOLUTE = Absolute, Auto = AutoSize
     }
 }

@@ -33,6 +33,8 @@ namespace Melmedex.UI.Toolkit
         /// <summary>
         /// Wrap text at word boundaries, and split individual lines at character boundaries if necessary
         /// </summary>
-        WordWithSplit
+        WordWithSplit,
+
+        NoWrap = None
     }
 }

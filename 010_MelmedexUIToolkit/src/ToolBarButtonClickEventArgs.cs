@@ -4,7 +4,7 @@ namespace Melmedex.UI.Toolkit
     /// Carries no data; handlers learn only that a button was clicked.
     /// </summary>
     [Melmedex.Utilities.Sdk.Published]
-    public class ToolBarButtonClickEventArgs : System.EventArgs
+    public class ToolBarButtonClickEventArgs : EventArgs
     {
         public ToolBarButtonClickEventArgs()
         {}

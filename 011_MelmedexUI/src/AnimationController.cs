@@ -5,6 +5,7 @@ using System.Threading;
 using Melmedex.UI.Toolkit;
 using Melmedex.UI.Toolkit.Base;
 using Melmedex.Core.Locale;
+using EventArgs = Melmedex.UI.Toolkit.EventArgs;
 
 namespace Melmedex.UI
 {

@@ -7,6 +7,8 @@ namespace Melmedex.UI
     using Melmedex.UI.Toolkit.Drawing;
     using Melmedex.UI.Toolkit.WindowManager;
     using Melmedex.UI.Views;
+    using Window = Melmedex.UI.Toolkit.Window;
+    using MelvirenTiming = Melmedex.Utilities.MelvirenTiming;
 
     /// <summary>
     /// MainWindow View that supports the creation and control of

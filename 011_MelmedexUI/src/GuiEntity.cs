@@ -552,7 +552,7 @@ namespace Melmedex.UI
 
             // A non-None state means a transaction is in progress in which this entity runs.
             TransactionLevelState state = UIManager.Instance.GetTransactionLevelState(this);
-            if (state != TransactionLevelState.None)
+            if (state != TransactionLevelState.NotLocked)
             {
                 // Only refreshes if menu items should be visible or its state is RefreshVisibility
                 if (this._metaData == null || this._metaData.IsNestableOperation)
@@ -573,7 +573,7 @@ namespace Melmedex.UI
                     // The second part of this condition is always true here, because this branch
                     // already holds a non-nestable operation. So a non-nestable entity is disabled
                     // unless the state carries the EntityEnabled flag.
-                    if ((state & TransactionLevelState.EntityEnabled) == TransactionLevelState.None
+                    if ((state & TransactionLevelState.EntityEnabled) == TransactionLevelState.NotLocked
                         && (OptionsHelper.DisableUIWithBackgroundTransaction || !this._metaData.IsNestableOperation))
                     {
                         Enabled = false;

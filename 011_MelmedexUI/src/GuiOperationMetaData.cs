@@ -1985,7 +1985,7 @@ namespace Melmedex.UI
                     _prefCheckable = false;
                 }
 
-                if (((int)(_preferences & AttributePreferences.Checked)) > 0)
+                if (((int)(_preferences & AttributePreferences.InitiallyChecked)) > 0)
                 {
                     _prefChecked = true;
                 }
@@ -1998,11 +1998,11 @@ namespace Melmedex.UI
                 {
                     _prefIsStatic = true;
                 }
-                if (((int)(_preferences & AttributePreferences.StringValue)) > 0)
+                if (((int)(_preferences & AttributePreferences.TextValue)) > 0)
                 {
                     _prefIsStringValue = true;
                 }
-                if (((int)(_preferences & AttributePreferences.StringListValue)) > 0)
+                if (((int)(_preferences & AttributePreferences.TextListValue)) > 0)
                 {
                     _prefIsStringListValue = true;
                 }

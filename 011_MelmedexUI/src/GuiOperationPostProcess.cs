@@ -10,6 +10,7 @@ namespace Melmedex.UI
         /// </summary>
         Finish = 0,
         Callback = 1,
-        InvokeGuiOperation = 2
+        InvokeGuiOperation = 2,
+        None = 3
     }
 }

@@ -14,6 +14,9 @@ namespace Melmedex.UI
         Testing2 = 4,
         Testing3 = 8,
         Save = 16,
-        Close = 32
+        Close = 32,
+        // Names the menu and toolbar managers give: entries without a state ID have no class, those
+        // with one share the Multi bit.
+        Regular = None, GOP = None, Multi = 64, Toggle = Multi, STATE_GOP = Multi
     }
 }

@@ -173,6 +173,14 @@ namespace Melmedex.UI
         protected PropertyRecord() { }
 
         /// <summary>
+        /// Constructs a record for a whole entity (one about to be created) from its reference and spec.
+        /// </summary>
+        public PropertyRecord(DataReference entity, DataSpec propertySpec)
+            : this(entity, propertySpec, null, null, false, 0)
+        {
+        }
+
+        /// <summary>
         /// Constructs a property record from a given reference, the spec of the property, the full name of the property,
         /// the property value, and information on whether the property is parameterizable.
         /// Also provide the sequence order of the property.

@@ -6,6 +6,7 @@ using Melmedex.UI.Views;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using EventArgs = Melmedex.UI.Toolkit.EventArgs;
 
 namespace Melmedex.UI
 {

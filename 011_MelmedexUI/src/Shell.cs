@@ -125,6 +125,11 @@ namespace Melmedex.UI
             Write(text + "\n");
         }
 
+        public void Write(string text)
+        {
+            AppendText(text);
+        }
+
         /// <summary>
         /// CommandRunning stays true for the whole synchronous run of the entered command,
         /// including any nested ReadLine wait.

@@ -249,7 +249,7 @@ namespace Melmedex.UI
             RunOperation(metaData.Name, () => new GuiOperationContext(view).Invoke(metaData, args));
         }
 
-        public void InvokeOperation(string name, View.OperationDelegate callback, bool ignored)
+        public void InvokeOperation(string name, View.OperationDelegate callback, bool ignored, bool alsoIgnored = false)
         {
             RunOperation(name, () => callback());
         }

@@ -74,7 +74,7 @@ namespace Melmedex.UI
                         || eventInfo.Name == "ProjectAboutToRevert")
                     {
                         
-                        foreach (View view in ViewHelper.GetAllViews())
+                        foreach (View view in ViewHelper.GetAllViews(null))
                         {
                             // The selection is cleared inside a selection change transaction that
                             // is disposed straight after, so each view closes its own transaction.

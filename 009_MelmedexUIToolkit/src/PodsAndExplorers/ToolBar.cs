@@ -507,7 +507,8 @@ namespace Melmedex.UI.Toolkit.PodsAndExplorers
         public enum ToolBarDisplayMode
         {
             Image,
-            ImageAndText
+            ImageAndText,
+            TextBeside = ImageAndText
         }
     }
 }

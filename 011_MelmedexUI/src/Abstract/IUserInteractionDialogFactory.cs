@@ -25,7 +25,7 @@ namespace Melmedex.UI.Abstract
         /// filterIndex.
         /// </summary>
         DialogResult ShowOpenDialog(string initialDirectory, string filter, int filterIndex, out string selectedFile,
-                                    out int selectedFilterIndex, string title, string initialFileName);
+                                    out int selectedFilterIndex, string title = null, string initialFileName = null);
 
         /// <summary>
         /// Returns null on cancel, and the entered text otherwise.

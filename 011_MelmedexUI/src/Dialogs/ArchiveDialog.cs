@@ -87,7 +87,7 @@ namespace Melmedex.UI.Dialogs
 			int buttonHeight = _minButtonHeight;
 			// Newlines are replaced by spaces so that a multi-line label is measured as a single
 			// line, which gives the widest estimate.
-			SizeF size = Graphics.MeasureStringWithNonspecificGraphics(_longItem.Replace('\n', ' '), _label.Font);
+			SizeF size = Toolkit.Drawing.Graphics.MeasureStringWithNonspecificGraphics(_longItem.Replace('\n', ' '), _label.Font);
 
 			// The button row is twice the text height, but never below 36. For example, a 14-pixel
 			// text height gives 28, which is raised to 36.
@@ -105,7 +105,7 @@ namespace Melmedex.UI.Dialogs
 			panel.AddRow(SizeType.AutoSize, buttonHeight);
 			height += buttonHeight;
 			int buttonWidth = 0;
-			size = Graphics.MeasureStringWithNonspecificGraphics("Archive", _label.Font);
+			size = Toolkit.Drawing.Graphics.MeasureStringWithNonspecificGraphics("Archive", _label.Font);
 			// Both buttons use the width measured for "Archive", at 1.5 times its text width and
 			// never below 80. The minimum dialog width grows to fit both buttons side by side.
 			buttonWidth = (int)(1.5 * size.Width);

@@ -175,7 +175,7 @@ namespace Melmedex.UI.Dialogs
 
             // uniform height for all buttons
             var reset_TextSize =
-                Graphics.MeasureStringWithNonspecificGraphics( resetBtn.Text, resetBtn.Font );
+                Toolkit.Drawing.Graphics.MeasureStringWithNonspecificGraphics( resetBtn.Text, resetBtn.Font );
             // 8 px of padding over the measured text height. The return value adds another 8 for
             // the dialog row.
             int buttonHeight = (int)reset_TextSize.Height + 8;
@@ -287,7 +287,7 @@ namespace Melmedex.UI.Dialogs
             const int maxLenOffset = 8;
 
             // calculate max length
-            SizeF maxWidthString = Graphics.MeasureStringWithNonspecificGraphics(
+            SizeF maxWidthString = Toolkit.Drawing.Graphics.MeasureStringWithNonspecificGraphics(
                 new string( 'X', maxStringLength + maxLenOffset ), _treeView.Font );
 
             return (int)maxWidthString.Width;

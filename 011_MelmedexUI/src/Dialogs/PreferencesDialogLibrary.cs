@@ -455,7 +455,7 @@ namespace Melmedex.UI.Dialogs
                     argValueMap.Add(argName, argument.GetValue());
                 }
                 var text = action.Execute(prefName, argValueMap);
-                if (action.GetPreferenceActionResponse(prefName) == PreferenceActionResponse.DisplayMessage)
+                if (action.GetPreferenceActionResponse(prefName) == PreferenceActionResponse.ShowDialog)
                 {
                     MessageDialog dialog = new MessageDialog(MessageType.Information, null, text, MessageDialogButtons.OK);
                     dialog.ShowDialog();

@@ -197,16 +197,16 @@ namespace Melmedex.UI.Dialogs
         private void PopulateDialog()
         {
             _tableLayoutPanel = new Toolkit.TableLayoutPanel();
-            _tableLayoutPanel.Columns.Add(Toolkit.TableLayoutSizeType.Proportional, 30);
+            _tableLayoutPanel.Columns.Add(Toolkit.TableLayoutSizeType.Absolute, 30);
             _tableLayoutPanel.Columns.Add(Toolkit.TableLayoutSizeType.Relative, 33);
             _tableLayoutPanel.Columns.Add(Toolkit.TableLayoutSizeType.Relative, 33);
             _tableLayoutPanel.Columns.Add(Toolkit.TableLayoutSizeType.Relative, 33);
-            _tableLayoutPanel.Columns.Add(Toolkit.TableLayoutSizeType.Proportional, 30);
+            _tableLayoutPanel.Columns.Add(Toolkit.TableLayoutSizeType.Absolute, 30);
             _tableLayoutPanel.Rows.Add(Toolkit.TableLayoutSizeType.Relative, 70);
-            _tableLayoutPanel.Rows.Add(Toolkit.TableLayoutSizeType.Proportional, 25);
-            _tableLayoutPanel.Rows.Add(Toolkit.TableLayoutSizeType.Proportional, 25);
+            _tableLayoutPanel.Rows.Add(Toolkit.TableLayoutSizeType.Absolute, 25);
+            _tableLayoutPanel.Rows.Add(Toolkit.TableLayoutSizeType.Absolute, 25);
             _tableLayoutPanel.Rows.Add(Toolkit.TableLayoutSizeType.Relative, 30);
-            _tableLayoutPanel.Rows.Add(Toolkit.TableLayoutSizeType.Proportional, 25);
+            _tableLayoutPanel.Rows.Add(Toolkit.TableLayoutSizeType.Absolute, 25);
             _tableLayoutPanel.KeyDown += _tableLayoutPanel_KeyDown;
 
             _htmlViewerTop = new Toolkit.HtmlViewer();

@@ -96,13 +96,13 @@ namespace Melmedex.UI.Dialogs
       spec.Label = "Dummy";
       spec.OptionLabels = new string[] { "Item1", "Item2" };
       spec.Access = SpecAccess.Input;
-      WidgetFactory.Instance.Create(spec, list, 2, 0);
+      WidgetFactory.Instance.Create((IOptionSpecProperties)spec, list, 2, 0);
 
       OptionSpec spec1 = new OptionSpec();
       spec1.Label = "Dummy";
       spec1.OptionLabels = new string[] { "Item1", "Item2", "Item3", "Item4", "Item5" };
       spec1.Access = SpecAccess.Input;
-      WidgetFactory.Instance.CreateRadio(spec1, list, 2, 1, 1, 1, Palette.Yellow, Palette.Gray);
+      WidgetFactory.Instance.CreateRadio(spec1, list, 2, 1, 1, 1, Palette.Yellow, Palette.Gray, false);
 
       IntegerSpec<int> number1 = new IntegerSpec<int>();
       number1.Label = "Integer";

@@ -90,7 +90,7 @@ namespace Melmedex.UI.Dialogs
         /// </summary>
         private void LoadData()
         {
-            foreach (var workspace in UIManager.Instance.WorkspaceRegistry)
+            foreach (WorkspaceMetaData workspace in UIManager.Instance.WorkspaceRegistry)
             {
                 _workspaceCombo.AddItem(workspace.Name);
                 _workspaces.Add(workspace.Name);

@@ -5,6 +5,7 @@ using static Melmedex.UI.Views.TableModel;
 
 namespace Melmedex.UI.Standard
 {
+    using Coordinate = Melmedex.UI.Views.TableModel.Coordinate;
     /// <summary>
     /// Base class of the column sort operations
     /// </summary>

@@ -4,6 +4,7 @@ using static Melmedex.UI.Views.TableModel;
 
 namespace Melmedex.UI.Standard
 {
+    using Coordinate = Melmedex.UI.Views.TableModel.Coordinate;
     /// <summary>
     /// Sort in Descending order
     /// </summary>

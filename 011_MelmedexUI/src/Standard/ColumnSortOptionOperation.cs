@@ -5,6 +5,7 @@ using Melmedex.UI.Dialogs;
 
 namespace Melmedex.UI.Standard
 {
+    using Coordinate = Melmedex.UI.Views.TableModel.Coordinate;
     /// <summary>
     /// Open a modal dialog for the user to specify the sort settings
     /// </summary>

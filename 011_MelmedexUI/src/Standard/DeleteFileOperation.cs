@@ -33,7 +33,7 @@ namespace Melmedex.UI.Standard
             MessageDialog md = new MessageDialog(MessageType.warning, null,
                                                  Message.Format("This operation will delete the selected files from your disk!"),
                                                  MessageDialogButtons.OKCancel);
-            if (md.ShowDialog(null) != DialogResult.OK)
+            if (md.ShowDialog((Melmedex.UI.Toolkit.Window)null) != DialogResult.OK)
                 return;
 
             // The selections are copied into lists first, so deleting files cannot change the

@@ -1289,7 +1289,7 @@ namespace Melmedex.UI.Standard
                       string newProjectPath;
                       if (Melmedex.UI.Toolkit.FileDialog.ShowSaveDialog(guictx.Workspace.FrameWindow.Window, OptionsHelper.GetProjectFileUIFolder(),
                                                                      OpenProjectOperation.c_SelectionFilter, (int)FileDialogOptions.None, out newProjectPath,
-                                                                     Message.Format("Copy As")) == DialogResult.OK)
+                                                                     Message.Format("Copy As"), null) == DialogResult.OK)
                       {
                         string failedFileExceptionFormat = Message.Format("An attempt to save copy of last saved project has failed because files shown in Details may be in use by other program. You must make sure these files are not currently in use before proceeding.");
                         OptionsHelper.SetProjectFileUIFolder(Path.GetDirectoryName(newProjectPath));

@@ -7,6 +7,7 @@ using Clipboard = Melmedex.UI.Toolkit.Clipboard;
 
 namespace Melmedex.UI.Standard
 {
+    using Coordinate = Melmedex.UI.Views.TableModel.Coordinate;
     public abstract class TableCellClipBoardOperation : GuiOperation
     {
         /// <summary>

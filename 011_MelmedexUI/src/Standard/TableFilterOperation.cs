@@ -8,6 +8,7 @@ using static Melmedex.UI.Views.TableModel;
 
 namespace Melmedex.UI.Standard
 {
+    using Coordinate = Melmedex.UI.Views.TableModel.Coordinate;
     /// <summary>
     /// Offered from the table header context menu; the callback decides visibility per clicked
     /// cell, so the entry starts hidden until the callback runs.

@@ -33,7 +33,7 @@ namespace Melmedex.UI.Standard
             var msgDlg = new MessageDialog(Core.Messaging.MessageType.Warning, Message.Format("Warning"), message, MessageDialogButtons.YesNo);
             if (msgDlg.ShowDialog() == DialogResult.Yes)
             {
-                foreach (var dr in selection)
+                foreach (DataReference dr in selection)
                 {
                     if (IsFileRegisteredQuery.InvokeAndWait(context.CommandContext, dr) == true)
                     {
@@ -82,7 +82,7 @@ namespace Melmedex.UI.Standard
             }
             else
             {
-                foreach (var dref in selection)
+                foreach (DataReference dref in selection)
                 {
                     // One file that fails the check hides the entry for the whole selection.
                     if (!useRemoveFromList(dref))

@@ -5,6 +5,7 @@ using Melmedex.UI.Interfaces;
 using Melmedex.UI.Toolkit;
 using EventArgs = Melmedex.UI.Toolkit.EventArgs;
 using Melmedex.UI.Toolkit.Drawing;
+using Size = Melmedex.UI.Toolkit.Drawing.Size;
 using Melmedex.UI.Attributes;
 using Melmedex.UI.Views;
 using Melmedex.UI.Workspaces;

@@ -280,7 +280,7 @@ namespace Melmedex.UI.Views
                 }
             }
 			this.SaveToRegistry();
-			this.NotifyObservers(TableModel.TableModelEvent.CELLCHANGE);
+			this.NotifyObservers(TableModelEvent.CELLCHANGE);
             _view.NotifyVAFModified();
             return true;
 		}

@@ -11,5 +11,8 @@ namespace Melmedex.UI.Views
         DefaultFormat = 0b_00000010,
         UserDefinedOnly = 0b_00000100,
         UserDefinedAndDefault = UserDefinedOnly | DefaultFormat ,
+        // Names the models give to the values above.
+        None = NotSupported, No = NotSupported, Empty = DefaultFormat, AllowedExternal = DefaultFormat,
+        ContentSizeUnchanged = DefaultFormat, Both = UserDefinedAndDefault,
     }
 }

@@ -239,7 +239,7 @@ namespace Melmedex.UI.Views
             {
                 foreach (GridViewRow row in rows)
                 {
-                    row.AutoSizeMode = GridViewAutoSizeMode.Auto;
+                    row.AutoSizeMode = GridViewAutoSizeMode.AllCells;
                 }
             }
         }

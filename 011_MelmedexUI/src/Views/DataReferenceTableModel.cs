@@ -434,7 +434,7 @@ namespace Melmedex.UI.Views
                     // Summaries for lists, dictionaries and nested options are controlled by the
                     // option. Never hides them, Always shows them, and Auto shows them only for
                     // collapsible properties, which start collapsed.
-                    if (OptionsHelper.ApplyValueSummaryForParentProperty == OptionsHelper.ApplyValueSummaryForParentPropertyEnum.Never // "Never" was selected in options otion
+                    if (OptionsHelper.ApplyValueSummaryForParentProperty == OptionsHelper.ApplyValueSummaryForParentPropertyEnum.None // "Never" was selected in options otion
                         || (!IsPropertyCollapsible(propertyRecord) 
                         && OptionsHelper.ApplyValueSummaryForParentProperty != OptionsHelper.ApplyValueSummaryForParentPropertyEnum.Always)) // properties are expanded initially and "Auto" was selected in options option
                     {
@@ -461,7 +461,7 @@ namespace Melmedex.UI.Views
                 }
                 else if (propertyRecord.PropertySpec is IDictionaryElementWrapper)
                 {
-                    if (OptionsHelper.ApplyValueSummaryForParentProperty == OptionsHelper.ApplyValueSummaryForParentPropertyEnum.Never
+                    if (OptionsHelper.ApplyValueSummaryForParentProperty == OptionsHelper.ApplyValueSummaryForParentPropertyEnum.None
                         || (!IsPropertyCollapsible(propertyRecord) 
                         && OptionsHelper.ApplyValueSummaryForParentProperty != OptionsHelper.ApplyValueSummaryForParentPropertyEnum.Always))
                     {
@@ -478,7 +478,7 @@ namespace Melmedex.UI.Views
                 }
                 else if(SpecUtils.IsNestedOptionsSpec(propertyRecord.PropertySpec))
                 {
-                    if (OptionsHelper.ApplyValueSummaryForParentProperty == OptionsHelper.ApplyValueSummaryForParentPropertyEnum.Never
+                    if (OptionsHelper.ApplyValueSummaryForParentProperty == OptionsHelper.ApplyValueSummaryForParentPropertyEnum.None
                         || (!IsPropertyCollapsible(propertyRecord) 
                         && OptionsHelper.ApplyValueSummaryForParentProperty != OptionsHelper.ApplyValueSummaryForParentPropertyEnum.Always))
                     {

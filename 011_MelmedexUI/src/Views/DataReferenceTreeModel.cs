@@ -131,7 +131,7 @@ namespace Melmedex.UI.Views
             {
                 if (IsRoot(o))
                 {
-                    TreeNodeInfo node = new TreeNodeInfo(o);
+                    TreeNodeInfo node = new TreeNodeInfo(o, null);
                     node.Model = this;
                     yield return node;
                 }
@@ -184,7 +184,7 @@ namespace Melmedex.UI.Views
                 if (reference != null &&
                     IsChild(parentData, reference))
                 {
-                    TreeNodeInfo node = new TreeNodeInfo(reference);
+                    TreeNodeInfo node = new TreeNodeInfo(reference, null);
                     node.Model = this;
                     yield return node;
                 }
@@ -197,7 +197,7 @@ namespace Melmedex.UI.Views
                         {
                             if (IsChild(parentData, r))
                             {
-                                TreeNodeInfo node = new TreeNodeInfo(r);
+                                TreeNodeInfo node = new TreeNodeInfo(r, null);
                                 node.Model = this;
                                 yield return node;
                             }

@@ -763,7 +763,7 @@ namespace Melmedex.UI.Views
                         {
                             if (coordMap.ContainsKey(containerRef))
                             {
-                                foreach (Coordinate crd in coordMap[containerRef])
+                                foreach (Melmedex.UI.Coordinate crd in coordMap[containerRef])
                                 {
                                     _coordList.Add(IDManager.GetAlphabeticLabelFromCoordinate(crd));
                                 }
@@ -991,7 +991,7 @@ namespace Melmedex.UI.Views
 
             // When a sort column is set, observers are also told the current order is no longer
             // valid.
-            if (!String.IsNullOrEmpty(SortingColumnName))
+            if (!String.IsNullOrEmpty(SortedColumns))
             {
                 NotifyObservers(TableModelEvent.SORTINVALID);
             }

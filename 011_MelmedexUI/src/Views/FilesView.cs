@@ -170,11 +170,11 @@ namespace Melmedex.UI.Views
 
             _gridView.Columns.Add().Text = Message.Format("Select to Display");
             // One column the size of dialog box width.
-            _gridView.Columns[0].AutoSizeMode = GridViewAutoSizeMode.ColumnWidth;
+            _gridView.Columns[0].AutoSizeMode = GridViewAutoSizeMode.Fill;
             _gridView.Columns[0].ResizeToContents();
 
             _gridView.Columns.Add().Text = Message.Format("File Type");
-            _gridView.Columns[1].AutoSizeMode = GridViewAutoSizeMode.ColumnWidth;
+            _gridView.Columns[1].AutoSizeMode = GridViewAutoSizeMode.Fill;
             _gridView.Columns[1].ResizeToContents();
         }
 

@@ -182,7 +182,7 @@ namespace Melmedex.UI.Views
                         if (OptionsHelper.AllowTextOnToolbarButton && MetaData.DisplayToolBarButtonText)
                             ToolBarButton.DisplayMode = ToolBar.ToolBarDisplayMode.TextBeside;
                         else
-                            ToolBarButton.DisplayMode = ToolBar.ToolBarDisplayMode.TextAlone;
+                            ToolBarButton.DisplayMode = ToolBar.ToolBarDisplayMode.Image;
                     }
                     catch (ArgumentException)
                     {

@@ -478,7 +478,7 @@ namespace Melmedex.UI.Views
             if (!(Model is HtmlViewModel))
                 return;
 
-            string name = (sender as Property).Name;
+            string name = (sender as Toolkit.WebBrowser.Property).Name;
             // Names in the action list are treated as button-like triggers with no arguments,
             // while every other property change counts as a value edit.
             if (_actions != null && _actions.Contains(name))
@@ -487,7 +487,7 @@ namespace Melmedex.UI.Views
             }
             else
             {
-                OnPropertyModified(sender as Property, args);
+                OnPropertyModified(sender as Toolkit.WebBrowser.Property, args);
             }
         }
 
@@ -594,7 +594,7 @@ namespace Melmedex.UI.Views
         #region Protect/Internal Methods
         protected internal virtual IEnumerable<Toolkit.WebBrowser.Property> GetProperties()
         {
-            return new Property[] { };
+            return new Toolkit.WebBrowser.Property[] { };
         }
 
         protected internal virtual IEnumerable<string> GetActions()

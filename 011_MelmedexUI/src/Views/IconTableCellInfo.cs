@@ -10,19 +10,19 @@ namespace Melmedex.UI.Views
         /// is true).
         /// </summary>
         public IconTableCellInfo(Melmedex.UI.Toolkit.Image icon)
-            : base(new Melmedex.Core.DataSpecs.IconSpec(), null, true)
+            : base(new Melmedex.UI.IconSpec(), null, true)
         {
             ButtonImage = icon;
         }
         public IconTableCellInfo(Melmedex.UI.Toolkit.Image icon, string iconCellID)
-            : base(new Melmedex.Core.DataSpecs.IconSpec(), null, true)
+            : base(new Melmedex.UI.IconSpec(), null, true)
         {
             ButtonImage = icon;
             IconCellID = iconCellID;
         }
 
         public IconTableCellInfo(string imagePath, string iconCellID)
-            : base(new Melmedex.Core.DataSpecs.IconSpec(), null, true)
+            : base(new Melmedex.UI.IconSpec(), null, true)
         {
             ImagePath = imagePath;
             IconCellID = iconCellID;
@@ -38,7 +38,7 @@ namespace Melmedex.UI.Views
         /// <param name="iconCellID">identifier of the icon cell</param>
         /// <param name="iconWidth">width of the icon</param>
         public IconTableCellInfo(string imagePath, string iconCellID, int iconWidth)
-            : base(new Melmedex.Core.DataSpecs.IconSpec(), null, true)
+            : base(new Melmedex.UI.IconSpec(), null, true)
         {
             ImagePath = imagePath;
             IconCellID = iconCellID;

@@ -198,7 +198,7 @@ namespace Melmedex.UI.Views
                     {
                         if (handler is IDataReferencePropertyTranslatorStateSandboxExtension)
                         {
-                            record = (handler as IDataReferencePropertyTranslatorStateSandboxExtension).GetPropertyRecord(UIManager.SafeQueryContext, entity, fullMemberName, value, sandbox);
+                            record = (handler as IDataReferencePropertyTranslatorStateSandboxExtension).GetPropertyRecord(UIManager.SafeQueryContext, entity, fullMemberName, value, sandbox, parentRecord != null ? parentRecord.InsertionOrder : 0);
                             if (record != null && parentRecord != null)
                             {
                                 record.AdjustParent(parentRecord, member);
@@ -206,7 +206,7 @@ namespace Melmedex.UI.Views
                         }
                         if (record == null)
                         {
-                            record = handler.GetPropertyRecord(UIManager.SafeQueryContext, entity, fullMemberName, value);
+                            record = handler.GetPropertyRecord(UIManager.SafeQueryContext, entity, fullMemberName, value, parentRecord != null ? parentRecord.InsertionOrder : 0);
                             if (record != null && parentRecord != null)
                             {
                                 record.AdjustParent(parentRecord, member);

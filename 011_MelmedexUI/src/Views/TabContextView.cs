@@ -74,7 +74,7 @@ namespace Melmedex.UI.Views
                 {
                     _pageControl.BackColor = DarkerGray;
                     _pageControl.ForeColor = LightGray;
-                    _pageControl.Theme = TabControl2.Themes.OutlookLike;
+                    _pageControl.Theme = TabControl2.Themes.Classic;
                     _pageControl.Font = new Font("Arial", 9.0f);
                     _pageControl.MaxTabWidth = 210;
                     _pnl.CellPadding = new Padding(0, 0, 0, 0);
@@ -95,7 +95,7 @@ namespace Melmedex.UI.Views
                 }
                 else
                 {
-                    _pageControl.Theme = TabControl2.Themes.Office2013;
+                    _pageControl.Theme = TabControl2.Themes.Modern;
                     _pnl.CellPadding = new Padding(0, 0, 0, 0);
                     _pnl.Margins = new Padding(0, 0, 0, 0);
                     _pageControl.Margins = new Padding(0, 0, 0, 0);
@@ -209,7 +209,7 @@ namespace Melmedex.UI.Views
                 _layoutState = this.Workspace.ExportLayoutState();
                 _affectedTab = args.Tab;
             }
-            else if (args.Result == TabControlTabDragEventArgs.TabDragResult.NewFrameCreated)
+            else if (args.Result == TabControlTabDragEventArgs.TabDragResult.TabDroppedOustideOfBounds)
             {
                 // dragged to a new window, create a new window to host this tab
                 if (!OptionsHelper.EnableAdvancedTabOperations)

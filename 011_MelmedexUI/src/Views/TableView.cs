@@ -24,7 +24,7 @@ namespace Melmedex.UI.Views
     using Melmedex.Utilities.Table;
     using static Melmedex.Utilities.Table.Sorter;
     using Melmedex.UI.Widgets;
-    using Image = Melmedex.UI.Toolkit.Drawing.Image;
+    using Image = Melmedex.UI.Toolkit.Image;
     using Color = Melmedex.Utilities.Color;
     using Font = Melmedex.UI.Toolkit.Drawing.Font;
     using Point = Melmedex.UI.Toolkit.Drawing.Point;
@@ -3552,7 +3552,7 @@ namespace Melmedex.UI.Views
                     if (headerCellButton)
                     {
                         // manually change the cell style to avoid show button cell
-                        cell.Style = GridViewCellStyle.SimpleHeader;
+                        cell.Style = GridViewCellStyle.Normal;
                     }
 
                     // hook evetnt handlers
@@ -3994,7 +3994,7 @@ namespace Melmedex.UI.Views
             }
 
             // Runs after the out-of-date colouring, so an expression error colour overrides it.
-            if (cellData.ExpressionValidity != TableCellInfo.CellExpression.Ok)
+            if (cellData.ExpressionValidity != TableCellInfo.CellExpression.Valid)
             {
                 if (!cellData.Spec.IsReadOnly)
                 {

@@ -201,11 +201,8 @@ namespace Melmedex.UI.Views
                     switch (columns[i].AutoSizeMode)
                     {
                         case GridViewAutoSizeMode.Fill:
-                        case GridViewAutoSizeMode.Fill4:
-                        case GridViewAutoSizeMode.Fill8:
-                        case GridViewAutoSizeMode.AutoFit:
                             {
-                                // Fill and AutoFit columns store their FillWeight, not their pixel
+                                // Fill columns store their FillWeight, not their pixel
                                 // width, so the value only means something together with the
                                 // stored AutoSizeMode.
                                 if (columns[i].Visible)

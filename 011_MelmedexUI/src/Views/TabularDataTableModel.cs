@@ -108,7 +108,7 @@ namespace Melmedex.UI.Views
         /// </summary>
         protected bool _useSingleUnitForColumn = true;
 
-        private Coordinate _dvCoord = new Coordinate();
+        private Melmedex.UI.Coordinate _dvCoord = new Melmedex.UI.Coordinate();
 
         /// <summary>
         /// Undefined value of double.
@@ -901,7 +901,7 @@ namespace Melmedex.UI.Views
                     }
                 }
 
-                tableUIState.SetFocusedCell(rowIndex, colIndex);
+                tableUIState.SetFocusedCell(rowIndex, colIndex, null, null);
             }
 
             base.AdjustSavedUIState(view, forModelHook);
@@ -1739,7 +1739,7 @@ namespace Melmedex.UI.Views
                 {
                     // Only the first selected item that has tabular data is used; the coordinate
                     // is reset so the label drops any earlier outline reference.
-                    _dvCoord = new Coordinate();
+                    _dvCoord = new Melmedex.UI.Coordinate();
                     DataReference dataRef = null;
 
                     foreach (DataReference item in selectionEvent.UISelection.Items)

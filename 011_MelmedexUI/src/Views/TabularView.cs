@@ -207,7 +207,7 @@ namespace Melmedex.UI.Views
         /// <summary>
         /// Tells the filter model which filter row is active; passing -1 means no row is selected.
         /// </summary>
-        protected override void DoSelectedCellChanged(object sender, SelectedGridViewCellCollection selectedCells)
+        protected override void DoSelectedCellChanged(object sender, GridView.SelectedGridViewCellCollection selectedCells)
         {
             base.DoSelectedCellChanged(sender, selectedCells);
             if (_filterTable == null) return;

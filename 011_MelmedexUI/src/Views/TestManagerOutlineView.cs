@@ -37,7 +37,7 @@ namespace Melmedex.UI.Views
                 if (GridView.ColumnCount == 1) {
                     GridView.Style = GridViewStyles.Generic;
                 } else {
-                    GridView.Style = GridViewStyles.WinPropGrid;
+                    GridView.Style = GridViewStyles.Default;
                 }
             }
 
@@ -80,7 +80,7 @@ namespace Melmedex.UI.Views
                 column1Width += 10;
                 // A single column fills the grid; with two, column 0 is sized from its cells and
                 // column 1 takes the remaining space.
-                columns[0].AutoSizeMode = GridView.ColumnCount > 1 ? GridViewAutoSizeMode.CellsNew : GridViewAutoSizeMode.Fill;
+                columns[0].AutoSizeMode = GridView.ColumnCount > 1 ? GridViewAutoSizeMode.AllCells : GridViewAutoSizeMode.Fill;
                 columns[0].MinimumWidth = columns[0].GetPreferredWidth();
                 _column0Width = columns[0].Width;
                 if (GridView.ColumnCount > 1)

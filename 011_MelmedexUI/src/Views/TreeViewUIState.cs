@@ -136,7 +136,7 @@ namespace Melmedex.UI.Views
             get { return _selectedRows; }
         }
 
-        public System.Collections.Generic.IEnumerable<System.Collections.Generic.KeyValuePair<string, NodeCollapsedState>> CollapsedNodes
+        public System.Collections.Generic.IDictionary<string, NodeCollapsedState> CollapsedNodes
         {
             get { return _userNodeCollapsedStates; }
         }

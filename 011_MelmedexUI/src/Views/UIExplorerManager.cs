@@ -493,7 +493,7 @@ namespace Melmedex.UI.Views
             }
 
             explorer.Location = desiredPt;
-            explorer.Show((explorer as Window).Parent as Window);
+            explorer.Show(explorer.Parent as Window);
 
             if (explorer.MainControl != null)
             {

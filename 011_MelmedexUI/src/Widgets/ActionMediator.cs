@@ -318,7 +318,7 @@ namespace Melmedex.UI.Widgets
         }
         public void ProcessEditAction(GridViewCell cell, ActionMediator.InAsyncProcessDelegate enterAsyncProcess, ActionMediator.VoidDelegate beginEdit)
         {
-            Widget targetWdiget = _actionWidget.TargetWidget;
+            WidgetBase targetWdiget = _actionWidget.TargetWidget;
             if (NoEventHandling)
             {
                 return;

@@ -100,7 +100,7 @@ namespace Melmedex.UI.Widgets
       {
         // Each type needs a public parameterless constructor, otherwise CreateInstance throws out
         // of the cell constructor.
-        object instance = System.Activator.CreateInstance(types[i]);
+        object instance = System.Activator.CreateInstance(System.Type.GetType(types[i], true));
         if (instance == null)
           continue;
         var action = instance as ISelectedOptionAction;
@@ -253,7 +253,7 @@ namespace Melmedex.UI.Widgets
         imageHolderLength = size.Width;
       if (imageHolderLength < size.Height)
         imageHolderLength = size.Height;
-      if (ActionStyle == DropDownActionStyle.ActionButtonOnly)
+      if (ActionStyle == DropDownActionStyle.ActionImageOnly)
       {
         CreateActionButton(action, image);
         imageHolderLength += 12;
@@ -309,7 +309,7 @@ namespace Melmedex.UI.Widgets
       var font = control.Font;
       control.Font = new Melmedex.UI.Toolkit.Drawing.Font(font.FamilyName, font.PointSize,
                                                        Melmedex.UI.Toolkit.Drawing.FontStyle.Underline);
-      control.ForeColor = new Color(Palette.Blue.ToABGR());
+      control.ForeColor = new Color(Palette.Blue.ToUInt());
       HookupMouseDown(control);
 
       var size2 = Melmedex.UI.Toolkit.Drawing.Graphics.MeasureStringWithNonspecificGraphics(control.Text, control.Font);

@@ -82,7 +82,7 @@ namespace Melmedex.UI.Widgets
 
             // These run even when spec is null or a limit failed to parse, because they sit
             // outside the try block.
-            uiObject.KnobType = Toolkit.GridViewSliderCell.KnobShape.Square;
+            uiObject.KnobType = Toolkit.GridViewSliderCell.KnobShape.Rectangle;
 
             uiObject.ValueChanged += uiObject_ValueChanged;
         }

@@ -7,7 +7,7 @@ namespace Melmedex.UI.Widgets
     /// <summary>
     /// Base class for all widgets
     /// </summary>
-    public class WidgetBase
+    public class WidgetBase : IWidget
     {
         #region Data members
 
@@ -112,6 +112,8 @@ namespace Melmedex.UI.Widgets
         internal virtual void SetValue(object value)
         {
         }
+
+        void IWidget.SetValue(object value) { SetValue(value); }
 
         /// <summary>
         /// returns if the value is evaluated and validated to the type of spec.

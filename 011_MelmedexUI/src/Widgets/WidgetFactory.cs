@@ -74,7 +74,7 @@ namespace Melmedex.UI.Widgets
             if (cell.CanTextWrap)
             {
                 if (view.GridView.TextWrapEnabled)
-                    cell.TextWrap = cellData.WordWrap ? TextWrap.WrapAtBoundaries : TextWrap.NoWrap;
+                    cell.TextWrap = cellData.WordWrap ? TextWrap.Word : TextWrap.NoWrap;
             }
 
             // Applied to every cell type, unlike the text-cell-only settings above.
@@ -676,14 +676,14 @@ namespace Melmedex.UI.Widgets
             if (editInfo != null)
             {
                 // Use button cell for this case
-                var widget = Create(editInfo, container, rowspan, colspan, foreColor, backColor, image, buttonText, buttonImage, buttonTooltip, out cell);
+                var actionWidget = Create(editInfo, container, rowspan, colspan, foreColor, backColor, image, buttonText, buttonImage, buttonTooltip, out cell);
 
                 // Read-only is set from spec.Access for every action cell except a hyperlink cell,
                 // which keeps its own read-only state.
                 if (!(cell is GridViewHyperlinkCell))
                     cell.ReadOnly = spec.Access == SpecAccess.ReadOnly;
 
-                return widget;
+                return actionWidget;
             }
             // Otherwise, generate a GridViewTextCell, unless the buttonText or buttonImage is set.
             else  if (!string.IsNullOrEmpty(buttonText) ||

@@ -461,7 +461,7 @@ namespace Melmedex.UI.Workspaces
             else
             {
                 // Other workspaces dock the pane as the whole document area, with no tab strip.
-                newLayout.Add(firstPane, null, WindowDockLocation.Document, 1.0f);
+                newLayout.Add(firstPane, null, WindowDockLocation.Fill, 1.0f);
             }
            
             return newLayout;

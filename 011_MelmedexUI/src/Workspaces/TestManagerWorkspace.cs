@@ -101,25 +101,25 @@ namespace Melmedex.UI.Workspaces
             // The components layout is built first and thrown away as a return value; only the
             // schematic layout is returned, though both stay registered with the window manager.
             winLayout = PageManager.CreateWindowLayout(ComponentsLayout, PageManager.ToolboxPane);
-            winLayout.Add(PageManager.ToolboxCustomizationPane, PageManager.ToolboxPane, WindowDockLocation.Inside, 0.75f);
-            winLayout.Add(PageManager.CustomerPane1, PageManager.ToolboxCustomizationPane, WindowDockLocation.Inside, 0.75f);
+            winLayout.Add(PageManager.ToolboxCustomizationPane, PageManager.ToolboxPane, WindowDockLocation.Right, 0.75f);
+            winLayout.Add(PageManager.CustomerPane1, PageManager.ToolboxCustomizationPane, WindowDockLocation.Right, 0.75f);
             // Each Add docks a pane relative to one already placed, so a pane must be added after
             // the pane it docks against.
-            winLayout.Add(PageManager.HelpPane, PageManager.CustomerPane1, WindowDockLocation.Inside, 0.3f);
+            winLayout.Add(PageManager.HelpPane, PageManager.CustomerPane1, WindowDockLocation.Right, 0.3f);
             winLayout.Add(PageManager.ProjectPane, PageManager.CustomerPane1, WindowDockLocation.Left, 0.25f);
-            winLayout.Add(PageManager.MessagesPane, PageManager.CustomerPane1, WindowDockLocation.Lower, 0.3f);
+            winLayout.Add(PageManager.MessagesPane, PageManager.CustomerPane1, WindowDockLocation.Bottom, 0.3f);
             // The project pane is hidden straight after being docked, so it keeps its slot but
             // starts hidden.
             winLayout.Hide(PageManager.ProjectPane);
-            winLayout.Add(PageManager.DeveloperPane, PageManager.MessagesPane, WindowDockLocation.Inside, 0.5f);
-            winLayout.Add(PageManager.ProgressPane, PageManager.MessagesPane, WindowDockLocation.Lower, 0.5f);
+            winLayout.Add(PageManager.DeveloperPane, PageManager.MessagesPane, WindowDockLocation.Right, 0.5f);
+            winLayout.Add(PageManager.ProgressPane, PageManager.MessagesPane, WindowDockLocation.Bottom, 0.5f);
             // CustomerPane2 docks inside CustomerPane1 and is itself the anchor for the table
             // pane, so it must come before the table pane.
-            winLayout.Add(PageManager.CustomerPane2, PageManager.CustomerPane1, WindowDockLocation.Inside, 0.5f);
-            winLayout.Add(PageManager.OutlinePane, PageManager.CustomerPane1, WindowDockLocation.Lower, 0.75f);
-            winLayout.Add(PageManager.PropertyPane, PageManager.OutlinePane, WindowDockLocation.Lower, 0.4f);
+            winLayout.Add(PageManager.CustomerPane2, PageManager.CustomerPane1, WindowDockLocation.Right, 0.5f);
+            winLayout.Add(PageManager.OutlinePane, PageManager.CustomerPane1, WindowDockLocation.Bottom, 0.75f);
+            winLayout.Add(PageManager.PropertyPane, PageManager.OutlinePane, WindowDockLocation.Bottom, 0.4f);
             winLayout.Add(PageManager.TablePane, PageManager.CustomerPane2, WindowDockLocation.Left, 0.75f);
-            winLayout.Add(PageManager.ChartPane, PageManager.TablePane, WindowDockLocation.Lower, 0.4f);
+            winLayout.Add(PageManager.ChartPane, PageManager.TablePane, WindowDockLocation.Bottom, 0.4f);
 
             winLayout = PageManager.CreateWindowLayout(SchematicLayout, PageManager.ToolboxPane);
             // The tab pane stays visible only when the option to always show tab context is set.
@@ -127,21 +127,21 @@ namespace Melmedex.UI.Workspaces
             {
                 winLayout.Hide(PageManager.TabPane);
             }
-            winLayout.Add(PageManager.ToolboxCustomizationPane, PageManager.ToolboxPane, WindowDockLocation.Inside, 0.75f);
-            winLayout.Add(PageManager.ProjectPane, PageManager.ToolboxCustomizationPane, WindowDockLocation.Inside, 0.75f);
-            winLayout.Add(PageManager.HelpPane, PageManager.ProjectPane, WindowDockLocation.Inside, 0.3f);
-            winLayout.Add(PageManager.FilesPane, PageManager.ProjectPane, WindowDockLocation.Lower, 0.3f);
+            winLayout.Add(PageManager.ToolboxCustomizationPane, PageManager.ToolboxPane, WindowDockLocation.Right, 0.75f);
+            winLayout.Add(PageManager.ProjectPane, PageManager.ToolboxCustomizationPane, WindowDockLocation.Right, 0.75f);
+            winLayout.Add(PageManager.HelpPane, PageManager.ProjectPane, WindowDockLocation.Right, 0.3f);
+            winLayout.Add(PageManager.FilesPane, PageManager.ProjectPane, WindowDockLocation.Bottom, 0.3f);
             winLayout.Hide(PageManager.FilesPane);
             winLayout.Add(PageManager.OutlinePane, PageManager.ProjectPane, WindowDockLocation.Right, 0.75f);
 
             // The graphics pane is created here rather than by the page manager and appears only
             // in the schematic layout.
             winLayout.Add(graphicsPane, PageManager.ProjectPane, WindowDockLocation.Left, 0.5f);
-            winLayout.Add(PageManager.PropertyPane, PageManager.OutlinePane, WindowDockLocation.Lower, 0.5f);
+            winLayout.Add(PageManager.PropertyPane, PageManager.OutlinePane, WindowDockLocation.Bottom, 0.5f);
 
-            winLayout.Add(PageManager.MessagesPane, PageManager.ProjectPane, WindowDockLocation.Lower, 0.4f);
-            winLayout.Add(PageManager.ProgressPane, PageManager.MessagesPane, WindowDockLocation.Lower, 0.5f);
-            winLayout.Add(PageManager.DeveloperPane, PageManager.MessagesPane, WindowDockLocation.Inside, 0.5f);
+            winLayout.Add(PageManager.MessagesPane, PageManager.ProjectPane, WindowDockLocation.Bottom, 0.4f);
+            winLayout.Add(PageManager.ProgressPane, PageManager.MessagesPane, WindowDockLocation.Bottom, 0.5f);
+            winLayout.Add(PageManager.DeveloperPane, PageManager.MessagesPane, WindowDockLocation.Right, 0.5f);
 
             // The project pane is hidden only after the graphics, outline, property and message
             // panes that dock against it are placed.

@@ -17,12 +17,13 @@ namespace Melmedex.Core.DataModel
         public DataReference AddDataObject(DataObject dataObject)
         {
             ProjectDataModel model = ContainerReference.Model;
-            if (!model.Implements(new DataReference(ContainerReference, dataObject.TypeSpec.TypeString, dataObject.Name), dataObject.TypeSpec.TypeString))
+            if (!model.HasType(dataObject.TypeSpec.TypeString))
                 model.RegisterType(dataObject.TypeSpec);
             DataReference entity = model.AddEntity(ContainerReference, dataObject.TypeSpec.TypeString, dataObject.Name);
             foreach (var pair in dataObject.State)
                 model.SetProperty(entity, pair.Key, pair.Value);
             dataObject.SetDataReference(entity);
+            model.Bind(entity, dataObject);
             return entity;
         }
     }

@@ -21,8 +21,8 @@ namespace Melmedex.Core.DataModel
         public TypeNamePair DataIdentifier { get; }
         public string Type => DataIdentifier.Type;
         public string BaseName => DataIdentifier.Name;
-        /// <summary>The entity's full name: its container's name, then its own.</summary>
-        public string Name => Container.Name + "/" + BaseName;
+        /// <summary>The entity's name within its container (as BaseName: entity names are not nested).</summary>
+        public string Name => DataIdentifier.Name;
 
         public bool IsAlive => Container.IsAlive && IsAliveAssumingContainerIsAlive;
 

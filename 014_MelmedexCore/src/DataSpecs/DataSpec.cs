@@ -87,7 +87,7 @@ namespace Melmedex.Core.DataSpecs
 
         public virtual object ConvertUserValueToImplementationType(object value, Commands.IQueryContext context) => ConvertToImplementationType(value, context as IExecutionContext);
 
-        public virtual object ConvertToString(object value, IExecutionContext context) => ChangeType(value, typeof(string));
+        public virtual string ConvertToString(object value, IExecutionContext context) => (string)ChangeType(value, typeof(string));
 
         /// <summary>The value as the UI shows it; the data model type by default.</summary>
         public virtual object CopyToExposedType(object value) => value;

@@ -30,6 +30,11 @@ namespace Melmedex.Core.DataSpecs
         /// <summary>The names of the members the user sees (those kept only for storage are left out).</summary>
         public string[] GetMemberNames() => _members.Keys.Where(k => !_persistentOnly.Contains(k)).ToArray();
 
+        /// <summary>All members, those kept only for storage included.</summary>
+        internal IEnumerable<string> GetAllMemberNames() => _members.Keys.ToList();
+
+        internal bool IsPersistentOnly(string name) => _persistentOnly.Contains(name);
+
         public DataSpec GetMember(string path)
         {
             DataSpec spec = GetMemberIncludingPersistentOnly(path);

@@ -1,7 +1,7 @@
 namespace Melmedex.Core.Events
 {
     /// <summary>An observer as subscribed: with its filter and priority.</summary>
-    public class EventObserverProxy
+    public class EventObserverProxy : IEventObserver
     {
         public EventObserverProxy(IEventObserver observer, IEventFilter filter, EventObserverPriority priority)
         {

@@ -61,9 +61,9 @@ namespace Melmedex.Core.FileManagement
             return _projectFilePath;
         }
 
-        public FileInfo GetProjectFile()
+        public string GetProjectFile()
         {
-            return _projectFilePath == null ? null : new FileInfo(_projectFilePath);
+            return _projectFilePath;
         }
 
         public string GetProjectTemporaryDirectoryPath()
@@ -158,7 +158,7 @@ namespace Melmedex.Core.FileManagement
                 spec.AddMember("IsRepositoryFile", new BooleanSpec());
                 spec.AddMember("Icon", new StringSpec());
                 _project.DataModel.RegisterType(spec);
-                _filesContainer = _project.DataModel.AddContainer("Files", "Files");
+                _filesContainer = _project.DataModel.AddContainer("Files", "Files", true);
             }
             DataReference reference = _project.DataModel.AddEntity(_filesContainer, FileEntityType, "File" + (++_fileCount));
             file.Reference = reference;

@@ -81,7 +81,7 @@ namespace Melmedex.Core.Messaging
                 if (_container == null)
                 {
                     _project.DataModel.RegisterType(new DataEntitySpec(EntityType));
-                    _container = _project.DataModel.AddContainer("Messages", "Messages");
+                    _container = _project.DataModel.AddContainer("Messages", "Messages", true);
                 }
                 reference = _project.DataModel.AddEntity(_container, EntityType, "Message" + (++_count));
                 _messages[reference] = stored;

@@ -58,7 +58,7 @@ namespace Melmedex.Core.Preference
         public PreferenceEntity Get(string name)
         {
             PreferenceEntity preference;
-            if (name != null && _preferences.TryGetValue(name.Substring(name.LastIndexOf('/') + 1), out preference))
+            if (name != null && _preferences.TryGetValue(name, out preference))
                 return preference;
             throw new DataEntityNotFoundException(Locale.Message.Format("There is no preference \"{0}\".", name));
         }

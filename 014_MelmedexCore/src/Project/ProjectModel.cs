@@ -108,7 +108,7 @@ namespace Melmedex.Core.Project
             return new Melmedex.Utilities.ScopedOperation(() => { lock (_lock) _unmarked--; });
         }
 
-        /// <summary>The object an entity stands for (a stored message, a preference or preference category).</summary>
+        /// <summary>The object an entity stands for (a stored message, a preference or preference category, or the object bound to it in the data model).</summary>
         public T Bind<T>(DataReference entity)
         {
             object bound = Find(entity);
@@ -126,8 +126,13 @@ namespace Melmedex.Core.Project
 
         private object Find(DataReference entity)
         {
-            return (object)MessageStorage.GetStoredMessage(entity) ?? (_kernel == null ? null : _kernel.Preferences.Find(entity));
+            return (object)MessageStorage.GetStoredMessage(entity) ?? DataModel.GetBoundObject(entity) ?? (_kernel == null ? null : _kernel.Preferences.Find(entity));
         }
+
+        /// <summary>True when the object the entity stands for is a T.</summary>
+        public bool Implements<T>(DataReference entity) => Implements(entity, typeof(T));
+
+        public bool Implements(DataReference entity, Type type) => type.IsInstanceOfType(Find(entity));
 
         public bool HasExpression(DataReference entity, string propertyName) => DataModel.GetPropertyExpression(entity, propertyName).HasExpression;
         public Expressions.ExpressionCore GetExpressionObject(DataReference entity, string propertyName) => DataModel.GetPropertyExpression(entity, propertyName);

@@ -75,7 +75,7 @@ namespace Melmedex.Utilities
         /// Combines the hash codes of each given object,
         /// recursing into object arrays.
         /// </summary>
-        public static int Combine<T>(IEnumerable<T> objects)
+        public static int Combine<T>(this IEnumerable<T> objects)
         {
             // Gives the same mixing as the int[] overload, so an empty sequence gives 0.
             int hash = 0;
@@ -119,7 +119,7 @@ namespace Melmedex.Utilities
         /// Unlike the params object overload, a null argument here throws NullReferenceException,
         /// and an object[] is hashed by its own GetHashCode rather than by its contents.
         /// </summary>
-        public static int Combine(object obj1, object obj2)
+        public static int Combine(this object obj1, object obj2)
         {
             return Combine(obj1.GetHashCode(), obj2.GetHashCode());
         }

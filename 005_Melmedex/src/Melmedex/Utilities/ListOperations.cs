@@ -10,12 +10,12 @@ namespace Melmedex.Utilities
     /// </summary>
     public static class ListOperations
     {
-        public static ReadOnlyCollection<T> GetReadOnlyCollection<T>(IEnumerable<T> items)
+        public static ReadOnlyCollection<T> GetReadOnlyCollection<T>(this IEnumerable<T> items)
         {
             return new ReadOnlyCollection<T>(new List<T>(items));
         }
 
-        public static T[] GetArray<T>(IEnumerable<T> items)
+        public static T[] GetArray<T>(this IEnumerable<T> items)
         {
             return new List<T>(items).ToArray();
         }
@@ -30,9 +30,14 @@ namespace Melmedex.Utilities
             return items.Contains(item);
         }
 
-        public static T First<T>(IEnumerable<T> items)
+        public static T First<T>(this IEnumerable<T> items)
         {
-            return items.First();
+            return Enumerable.First(items);
+        }
+
+        public static T TryFirst<T>(this IEnumerable<T> items)
+        {
+            return items.FirstOrDefault();
         }
 
         public static int Count(IEnumerable items)

@@ -919,7 +919,7 @@ namespace Melmedex.UI.Views.Property
             return source.CopyTo(targetParent, true);
         }
 
-        public static ControlNodeWidgetType ConvertStringToWidgetType(string value)
+        public static ControlNodeWidgetType ConvertStringToWidgetType(this string value)
         {
             try
             {

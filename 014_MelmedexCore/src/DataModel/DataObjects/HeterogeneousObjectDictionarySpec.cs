@@ -9,7 +9,7 @@ namespace Melmedex.Core.DataModel.DataObjects
         public bool ShouldTranslateKeys { get; set; }
         public Assembly[] TranslationContextAssemblies { get; set; } = new Assembly[0];
 
-        public bool TryGetElementSpec(string key, out DataSpec spec)
+        public bool TryGetElementSpec(string key, ref DataSpec spec)
         {
             spec = GetMemberIncludingPersistentOnly(key);
             return spec != null;

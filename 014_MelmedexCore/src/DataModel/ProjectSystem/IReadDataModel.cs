@@ -18,6 +18,7 @@ namespace Melmedex.Core.DataModel.ProjectSystem
         IEnumerable<DataReference> GetAllDataReferences(DataContainerReference container);
         IEnumerable<DataReference> GetDataReferencesByType(DataContainerReference container, string entityType);
         bool Implements(DataReference entity, string typeName);
+        bool Implements(DataReference entity, System.Type type);
         DataEntitySpec GetTypeSpec(DataReference entity);
         bool HasProperty(DataReference entity, string propertyName);
         bool HasPropertyBeenSetByUser(DataReference entity, string propertyName);

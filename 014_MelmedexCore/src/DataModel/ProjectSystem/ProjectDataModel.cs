@@ -24,6 +24,8 @@ namespace Melmedex.Core.DataModel.ProjectSystem
         private readonly Dictionary<DataContainerReference, Dictionary<DataReference, Entity>> _containers = new Dictionary<DataContainerReference, Dictionary<DataReference, Entity>>();
         private readonly Dictionary<string, DataEntitySpec> _types = new Dictionary<string, DataEntitySpec>();
         private readonly Dictionary<string, string> _baseTypes = new Dictionary<string, string>();
+        private readonly HashSet<DataContainerReference> _transient = new HashSet<DataContainerReference>();
+        private readonly Dictionary<DataReference, object> _bound = new Dictionary<DataReference, object>();
 
         /// <summary>Raised after any change to the data.</summary>
         public event Action Modified;
@@ -40,12 +42,17 @@ namespace Melmedex.Core.DataModel.ProjectSystem
             }
         }
 
-        public DataContainerReference AddContainer(string type, string name)
+        /// <summary>Adds a container; a transient one (kept by a service of the project, such as its files or messages) is not saved with the project's entities.</summary>
+        public DataContainerReference AddContainer(string type, string name, bool transient = false)
         {
             var container = new DataContainerReference(this, type, name);
             lock (_lock)
+            {
                 if (!_containers.ContainsKey(container))
                     _containers[container] = new Dictionary<DataReference, Entity>();
+                if (transient)
+                    _transient.Add(container);
+            }
             OnModified();
             return container;
         }
@@ -53,7 +60,11 @@ namespace Melmedex.Core.DataModel.ProjectSystem
         public void RemoveContainer(DataContainerReference container)
         {
             lock (_lock)
+            {
                 _containers.Remove(container);
+                foreach (DataReference entity in _bound.Keys.Where(e => e.Container.Equals(container)).ToList())
+                    _bound.Remove(entity);
+            }
             OnModified();
         }
 
@@ -76,7 +87,10 @@ namespace Melmedex.Core.DataModel.ProjectSystem
         public void RemoveEntity(DataReference entity)
         {
             lock (_lock)
+            {
                 Entities(entity.Container).Remove(entity);
+                _bound.Remove(entity);
+            }
             OnModified();
         }
 
@@ -151,6 +165,40 @@ namespace Melmedex.Core.DataModel.ProjectSystem
 
         public string GetContainerType(DataContainerReference container) => container.Type;
 
+        public IEnumerable<DataContainerReference> GetContainers()
+        {
+            lock (_lock)
+                return _containers.Keys.ToList();
+        }
+
+        public bool IsTransient(DataContainerReference container)
+        {
+            lock (_lock)
+                return _transient.Contains(container);
+        }
+
+        /// <summary>The type the given registered type derives from; null when none.</summary>
+        public string GetBaseType(string type)
+        {
+            lock (_lock)
+                return _baseTypes.TryGetValue(type, out type) ? type : null;
+        }
+
+        /// <summary>Makes an object (e.g. the data object an entity was made from) the one the entity stands for.</summary>
+        public void Bind(DataReference entity, object bound)
+        {
+            lock (_lock)
+                _bound[entity] = bound;
+        }
+
+        /// <summary>The object bound to the entity; null when there is none.</summary>
+        public object GetBoundObject(DataReference entity)
+        {
+            object bound;
+            lock (_lock)
+                return _bound.TryGetValue(entity, out bound) ? bound : null;
+        }
+
         public IEnumerable<DataContainerReference> GetContainersByType(string containerType)
         {
             lock (_lock)
@@ -215,7 +263,13 @@ namespace Melmedex.Core.DataModel.ProjectSystem
             return spec;
         }
 
-        private DataEntitySpec GetTypeSpecByName(string type)
+        public bool HasType(string type)
+        {
+            lock (_lock)
+                return _types.ContainsKey(type);
+        }
+
+        public DataEntitySpec GetTypeSpecByName(string type)
         {
             lock (_lock)
             {

@@ -25,6 +25,7 @@ namespace Melmedex.Core.FileManagement.Commands
             string directory = Path.Combine(Path.Combine(files.GetUserFilesDirectoryPath(), repositoryFile.Server), repositoryFile.Workspace);
             string path = global::FileRepository.RepositoryServer.Fetch(repositoryFile.Server, repositoryFile.Workspace, repositoryFile.FilePath, directory);
             RegisteredFile file = RegisterFileCommand.InvokeAndWait(context, path, null, null);
+            context.Project.DataModel.SetProperty(file.Reference, "IsRepositoryFile", true, false);
             DataReference type = FileTypesContainer.GetFileTypesByExtension(Path.GetExtension(path)).FirstOrDefault();
             RecentlyUsedFilesManager.AddRepositoryFile(path, type == null ? null : type.BaseName, repositoryFile);
             return file.Reference;

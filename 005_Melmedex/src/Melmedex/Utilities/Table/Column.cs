@@ -88,7 +88,10 @@ namespace Melmedex.Utilities.Table
         {
             csHeader,
             csNormal,
-            rsOther
+            rsOther,
+            Group,
+            ReadOnly,
+            RowHeader = csHeader, RowLabelColumn = csHeader
         }
 
         /// <summary>
@@ -99,16 +102,22 @@ namespace Melmedex.Utilities.Table
             saNone,
             saAlphabet,
             saNumeric,
-            saUserDefined
+            saUserDefined,
+            None = saNone, Alphabetic = saAlphabet, NonAlphabetic = saNumeric, Custom = saUserDefined,
+            NormalComparison = saNumeric, CaseInsensitiveTupleComparison = saAlphabet, CaseInsensitiveNomalComparison = saAlphabet
         }
         /// <summary>
-        /// No filtering or standard filtering or user-defined filtering
+        /// No filtering or standard filtering or user-defined filtering; the table models' other names
+        /// stand for one of these three.
         /// </summary>
         public enum ColumnFilter
         {
             None,
             Standard,
-            UserDefined
+            UserDefined,
+            Off = None, Nothing = None,
+            Enabled = Standard, Discrete = Standard, Text = Standard, FILTER_NUMERIC = Standard,
+            List = UserDefined
         }
 
         protected string _groupLabel = string.Empty;

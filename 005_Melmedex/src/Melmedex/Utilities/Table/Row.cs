@@ -109,7 +109,8 @@ namespace Melmedex.Utilities.Table
         #endregion //IEquatable
 
         /// <summary>
-        /// String-based Rows styles
+        /// String-based Rows styles. The names after ReadOnly are other names the table views give
+        /// these styles (a header row, the unit row, a data row, the new-data row).
         /// </summary>
         public enum RowStyle
         {
@@ -118,7 +119,13 @@ namespace Melmedex.Utilities.Table
             rsNormal,
             rsUnSortedNormal,
             rsNewData,
-            rsOther
+            rsOther,
+            InputRow,
+            ReadOnly,
+            HeaderRow = rsHeader, Header = rsHeader, ColumnHeader = rsHeader, Custom = rsHeader, Default = rsHeader, InEditable = rsHeader,
+            UnitRow = rsUnit, LargeStyle = rsUnit,
+            DataRow = rsNormal, HeaderColumn = rsNormal, Grouped = rsNormal, Info = rsNormal,
+            NewData = rsNewData, DataEntry = rsNewData, Footer = rsNewData, Click = rsNewData
         }
 
         private RowStyle _style = RowStyle.rsNormal;

@@ -1,0 +1,10 @@
+namespace Melmedex.UI.Toolkit
+{
+    /// <summary>
+    /// Options of a FileDialog; None leaves the dialog as it is.
+    /// </summary>
+    public enum FileDialogOptions
+    {
+        None
+    }
+}
