@@ -383,7 +383,15 @@ namespace Melmedex.UI.Toolkit.SWF.UtilityFunctions
                 case DialogStyle.SizableWithHelpButton:
                     return swf.FormBorderStyle.Sizable;
                 default:
-                    throw new System.ArgumentException("Unkownn DialogStyle Value");
+                    // Other styles and flag combinations take the border their flags imply; a
+                    // popup dialog is a tool window.
+                    if ((style & (DialogStyle.Sizable | DialogStyle.NoBorder_SizableAndClosable)) != 0)
+                        return (style & DialogStyle.ToolWindow) != 0 ? swf.FormBorderStyle.SizableToolWindow : swf.FormBorderStyle.Sizable;
+                    if ((style & DialogStyle.ToolWindow) != 0 || (style & (DialogStyle.PopupWindow | DialogStyle.Dialog)) == (DialogStyle.PopupWindow | DialogStyle.Dialog))
+                        return swf.FormBorderStyle.FixedToolWindow;
+                    if ((style & (DialogStyle.NoBorder | DialogStyle.DropDown | DialogStyle.PopupWindow | DialogStyle.Tooltip)) != 0)
+                        return swf.FormBorderStyle.None;
+                    return swf.FormBorderStyle.FixedSingle;
             }
         }
 

@@ -8,8 +8,12 @@ namespace Melmedex.UI.Toolkit.SWF.UtilityFunctions
     {
         internal static ContentAlignment ConvertMelvirenAlignmentToSWFAlignment(Alignment melvirenAlign)
         {
-            // Converts by member name, so both enums must share names; an unmatched name throws.
-            return (ContentAlignment)Enum.Parse(typeof(ContentAlignment),melvirenAlign.ToString(),false);
+            // Converts by the flags, since a value can carry several names: ContentAlignment
+            // holds a bit per cell, row by row (TopLeft 1 ... BottomRight 1024); no vertical flag
+            // means the middle row.
+            int column = (melvirenAlign & Alignment.Right) != 0 ? 2 : (melvirenAlign & Alignment.HorizontallyCentered) != 0 ? 1 : 0;
+            int row = (melvirenAlign & Alignment.Bottom) != 0 ? 2 : (melvirenAlign & Alignment.Top) != 0 ? 0 : 1;
+            return (ContentAlignment)(1 << (row * 4 + column));
         }
 
         internal static Alignment ConvertSWFAlignmentToMelvirenAlignment(ContentAlignment swfAlign)

@@ -1,0 +1,60 @@
+using System.Linq;
+using Melmedex.UI;
+using Melmedex.UI.Standard;
+using Melmedex.UI.Views;
+using Melmedex.UI.Workspaces;
+using Xunit;
+using TK = Melmedex.UI.Toolkit;
+
+namespace Melmedex.Tests
+{
+    [Collection("SWF")]
+    public class UiTests
+    {
+        static GuiOperationRegistry RegisterAllOf011()
+        {
+            var operations = new GuiOperationRegistry(new GuiOperationContext());
+            new GuiDefineContext(operations, new ViewRegistry(), new TreeModelRegistry(), new TableModelRegistry(),
+                                 new ToolboxModelRegistry(), new WorkspaceRegistry())
+                .RegisterAllFromAssembly(typeof(GuiDefineContext).Assembly);
+            return operations;
+        }
+
+        // The start registers 011's own operations by scanning its assembly: the File menu's
+        // New, Open, Save, Save As and Exit must come out of that scan, placed under "File".
+        [Fact]
+        public void RegisterAllFromAssemblyFillsTheFileMenuOperations()
+        {
+            GuiOperationRegistry operations = RegisterAllOf011();
+            var file = operations.Where(m => m.MenuLocation != null && m.MenuLocation.SequenceEqual(new[] { "File" }))
+                                 .Select(m => m.OpType).ToList();
+            Assert.Subset(file.ToHashSet(), new[] { typeof(NewProjectOperation), typeof(OpenProjectOperation),
+                typeof(SaveProjectOperation), typeof(SaveProjectAsOperation), typeof(ExitOperation) }.ToHashSet());
+            Assert.Equal("Exit", operations.GetMetaDataForType(typeof(ExitOperation)).Name);
+        }
+
+        // The menu bar model keeps each menu's entries sorted by priority whatever order the
+        // registry yields them in, a separator between integer bands: New (0.0) first, Exit (10000) last.
+        [Fact]
+        public void MenuBarModelOrdersFileEntriesByPriority()
+        {
+            Assert.True(TK.Application.Initialize());
+            GuiOperationRegistry operations = RegisterAllOf011();
+            var window = new TK.Window { Text = "UiTests" };
+            var menubar = new MenubarManager(window);
+            menubar.PopulateMenus(operations);
+            var bar = (GuiEntity_MenuBar)typeof(MenubarManager)
+                .GetField("_menubarEntity", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .GetValue(menubar);
+            GuiEntity file = bar.GuiEntityList.Single(e => e.EntityName == "File");
+            var priorities = file.GuiEntityList.Where(e => !(e is GuiEntity_MenuSeparator)).Select(e => e.Priority).ToList();
+            Assert.Equal(priorities.OrderBy(p => p), priorities);
+            // One separator between each pair of neighbouring integer priority bands.
+            Assert.Equal(priorities.Select(p => (int)p).Distinct().Count() - 1, file.GuiEntityList.OfType<GuiEntity_MenuSeparator>().Count());
+            var items = file.GuiEntityList.OfType<GuiEntity_MenuItem>().ToList();
+            Assert.Equal("New", items.First().EntityName);
+            Assert.Equal("Exit", items.Last().EntityName);
+            window.Close();
+        }
+    }
+}
