@@ -108,6 +108,29 @@ namespace Melmedex.Tests
         }
 
         [Fact]
+        public void ImportOfAnArchiveMergesItIntoTheOpenProject()
+        {
+            var context = _kernel.CommandManager.RootContext;
+            _kernel.Project.SetValue("Title", "Valve");
+            RegisterFileCommand.InvokeAndWait(context, UserFile("mesh.txt"), "Text", null);
+            SaveCommand.InvokeAndWait(context, null, Path.Combine(_dir, "valve.wbpj"), false);
+            string archive = Path.Combine(_dir, "valve.wbpz");
+            ArchiveCommand.InvokeAndWait(context, null, archive, true, true, false, false);
+            ResetCommand.InvokeAndWait(context);
+            string own = UserFile("mesh.txt");
+            RegisterFileCommand.InvokeAndWait(context, own, "Text", null);
+            SaveCommand.InvokeAndWait(context, null, Path.Combine(_dir, "pump.wbpj"), false);
+
+            ImportFileCommand.InvokeAndWait(context, null, archive, FileTypesContainer.GetFileType(FileTypesContainer.ProjectArchive_FileType_Name));
+            Assert.Equal(Path.Combine(_dir, "pump.wbpj"), _kernel.Project.FileManager.GetProjectFilePath());
+            Assert.Equal("Valve", _kernel.Project.GetValue("Title"));
+            var paths = _kernel.Project.FileManager.GetRegisteredFiles().Select(f => f.Path).ToList();
+            Assert.Equal(2, paths.Count);
+            Assert.All(paths, p => Assert.True(File.Exists(p)));
+            Assert.True(_kernel.Project.IsModified());
+        }
+
+        [Fact]
         public void RecentFilesAreMostRecentFirstAndLimited()
         {
             RecentlyUsedFilesManager.MaxEntries = 3;

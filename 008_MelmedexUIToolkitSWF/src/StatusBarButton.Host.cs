@@ -18,7 +18,7 @@ namespace Melmedex.UI.Toolkit.SWF
         public StatusBarButton()
         {
             _button = new InternalStatusBarButton();
-            _button.Click += new EventHandler(_button_Click);
+            _button.ButtonControl.Click += new EventHandler(_button_Click);
 
             // The native item's Tag points back to this wrapper so code holding only the
             // ToolStripItem can recover it.

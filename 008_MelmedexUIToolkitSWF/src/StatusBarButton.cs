@@ -32,6 +32,14 @@ namespace Melmedex.UI.Toolkit.SWF
             get { return Control as System.Windows.Forms.CheckBox; }
         }
 
+        // Mono's host disposes its control from the finalizer too, where the check box's paint buffer
+        // fails and ends the process: a button removed from the status bar is only disposed when asked.
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+                base.Dispose(disposing);
+        }
+
         public override bool CanSelect
         {
             get

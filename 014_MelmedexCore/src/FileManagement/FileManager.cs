@@ -301,6 +301,9 @@ namespace Melmedex.Core.FileManagement
 
         public static string GetProjectFilesDirectory(string projectFilePath)
         {
+            // A project not saved yet keeps its files in its temporary folder.
+            if (projectFilePath == null)
+                return Melmedex.Core.Commands.CurrentContext.Default.Project.FileManager.GetProjectFilesDirectoryPath();
             return Path.Combine(Path.GetDirectoryName(Path.GetFullPath(projectFilePath)),
                 Path.GetFileNameWithoutExtension(projectFilePath) + FilesDirectorySuffix);
         }

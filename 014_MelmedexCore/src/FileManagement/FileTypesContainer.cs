@@ -35,7 +35,7 @@ namespace Melmedex.Core.FileManagement
             _container = _model.AddContainer("FileTypes", "FileTypes");
             Add(Project_FileType_Name, Locale.Message.Format("Workbench Project"), Project_FileType_Extension, null);
             Add(ProjectArchive_FileType_Name, Locale.Message.Format("Workbench Project Archive"), ProjectArchive_FileType_Extension,
-                Persistence.Commands.UnarchiveCommand.Name);
+                Commands.ImportFileCommand.Name);
             Add(Journal_FileType_Name, Locale.Message.Format("Workbench Journal"), Journal_FileType_Extension, null);
         }
 

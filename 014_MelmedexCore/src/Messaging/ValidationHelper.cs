@@ -2,13 +2,13 @@ using System;
 
 namespace Melmedex.Core.Messaging
 {
-    /// <summary>Checks that a type can serve as an operation.</summary>
+    /// <summary>Checks the Validation attributes (licensed capabilities or feature expressions) an operation carries.</summary>
     public static class ValidationHelper
     {
-        /// <summary>True when the type is a concrete class that can be created without arguments.</summary>
+        /// <summary>True when the type carries no Validation attribute; no capability is licensed here, so one that does is refused.</summary>
         public static bool Evaluate(Type type)
         {
-            return type != null && type.IsClass && !type.IsAbstract && type.GetConstructor(Type.EmptyTypes) != null;
+            return type != null && !Array.Exists(type.GetCustomAttributes(true), a => a.GetType().Name == "ValidationAttribute");
         }
     }
 }

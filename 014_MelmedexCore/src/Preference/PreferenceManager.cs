@@ -34,12 +34,14 @@ namespace Melmedex.Core.Preference
             _model.RegisterType(new DataEntitySpec(CategoryType));
             _container = _model.AddContainer("Preferences", "Preferences");
 
-            DataReference appearance = AddCategory(null, "Appearance", Locale.Message.Format("Appearance"), true);
+            // The roots are preference systems (the dialog names the set by the root); their categories are its pages.
+            DataReference system = AddCategory(null, "MainPreferences", Locale.Message.Format("Options"), true);
+            DataReference appearance = AddCategory(system, "Appearance", Locale.Message.Format("Appearance"), true);
             Add(appearance, "NumberOfSignificantDigits", Locale.Message.Format("Number of Significant Digits"), new IntegerSpec<int> { Min = 1, Max = 15, Default = 4 });
             Add(appearance, "WrapTextInTable", Locale.Message.Format("Wrap Text in Tables"), new BooleanSpec { Default = false });
             Add(appearance, "ShowTextOnToolbars", Locale.Message.Format("Show Text on Toolbars"), new BooleanSpec { Default = true });
             Add(appearance, "ShowBetaOptions", Locale.Message.Format("Beta Options"), new BooleanSpec { Default = false });
-            DataReference projects = AddCategory(null, "ProjectManagement", Locale.Message.Format("Project Management"), true);
+            DataReference projects = AddCategory(system, "ProjectManagement", Locale.Message.Format("Project Management"), true);
             Add(projects, "NumberOfRecentlyUsedFiles", Locale.Message.Format("Number of Recently Used Files"), new IntegerSpec<int> { Min = 1, Max = 20, Default = 10 });
             Add(projects, "AutoDeterminePermanentFilesFolder", Locale.Message.Format("Determine the Default Folder Automatically"), new BooleanSpec { Default = true });
             Add(projects, "ProjectPermanentFilesFolder", Locale.Message.Format("Default Folder for Permanent Files"),
@@ -61,6 +63,13 @@ namespace Melmedex.Core.Preference
             if (name != null && _preferences.TryGetValue(name, out preference))
                 return preference;
             throw new DataEntityNotFoundException(Locale.Message.Format("There is no preference \"{0}\".", name));
+        }
+
+        /// <summary>How the named category or preference is shown.</summary>
+        public Visibility GetVisibility(string name)
+        {
+            PreferenceCategoryEntity category = _entities.Values.OfType<PreferenceCategoryEntity>().FirstOrDefault(c => c.Name == name);
+            return category != null ? category.Visibility : Get(name).Visibility;
         }
 
         public object GetValue(string name)

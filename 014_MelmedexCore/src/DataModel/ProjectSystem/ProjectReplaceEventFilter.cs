@@ -10,6 +10,6 @@ namespace Melmedex.Core.DataModel.ProjectSystem
 
         /// <summary>A project replaced, unarchived, reverted, recovered or imported; an import merged into the open project does not count.</summary>
         public static bool MatchProjectReplacedIncludingImportExcludingMerge(IEvent eventInfo) =>
-            eventInfo.Topic == "Project" && _names.Contains(eventInfo.Name) && !true.Equals(eventInfo.GetData("IsMerge"));
+            eventInfo.Topic == "Project" && _names.Contains(eventInfo.Name) && !true.Equals(eventInfo.GetData("Merge"));
     }
 }

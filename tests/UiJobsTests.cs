@@ -1,0 +1,91 @@
+using System;
+using System.IO;
+using System.Linq;
+using Melmedex.Core;
+using Melmedex.Core.FileManagement;
+using Melmedex.UI;
+using Melmedex.UI.Standard;
+using Xunit;
+using SWF = System.Windows.Forms;
+using TK = Melmedex.UI.Toolkit;
+
+namespace Melmedex.Tests
+{
+    [Collection("SWF")]
+    public class UiJobsTests
+    {
+        // Types the path into the file dialog the operation opens (Mono's managed one) and presses its Open/Save button.
+        static void AnswerFileDialog(string path)
+        {
+            var timer = new SWF.Timer { Interval = 500 };
+            timer.Tick += (s, e) =>
+            {
+                SWF.Form dialog = SWF.Application.OpenForms.Cast<SWF.Form>().LastOrDefault(f => f.Modal && f.Visible);
+                var name = dialog == null ? null : All(dialog).OfType<SWF.ComboBox>().LastOrDefault(c => c.GetType() == typeof(SWF.ComboBox) && c.DropDownStyle == SWF.ComboBoxStyle.DropDown);
+                var button = dialog == null ? null : All(dialog).OfType<SWF.Button>().FirstOrDefault(b => b.Text.Replace("&", "") == "Open" || b.Text.Replace("&", "") == "Save");
+                if (name == null || button == null)
+                    return;
+                timer.Stop();
+                name.Text = path;
+                button.PerformClick();
+            };
+            timer.Start();
+        }
+
+        static System.Collections.Generic.IEnumerable<SWF.Control> All(SWF.Control parent)
+        {
+            foreach (SWF.Control c in parent.Controls) { yield return c; foreach (var d in All(c)) yield return d; }
+        }
+
+        // File > Save As writes the project to the file picked in the dialog and retitles the window;
+        // File > New empties it; File > Open reads the file back with its data.
+        [Fact]
+        public void SaveAsNewThenOpenThroughTheFileMenuOperations()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "UiJobsTests" + Guid.NewGuid().ToString("N"));
+            string file = Path.Combine(dir, "jobs.wbpj");
+            Directory.CreateDirectory(dir);
+            RecentlyUsedFilesManager.StoragePath = Path.Combine(dir, "recent.txt");
+            Assert.True(TK.Application.Initialize());
+            var kernel = new Kernel();
+            kernel.Start();
+            var ui = new UIManager(kernel);
+            // Kernels made by tests running beside this one reset the default context: keep this kernel's on this thread.
+            IDisposable use = Melmedex.Core.Commands.CurrentContext.Use(kernel.CommandManager.RootContext);
+            try
+            {
+                ui.ImageLibrary.AddImagesFromDirectory(Path.Combine(Path.GetDirectoryName(typeof(UIManager).Assembly.Location), "Images"));
+                ui.IconLibrary["Workbench"] = new TK.Drawing.Icon(ui.ImageLibrary["Workbench"]);
+                ui.Initialize();
+                ui.CreateWindow("Workbench");
+                kernel.Project.SetValue("answer", "42");
+
+                AnswerFileDialog(file);
+                ui.InvokeOperation(typeof(SaveProjectAsOperation));
+                Assert.True(File.Exists(file));
+                Assert.StartsWith("jobs", ui.MainWindow.Window.Text);
+
+                ui.InvokeOperation(typeof(NewProjectOperation));
+                Assert.Null(kernel.Project.FileManager.GetProjectFile());
+                Assert.NotEqual("42", kernel.Project.GetValue("answer"));
+
+                AnswerFileDialog(file);
+                ui.InvokeOperation(typeof(OpenProjectOperation));
+                Assert.Equal(file, kernel.Project.FileManager.GetProjectFile());
+                Assert.Equal("42", kernel.Project.GetValue("answer"));
+                Assert.StartsWith("jobs", ui.MainWindow.Window.Text);
+            }
+            finally
+            {
+                // Disposed here, while the display is up: Mono's finalizers fail on controls left to the domain's unload.
+                foreach (SWF.Form form in SWF.Application.OpenForms.Cast<SWF.Form>().ToList())
+                    form.Dispose();
+                ui.ShutDown();
+                use.Dispose();
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+                Directory.Delete(dir, true);
+            }
+        }
+    }
+}
