@@ -1,6 +1,8 @@
 using System.Reflection;
 using Melmedex.Core;
+using Melmedex.Core.Preference;
 using Melmedex.UI;
+using Melmedex.UI.Dialogs;
 using Xunit;
 using TK = Melmedex.UI.Toolkit;
 
@@ -26,6 +28,27 @@ namespace Melmedex.Tests
             Assert.Contains("print(6*7)", text);
             Assert.EndsWith("42\n>>> ", text);
             shell.Dispose();
+        }
+
+        // Tools > Options: the dialog lists the core's preferences on its pages; a box ticked there
+        // is set and saved by OK, and a new read of the preferences file gives it back.
+        [Fact]
+        public void OptionsDialogSetsAndSavesAPreference()
+        {
+            Assert.True(TK.Application.Initialize());
+            if (UIManager.Instance == null)
+                new UIManager(new Kernel());
+            PreferenceManager preferences = UIManager.Instance.Kernel.Preferences;
+            bool wrap = (bool)preferences.GetValue("WrapTextInTable");
+            var dialog = new PreferencesDialog2(new GuiOperationContext());
+            var box = (TK.CheckBox)PreferencesDialog2.preferenceSystemToWidgetsMap["MainPreferences"]["WrapTextInTable"].PreferenceControl;
+            box.IsChecked = !wrap;
+            typeof(PreferencesDialog2).GetMethod("OK_Click", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(dialog, new object[] { null, new TK.EventArgs() });
+            Assert.Equal(!wrap, new PreferenceManager(preferences.FilePath).GetValue("WrapTextInTable"));
+            preferences.SetValue("WrapTextInTable", wrap);
+            preferences.Save();
+            dialog.Dispose();
         }
     }
 }

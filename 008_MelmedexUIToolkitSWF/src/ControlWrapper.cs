@@ -1167,10 +1167,20 @@ namespace Melmedex.UI.Toolkit.SWF
         //          the form close).
         protected virtual void OnShown(object sender, System.EventArgs e)
         {
+            // Layouts run before the form was shown saw its controls as not created (not visible) and
+            // gave them no room; lay them out again now that they are.
+            PerformLayoutAll(_toolStripContainer.ContentPanel);
             if (_callbackObj != null)
             {
                 _callbackObj.OnShown(new EventArgs());
             }
+        }
+
+        private static void PerformLayoutAll(System.Windows.Forms.Control control)
+        {
+            control.PerformLayout();
+            foreach (System.Windows.Forms.Control child in control.Controls)
+                PerformLayoutAll(child);
         }
 
         protected virtual void OnBeforeClose(object sender, System.ComponentModel.CancelEventArgs e)

@@ -753,7 +753,7 @@ namespace Melmedex.UI.Views
 
                 if (containerRefList != null && containerRefList.Count != 0)
                 {
-                    var coordMap = UIManager.Instance.GetActiveWorkspace().GetView("ProjectSchematic").CoordinateMap;
+                    var coordMap = UIManager.Instance.GetActiveWorkspace().GetView("ProjectSchematic")?.CoordinateMap;
 
                     if (coordMap != null && coordMap.Count > 0)
                     {
@@ -1715,7 +1715,7 @@ namespace Melmedex.UI.Views
                 return result;
             }
 
-            var coordMap = UIManager.Instance.GetActiveWorkspace().GetView("ProjectSchematic").CoordinateMap;
+            var coordMap = UIManager.Instance.GetActiveWorkspace().GetView("ProjectSchematic")?.CoordinateMap;
 
             if (coordMap == null || coordMap.Count == 0)
             {

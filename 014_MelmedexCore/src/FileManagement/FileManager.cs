@@ -157,6 +157,7 @@ namespace Melmedex.Core.FileManagement
                 spec.AddMember("Deletable", new BooleanSpec());
                 spec.AddMember("IsRepositoryFile", new BooleanSpec());
                 spec.AddMember("Icon", new StringSpec());
+                spec.AddMember("DisplayText", new StringSpec());
                 _project.DataModel.RegisterType(spec);
                 _filesContainer = _project.DataModel.AddContainer("Files", "Files", true);
             }
@@ -170,6 +171,7 @@ namespace Melmedex.Core.FileManagement
         {
             ProjectDataModel model = _project.DataModel;
             model.SetProperty(file.Reference, "FileName", Path.GetFileName(file.Path), false);
+            model.SetProperty(file.Reference, "DisplayText", Path.GetFileName(file.Path), false);
             model.SetProperty(file.Reference, "Location", file.Path, false);
             model.SetProperty(file.Reference, "FileType", (object)FileTypesContainer.GetFileType(file.FileType)
                 ?? FileTypesContainer.GetFileTypesByExtension(Path.GetExtension(file.Path)).FirstOrDefault(), false);

@@ -1,0 +1,62 @@
+using System.Linq;
+using System.Threading;
+using Xunit;
+using SWF = System.Windows.Forms;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Melmedex.Tests
+{
+    [Collection("SWF")]
+    public class StartTests
+    {
+        // The program's own start opens the main window with its menus, toolbar and the View menu's
+        // view toggles; File > Exit ends the message loop and Main returns 0.
+        [Fact]
+        public void StartShowsMainWindowAndFileExitEndsIt()
+        {
+            string[] menus = null, views = null;
+            int toolbarButtons = 0;
+            int code = -1;
+            Melmedex.UI.Toolkit.Interfaces.IdleHandler onIdle = null;
+            onIdle = () =>
+            {
+                var ui = Melmedex.UI.UIManager.Instance;
+                if (ui == null || ui.MainWindow == null || ui.MainWindow.Window == null || !ui.MainWindow.Window.Visible)
+                    return;
+                Melmedex.UI.Toolkit.Application.OnIdle -= onIdle;
+                SWF.Form form = SWF.Application.OpenForms.Cast<SWF.Form>().Single(f => f.Text == ui.MainWindow.Window.Text);
+                var menuStrip = form.Controls.OfType<SWF.MenuStrip>().Single();
+                menus = menuStrip.Items.Cast<SWF.ToolStripItem>().Where(i => i.Available).Select(i => i.Text.Replace("&", "")).ToArray();
+                toolbarButtons = AllControls(form).OfType<SWF.ToolStrip>().Where(t => !(t is SWF.MenuStrip || t is SWF.StatusStrip)).Sum(t => t.Items.Count);
+                var view = (SWF.ToolStripMenuItem)menuStrip.Items.Cast<SWF.ToolStripItem>().First(i => i.Text == "&View");
+                views = view.DropDownItems.Cast<SWF.ToolStripItem>().Where(i => i.Available).Select(i => i.Text).ToArray();
+                var file = (SWF.ToolStripMenuItem)menuStrip.Items.Cast<SWF.ToolStripItem>().First(i => i.Text == "&File");
+                file.DropDownItems.Cast<SWF.ToolStripItem>().Last(i => i.Text == "Exit").PerformClick();
+            };
+            var thread = new Thread(() =>
+            {
+                Melmedex.UI.Toolkit.Application.OnIdle += onIdle;
+                code = Melmedex.UI.Program.Main(new string[0]);
+            });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            Assert.True(thread.Join(120000), "the program did not end after File > Exit");
+            Assert.Equal(0, code);
+            // Edit hides while all its entries are unavailable; New/Open/Save live on the ASim quick-access bar.
+            Assert.Equal(new[] { "File", "View", "Tools" }, menus);
+            Assert.True(toolbarButtons >= 1);
+            Assert.Subset(views.ToHashSet(), new[] { "Toolbox", "Files", "Properties", "Messages", "Progress" }.ToHashSet());
+        }
+
+        static System.Collections.Generic.IEnumerable<SWF.Control> AllControls(SWF.Control parent)
+        {
+            foreach (SWF.Control c in parent.Controls)
+            {
+                yield return c;
+                foreach (SWF.Control d in AllControls(c))
+                    yield return d;
+            }
+        }
+    }
+}
