@@ -48,44 +48,44 @@ namespace Melmedex.UI.Toolkit.SWF
                 pfd.dwFlags |= Gdi.PFD_GENERIC_FORMAT;
             }
 
-            if ((format.Buffers & GLFormat.NamedBuffers.Alpha) != 0)
+            if ((format.Buffers & GLFormat.NamedBuffers.BUF_ALPHA) != 0)
             {
-                int size = format.GetBufferSize(GLFormat.NamedBuffers.Alpha);
+                int size = format.GetBufferSize(GLFormat.NamedBuffers.BUF_ALPHA);
                 // The cast to byte truncates sizes over 255; for example, 300 becomes 44.
                 pfd.cAlphaBits = (byte)(size == -1 ? ALPHABITS : size);
             }
 
-            if ((format.Buffers & GLFormat.NamedBuffers.Accum) != 0)
+            if ((format.Buffers & GLFormat.NamedBuffers.BUF_ACCUM) != 0)
             {
-                int size = format.GetBufferSize(GLFormat.NamedBuffers.Accum);
+                int size = format.GetBufferSize(GLFormat.NamedBuffers.BUF_ACCUM);
                 pfd.cAccumBits = (byte)(size == -1 ? ACCUMBITS : size);
             }
 
-            if ((format.Buffers & GLFormat.NamedBuffers.Depth) != 0)
+            if ((format.Buffers & GLFormat.NamedBuffers.BUF_DEPTH) != 0)
             {
-                int size = format.GetBufferSize(GLFormat.NamedBuffers.Depth);
+                int size = format.GetBufferSize(GLFormat.NamedBuffers.BUF_DEPTH);
                 pfd.cDepthBits = (byte)(size == -1 ? DEPTHBITS : size);
             }
 
-            if ((format.Buffers & GLFormat.NamedBuffers.Double) != 0)
+            if ((format.Buffers & GLFormat.NamedBuffers.BUF_SWAP) != 0)
             {
                 pfd.dwFlags |= Gdi.PFD_DOUBLEBUFFER;
             }
 
-            if ((format.Buffers & GLFormat.NamedBuffers.Stencil) != 0)
+            if ((format.Buffers & GLFormat.NamedBuffers.BUF_STENCIL) != 0)
             {
-                int size = format.GetBufferSize(GLFormat.NamedBuffers.Stencil);
+                int size = format.GetBufferSize(GLFormat.NamedBuffers.BUF_STENCIL);
                 pfd.cStencilBits = (byte)(size == -1 ? STENCILBITS : size);
             }
 
-            if ((format.Buffers & GLFormat.NamedBuffers.Stereo) != 0)
+            if ((format.Buffers & GLFormat.NamedBuffers.BUF_STEREO) != 0)
             {
                 pfd.dwFlags |= Gdi.PFD_STEREO;
             }
 
             // Multisample buffers have no mapping into the descriptor, so requesting one fails
             // this assertion instead of being silently dropped.
-            System.Diagnostics.Trace.Assert((format.Buffers & GLFormat.NamedBuffers.Sample) == 0,
+            System.Diagnostics.Trace.Assert((format.Buffers & GLFormat.NamedBuffers.BUF_MULTISAMPLE) == 0,
                 "Sample buffer support is not implemented in Melviren.Toolkit.SWF");
 
             return pfd;
@@ -114,36 +114,36 @@ namespace Melmedex.UI.Toolkit.SWF
 
             if (pfd.cAlphaBits > 0)
             {
-                format.SetBufferSize(GLFormat.NamedBuffers.Alpha, pfd.cAlphaBits);
-                format.Buffers |= GLFormat.NamedBuffers.Alpha;
+                format.SetBufferSize(GLFormat.NamedBuffers.BUF_ALPHA, pfd.cAlphaBits);
+                format.Buffers |= GLFormat.NamedBuffers.BUF_ALPHA;
             }
 
             if (pfd.cAccumBits > 0)
             {
-                format.SetBufferSize(GLFormat.NamedBuffers.Accum, pfd.cAccumBits);
-                format.Buffers |= GLFormat.NamedBuffers.Accum;
+                format.SetBufferSize(GLFormat.NamedBuffers.BUF_ACCUM, pfd.cAccumBits);
+                format.Buffers |= GLFormat.NamedBuffers.BUF_ACCUM;
             }
 
             if (pfd.cDepthBits > 0)
             {
-                format.SetBufferSize(GLFormat.NamedBuffers.Depth, pfd.cDepthBits);
-                format.Buffers |= GLFormat.NamedBuffers.Depth;
+                format.SetBufferSize(GLFormat.NamedBuffers.BUF_DEPTH, pfd.cDepthBits);
+                format.Buffers |= GLFormat.NamedBuffers.BUF_DEPTH;
             }
 
             if ((pfd.dwFlags & Gdi.PFD_DOUBLEBUFFER) != 0)
             {
-                format.Buffers |= GLFormat.NamedBuffers.Double;
+                format.Buffers |= GLFormat.NamedBuffers.BUF_SWAP;
             }
 
             if (pfd.cStencilBits > 0)
             {
-                format.SetBufferSize(GLFormat.NamedBuffers.Stencil, pfd.cStencilBits);
-                format.Buffers |= GLFormat.NamedBuffers.Stencil;
+                format.SetBufferSize(GLFormat.NamedBuffers.BUF_STENCIL, pfd.cStencilBits);
+                format.Buffers |= GLFormat.NamedBuffers.BUF_STENCIL;
             }
 
             if ((pfd.dwFlags & Gdi.PFD_STEREO) != 0)
             {
-                format.Buffers |= GLFormat.NamedBuffers.Stereo;
+                format.Buffers |= GLFormat.NamedBuffers.BUF_STEREO;
             }
 
             return format;

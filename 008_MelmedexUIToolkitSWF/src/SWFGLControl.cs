@@ -159,8 +159,8 @@ namespace Melmedex.UI.Toolkit.SWF
                 _cb.OnPaintGL();
 
                 // Swap the OpenGL buffers if required by the viewport's pixel format
-                if ((_format.Buffers & GLFormat.NamedBuffers.Double) ==
-                    GLFormat.NamedBuffers.Double)
+                if ((_format.Buffers & GLFormat.NamedBuffers.BUF_SWAP) ==
+                    GLFormat.NamedBuffers.BUF_SWAP)
                 {
                     System.Diagnostics.Trace.WriteLine(string.Format("SWF: Swap Buffer (thread={0}, count={1})",
                         System.Threading.Thread.CurrentThread.ManagedThreadId, _context.LockCount));

@@ -19,7 +19,16 @@ namespace Melmedex.UI.Toolkit
             Double = 0x8,
             Sample = 0x10,
             Stencil = 0x20,
-            Stereo = 0x40
+            Stereo = 0x40,
+
+            // The names the Windows Forms backend uses for the same buffers.
+            BUF_ACCUM = Accum,
+            BUF_ALPHA = Alpha,
+            BUF_DEPTH = Depth,
+            BUF_SWAP = Double,
+            BUF_MULTISAMPLE = Sample,
+            BUF_STENCIL = Stencil,
+            BUF_STEREO = Stereo
         }
 
         private readonly Dictionary<NamedBuffers, int> _bufferSizes = new Dictionary<NamedBuffers, int>();

@@ -1,6 +1,8 @@
 using Melmedex.Utilities;
 namespace Melmedex.UI.Toolkit.Drawing
 {
+    using Palette = Melmedex.Utilities.Palette;
+
     /// <summary>
     /// Predefined Brush colors
     /// </summary>
@@ -16,10 +18,10 @@ namespace Melmedex.UI.Toolkit.Drawing
             // themselves, or every other user would be left holding a released brush.
             get
             {
-                // The colour comes from Palette at build time. If Utilities.Palette.AliceBlue changed after
+                // The colour comes from Palette at build time. If Palette.AliceBlue changed after
                 // this, the new value would only take effect once Dispose clears the field and the
                 // next read builds again.
-                if (_aliceblue == null) { _aliceblue = new SolidBrush(Utilities.Palette.AliceBlue); }
+                if (_aliceblue == null) { _aliceblue = new SolidBrush(Palette.AliceBlue); }
                 // Every caller gets the same instance, so one caller's changes to this brush would
                 // be seen by all the others.
                 return _aliceblue;
@@ -36,7 +38,7 @@ namespace Melmedex.UI.Toolkit.Drawing
             {
                 // This creates a brush only when the field is null, so one brush is built per
                 // colour for each cycle between Dispose calls.
-                if (_antiquewhite == null) { _antiquewhite = new SolidBrush(Utilities.Palette.AntiqueWhite); }
+                if (_antiquewhite == null) { _antiquewhite = new SolidBrush(Palette.AntiqueWhite); }
                 return _antiquewhite;
             }
         }
@@ -46,10 +48,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush Aqua
         {
-            // Built on first read from Utilities.Palette.Aqua and shared after that.
+            // Built on first read from Palette.Aqua and shared after that.
             get
             {
-                if (_aqua == null) { _aqua = new SolidBrush(Utilities.Palette.Aqua); }
+                if (_aqua == null) { _aqua = new SolidBrush(Palette.Aqua); }
                 return _aqua;
             }
         }
@@ -59,10 +61,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush Aquamarine
         {
-            // Built on first read from Utilities.Palette.Aquamarine and shared after that.
+            // Built on first read from Palette.Aquamarine and shared after that.
             get
             {
-                if (_aquamarine == null) { _aquamarine = new SolidBrush(Utilities.Palette.Aquamarine); }
+                if (_aquamarine == null) { _aquamarine = new SolidBrush(Palette.Aquamarine); }
                 return _aquamarine;
             }
         }
@@ -72,10 +74,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush Azure
         {
-            // Built on first read from Utilities.Palette.Azure and shared after that.
+            // Built on first read from Palette.Azure and shared after that.
             get
             {
-                if (_azure == null) { _azure = new SolidBrush(Utilities.Palette.Azure); }
+                if (_azure == null) { _azure = new SolidBrush(Palette.Azure); }
                 return _azure;
             }
         }
@@ -85,10 +87,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush Beige
         {
-            // Built on first read from Utilities.Palette.Beige and shared after that.
+            // Built on first read from Palette.Beige and shared after that.
             get
             {
-                if (_beige == null) { _beige = new SolidBrush(Utilities.Palette.Beige); }
+                if (_beige == null) { _beige = new SolidBrush(Palette.Beige); }
                 return _beige;
             }
         }
@@ -98,10 +100,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush Bisque
         {
-            // Built on first read from Utilities.Palette.Bisque and shared after that.
+            // Built on first read from Palette.Bisque and shared after that.
             get
             {
-                if (_bisque == null) { _bisque = new SolidBrush(Utilities.Palette.Bisque); }
+                if (_bisque == null) { _bisque = new SolidBrush(Palette.Bisque); }
                 return _bisque;
             }
         }
@@ -111,13 +113,13 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush Black
         {
-            // Built on first read from Utilities.Palette.Black. Later reads return the same object, so
+            // Built on first read from Palette.Black. Later reads return the same object, so
             // reference comparison with an earlier result holds only until Dispose runs.
             get
             {
                 // After Dispose, this line runs again and produces a new object that is not
                 // reference-equal to the one returned before.
-                if (_black == null) { _black = new SolidBrush(Utilities.Palette.Black); }
+                if (_black == null) { _black = new SolidBrush(Palette.Black); }
                 return _black;
             }
         }
@@ -127,10 +129,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush BlanchedAlmond
         {
-            // Built on first read from Utilities.Palette.BlanchedAlmond and shared after that.
+            // Built on first read from Palette.BlanchedAlmond and shared after that.
             get
             {
-                if (_blanchedalmond == null) { _blanchedalmond = new SolidBrush(Utilities.Palette.BlanchedAlmond); }
+                if (_blanchedalmond == null) { _blanchedalmond = new SolidBrush(Palette.BlanchedAlmond); }
                 return _blanchedalmond;
             }
         }
@@ -140,10 +142,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush Blue
         {
-            // Built on first read from Utilities.Palette.Blue and shared after that.
+            // Built on first read from Palette.Blue and shared after that.
             get
             {
-                if (_blue == null) { _blue = new SolidBrush(Utilities.Palette.Blue); }
+                if (_blue == null) { _blue = new SolidBrush(Palette.Blue); }
                 return _blue;
             }
         }
@@ -153,10 +155,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush BlueViolet
         {
-            // Built on first read from Utilities.Palette.BlueViolet and shared after that.
+            // Built on first read from Palette.BlueViolet and shared after that.
             get
             {
-                if (_blueviolet == null) { _blueviolet = new SolidBrush(Utilities.Palette.BlueViolet); }
+                if (_blueviolet == null) { _blueviolet = new SolidBrush(Palette.BlueViolet); }
                 return _blueviolet;
             }
         }
@@ -166,10 +168,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush Brown
         {
-            // Built on first read from Utilities.Palette.Brown and shared after that.
+            // Built on first read from Palette.Brown and shared after that.
             get
             {
-                if (_brown == null) { _brown = new SolidBrush(Utilities.Palette.Brown); }
+                if (_brown == null) { _brown = new SolidBrush(Palette.Brown); }
                 return _brown;
             }
         }
@@ -179,10 +181,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush BurlyWood
         {
-            // Built on first read from Utilities.Palette.BurlyWood and shared after that.
+            // Built on first read from Palette.BurlyWood and shared after that.
             get
             {
-                if (_burlywood == null) { _burlywood = new SolidBrush(Utilities.Palette.BurlyWood); }
+                if (_burlywood == null) { _burlywood = new SolidBrush(Palette.BurlyWood); }
                 return _burlywood;
             }
         }
@@ -192,10 +194,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush CadetBlue
         {
-            // Built on first read from Utilities.Palette.CadetBlue and shared after that.
+            // Built on first read from Palette.CadetBlue and shared after that.
             get
             {
-                if (_cadetblue == null) { _cadetblue = new SolidBrush(Utilities.Palette.CadetBlue); }
+                if (_cadetblue == null) { _cadetblue = new SolidBrush(Palette.CadetBlue); }
                 return _cadetblue;
             }
         }
@@ -205,10 +207,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush Chartreuse
         {
-            // Built on first read from Utilities.Palette.Chartreuse and shared after that.
+            // Built on first read from Palette.Chartreuse and shared after that.
             get
             {
-                if (_chartreuse == null) { _chartreuse = new SolidBrush(Utilities.Palette.Chartreuse); }
+                if (_chartreuse == null) { _chartreuse = new SolidBrush(Palette.Chartreuse); }
                 return _chartreuse;
             }
         }
@@ -218,10 +220,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush Chocolate
         {
-            // Built on first read from Utilities.Palette.Chocolate and shared after that.
+            // Built on first read from Palette.Chocolate and shared after that.
             get
             {
-                if (_chocolate == null) { _chocolate = new SolidBrush(Utilities.Palette.Chocolate); }
+                if (_chocolate == null) { _chocolate = new SolidBrush(Palette.Chocolate); }
                 return _chocolate;
             }
         }
@@ -231,10 +233,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush Coral
         {
-            // Built on first read from Utilities.Palette.Coral and shared after that.
+            // Built on first read from Palette.Coral and shared after that.
             get
             {
-                if (_coral == null) { _coral = new SolidBrush(Utilities.Palette.Coral); }
+                if (_coral == null) { _coral = new SolidBrush(Palette.Coral); }
                 return _coral;
             }
         }
@@ -244,10 +246,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush CornflowerBlue
         {
-            // Built on first read from Utilities.Palette.CornflowerBlue and shared after that.
+            // Built on first read from Palette.CornflowerBlue and shared after that.
             get
             {
-                if (_cornflowerblue == null) { _cornflowerblue = new SolidBrush(Utilities.Palette.CornflowerBlue); }
+                if (_cornflowerblue == null) { _cornflowerblue = new SolidBrush(Palette.CornflowerBlue); }
                 return _cornflowerblue;
             }
         }
@@ -257,10 +259,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush Cornsilk
         {
-            // Built on first read from Utilities.Palette.Cornsilk and shared after that.
+            // Built on first read from Palette.Cornsilk and shared after that.
             get
             {
-                if (_cornsilk == null) { _cornsilk = new SolidBrush(Utilities.Palette.Cornsilk); }
+                if (_cornsilk == null) { _cornsilk = new SolidBrush(Palette.Cornsilk); }
                 return _cornsilk;
             }
         }
@@ -270,10 +272,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush Crimson
         {
-            // Built on first read from Utilities.Palette.Crimson and shared after that.
+            // Built on first read from Palette.Crimson and shared after that.
             get
             {
-                if (_crimson == null) { _crimson = new SolidBrush(Utilities.Palette.Crimson); }
+                if (_crimson == null) { _crimson = new SolidBrush(Palette.Crimson); }
                 return _crimson;
             }
         }
@@ -283,10 +285,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush Cyan
         {
-            // Built on first read from Utilities.Palette.Cyan and shared after that.
+            // Built on first read from Palette.Cyan and shared after that.
             get
             {
-                if (_cyan == null) { _cyan = new SolidBrush(Utilities.Palette.Cyan); }
+                if (_cyan == null) { _cyan = new SolidBrush(Palette.Cyan); }
                 return _cyan;
             }
         }
@@ -296,10 +298,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush DarkBlue
         {
-            // Built on first read from Utilities.Palette.DarkBlue and shared after that.
+            // Built on first read from Palette.DarkBlue and shared after that.
             get
             {
-                if (_darkblue == null) { _darkblue = new SolidBrush(Utilities.Palette.DarkBlue); }
+                if (_darkblue == null) { _darkblue = new SolidBrush(Palette.DarkBlue); }
                 return _darkblue;
             }
         }
@@ -309,10 +311,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush DarkCyan
         {
-            // Built on first read from Utilities.Palette.DarkCyan and shared after that.
+            // Built on first read from Palette.DarkCyan and shared after that.
             get
             {
-                if (_darkcyan == null) { _darkcyan = new SolidBrush(Utilities.Palette.DarkCyan); }
+                if (_darkcyan == null) { _darkcyan = new SolidBrush(Palette.DarkCyan); }
                 return _darkcyan;
             }
         }
@@ -322,10 +324,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush DarkGoldenrod
         {
-            // Built on first read from Utilities.Palette.DarkGoldenrod and shared after that.
+            // Built on first read from Palette.DarkGoldenrod and shared after that.
             get
             {
-                if (_darkgoldenrod == null) { _darkgoldenrod = new SolidBrush(Utilities.Palette.DarkGoldenrod); }
+                if (_darkgoldenrod == null) { _darkgoldenrod = new SolidBrush(Palette.DarkGoldenrod); }
                 return _darkgoldenrod;
             }
         }
@@ -335,10 +337,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush DarkGray
         {
-            // Built on first read from Utilities.Palette.DarkGray and shared after that.
+            // Built on first read from Palette.DarkGray and shared after that.
             get
             {
-                if (_darkgray == null) { _darkgray = new SolidBrush(Utilities.Palette.DarkGray); }
+                if (_darkgray == null) { _darkgray = new SolidBrush(Palette.DarkGray); }
                 return _darkgray;
             }
         }
@@ -348,10 +350,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush DarkGreen
         {
-            // Built on first read from Utilities.Palette.DarkGreen and shared after that.
+            // Built on first read from Palette.DarkGreen and shared after that.
             get
             {
-                if (_darkgreen == null) { _darkgreen = new SolidBrush(Utilities.Palette.DarkGreen); }
+                if (_darkgreen == null) { _darkgreen = new SolidBrush(Palette.DarkGreen); }
                 return _darkgreen;
             }
         }
@@ -361,10 +363,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush DarkKhaki
         {
-            // Built on first read from Utilities.Palette.DarkKhaki and shared after that.
+            // Built on first read from Palette.DarkKhaki and shared after that.
             get
             {
-                if (_darkkhaki == null) { _darkkhaki = new SolidBrush(Utilities.Palette.DarkKhaki); }
+                if (_darkkhaki == null) { _darkkhaki = new SolidBrush(Palette.DarkKhaki); }
                 return _darkkhaki;
             }
         }
@@ -374,10 +376,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush DarkMagenta
         {
-            // Built on first read from Utilities.Palette.DarkMagenta and shared after that.
+            // Built on first read from Palette.DarkMagenta and shared after that.
             get
             {
-                if (_darkmagenta == null) { _darkmagenta = new SolidBrush(Utilities.Palette.DarkMagenta); }
+                if (_darkmagenta == null) { _darkmagenta = new SolidBrush(Palette.DarkMagenta); }
                 return _darkmagenta;
             }
         }
@@ -387,10 +389,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush DarkOliveGreen
         {
-            // Built on first read from Utilities.Palette.DarkOliveGreen and shared after that.
+            // Built on first read from Palette.DarkOliveGreen and shared after that.
             get
             {
-                if (_darkolivegreen == null) { _darkolivegreen = new SolidBrush(Utilities.Palette.DarkOliveGreen); }
+                if (_darkolivegreen == null) { _darkolivegreen = new SolidBrush(Palette.DarkOliveGreen); }
                 return _darkolivegreen;
             }
         }
@@ -400,10 +402,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush DarkOrange
         {
-            // Built on first read from Utilities.Palette.DarkOrange and shared after that.
+            // Built on first read from Palette.DarkOrange and shared after that.
             get
             {
-                if (_darkorange == null) { _darkorange = new SolidBrush(Utilities.Palette.DarkOrange); }
+                if (_darkorange == null) { _darkorange = new SolidBrush(Palette.DarkOrange); }
                 return _darkorange;
             }
         }
@@ -413,10 +415,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush DarkOrchid
         {
-            // Built on first read from Utilities.Palette.DarkOrchid and shared after that.
+            // Built on first read from Palette.DarkOrchid and shared after that.
             get
             {
-                if (_darkorchid == null) { _darkorchid = new SolidBrush(Utilities.Palette.DarkOrchid); }
+                if (_darkorchid == null) { _darkorchid = new SolidBrush(Palette.DarkOrchid); }
                 return _darkorchid;
             }
         }
@@ -426,10 +428,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush DarkRed
         {
-            // Built on first read from Utilities.Palette.DarkRed and shared after that.
+            // Built on first read from Palette.DarkRed and shared after that.
             get
             {
-                if (_darkred == null) { _darkred = new SolidBrush(Utilities.Palette.DarkRed); }
+                if (_darkred == null) { _darkred = new SolidBrush(Palette.DarkRed); }
                 return _darkred;
             }
         }
@@ -439,10 +441,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush DarkSalmon
         {
-            // Built on first read from Utilities.Palette.DarkSalmon and shared after that.
+            // Built on first read from Palette.DarkSalmon and shared after that.
             get
             {
-                if (_darksalmon == null) { _darksalmon = new SolidBrush(Utilities.Palette.DarkSalmon); }
+                if (_darksalmon == null) { _darksalmon = new SolidBrush(Palette.DarkSalmon); }
                 return _darksalmon;
             }
         }
@@ -452,10 +454,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush DarkSeaGreen
         {
-            // Built on first read from Utilities.Palette.DarkSeaGreen and shared after that.
+            // Built on first read from Palette.DarkSeaGreen and shared after that.
             get
             {
-                if (_darkseagreen == null) { _darkseagreen = new SolidBrush(Utilities.Palette.DarkSeaGreen); }
+                if (_darkseagreen == null) { _darkseagreen = new SolidBrush(Palette.DarkSeaGreen); }
                 return _darkseagreen;
             }
         }
@@ -465,10 +467,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush DarkSlateBlue
         {
-            // Built on first read from Utilities.Palette.DarkSlateBlue and shared after that.
+            // Built on first read from Palette.DarkSlateBlue and shared after that.
             get
             {
-                if (_darkslateblue == null) { _darkslateblue = new SolidBrush(Utilities.Palette.DarkSlateBlue); }
+                if (_darkslateblue == null) { _darkslateblue = new SolidBrush(Palette.DarkSlateBlue); }
                 return _darkslateblue;
             }
         }
@@ -478,10 +480,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush DarkSlateGray
         {
-            // Built on first read from Utilities.Palette.DarkSlateGray and shared after that.
+            // Built on first read from Palette.DarkSlateGray and shared after that.
             get
             {
-                if (_darkslategray == null) { _darkslategray = new SolidBrush(Utilities.Palette.DarkSlateGray); }
+                if (_darkslategray == null) { _darkslategray = new SolidBrush(Palette.DarkSlateGray); }
                 return _darkslategray;
             }
         }
@@ -491,10 +493,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush DarkTurquoise
         {
-            // Built on first read from Utilities.Palette.DarkTurquoise and shared after that.
+            // Built on first read from Palette.DarkTurquoise and shared after that.
             get
             {
-                if (_darkturquoise == null) { _darkturquoise = new SolidBrush(Utilities.Palette.DarkTurquoise); }
+                if (_darkturquoise == null) { _darkturquoise = new SolidBrush(Palette.DarkTurquoise); }
                 return _darkturquoise;
             }
         }
@@ -504,10 +506,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush DarkViolet
         {
-            // Built on first read from Utilities.Palette.DarkViolet and shared after that.
+            // Built on first read from Palette.DarkViolet and shared after that.
             get
             {
-                if (_darkviolet == null) { _darkviolet = new SolidBrush(Utilities.Palette.DarkViolet); }
+                if (_darkviolet == null) { _darkviolet = new SolidBrush(Palette.DarkViolet); }
                 return _darkviolet;
             }
         }
@@ -517,10 +519,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush DeepPink
         {
-            // Built on first read from Utilities.Palette.DeepPink and shared after that.
+            // Built on first read from Palette.DeepPink and shared after that.
             get
             {
-                if (_deeppink == null) { _deeppink = new SolidBrush(Utilities.Palette.DeepPink); }
+                if (_deeppink == null) { _deeppink = new SolidBrush(Palette.DeepPink); }
                 return _deeppink;
             }
         }
@@ -530,10 +532,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush DeepSkyBlue
         {
-            // Built on first read from Utilities.Palette.DeepSkyBlue and shared after that.
+            // Built on first read from Palette.DeepSkyBlue and shared after that.
             get
             {
-                if (_deepskyblue == null) { _deepskyblue = new SolidBrush(Utilities.Palette.DeepSkyBlue); }
+                if (_deepskyblue == null) { _deepskyblue = new SolidBrush(Palette.DeepSkyBlue); }
                 return _deepskyblue;
             }
         }
@@ -543,10 +545,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush DimGray
         {
-            // Built on first read from Utilities.Palette.DimGray and shared after that.
+            // Built on first read from Palette.DimGray and shared after that.
             get
             {
-                if (_dimgray == null) { _dimgray = new SolidBrush(Utilities.Palette.DimGray); }
+                if (_dimgray == null) { _dimgray = new SolidBrush(Palette.DimGray); }
                 return _dimgray;
             }
         }
@@ -556,10 +558,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush DodgerBlue
         {
-            // Built on first read from Utilities.Palette.DodgerBlue and shared after that.
+            // Built on first read from Palette.DodgerBlue and shared after that.
             get
             {
-                if (_dodgerblue == null) { _dodgerblue = new SolidBrush(Utilities.Palette.DodgerBlue); }
+                if (_dodgerblue == null) { _dodgerblue = new SolidBrush(Palette.DodgerBlue); }
                 return _dodgerblue;
             }
         }
@@ -569,10 +571,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush Firebrick
         {
-            // Built on first read from Utilities.Palette.Firebrick and shared after that.
+            // Built on first read from Palette.Firebrick and shared after that.
             get
             {
-                if (_firebrick == null) { _firebrick = new SolidBrush(Utilities.Palette.Firebrick); }
+                if (_firebrick == null) { _firebrick = new SolidBrush(Palette.Firebrick); }
                 return _firebrick;
             }
         }
@@ -582,10 +584,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush FloralWhite
         {
-            // Built on first read from Utilities.Palette.FloralWhite and shared after that.
+            // Built on first read from Palette.FloralWhite and shared after that.
             get
             {
-                if (_floralwhite == null) { _floralwhite = new SolidBrush(Utilities.Palette.FloralWhite); }
+                if (_floralwhite == null) { _floralwhite = new SolidBrush(Palette.FloralWhite); }
                 return _floralwhite;
             }
         }
@@ -595,10 +597,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush ForestGreen
         {
-            // Built on first read from Utilities.Palette.ForestGreen and shared after that.
+            // Built on first read from Palette.ForestGreen and shared after that.
             get
             {
-                if (_forestgreen == null) { _forestgreen = new SolidBrush(Utilities.Palette.ForestGreen); }
+                if (_forestgreen == null) { _forestgreen = new SolidBrush(Palette.ForestGreen); }
                 return _forestgreen;
             }
         }
@@ -608,10 +610,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush Fuchsia
         {
-            // Built on first read from Utilities.Palette.Fuchsia and shared after that.
+            // Built on first read from Palette.Fuchsia and shared after that.
             get
             {
-                if (_fuchsia == null) { _fuchsia = new SolidBrush(Utilities.Palette.Fuchsia); }
+                if (_fuchsia == null) { _fuchsia = new SolidBrush(Palette.Fuchsia); }
                 return _fuchsia;
             }
         }
@@ -621,10 +623,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush Gainsboro
         {
-            // Built on first read from Utilities.Palette.Gainsboro and shared after that.
+            // Built on first read from Palette.Gainsboro and shared after that.
             get
             {
-                if (_gainsboro == null) { _gainsboro = new SolidBrush(Utilities.Palette.Gainsboro); }
+                if (_gainsboro == null) { _gainsboro = new SolidBrush(Palette.Gainsboro); }
                 return _gainsboro;
             }
         }
@@ -634,10 +636,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush GhostWhite
         {
-            // Built on first read from Utilities.Palette.GhostWhite and shared after that.
+            // Built on first read from Palette.GhostWhite and shared after that.
             get
             {
-                if (_ghostwhite == null) { _ghostwhite = new SolidBrush(Utilities.Palette.GhostWhite); }
+                if (_ghostwhite == null) { _ghostwhite = new SolidBrush(Palette.GhostWhite); }
                 return _ghostwhite;
             }
         }
@@ -647,10 +649,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush Gold
         {
-            // Built on first read from Utilities.Palette.Gold and shared after that.
+            // Built on first read from Palette.Gold and shared after that.
             get
             {
-                if (_gold == null) { _gold = new SolidBrush(Utilities.Palette.Gold); }
+                if (_gold == null) { _gold = new SolidBrush(Palette.Gold); }
                 return _gold;
             }
         }
@@ -660,10 +662,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush Goldenrod
         {
-            // Built on first read from Utilities.Palette.Goldenrod and shared after that.
+            // Built on first read from Palette.Goldenrod and shared after that.
             get
             {
-                if (_goldenrod == null) { _goldenrod = new SolidBrush(Utilities.Palette.Goldenrod); }
+                if (_goldenrod == null) { _goldenrod = new SolidBrush(Palette.Goldenrod); }
                 return _goldenrod;
             }
         }
@@ -673,10 +675,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush Gray
         {
-            // Built on first read from Utilities.Palette.Gray and shared after that.
+            // Built on first read from Palette.Gray and shared after that.
             get
             {
-                if (_gray == null) { _gray = new SolidBrush(Utilities.Palette.Gray); }
+                if (_gray == null) { _gray = new SolidBrush(Palette.Gray); }
                 return _gray;
             }
         }
@@ -686,10 +688,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush Green
         {
-            // Built on first read from Utilities.Palette.Green and shared after that.
+            // Built on first read from Palette.Green and shared after that.
             get
             {
-                if (_green == null) { _green = new SolidBrush(Utilities.Palette.Green); }
+                if (_green == null) { _green = new SolidBrush(Palette.Green); }
                 return _green;
             }
         }
@@ -699,10 +701,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush GreenYellow
         {
-            // Built on first read from Utilities.Palette.GreenYellow and shared after that.
+            // Built on first read from Palette.GreenYellow and shared after that.
             get
             {
-                if (_greenyellow == null) { _greenyellow = new SolidBrush(Utilities.Palette.GreenYellow); }
+                if (_greenyellow == null) { _greenyellow = new SolidBrush(Palette.GreenYellow); }
                 return _greenyellow;
             }
         }
@@ -712,10 +714,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush Honeydew
         {
-            // Built on first read from Utilities.Palette.Honeydew and shared after that.
+            // Built on first read from Palette.Honeydew and shared after that.
             get
             {
-                if (_honeydew == null) { _honeydew = new SolidBrush(Utilities.Palette.Honeydew); }
+                if (_honeydew == null) { _honeydew = new SolidBrush(Palette.Honeydew); }
                 return _honeydew;
             }
         }
@@ -725,10 +727,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush HotPink
         {
-            // Built on first read from Utilities.Palette.HotPink and shared after that.
+            // Built on first read from Palette.HotPink and shared after that.
             get
             {
-                if (_hotpink == null) { _hotpink = new SolidBrush(Utilities.Palette.HotPink); }
+                if (_hotpink == null) { _hotpink = new SolidBrush(Palette.HotPink); }
                 return _hotpink;
             }
         }
@@ -738,10 +740,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush IndianRed
         {
-            // Built on first read from Utilities.Palette.IndianRed and shared after that.
+            // Built on first read from Palette.IndianRed and shared after that.
             get
             {
-                if (_indianred == null) { _indianred = new SolidBrush(Utilities.Palette.IndianRed); }
+                if (_indianred == null) { _indianred = new SolidBrush(Palette.IndianRed); }
                 return _indianred;
             }
         }
@@ -751,10 +753,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush Indigo
         {
-            // Built on first read from Utilities.Palette.Indigo and shared after that.
+            // Built on first read from Palette.Indigo and shared after that.
             get
             {
-                if (_indigo == null) { _indigo = new SolidBrush(Utilities.Palette.Indigo); }
+                if (_indigo == null) { _indigo = new SolidBrush(Palette.Indigo); }
                 return _indigo;
             }
         }
@@ -764,10 +766,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush Ivory
         {
-            // Built on first read from Utilities.Palette.Ivory and shared after that.
+            // Built on first read from Palette.Ivory and shared after that.
             get
             {
-                if (_ivory == null) { _ivory = new SolidBrush(Utilities.Palette.Ivory); }
+                if (_ivory == null) { _ivory = new SolidBrush(Palette.Ivory); }
                 return _ivory;
             }
         }
@@ -777,10 +779,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush Khaki
         {
-            // Built on first read from Utilities.Palette.Khaki and shared after that.
+            // Built on first read from Palette.Khaki and shared after that.
             get
             {
-                if (_khaki == null) { _khaki = new SolidBrush(Utilities.Palette.Khaki); }
+                if (_khaki == null) { _khaki = new SolidBrush(Palette.Khaki); }
                 return _khaki;
             }
         }
@@ -790,10 +792,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush Lavender
         {
-            // Built on first read from Utilities.Palette.Lavender and shared after that.
+            // Built on first read from Palette.Lavender and shared after that.
             get
             {
-                if (_lavender == null) { _lavender = new SolidBrush(Utilities.Palette.Lavender); }
+                if (_lavender == null) { _lavender = new SolidBrush(Palette.Lavender); }
                 return _lavender;
             }
         }
@@ -803,10 +805,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush LavenderBlush
         {
-            // Built on first read from Utilities.Palette.LavenderBlush and shared after that.
+            // Built on first read from Palette.LavenderBlush and shared after that.
             get
             {
-                if (_lavenderblush == null) { _lavenderblush = new SolidBrush(Utilities.Palette.LavenderBlush); }
+                if (_lavenderblush == null) { _lavenderblush = new SolidBrush(Palette.LavenderBlush); }
                 return _lavenderblush;
             }
         }
@@ -816,10 +818,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush LawnGreen
         {
-            // Built on first read from Utilities.Palette.LawnGreen and shared after that.
+            // Built on first read from Palette.LawnGreen and shared after that.
             get
             {
-                if (_lawngreen == null) { _lawngreen = new SolidBrush(Utilities.Palette.LawnGreen); }
+                if (_lawngreen == null) { _lawngreen = new SolidBrush(Palette.LawnGreen); }
                 return _lawngreen;
             }
         }
@@ -829,10 +831,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush LemonChiffon
         {
-            // Built on first read from Utilities.Palette.LemonChiffon and shared after that.
+            // Built on first read from Palette.LemonChiffon and shared after that.
             get
             {
-                if (_lemonchiffon == null) { _lemonchiffon = new SolidBrush(Utilities.Palette.LemonChiffon); }
+                if (_lemonchiffon == null) { _lemonchiffon = new SolidBrush(Palette.LemonChiffon); }
                 return _lemonchiffon;
             }
         }
@@ -842,10 +844,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush LightBlue
         {
-            // Built on first read from Utilities.Palette.LightBlue and shared after that.
+            // Built on first read from Palette.LightBlue and shared after that.
             get
             {
-                if (_lightblue == null) { _lightblue = new SolidBrush(Utilities.Palette.LightBlue); }
+                if (_lightblue == null) { _lightblue = new SolidBrush(Palette.LightBlue); }
                 return _lightblue;
             }
         }
@@ -855,10 +857,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush LightCoral
         {
-            // Built on first read from Utilities.Palette.LightCoral and shared after that.
+            // Built on first read from Palette.LightCoral and shared after that.
             get
             {
-                if (_lightcoral == null) { _lightcoral = new SolidBrush(Utilities.Palette.LightCoral); }
+                if (_lightcoral == null) { _lightcoral = new SolidBrush(Palette.LightCoral); }
                 return _lightcoral;
             }
         }
@@ -868,10 +870,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush LightCyan
         {
-            // Built on first read from Utilities.Palette.LightCyan and shared after that.
+            // Built on first read from Palette.LightCyan and shared after that.
             get
             {
-                if (_lightcyan == null) { _lightcyan = new SolidBrush(Utilities.Palette.LightCyan); }
+                if (_lightcyan == null) { _lightcyan = new SolidBrush(Palette.LightCyan); }
                 return _lightcyan;
             }
         }
@@ -881,10 +883,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush LightGoldenrodYellow
         {
-            // Built on first read from Utilities.Palette.LightGoldenrodYellow and shared after that.
+            // Built on first read from Palette.LightGoldenrodYellow and shared after that.
             get
             {
-                if (_lightgoldenrodyellow == null) { _lightgoldenrodyellow = new SolidBrush(Utilities.Palette.LightGoldenrodYellow); }
+                if (_lightgoldenrodyellow == null) { _lightgoldenrodyellow = new SolidBrush(Palette.LightGoldenrodYellow); }
                 return _lightgoldenrodyellow;
             }
         }
@@ -894,10 +896,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush LightGray
         {
-            // Built on first read from Utilities.Palette.LightGray and shared after that.
+            // Built on first read from Palette.LightGray and shared after that.
             get
             {
-                if (_lightgray == null) { _lightgray = new SolidBrush(Utilities.Palette.LightGray); }
+                if (_lightgray == null) { _lightgray = new SolidBrush(Palette.LightGray); }
                 return _lightgray;
             }
         }
@@ -907,10 +909,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush LightGreen
         {
-            // Built on first read from Utilities.Palette.LightGreen and shared after that.
+            // Built on first read from Palette.LightGreen and shared after that.
             get
             {
-                if (_lightgreen == null) { _lightgreen = new SolidBrush(Utilities.Palette.LightGreen); }
+                if (_lightgreen == null) { _lightgreen = new SolidBrush(Palette.LightGreen); }
                 return _lightgreen;
             }
         }
@@ -920,10 +922,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush LightPink
         {
-            // Built on first read from Utilities.Palette.LightPink and shared after that.
+            // Built on first read from Palette.LightPink and shared after that.
             get
             {
-                if (_lightpink == null) { _lightpink = new SolidBrush(Utilities.Palette.LightPink); }
+                if (_lightpink == null) { _lightpink = new SolidBrush(Palette.LightPink); }
                 return _lightpink;
             }
         }
@@ -933,10 +935,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush LightSalmon
         {
-            // Built on first read from Utilities.Palette.LightSalmon and shared after that.
+            // Built on first read from Palette.LightSalmon and shared after that.
             get
             {
-                if (_lightsalmon == null) { _lightsalmon = new SolidBrush(Utilities.Palette.LightSalmon); }
+                if (_lightsalmon == null) { _lightsalmon = new SolidBrush(Palette.LightSalmon); }
                 return _lightsalmon;
             }
         }
@@ -946,10 +948,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush LightSeaGreen
         {
-            // Built on first read from Utilities.Palette.LightSeaGreen and shared after that.
+            // Built on first read from Palette.LightSeaGreen and shared after that.
             get
             {
-                if (_lightseagreen == null) { _lightseagreen = new SolidBrush(Utilities.Palette.LightSeaGreen); }
+                if (_lightseagreen == null) { _lightseagreen = new SolidBrush(Palette.LightSeaGreen); }
                 return _lightseagreen;
             }
         }
@@ -959,10 +961,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush LightSkyBlue
         {
-            // Built on first read from Utilities.Palette.LightSkyBlue and shared after that.
+            // Built on first read from Palette.LightSkyBlue and shared after that.
             get
             {
-                if (_lightskyblue == null) { _lightskyblue = new SolidBrush(Utilities.Palette.LightSkyBlue); }
+                if (_lightskyblue == null) { _lightskyblue = new SolidBrush(Palette.LightSkyBlue); }
                 return _lightskyblue;
             }
         }
@@ -972,10 +974,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush LightSlateGray
         {
-            // Built on first read from Utilities.Palette.LightSlateGray and shared after that.
+            // Built on first read from Palette.LightSlateGray and shared after that.
             get
             {
-                if (_lightslategray == null) { _lightslategray = new SolidBrush(Utilities.Palette.LightSlateGray); }
+                if (_lightslategray == null) { _lightslategray = new SolidBrush(Palette.LightSlateGray); }
                 return _lightslategray;
             }
         }
@@ -985,10 +987,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush LightSteelBlue
         {
-            // Built on first read from Utilities.Palette.LightSteelBlue and shared after that.
+            // Built on first read from Palette.LightSteelBlue and shared after that.
             get
             {
-                if (_lightsteelblue == null) { _lightsteelblue = new SolidBrush(Utilities.Palette.LightSteelBlue); }
+                if (_lightsteelblue == null) { _lightsteelblue = new SolidBrush(Palette.LightSteelBlue); }
                 return _lightsteelblue;
             }
         }
@@ -998,10 +1000,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush LightYellow
         {
-            // Built on first read from Utilities.Palette.LightYellow and shared after that.
+            // Built on first read from Palette.LightYellow and shared after that.
             get
             {
-                if (_lightyellow == null) { _lightyellow = new SolidBrush(Utilities.Palette.LightYellow); }
+                if (_lightyellow == null) { _lightyellow = new SolidBrush(Palette.LightYellow); }
                 return _lightyellow;
             }
         }
@@ -1011,10 +1013,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush Lime
         {
-            // Built on first read from Utilities.Palette.Lime and shared after that.
+            // Built on first read from Palette.Lime and shared after that.
             get
             {
-                if (_lime == null) { _lime = new SolidBrush(Utilities.Palette.Lime); }
+                if (_lime == null) { _lime = new SolidBrush(Palette.Lime); }
                 return _lime;
             }
         }
@@ -1024,10 +1026,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush LimeGreen
         {
-            // Built on first read from Utilities.Palette.LimeGreen and shared after that.
+            // Built on first read from Palette.LimeGreen and shared after that.
             get
             {
-                if (_limegreen == null) { _limegreen = new SolidBrush(Utilities.Palette.LimeGreen); }
+                if (_limegreen == null) { _limegreen = new SolidBrush(Palette.LimeGreen); }
                 return _limegreen;
             }
         }
@@ -1037,10 +1039,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush Linen
         {
-            // Built on first read from Utilities.Palette.Linen and shared after that.
+            // Built on first read from Palette.Linen and shared after that.
             get
             {
-                if (_linen == null) { _linen = new SolidBrush(Utilities.Palette.Linen); }
+                if (_linen == null) { _linen = new SolidBrush(Palette.Linen); }
                 return _linen;
             }
         }
@@ -1050,10 +1052,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush Magenta
         {
-            // Built on first read from Utilities.Palette.Magenta and shared after that.
+            // Built on first read from Palette.Magenta and shared after that.
             get
             {
-                if (_magenta == null) { _magenta = new SolidBrush(Utilities.Palette.Magenta); }
+                if (_magenta == null) { _magenta = new SolidBrush(Palette.Magenta); }
                 return _magenta;
             }
         }
@@ -1063,10 +1065,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush Maroon
         {
-            // Built on first read from Utilities.Palette.Maroon and shared after that.
+            // Built on first read from Palette.Maroon and shared after that.
             get
             {
-                if (_maroon == null) { _maroon = new SolidBrush(Utilities.Palette.Maroon); }
+                if (_maroon == null) { _maroon = new SolidBrush(Palette.Maroon); }
                 return _maroon;
             }
         }
@@ -1076,10 +1078,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush MediumAquamarine
         {
-            // Built on first read from Utilities.Palette.MediumAquamarine and shared after that.
+            // Built on first read from Palette.MediumAquamarine and shared after that.
             get
             {
-                if (_mediumaquamarine == null) { _mediumaquamarine = new SolidBrush(Utilities.Palette.MediumAquamarine); }
+                if (_mediumaquamarine == null) { _mediumaquamarine = new SolidBrush(Palette.MediumAquamarine); }
                 return _mediumaquamarine;
             }
         }
@@ -1089,10 +1091,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush MediumBlue
         {
-            // Built on first read from Utilities.Palette.MediumBlue and shared after that.
+            // Built on first read from Palette.MediumBlue and shared after that.
             get
             {
-                if (_mediumblue == null) { _mediumblue = new SolidBrush(Utilities.Palette.MediumBlue); }
+                if (_mediumblue == null) { _mediumblue = new SolidBrush(Palette.MediumBlue); }
                 return _mediumblue;
             }
         }
@@ -1102,10 +1104,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush MediumOrchid
         {
-            // Built on first read from Utilities.Palette.MediumOrchid and shared after that.
+            // Built on first read from Palette.MediumOrchid and shared after that.
             get
             {
-                if (_mediumorchid == null) { _mediumorchid = new SolidBrush(Utilities.Palette.MediumOrchid); }
+                if (_mediumorchid == null) { _mediumorchid = new SolidBrush(Palette.MediumOrchid); }
                 return _mediumorchid;
             }
         }
@@ -1115,10 +1117,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush MediumPurple
         {
-            // Built on first read from Utilities.Palette.MediumPurple and shared after that.
+            // Built on first read from Palette.MediumPurple and shared after that.
             get
             {
-                if (_mediumpurple == null) { _mediumpurple = new SolidBrush(Utilities.Palette.MediumPurple); }
+                if (_mediumpurple == null) { _mediumpurple = new SolidBrush(Palette.MediumPurple); }
                 return _mediumpurple;
             }
         }
@@ -1128,10 +1130,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush MediumSeaGreen
         {
-            // Built on first read from Utilities.Palette.MediumSeaGreen and shared after that.
+            // Built on first read from Palette.MediumSeaGreen and shared after that.
             get
             {
-                if (_mediumseagreen == null) { _mediumseagreen = new SolidBrush(Utilities.Palette.MediumSeaGreen); }
+                if (_mediumseagreen == null) { _mediumseagreen = new SolidBrush(Palette.MediumSeaGreen); }
                 return _mediumseagreen;
             }
         }
@@ -1141,10 +1143,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush MediumSlateBlue
         {
-            // Built on first read from Utilities.Palette.MediumSlateBlue and shared after that.
+            // Built on first read from Palette.MediumSlateBlue and shared after that.
             get
             {
-                if (_mediumslateblue == null) { _mediumslateblue = new SolidBrush(Utilities.Palette.MediumSlateBlue); }
+                if (_mediumslateblue == null) { _mediumslateblue = new SolidBrush(Palette.MediumSlateBlue); }
                 return _mediumslateblue;
             }
         }
@@ -1154,10 +1156,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush MediumSpringGreen
         {
-            // Built on first read from Utilities.Palette.MediumSpringGreen and shared after that.
+            // Built on first read from Palette.MediumSpringGreen and shared after that.
             get
             {
-                if (_mediumspringgreen == null) { _mediumspringgreen = new SolidBrush(Utilities.Palette.MediumSpringGreen); }
+                if (_mediumspringgreen == null) { _mediumspringgreen = new SolidBrush(Palette.MediumSpringGreen); }
                 return _mediumspringgreen;
             }
         }
@@ -1167,10 +1169,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush MediumTurquoise
         {
-            // Built on first read from Utilities.Palette.MediumTurquoise and shared after that.
+            // Built on first read from Palette.MediumTurquoise and shared after that.
             get
             {
-                if (_mediumturquoise == null) { _mediumturquoise = new SolidBrush(Utilities.Palette.MediumTurquoise); }
+                if (_mediumturquoise == null) { _mediumturquoise = new SolidBrush(Palette.MediumTurquoise); }
                 return _mediumturquoise;
             }
         }
@@ -1180,10 +1182,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush MediumVioletRed
         {
-            // Built on first read from Utilities.Palette.MediumVioletRed and shared after that.
+            // Built on first read from Palette.MediumVioletRed and shared after that.
             get
             {
-                if (_mediumvioletred == null) { _mediumvioletred = new SolidBrush(Utilities.Palette.MediumVioletRed); }
+                if (_mediumvioletred == null) { _mediumvioletred = new SolidBrush(Palette.MediumVioletRed); }
                 return _mediumvioletred;
             }
         }
@@ -1193,10 +1195,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush MidnightBlue
         {
-            // Built on first read from Utilities.Palette.MidnightBlue and shared after that.
+            // Built on first read from Palette.MidnightBlue and shared after that.
             get
             {
-                if (_midnightblue == null) { _midnightblue = new SolidBrush(Utilities.Palette.MidnightBlue); }
+                if (_midnightblue == null) { _midnightblue = new SolidBrush(Palette.MidnightBlue); }
                 return _midnightblue;
             }
         }
@@ -1206,10 +1208,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush MintCream
         {
-            // Built on first read from Utilities.Palette.MintCream and shared after that.
+            // Built on first read from Palette.MintCream and shared after that.
             get
             {
-                if (_mintcream == null) { _mintcream = new SolidBrush(Utilities.Palette.MintCream); }
+                if (_mintcream == null) { _mintcream = new SolidBrush(Palette.MintCream); }
                 return _mintcream;
             }
         }
@@ -1219,10 +1221,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush MistyRose
         {
-            // Built on first read from Utilities.Palette.MistyRose and shared after that.
+            // Built on first read from Palette.MistyRose and shared after that.
             get
             {
-                if (_mistyrose == null) { _mistyrose = new SolidBrush(Utilities.Palette.MistyRose); }
+                if (_mistyrose == null) { _mistyrose = new SolidBrush(Palette.MistyRose); }
                 return _mistyrose;
             }
         }
@@ -1232,10 +1234,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush Moccasin
         {
-            // Built on first read from Utilities.Palette.Moccasin and shared after that.
+            // Built on first read from Palette.Moccasin and shared after that.
             get
             {
-                if (_moccasin == null) { _moccasin = new SolidBrush(Utilities.Palette.Moccasin); }
+                if (_moccasin == null) { _moccasin = new SolidBrush(Palette.Moccasin); }
                 return _moccasin;
             }
         }
@@ -1245,10 +1247,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush NavajoWhite
         {
-            // Built on first read from Utilities.Palette.NavajoWhite and shared after that.
+            // Built on first read from Palette.NavajoWhite and shared after that.
             get
             {
-                if (_navajowhite == null) { _navajowhite = new SolidBrush(Utilities.Palette.NavajoWhite); }
+                if (_navajowhite == null) { _navajowhite = new SolidBrush(Palette.NavajoWhite); }
                 return _navajowhite;
             }
         }
@@ -1258,10 +1260,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush Navy
         {
-            // Built on first read from Utilities.Palette.Navy and shared after that.
+            // Built on first read from Palette.Navy and shared after that.
             get
             {
-                if (_navy == null) { _navy = new SolidBrush(Utilities.Palette.Navy); }
+                if (_navy == null) { _navy = new SolidBrush(Palette.Navy); }
                 return _navy;
             }
         }
@@ -1271,10 +1273,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush OldLace
         {
-            // Built on first read from Utilities.Palette.OldLace and shared after that.
+            // Built on first read from Palette.OldLace and shared after that.
             get
             {
-                if (_oldlace == null) { _oldlace = new SolidBrush(Utilities.Palette.OldLace); }
+                if (_oldlace == null) { _oldlace = new SolidBrush(Palette.OldLace); }
                 return _oldlace;
             }
         }
@@ -1284,10 +1286,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush Olive
         {
-            // Built on first read from Utilities.Palette.Olive and shared after that.
+            // Built on first read from Palette.Olive and shared after that.
             get
             {
-                if (_olive == null) { _olive = new SolidBrush(Utilities.Palette.Olive); }
+                if (_olive == null) { _olive = new SolidBrush(Palette.Olive); }
                 return _olive;
             }
         }
@@ -1297,10 +1299,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush OliveDrab
         {
-            // Built on first read from Utilities.Palette.OliveDrab and shared after that.
+            // Built on first read from Palette.OliveDrab and shared after that.
             get
             {
-                if (_olivedrab == null) { _olivedrab = new SolidBrush(Utilities.Palette.OliveDrab); }
+                if (_olivedrab == null) { _olivedrab = new SolidBrush(Palette.OliveDrab); }
                 return _olivedrab;
             }
         }
@@ -1310,10 +1312,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush Orange
         {
-            // Built on first read from Utilities.Palette.Orange and shared after that.
+            // Built on first read from Palette.Orange and shared after that.
             get
             {
-                if (_orange == null) { _orange = new SolidBrush(Utilities.Palette.Orange); }
+                if (_orange == null) { _orange = new SolidBrush(Palette.Orange); }
                 return _orange;
             }
         }
@@ -1323,10 +1325,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush OrangeRed
         {
-            // Built on first read from Utilities.Palette.OrangeRed and shared after that.
+            // Built on first read from Palette.OrangeRed and shared after that.
             get
             {
-                if (_orangered == null) { _orangered = new SolidBrush(Utilities.Palette.OrangeRed); }
+                if (_orangered == null) { _orangered = new SolidBrush(Palette.OrangeRed); }
                 return _orangered;
             }
         }
@@ -1336,10 +1338,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush Orchid
         {
-            // Built on first read from Utilities.Palette.Orchid and shared after that.
+            // Built on first read from Palette.Orchid and shared after that.
             get
             {
-                if (_orchid == null) { _orchid = new SolidBrush(Utilities.Palette.Orchid); }
+                if (_orchid == null) { _orchid = new SolidBrush(Palette.Orchid); }
                 return _orchid;
             }
         }
@@ -1349,10 +1351,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush PaleGoldenrod
         {
-            // Built on first read from Utilities.Palette.PaleGoldenrod and shared after that.
+            // Built on first read from Palette.PaleGoldenrod and shared after that.
             get
             {
-                if (_palegoldenrod == null) { _palegoldenrod = new SolidBrush(Utilities.Palette.PaleGoldenrod); }
+                if (_palegoldenrod == null) { _palegoldenrod = new SolidBrush(Palette.PaleGoldenrod); }
                 return _palegoldenrod;
             }
         }
@@ -1362,10 +1364,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush PaleGreen
         {
-            // Built on first read from Utilities.Palette.PaleGreen and shared after that.
+            // Built on first read from Palette.PaleGreen and shared after that.
             get
             {
-                if (_palegreen == null) { _palegreen = new SolidBrush(Utilities.Palette.PaleGreen); }
+                if (_palegreen == null) { _palegreen = new SolidBrush(Palette.PaleGreen); }
                 return _palegreen;
             }
         }
@@ -1375,10 +1377,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush PaleTurquoise
         {
-            // Built on first read from Utilities.Palette.PaleTurquoise and shared after that.
+            // Built on first read from Palette.PaleTurquoise and shared after that.
             get
             {
-                if (_paleturquoise == null) { _paleturquoise = new SolidBrush(Utilities.Palette.PaleTurquoise); }
+                if (_paleturquoise == null) { _paleturquoise = new SolidBrush(Palette.PaleTurquoise); }
                 return _paleturquoise;
             }
         }
@@ -1388,10 +1390,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush PaleVioletRed
         {
-            // Built on first read from Utilities.Palette.PaleVioletRed and shared after that.
+            // Built on first read from Palette.PaleVioletRed and shared after that.
             get
             {
-                if (_palevioletred == null) { _palevioletred = new SolidBrush(Utilities.Palette.PaleVioletRed); }
+                if (_palevioletred == null) { _palevioletred = new SolidBrush(Palette.PaleVioletRed); }
                 return _palevioletred;
             }
         }
@@ -1401,10 +1403,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush PapayaWhip
         {
-            // Built on first read from Utilities.Palette.PapayaWhip and shared after that.
+            // Built on first read from Palette.PapayaWhip and shared after that.
             get
             {
-                if (_papayawhip == null) { _papayawhip = new SolidBrush(Utilities.Palette.PapayaWhip); }
+                if (_papayawhip == null) { _papayawhip = new SolidBrush(Palette.PapayaWhip); }
                 return _papayawhip;
             }
         }
@@ -1414,10 +1416,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush PeachPuff
         {
-            // Built on first read from Utilities.Palette.PeachPuff and shared after that.
+            // Built on first read from Palette.PeachPuff and shared after that.
             get
             {
-                if (_peachpuff == null) { _peachpuff = new SolidBrush(Utilities.Palette.PeachPuff); }
+                if (_peachpuff == null) { _peachpuff = new SolidBrush(Palette.PeachPuff); }
                 return _peachpuff;
             }
         }
@@ -1427,10 +1429,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush Peru
         {
-            // Built on first read from Utilities.Palette.Peru and shared after that.
+            // Built on first read from Palette.Peru and shared after that.
             get
             {
-                if (_peru == null) { _peru = new SolidBrush(Utilities.Palette.Peru); }
+                if (_peru == null) { _peru = new SolidBrush(Palette.Peru); }
                 return _peru;
             }
         }
@@ -1440,10 +1442,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush Pink
         {
-            // Built on first read from Utilities.Palette.Pink and shared after that.
+            // Built on first read from Palette.Pink and shared after that.
             get
             {
-                if (_pink == null) { _pink = new SolidBrush(Utilities.Palette.Pink); }
+                if (_pink == null) { _pink = new SolidBrush(Palette.Pink); }
                 return _pink;
             }
         }
@@ -1453,10 +1455,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush Plum
         {
-            // Built on first read from Utilities.Palette.Plum and shared after that.
+            // Built on first read from Palette.Plum and shared after that.
             get
             {
-                if (_plum == null) { _plum = new SolidBrush(Utilities.Palette.Plum); }
+                if (_plum == null) { _plum = new SolidBrush(Palette.Plum); }
                 return _plum;
             }
         }
@@ -1466,10 +1468,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush PowderBlue
         {
-            // Built on first read from Utilities.Palette.PowderBlue and shared after that.
+            // Built on first read from Palette.PowderBlue and shared after that.
             get
             {
-                if (_powderblue == null) { _powderblue = new SolidBrush(Utilities.Palette.PowderBlue); }
+                if (_powderblue == null) { _powderblue = new SolidBrush(Palette.PowderBlue); }
                 return _powderblue;
             }
         }
@@ -1479,10 +1481,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush Purple
         {
-            // Built on first read from Utilities.Palette.Purple and shared after that.
+            // Built on first read from Palette.Purple and shared after that.
             get
             {
-                if (_purple == null) { _purple = new SolidBrush(Utilities.Palette.Purple); }
+                if (_purple == null) { _purple = new SolidBrush(Palette.Purple); }
                 return _purple;
             }
         }
@@ -1492,10 +1494,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush Red
         {
-            // Built on first read from Utilities.Palette.Red and shared after that.
+            // Built on first read from Palette.Red and shared after that.
             get
             {
-                if (_red == null) { _red = new SolidBrush(Utilities.Palette.Red); }
+                if (_red == null) { _red = new SolidBrush(Palette.Red); }
                 return _red;
             }
         }
@@ -1505,10 +1507,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush RosyBrown
         {
-            // Built on first read from Utilities.Palette.RosyBrown and shared after that.
+            // Built on first read from Palette.RosyBrown and shared after that.
             get
             {
-                if (_rosybrown == null) { _rosybrown = new SolidBrush(Utilities.Palette.RosyBrown); }
+                if (_rosybrown == null) { _rosybrown = new SolidBrush(Palette.RosyBrown); }
                 return _rosybrown;
             }
         }
@@ -1518,10 +1520,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush RoyalBlue
         {
-            // Built on first read from Utilities.Palette.RoyalBlue and shared after that.
+            // Built on first read from Palette.RoyalBlue and shared after that.
             get
             {
-                if (_royalblue == null) { _royalblue = new SolidBrush(Utilities.Palette.RoyalBlue); }
+                if (_royalblue == null) { _royalblue = new SolidBrush(Palette.RoyalBlue); }
                 return _royalblue;
             }
         }
@@ -1531,10 +1533,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush SaddleBrown
         {
-            // Built on first read from Utilities.Palette.SaddleBrown and shared after that.
+            // Built on first read from Palette.SaddleBrown and shared after that.
             get
             {
-                if (_saddlebrown == null) { _saddlebrown = new SolidBrush(Utilities.Palette.SaddleBrown); }
+                if (_saddlebrown == null) { _saddlebrown = new SolidBrush(Palette.SaddleBrown); }
                 return _saddlebrown;
             }
         }
@@ -1544,10 +1546,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush Salmon
         {
-            // Built on first read from Utilities.Palette.Salmon and shared after that.
+            // Built on first read from Palette.Salmon and shared after that.
             get
             {
-                if (_salmon == null) { _salmon = new SolidBrush(Utilities.Palette.Salmon); }
+                if (_salmon == null) { _salmon = new SolidBrush(Palette.Salmon); }
                 return _salmon;
             }
         }
@@ -1557,10 +1559,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush SandyBrown
         {
-            // Built on first read from Utilities.Palette.SandyBrown and shared after that.
+            // Built on first read from Palette.SandyBrown and shared after that.
             get
             {
-                if (_sandybrown == null) { _sandybrown = new SolidBrush(Utilities.Palette.SandyBrown); }
+                if (_sandybrown == null) { _sandybrown = new SolidBrush(Palette.SandyBrown); }
                 return _sandybrown;
             }
         }
@@ -1570,10 +1572,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush SeaGreen
         {
-            // Built on first read from Utilities.Palette.SeaGreen and shared after that.
+            // Built on first read from Palette.SeaGreen and shared after that.
             get
             {
-                if (_seagreen == null) { _seagreen = new SolidBrush(Utilities.Palette.SeaGreen); }
+                if (_seagreen == null) { _seagreen = new SolidBrush(Palette.SeaGreen); }
                 return _seagreen;
             }
         }
@@ -1583,10 +1585,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush SeaShell
         {
-            // Built on first read from Utilities.Palette.SeaShell and shared after that.
+            // Built on first read from Palette.SeaShell and shared after that.
             get
             {
-                if (_seashell == null) { _seashell = new SolidBrush(Utilities.Palette.SeaShell); }
+                if (_seashell == null) { _seashell = new SolidBrush(Palette.SeaShell); }
                 return _seashell;
             }
         }
@@ -1596,10 +1598,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush Sienna
         {
-            // Built on first read from Utilities.Palette.Sienna and shared after that.
+            // Built on first read from Palette.Sienna and shared after that.
             get
             {
-                if (_sienna == null) { _sienna = new SolidBrush(Utilities.Palette.Sienna); }
+                if (_sienna == null) { _sienna = new SolidBrush(Palette.Sienna); }
                 return _sienna;
             }
         }
@@ -1609,10 +1611,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush Silver
         {
-            // Built on first read from Utilities.Palette.Silver and shared after that.
+            // Built on first read from Palette.Silver and shared after that.
             get
             {
-                if (_silver == null) { _silver = new SolidBrush(Utilities.Palette.Silver); }
+                if (_silver == null) { _silver = new SolidBrush(Palette.Silver); }
                 return _silver;
             }
         }
@@ -1622,10 +1624,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush SkyBlue
         {
-            // Built on first read from Utilities.Palette.SkyBlue and shared after that.
+            // Built on first read from Palette.SkyBlue and shared after that.
             get
             {
-                if (_skyblue == null) { _skyblue = new SolidBrush(Utilities.Palette.SkyBlue); }
+                if (_skyblue == null) { _skyblue = new SolidBrush(Palette.SkyBlue); }
                 return _skyblue;
             }
         }
@@ -1635,10 +1637,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush SlateBlue
         {
-            // Built on first read from Utilities.Palette.SlateBlue and shared after that.
+            // Built on first read from Palette.SlateBlue and shared after that.
             get
             {
-                if (_slateblue == null) { _slateblue = new SolidBrush(Utilities.Palette.SlateBlue); }
+                if (_slateblue == null) { _slateblue = new SolidBrush(Palette.SlateBlue); }
                 return _slateblue;
             }
         }
@@ -1648,10 +1650,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush SlateGray
         {
-            // Built on first read from Utilities.Palette.SlateGray and shared after that.
+            // Built on first read from Palette.SlateGray and shared after that.
             get
             {
-                if (_slategray == null) { _slategray = new SolidBrush(Utilities.Palette.SlateGray); }
+                if (_slategray == null) { _slategray = new SolidBrush(Palette.SlateGray); }
                 return _slategray;
             }
         }
@@ -1661,10 +1663,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush Snow
         {
-            // Built on first read from Utilities.Palette.Snow and shared after that.
+            // Built on first read from Palette.Snow and shared after that.
             get
             {
-                if (_snow == null) { _snow = new SolidBrush(Utilities.Palette.Snow); }
+                if (_snow == null) { _snow = new SolidBrush(Palette.Snow); }
                 return _snow;
             }
         }
@@ -1674,10 +1676,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush SpringGreen
         {
-            // Built on first read from Utilities.Palette.SpringGreen and shared after that.
+            // Built on first read from Palette.SpringGreen and shared after that.
             get
             {
-                if (_springgreen == null) { _springgreen = new SolidBrush(Utilities.Palette.SpringGreen); }
+                if (_springgreen == null) { _springgreen = new SolidBrush(Palette.SpringGreen); }
                 return _springgreen;
             }
         }
@@ -1687,10 +1689,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush SteelBlue
         {
-            // Built on first read from Utilities.Palette.SteelBlue and shared after that.
+            // Built on first read from Palette.SteelBlue and shared after that.
             get
             {
-                if (_steelblue == null) { _steelblue = new SolidBrush(Utilities.Palette.SteelBlue); }
+                if (_steelblue == null) { _steelblue = new SolidBrush(Palette.SteelBlue); }
                 return _steelblue;
             }
         }
@@ -1700,10 +1702,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush Tan
         {
-            // Built on first read from Utilities.Palette.Tan and shared after that.
+            // Built on first read from Palette.Tan and shared after that.
             get
             {
-                if (_tan == null) { _tan = new SolidBrush(Utilities.Palette.Tan); }
+                if (_tan == null) { _tan = new SolidBrush(Palette.Tan); }
                 return _tan;
             }
         }
@@ -1713,10 +1715,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush Teal
         {
-            // Built on first read from Utilities.Palette.Teal and shared after that.
+            // Built on first read from Palette.Teal and shared after that.
             get
             {
-                if (_teal == null) { _teal = new SolidBrush(Utilities.Palette.Teal); }
+                if (_teal == null) { _teal = new SolidBrush(Palette.Teal); }
                 return _teal;
             }
         }
@@ -1726,10 +1728,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush Thistle
         {
-            // Built on first read from Utilities.Palette.Thistle and shared after that.
+            // Built on first read from Palette.Thistle and shared after that.
             get
             {
-                if (_thistle == null) { _thistle = new SolidBrush(Utilities.Palette.Thistle); }
+                if (_thistle == null) { _thistle = new SolidBrush(Palette.Thistle); }
                 return _thistle;
             }
         }
@@ -1739,10 +1741,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush Tomato
         {
-            // Built on first read from Utilities.Palette.Tomato and shared after that.
+            // Built on first read from Palette.Tomato and shared after that.
             get
             {
-                if (_tomato == null) { _tomato = new SolidBrush(Utilities.Palette.Tomato); }
+                if (_tomato == null) { _tomato = new SolidBrush(Palette.Tomato); }
                 return _tomato;
             }
         }
@@ -1752,12 +1754,12 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush Transparent
         {
-            // Built on first read from Utilities.Palette.Transparent. It is still a real brush object that
+            // Built on first read from Palette.Transparent. It is still a real brush object that
             // is created, shared and released like the others, so the null checks here and in
             // Dispose apply to it too.
             get
             {
-                if (_transparent == null) { _transparent = new SolidBrush(Utilities.Palette.Transparent); }
+                if (_transparent == null) { _transparent = new SolidBrush(Palette.Transparent); }
                 return _transparent;
             }
         }
@@ -1767,10 +1769,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush Turquoise
         {
-            // Built on first read from Utilities.Palette.Turquoise and shared after that.
+            // Built on first read from Palette.Turquoise and shared after that.
             get
             {
-                if (_turquoise == null) { _turquoise = new SolidBrush(Utilities.Palette.Turquoise); }
+                if (_turquoise == null) { _turquoise = new SolidBrush(Palette.Turquoise); }
                 return _turquoise;
             }
         }
@@ -1780,10 +1782,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush Violet
         {
-            // Built on first read from Utilities.Palette.Violet and shared after that.
+            // Built on first read from Palette.Violet and shared after that.
             get
             {
-                if (_violet == null) { _violet = new SolidBrush(Utilities.Palette.Violet); }
+                if (_violet == null) { _violet = new SolidBrush(Palette.Violet); }
                 return _violet;
             }
         }
@@ -1793,10 +1795,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush Wheat
         {
-            // Built on first read from Utilities.Palette.Wheat and shared after that.
+            // Built on first read from Palette.Wheat and shared after that.
             get
             {
-                if (_wheat == null) { _wheat = new SolidBrush(Utilities.Palette.Wheat); }
+                if (_wheat == null) { _wheat = new SolidBrush(Palette.Wheat); }
                 return _wheat;
             }
         }
@@ -1806,10 +1808,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush White
         {
-            // Built on first read from Utilities.Palette.White and shared after that.
+            // Built on first read from Palette.White and shared after that.
             get
             {
-                if (_white == null) { _white = new SolidBrush(Utilities.Palette.White); }
+                if (_white == null) { _white = new SolidBrush(Palette.White); }
                 return _white;
             }
         }
@@ -1819,10 +1821,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush WhiteSmoke
         {
-            // Built on first read from Utilities.Palette.WhiteSmoke and shared after that.
+            // Built on first read from Palette.WhiteSmoke and shared after that.
             get
             {
-                if (_whitesmoke == null) { _whitesmoke = new SolidBrush(Utilities.Palette.WhiteSmoke); }
+                if (_whitesmoke == null) { _whitesmoke = new SolidBrush(Palette.WhiteSmoke); }
                 return _whitesmoke;
             }
         }
@@ -1832,10 +1834,10 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush Yellow
         {
-            // Built on first read from Utilities.Palette.Yellow and shared after that.
+            // Built on first read from Palette.Yellow and shared after that.
             get
             {
-                if (_yellow == null) { _yellow = new SolidBrush(Utilities.Palette.Yellow); }
+                if (_yellow == null) { _yellow = new SolidBrush(Palette.Yellow); }
                 return _yellow;
             }
         }
@@ -1845,11 +1847,11 @@ namespace Melmedex.UI.Toolkit.Drawing
         /// </summary>
         public static Brush YellowGreen
         {
-            // Built on first read from Utilities.Palette.YellowGreen and shared after that. This is the last
+            // Built on first read from Palette.YellowGreen and shared after that. This is the last
             // colour, and it must stay matched by its field and its release block in Dispose.
             get
             {
-                if (_yellowgreen == null) { _yellowgreen = new SolidBrush(Utilities.Palette.YellowGreen); }
+                if (_yellowgreen == null) { _yellowgreen = new SolidBrush(Palette.YellowGreen); }
                 return _yellowgreen;
             }
         }

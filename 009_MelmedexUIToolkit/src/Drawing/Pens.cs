@@ -2,6 +2,8 @@ using Melmedex.Utilities;
 
 namespace Melmedex.UI.Toolkit.Drawing
 {
+    using Palette = Melmedex.Utilities.Palette;
+
 	/// <summary>
 	///     Provides a list of pre-defined pens.
 	/// </summary>
@@ -1048,7 +1050,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 				{
 					// The new pen is stored before it is returned, so the next read finds it
 					// cached instead of building a second one.
-					_aliceblue = new Pen(Utilities.Palette.AliceBlue);
+					_aliceblue = new Pen(Palette.AliceBlue);
 				}
 
 				// Callers share this instance. It belongs to this class and is released only
@@ -1069,7 +1071,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_antiquewhite == null)
 	            {
-	                _antiquewhite = new Pen(Utilities.Palette.AntiqueWhite);
+	                _antiquewhite = new Pen(Palette.AntiqueWhite);
 	            }
 
 	            return _antiquewhite;
@@ -1085,7 +1087,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_aqua == null)
 	            {
-	                _aqua = new Pen(Utilities.Palette.Aqua);
+	                _aqua = new Pen(Palette.Aqua);
 	            }
 
 	            return _aqua;
@@ -1101,7 +1103,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_aquamarine == null)
 	            {
-	                _aquamarine = new Pen(Utilities.Palette.Aquamarine);
+	                _aquamarine = new Pen(Palette.Aquamarine);
 	            }
 
 	            return _aquamarine;
@@ -1117,7 +1119,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_azure == null)
 	            {
-	                _azure = new Pen(Utilities.Palette.Azure);
+	                _azure = new Pen(Palette.Azure);
 	            }
 
 	            return _azure;
@@ -1133,7 +1135,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_beige == null)
 	            {
-	                _beige = new Pen(Utilities.Palette.Beige);
+	                _beige = new Pen(Palette.Beige);
 	            }
 
 	            return _beige;
@@ -1149,7 +1151,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_bisque == null)
 	            {
-	                _bisque = new Pen(Utilities.Palette.Bisque);
+	                _bisque = new Pen(Palette.Bisque);
 	            }
 
 	            return _bisque;
@@ -1165,7 +1167,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_black == null)
 	            {
-	                _black = new Pen(Utilities.Palette.Black);
+	                _black = new Pen(Palette.Black);
 	            }
 
 	            return _black;
@@ -1181,7 +1183,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_blanchedalmond == null)
 	            {
-	                _blanchedalmond = new Pen(Utilities.Palette.BlanchedAlmond);
+	                _blanchedalmond = new Pen(Palette.BlanchedAlmond);
 	            }
 
 	            return _blanchedalmond;
@@ -1197,7 +1199,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_blue == null)
 	            {
-	                _blue = new Pen(Utilities.Palette.Blue);
+	                _blue = new Pen(Palette.Blue);
 	            }
 
 	            return _blue;
@@ -1213,7 +1215,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_blueviolet == null)
 	            {
-	                _blueviolet = new Pen(Utilities.Palette.BlueViolet);
+	                _blueviolet = new Pen(Palette.BlueViolet);
 	            }
 
 	            return _blueviolet;
@@ -1229,7 +1231,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_brown == null)
 	            {
-	                _brown = new Pen(Utilities.Palette.Brown);
+	                _brown = new Pen(Palette.Brown);
 	            }
 
 	            return _brown;
@@ -1245,7 +1247,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_burlywood == null)
 	            {
-	                _burlywood = new Pen(Utilities.Palette.BurlyWood);
+	                _burlywood = new Pen(Palette.BurlyWood);
 	            }
 
 	            return _burlywood;
@@ -1261,7 +1263,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_cadetblue == null)
 	            {
-	                _cadetblue = new Pen(Utilities.Palette.CadetBlue);
+	                _cadetblue = new Pen(Palette.CadetBlue);
 	            }
 
 	            return _cadetblue;
@@ -1277,7 +1279,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_chartreuse == null)
 	            {
-	                _chartreuse = new Pen(Utilities.Palette.Chartreuse);
+	                _chartreuse = new Pen(Palette.Chartreuse);
 	            }
 
 	            return _chartreuse;
@@ -1293,7 +1295,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_chocolate == null)
 	            {
-	                _chocolate = new Pen(Utilities.Palette.Chocolate);
+	                _chocolate = new Pen(Palette.Chocolate);
 	            }
 
 	            return _chocolate;
@@ -1309,7 +1311,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_coral == null)
 	            {
-	                _coral = new Pen(Utilities.Palette.Coral);
+	                _coral = new Pen(Palette.Coral);
 	            }
 
 	            return _coral;
@@ -1325,7 +1327,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_cornflowerblue == null)
 	            {
-	                _cornflowerblue = new Pen(Utilities.Palette.CornflowerBlue);
+	                _cornflowerblue = new Pen(Palette.CornflowerBlue);
 	            }
 
 	            return _cornflowerblue;
@@ -1341,7 +1343,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_cornsilk == null)
 	            {
-	                _cornsilk = new Pen(Utilities.Palette.Cornsilk);
+	                _cornsilk = new Pen(Palette.Cornsilk);
 	            }
 
 	            return _cornsilk;
@@ -1357,7 +1359,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_crimson == null)
 	            {
-	                _crimson = new Pen(Utilities.Palette.Crimson);
+	                _crimson = new Pen(Palette.Crimson);
 	            }
 
 	            return _crimson;
@@ -1373,7 +1375,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_cyan == null)
 	            {
-	                _cyan = new Pen(Utilities.Palette.Cyan);
+	                _cyan = new Pen(Palette.Cyan);
 	            }
 
 	            return _cyan;
@@ -1389,7 +1391,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_darkblue == null)
 	            {
-	                _darkblue = new Pen(Utilities.Palette.DarkBlue);
+	                _darkblue = new Pen(Palette.DarkBlue);
 	            }
 
 	            return _darkblue;
@@ -1405,7 +1407,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_darkcyan == null)
 	            {
-	                _darkcyan = new Pen(Utilities.Palette.DarkCyan);
+	                _darkcyan = new Pen(Palette.DarkCyan);
 	            }
 
 	            return _darkcyan;
@@ -1421,7 +1423,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_darkgoldenrod == null)
 	            {
-	                _darkgoldenrod = new Pen(Utilities.Palette.DarkGoldenrod);
+	                _darkgoldenrod = new Pen(Palette.DarkGoldenrod);
 	            }
 
 	            return _darkgoldenrod;
@@ -1437,7 +1439,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_darkgray == null)
 	            {
-	                _darkgray = new Pen(Utilities.Palette.DarkGray);
+	                _darkgray = new Pen(Palette.DarkGray);
 	            }
 
 	            return _darkgray;
@@ -1453,7 +1455,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_darkgreen == null)
 	            {
-	                _darkgreen = new Pen(Utilities.Palette.DarkGreen);
+	                _darkgreen = new Pen(Palette.DarkGreen);
 	            }
 
 	            return _darkgreen;
@@ -1469,7 +1471,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_darkkhaki == null)
 	            {
-	                _darkkhaki = new Pen(Utilities.Palette.DarkKhaki);
+	                _darkkhaki = new Pen(Palette.DarkKhaki);
 	            }
 
 	            return _darkkhaki;
@@ -1485,7 +1487,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_darkmagenta == null)
 	            {
-	                _darkmagenta = new Pen(Utilities.Palette.DarkMagenta);
+	                _darkmagenta = new Pen(Palette.DarkMagenta);
 	            }
 
 	            return _darkmagenta;
@@ -1501,7 +1503,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_darkolivegreen == null)
 	            {
-	                _darkolivegreen = new Pen(Utilities.Palette.DarkOliveGreen);
+	                _darkolivegreen = new Pen(Palette.DarkOliveGreen);
 	            }
 
 	            return _darkolivegreen;
@@ -1517,7 +1519,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_darkorange == null)
 	            {
-	                _darkorange = new Pen(Utilities.Palette.DarkOrange);
+	                _darkorange = new Pen(Palette.DarkOrange);
 	            }
 
 	            return _darkorange;
@@ -1533,7 +1535,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_darkorchid == null)
 	            {
-	                _darkorchid = new Pen(Utilities.Palette.DarkOrchid);
+	                _darkorchid = new Pen(Palette.DarkOrchid);
 	            }
 
 	            return _darkorchid;
@@ -1549,7 +1551,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_darkred == null)
 	            {
-	                _darkred = new Pen(Utilities.Palette.DarkRed);
+	                _darkred = new Pen(Palette.DarkRed);
 	            }
 
 	            return _darkred;
@@ -1565,7 +1567,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_darksalmon == null)
 	            {
-	                _darksalmon = new Pen(Utilities.Palette.DarkSalmon);
+	                _darksalmon = new Pen(Palette.DarkSalmon);
 	            }
 
 	            return _darksalmon;
@@ -1581,7 +1583,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_darkseagreen == null)
 	            {
-	                _darkseagreen = new Pen(Utilities.Palette.DarkSeaGreen);
+	                _darkseagreen = new Pen(Palette.DarkSeaGreen);
 	            }
 
 	            return _darkseagreen;
@@ -1597,7 +1599,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_darkslateblue == null)
 	            {
-	                _darkslateblue = new Pen(Utilities.Palette.DarkSlateBlue);
+	                _darkslateblue = new Pen(Palette.DarkSlateBlue);
 	            }
 
 	            return _darkslateblue;
@@ -1613,7 +1615,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_darkslategray == null)
 	            {
-	                _darkslategray = new Pen(Utilities.Palette.DarkSlateGray);
+	                _darkslategray = new Pen(Palette.DarkSlateGray);
 	            }
 
 	            return _darkslategray;
@@ -1629,7 +1631,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_darkturquoise == null)
 	            {
-	                _darkturquoise = new Pen(Utilities.Palette.DarkTurquoise);
+	                _darkturquoise = new Pen(Palette.DarkTurquoise);
 	            }
 
 	            return _darkturquoise;
@@ -1645,7 +1647,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_darkviolet == null)
 	            {
-	                _darkviolet = new Pen(Utilities.Palette.DarkViolet);
+	                _darkviolet = new Pen(Palette.DarkViolet);
 	            }
 
 	            return _darkviolet;
@@ -1661,7 +1663,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_deeppink == null)
 	            {
-	                _deeppink = new Pen(Utilities.Palette.DeepPink);
+	                _deeppink = new Pen(Palette.DeepPink);
 	            }
 
 	            return _deeppink;
@@ -1677,7 +1679,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_deepskyblue == null)
 	            {
-	                _deepskyblue = new Pen(Utilities.Palette.DeepSkyBlue);
+	                _deepskyblue = new Pen(Palette.DeepSkyBlue);
 	            }
 
 	            return _deepskyblue;
@@ -1693,7 +1695,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_dimgray == null)
 	            {
-	                _dimgray = new Pen(Utilities.Palette.DimGray);
+	                _dimgray = new Pen(Palette.DimGray);
 	            }
 
 	            return _dimgray;
@@ -1709,7 +1711,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_dodgerblue == null)
 	            {
-	                _dodgerblue = new Pen(Utilities.Palette.DodgerBlue);
+	                _dodgerblue = new Pen(Palette.DodgerBlue);
 	            }
 
 	            return _dodgerblue;
@@ -1725,7 +1727,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_firebrick == null)
 	            {
-	                _firebrick = new Pen(Utilities.Palette.Firebrick);
+	                _firebrick = new Pen(Palette.Firebrick);
 	            }
 
 	            return _firebrick;
@@ -1741,7 +1743,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_floralwhite == null)
 	            {
-	                _floralwhite = new Pen(Utilities.Palette.FloralWhite);
+	                _floralwhite = new Pen(Palette.FloralWhite);
 	            }
 
 	            return _floralwhite;
@@ -1757,7 +1759,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_forestgreen == null)
 	            {
-	                _forestgreen = new Pen(Utilities.Palette.ForestGreen);
+	                _forestgreen = new Pen(Palette.ForestGreen);
 	            }
 
 	            return _forestgreen;
@@ -1773,7 +1775,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_fuchsia == null)
 	            {
-	                _fuchsia = new Pen(Utilities.Palette.Fuchsia);
+	                _fuchsia = new Pen(Palette.Fuchsia);
 	            }
 
 	            return _fuchsia;
@@ -1789,7 +1791,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_gainsboro == null)
 	            {
-	                _gainsboro = new Pen(Utilities.Palette.Gainsboro);
+	                _gainsboro = new Pen(Palette.Gainsboro);
 	            }
 
 	            return _gainsboro;
@@ -1805,7 +1807,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_ghostwhite == null)
 	            {
-	                _ghostwhite = new Pen(Utilities.Palette.GhostWhite);
+	                _ghostwhite = new Pen(Palette.GhostWhite);
 	            }
 
 	            return _ghostwhite;
@@ -1821,7 +1823,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_gold == null)
 	            {
-	                _gold = new Pen(Utilities.Palette.Gold);
+	                _gold = new Pen(Palette.Gold);
 	            }
 
 	            return _gold;
@@ -1837,7 +1839,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_goldenrod == null)
 	            {
-	                _goldenrod = new Pen(Utilities.Palette.Goldenrod);
+	                _goldenrod = new Pen(Palette.Goldenrod);
 	            }
 
 	            return _goldenrod;
@@ -1853,7 +1855,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_gray == null)
 	            {
-	                _gray = new Pen(Utilities.Palette.Gray);
+	                _gray = new Pen(Palette.Gray);
 	            }
 
 	            return _gray;
@@ -1869,7 +1871,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_green == null)
 	            {
-	                _green = new Pen(Utilities.Palette.Green);
+	                _green = new Pen(Palette.Green);
 	            }
 
 	            return _green;
@@ -1885,7 +1887,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_greenyellow == null)
 	            {
-	                _greenyellow = new Pen(Utilities.Palette.GreenYellow);
+	                _greenyellow = new Pen(Palette.GreenYellow);
 	            }
 
 	            return _greenyellow;
@@ -1901,7 +1903,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_honeydew == null)
 	            {
-	                _honeydew = new Pen(Utilities.Palette.Honeydew);
+	                _honeydew = new Pen(Palette.Honeydew);
 	            }
 
 	            return _honeydew;
@@ -1917,7 +1919,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_hotpink == null)
 	            {
-	                _hotpink = new Pen(Utilities.Palette.HotPink);
+	                _hotpink = new Pen(Palette.HotPink);
 	            }
 
 	            return _hotpink;
@@ -1933,7 +1935,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_indianred == null)
 	            {
-	                _indianred = new Pen(Utilities.Palette.IndianRed);
+	                _indianred = new Pen(Palette.IndianRed);
 	            }
 
 	            return _indianred;
@@ -1949,7 +1951,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_indigo == null)
 	            {
-	                _indigo = new Pen(Utilities.Palette.Indigo);
+	                _indigo = new Pen(Palette.Indigo);
 	            }
 
 	            return _indigo;
@@ -1965,7 +1967,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_ivory == null)
 	            {
-	                _ivory = new Pen(Utilities.Palette.Ivory);
+	                _ivory = new Pen(Palette.Ivory);
 	            }
 
 	            return _ivory;
@@ -1981,7 +1983,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_khaki == null)
 	            {
-	                _khaki = new Pen(Utilities.Palette.Khaki);
+	                _khaki = new Pen(Palette.Khaki);
 	            }
 
 	            return _khaki;
@@ -1997,7 +1999,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_lavender == null)
 	            {
-	                _lavender = new Pen(Utilities.Palette.Lavender);
+	                _lavender = new Pen(Palette.Lavender);
 	            }
 
 	            return _lavender;
@@ -2013,7 +2015,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_lavenderblush == null)
 	            {
-	                _lavenderblush = new Pen(Utilities.Palette.LavenderBlush);
+	                _lavenderblush = new Pen(Palette.LavenderBlush);
 	            }
 
 	            return _lavenderblush;
@@ -2029,7 +2031,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_lawngreen == null)
 	            {
-	                _lawngreen = new Pen(Utilities.Palette.LawnGreen);
+	                _lawngreen = new Pen(Palette.LawnGreen);
 	            }
 
 	            return _lawngreen;
@@ -2045,7 +2047,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_lemonchiffon == null)
 	            {
-	                _lemonchiffon = new Pen(Utilities.Palette.LemonChiffon);
+	                _lemonchiffon = new Pen(Palette.LemonChiffon);
 	            }
 
 	            return _lemonchiffon;
@@ -2061,7 +2063,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_lightblue == null)
 	            {
-	                _lightblue = new Pen(Utilities.Palette.LightBlue);
+	                _lightblue = new Pen(Palette.LightBlue);
 	            }
 
 	            return _lightblue;
@@ -2077,7 +2079,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_lightcoral == null)
 	            {
-	                _lightcoral = new Pen(Utilities.Palette.LightCoral);
+	                _lightcoral = new Pen(Palette.LightCoral);
 	            }
 
 	            return _lightcoral;
@@ -2093,7 +2095,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_lightcyan == null)
 	            {
-	                _lightcyan = new Pen(Utilities.Palette.LightCyan);
+	                _lightcyan = new Pen(Palette.LightCyan);
 	            }
 
 	            return _lightcyan;
@@ -2109,7 +2111,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_lightgoldenrodyellow == null)
 	            {
-	                _lightgoldenrodyellow = new Pen(Utilities.Palette.LightGoldenrodYellow);
+	                _lightgoldenrodyellow = new Pen(Palette.LightGoldenrodYellow);
 	            }
 
 	            return _lightgoldenrodyellow;
@@ -2125,7 +2127,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_lightgray == null)
 	            {
-	                _lightgray = new Pen(Utilities.Palette.LightGray);
+	                _lightgray = new Pen(Palette.LightGray);
 	            }
 
 	            return _lightgray;
@@ -2141,7 +2143,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_lightgreen == null)
 	            {
-	                _lightgreen = new Pen(Utilities.Palette.LightGreen);
+	                _lightgreen = new Pen(Palette.LightGreen);
 	            }
 
 	            return _lightgreen;
@@ -2157,7 +2159,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_lightpink == null)
 	            {
-	                _lightpink = new Pen(Utilities.Palette.LightPink);
+	                _lightpink = new Pen(Palette.LightPink);
 	            }
 
 	            return _lightpink;
@@ -2173,7 +2175,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_lightsalmon == null)
 	            {
-	                _lightsalmon = new Pen(Utilities.Palette.LightSalmon);
+	                _lightsalmon = new Pen(Palette.LightSalmon);
 	            }
 
 	            return _lightsalmon;
@@ -2189,7 +2191,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_lightseagreen == null)
 	            {
-	                _lightseagreen = new Pen(Utilities.Palette.LightSeaGreen);
+	                _lightseagreen = new Pen(Palette.LightSeaGreen);
 	            }
 
 	            return _lightseagreen;
@@ -2205,7 +2207,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_lightskyblue == null)
 	            {
-	                _lightskyblue = new Pen(Utilities.Palette.LightSkyBlue);
+	                _lightskyblue = new Pen(Palette.LightSkyBlue);
 	            }
 
 	            return _lightskyblue;
@@ -2221,7 +2223,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_lightslategray == null)
 	            {
-	                _lightslategray = new Pen(Utilities.Palette.LightSlateGray);
+	                _lightslategray = new Pen(Palette.LightSlateGray);
 	            }
 
 	            return _lightslategray;
@@ -2237,7 +2239,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_lightsteelblue == null)
 	            {
-	                _lightsteelblue = new Pen(Utilities.Palette.LightSteelBlue);
+	                _lightsteelblue = new Pen(Palette.LightSteelBlue);
 	            }
 
 	            return _lightsteelblue;
@@ -2253,7 +2255,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_lightyellow == null)
 	            {
-	                _lightyellow = new Pen(Utilities.Palette.LightYellow);
+	                _lightyellow = new Pen(Palette.LightYellow);
 	            }
 
 	            return _lightyellow;
@@ -2269,7 +2271,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_lime == null)
 	            {
-	                _lime = new Pen(Utilities.Palette.Lime);
+	                _lime = new Pen(Palette.Lime);
 	            }
 
 	            return _lime;
@@ -2285,7 +2287,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_limegreen == null)
 	            {
-	                _limegreen = new Pen(Utilities.Palette.LimeGreen);
+	                _limegreen = new Pen(Palette.LimeGreen);
 	            }
 
 	            return _limegreen;
@@ -2301,7 +2303,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_linen == null)
 	            {
-	                _linen = new Pen(Utilities.Palette.Linen);
+	                _linen = new Pen(Palette.Linen);
 	            }
 
 	            return _linen;
@@ -2317,7 +2319,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_magenta == null)
 	            {
-	                _magenta = new Pen(Utilities.Palette.Magenta);
+	                _magenta = new Pen(Palette.Magenta);
 	            }
 
 	            return _magenta;
@@ -2333,7 +2335,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_maroon == null)
 	            {
-	                _maroon = new Pen(Utilities.Palette.Maroon);
+	                _maroon = new Pen(Palette.Maroon);
 	            }
 
 	            return _maroon;
@@ -2349,7 +2351,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_mediumaquamarine == null)
 	            {
-	                _mediumaquamarine = new Pen(Utilities.Palette.MediumAquamarine);
+	                _mediumaquamarine = new Pen(Palette.MediumAquamarine);
 	            }
 
 	            return _mediumaquamarine;
@@ -2365,7 +2367,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_mediumblue == null)
 	            {
-	                _mediumblue = new Pen(Utilities.Palette.MediumBlue);
+	                _mediumblue = new Pen(Palette.MediumBlue);
 	            }
 
 	            return _mediumblue;
@@ -2381,7 +2383,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_mediumorchid == null)
 	            {
-	                _mediumorchid = new Pen(Utilities.Palette.MediumOrchid);
+	                _mediumorchid = new Pen(Palette.MediumOrchid);
 	            }
 
 	            return _mediumorchid;
@@ -2397,7 +2399,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_mediumpurple == null)
 	            {
-	                _mediumpurple = new Pen(Utilities.Palette.MediumPurple);
+	                _mediumpurple = new Pen(Palette.MediumPurple);
 	            }
 
 	            return _mediumpurple;
@@ -2413,7 +2415,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_mediumseagreen == null)
 	            {
-	                _mediumseagreen = new Pen(Utilities.Palette.MediumSeaGreen);
+	                _mediumseagreen = new Pen(Palette.MediumSeaGreen);
 	            }
 
 	            return _mediumseagreen;
@@ -2429,7 +2431,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_mediumslateblue == null)
 	            {
-	                _mediumslateblue = new Pen(Utilities.Palette.MediumSlateBlue);
+	                _mediumslateblue = new Pen(Palette.MediumSlateBlue);
 	            }
 
 	            return _mediumslateblue;
@@ -2445,7 +2447,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_mediumspringgreen == null)
 	            {
-	                _mediumspringgreen = new Pen(Utilities.Palette.MediumSpringGreen);
+	                _mediumspringgreen = new Pen(Palette.MediumSpringGreen);
 	            }
 
 	            return _mediumspringgreen;
@@ -2461,7 +2463,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_mediumturquoise == null)
 	            {
-	                _mediumturquoise = new Pen(Utilities.Palette.MediumTurquoise);
+	                _mediumturquoise = new Pen(Palette.MediumTurquoise);
 	            }
 
 	            return _mediumturquoise;
@@ -2477,7 +2479,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_mediumvioletred == null)
 	            {
-	                _mediumvioletred = new Pen(Utilities.Palette.MediumVioletRed);
+	                _mediumvioletred = new Pen(Palette.MediumVioletRed);
 	            }
 
 	            return _mediumvioletred;
@@ -2493,7 +2495,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_midnightblue == null)
 	            {
-	                _midnightblue = new Pen(Utilities.Palette.MidnightBlue);
+	                _midnightblue = new Pen(Palette.MidnightBlue);
 	            }
 
 	            return _midnightblue;
@@ -2509,7 +2511,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_mintcream == null)
 	            {
-	                _mintcream = new Pen(Utilities.Palette.MintCream);
+	                _mintcream = new Pen(Palette.MintCream);
 	            }
 
 	            return _mintcream;
@@ -2525,7 +2527,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_mistyrose == null)
 	            {
-	                _mistyrose = new Pen(Utilities.Palette.MistyRose);
+	                _mistyrose = new Pen(Palette.MistyRose);
 	            }
 
 	            return _mistyrose;
@@ -2541,7 +2543,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_moccasin == null)
 	            {
-	                _moccasin = new Pen(Utilities.Palette.Moccasin);
+	                _moccasin = new Pen(Palette.Moccasin);
 	            }
 
 	            return _moccasin;
@@ -2557,7 +2559,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_navajowhite == null)
 	            {
-	                _navajowhite = new Pen(Utilities.Palette.NavajoWhite);
+	                _navajowhite = new Pen(Palette.NavajoWhite);
 	            }
 
 	            return _navajowhite;
@@ -2573,7 +2575,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_navy == null)
 	            {
-	                _navy = new Pen(Utilities.Palette.Navy);
+	                _navy = new Pen(Palette.Navy);
 	            }
 
 	            return _navy;
@@ -2589,7 +2591,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_oldlace == null)
 	            {
-	                _oldlace = new Pen(Utilities.Palette.OldLace);
+	                _oldlace = new Pen(Palette.OldLace);
 	            }
 
 	            return _oldlace;
@@ -2605,7 +2607,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_olive == null)
 	            {
-	                _olive = new Pen(Utilities.Palette.Olive);
+	                _olive = new Pen(Palette.Olive);
 	            }
 
 	            return _olive;
@@ -2621,7 +2623,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_olivedrab == null)
 	            {
-	                _olivedrab = new Pen(Utilities.Palette.OliveDrab);
+	                _olivedrab = new Pen(Palette.OliveDrab);
 	            }
 
 	            return _olivedrab;
@@ -2637,7 +2639,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_orange == null)
 	            {
-	                _orange = new Pen(Utilities.Palette.Orange);
+	                _orange = new Pen(Palette.Orange);
 	            }
 
 	            return _orange;
@@ -2653,7 +2655,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_orangered == null)
 	            {
-	                _orangered = new Pen(Utilities.Palette.OrangeRed);
+	                _orangered = new Pen(Palette.OrangeRed);
 	            }
 
 	            return _orangered;
@@ -2669,7 +2671,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_orchid == null)
 	            {
-	                _orchid = new Pen(Utilities.Palette.Orchid);
+	                _orchid = new Pen(Palette.Orchid);
 	            }
 
 	            return _orchid;
@@ -2685,7 +2687,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_palegoldenrod == null)
 	            {
-	                _palegoldenrod = new Pen(Utilities.Palette.PaleGoldenrod);
+	                _palegoldenrod = new Pen(Palette.PaleGoldenrod);
 	            }
 
 	            return _palegoldenrod;
@@ -2701,7 +2703,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_palegreen == null)
 	            {
-	                _palegreen = new Pen(Utilities.Palette.PaleGreen);
+	                _palegreen = new Pen(Palette.PaleGreen);
 	            }
 
 	            return _palegreen;
@@ -2717,7 +2719,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_paleturquoise == null)
 	            {
-	                _paleturquoise = new Pen(Utilities.Palette.PaleTurquoise);
+	                _paleturquoise = new Pen(Palette.PaleTurquoise);
 	            }
 
 	            return _paleturquoise;
@@ -2733,7 +2735,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_palevioletred == null)
 	            {
-	                _palevioletred = new Pen(Utilities.Palette.PaleVioletRed);
+	                _palevioletred = new Pen(Palette.PaleVioletRed);
 	            }
 
 	            return _palevioletred;
@@ -2749,7 +2751,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_papayawhip == null)
 	            {
-	                _papayawhip = new Pen(Utilities.Palette.PapayaWhip);
+	                _papayawhip = new Pen(Palette.PapayaWhip);
 	            }
 
 	            return _papayawhip;
@@ -2765,7 +2767,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_peachpuff == null)
 	            {
-	                _peachpuff = new Pen(Utilities.Palette.PeachPuff);
+	                _peachpuff = new Pen(Palette.PeachPuff);
 	            }
 
 	            return _peachpuff;
@@ -2781,7 +2783,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_peru == null)
 	            {
-	                _peru = new Pen(Utilities.Palette.Peru);
+	                _peru = new Pen(Palette.Peru);
 	            }
 
 	            return _peru;
@@ -2797,7 +2799,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_pink == null)
 	            {
-	                _pink = new Pen(Utilities.Palette.Pink);
+	                _pink = new Pen(Palette.Pink);
 	            }
 
 	            return _pink;
@@ -2813,7 +2815,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_plum == null)
 	            {
-	                _plum = new Pen(Utilities.Palette.Plum);
+	                _plum = new Pen(Palette.Plum);
 	            }
 
 	            return _plum;
@@ -2829,7 +2831,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_powderblue == null)
 	            {
-	                _powderblue = new Pen(Utilities.Palette.PowderBlue);
+	                _powderblue = new Pen(Palette.PowderBlue);
 	            }
 
 	            return _powderblue;
@@ -2845,7 +2847,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_purple == null)
 	            {
-	                _purple = new Pen(Utilities.Palette.Purple);
+	                _purple = new Pen(Palette.Purple);
 	            }
 
 	            return _purple;
@@ -2861,7 +2863,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_red == null)
 	            {
-	                _red = new Pen(Utilities.Palette.Red);
+	                _red = new Pen(Palette.Red);
 	            }
 
 	            return _red;
@@ -2877,7 +2879,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_rosybrown == null)
 	            {
-	                _rosybrown = new Pen(Utilities.Palette.RosyBrown);
+	                _rosybrown = new Pen(Palette.RosyBrown);
 	            }
 
 	            return _rosybrown;
@@ -2893,7 +2895,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_royalblue == null)
 	            {
-	                _royalblue = new Pen(Utilities.Palette.RoyalBlue);
+	                _royalblue = new Pen(Palette.RoyalBlue);
 	            }
 
 	            return _royalblue;
@@ -2909,7 +2911,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_saddlebrown == null)
 	            {
-	                _saddlebrown = new Pen(Utilities.Palette.SaddleBrown);
+	                _saddlebrown = new Pen(Palette.SaddleBrown);
 	            }
 
 	            return _saddlebrown;
@@ -2925,7 +2927,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_salmon == null)
 	            {
-	                _salmon = new Pen(Utilities.Palette.Salmon);
+	                _salmon = new Pen(Palette.Salmon);
 	            }
 
 	            return _salmon;
@@ -2941,7 +2943,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_sandybrown == null)
 	            {
-	                _sandybrown = new Pen(Utilities.Palette.SandyBrown);
+	                _sandybrown = new Pen(Palette.SandyBrown);
 	            }
 
 	            return _sandybrown;
@@ -2957,7 +2959,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_seagreen == null)
 	            {
-	                _seagreen = new Pen(Utilities.Palette.SeaGreen);
+	                _seagreen = new Pen(Palette.SeaGreen);
 	            }
 
 	            return _seagreen;
@@ -2973,7 +2975,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_seashell == null)
 	            {
-	                _seashell = new Pen(Utilities.Palette.SeaShell);
+	                _seashell = new Pen(Palette.SeaShell);
 	            }
 
 	            return _seashell;
@@ -2989,7 +2991,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_sienna == null)
 	            {
-	                _sienna = new Pen(Utilities.Palette.Sienna);
+	                _sienna = new Pen(Palette.Sienna);
 	            }
 
 	            return _sienna;
@@ -3005,7 +3007,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_silver == null)
 	            {
-	                _silver = new Pen(Utilities.Palette.Silver);
+	                _silver = new Pen(Palette.Silver);
 	            }
 
 	            return _silver;
@@ -3021,7 +3023,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_skyblue == null)
 	            {
-	                _skyblue = new Pen(Utilities.Palette.SkyBlue);
+	                _skyblue = new Pen(Palette.SkyBlue);
 	            }
 
 	            return _skyblue;
@@ -3037,7 +3039,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_slateblue == null)
 	            {
-	                _slateblue = new Pen(Utilities.Palette.SlateBlue);
+	                _slateblue = new Pen(Palette.SlateBlue);
 	            }
 
 	            return _slateblue;
@@ -3053,7 +3055,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_slategray == null)
 	            {
-	                _slategray = new Pen(Utilities.Palette.SlateGray);
+	                _slategray = new Pen(Palette.SlateGray);
 	            }
 
 	            return _slategray;
@@ -3069,7 +3071,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_snow == null)
 	            {
-	                _snow = new Pen(Utilities.Palette.Snow);
+	                _snow = new Pen(Palette.Snow);
 	            }
 
 	            return _snow;
@@ -3085,7 +3087,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_springgreen == null)
 	            {
-	                _springgreen = new Pen(Utilities.Palette.SpringGreen);
+	                _springgreen = new Pen(Palette.SpringGreen);
 	            }
 
 	            return _springgreen;
@@ -3101,7 +3103,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_steelblue == null)
 	            {
-	                _steelblue = new Pen(Utilities.Palette.SteelBlue);
+	                _steelblue = new Pen(Palette.SteelBlue);
 	            }
 
 	            return _steelblue;
@@ -3117,7 +3119,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_tan == null)
 	            {
-	                _tan = new Pen(Utilities.Palette.Tan);
+	                _tan = new Pen(Palette.Tan);
 	            }
 
 	            return _tan;
@@ -3133,7 +3135,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_teal == null)
 	            {
-	                _teal = new Pen(Utilities.Palette.Teal);
+	                _teal = new Pen(Palette.Teal);
 	            }
 
 	            return _teal;
@@ -3149,7 +3151,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_thistle == null)
 	            {
-	                _thistle = new Pen(Utilities.Palette.Thistle);
+	                _thistle = new Pen(Palette.Thistle);
 	            }
 
 	            return _thistle;
@@ -3165,7 +3167,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_tomato == null)
 	            {
-	                _tomato = new Pen(Utilities.Palette.Tomato);
+	                _tomato = new Pen(Palette.Tomato);
 	            }
 
 	            return _tomato;
@@ -3178,14 +3180,14 @@ namespace Melmedex.UI.Toolkit.Drawing
         public static Pen Transparent
 		{
 			// This getter uses the same create-once pattern as the colour properties. It takes its
-			// colour from Utilities.Palette.Transparent and is released by Dispose like every other pen.
+			// colour from Palette.Transparent and is released by Dispose like every other pen.
 			get
 			{
 				if (_transparent == null)
 				{
 					// As with the other pens, this one is built only on the first read after
 					// startup or after a Dispose call.
-					_transparent = new Pen(Utilities.Palette.Transparent);
+					_transparent = new Pen(Palette.Transparent);
 				}
 
 				return _transparent;
@@ -3201,7 +3203,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_turquoise == null)
 	            {
-	                _turquoise = new Pen(Utilities.Palette.Turquoise);
+	                _turquoise = new Pen(Palette.Turquoise);
 	            }
 
 	            return _turquoise;
@@ -3217,7 +3219,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_violet == null)
 	            {
-	                _violet = new Pen(Utilities.Palette.Violet);
+	                _violet = new Pen(Palette.Violet);
 	            }
 
 	            return _violet;
@@ -3233,7 +3235,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_wheat == null)
 	            {
-	                _wheat = new Pen(Utilities.Palette.Wheat);
+	                _wheat = new Pen(Palette.Wheat);
 	            }
 
 	            return _wheat;
@@ -3249,7 +3251,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_white == null)
 	            {
-	                _white = new Pen(Utilities.Palette.White);
+	                _white = new Pen(Palette.White);
 	            }
 
 	            return _white;
@@ -3265,7 +3267,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_whitesmoke == null)
 	            {
-	                _whitesmoke = new Pen(Utilities.Palette.WhiteSmoke);
+	                _whitesmoke = new Pen(Palette.WhiteSmoke);
 	            }
 
 	            return _whitesmoke;
@@ -3281,7 +3283,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	        {
 	            if (_yellow == null)
 	            {
-	                _yellow = new Pen(Utilities.Palette.Yellow);
+	                _yellow = new Pen(Palette.Yellow);
 	            }
 
 	            return _yellow;
@@ -3299,7 +3301,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 	            // this one and a block in Dispose, all three together.
 	            if (_yellowgreen == null)
 	            {
-	                _yellowgreen = new Pen(Utilities.Palette.YellowGreen);
+	                _yellowgreen = new Pen(Palette.YellowGreen);
 	            }
 
 	            return _yellowgreen;
