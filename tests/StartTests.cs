@@ -11,12 +11,13 @@ namespace Melmedex.Tests
     public class StartTests
     {
         // The program's own start opens the main window with its menus, toolbar and the View menu's
-        // view toggles; File > Exit ends the message loop and Main returns 0.
+        // view toggles, which work after View > Reset Workspace; File > Exit ends the message loop and Main returns 0.
         [Fact]
         public void StartShowsMainWindowAndFileExitEndsIt()
         {
             string[] menus = null, views = null;
             int toolbarButtons = 0;
+            bool filesShownAfterReset = false;
             int code = -1;
             Melmedex.UI.Toolkit.Interfaces.IdleHandler onIdle = null;
             onIdle = () =>
@@ -31,6 +32,10 @@ namespace Melmedex.Tests
                 toolbarButtons = AllControls(form).OfType<SWF.ToolStrip>().Where(t => !(t is SWF.MenuStrip || t is SWF.StatusStrip)).Sum(t => t.Items.Count);
                 var view = (SWF.ToolStripMenuItem)menuStrip.Items.Cast<SWF.ToolStripItem>().First(i => i.Text == "&View");
                 views = view.DropDownItems.Cast<SWF.ToolStripItem>().Where(i => i.Available).Select(i => i.Text).ToArray();
+                // View > Reset Workspace reads the install's customer layout; the View toggles still work after it.
+                view.DropDownItems.Cast<SWF.ToolStripItem>().First(i => i.Text == "Reset Workspace").PerformClick();
+                view.DropDownItems.Cast<SWF.ToolStripItem>().First(i => i.Text == "Files").PerformClick();
+                filesShownAfterReset = ui.GetActiveWorkspace().GetView("Files").Visible;
                 var file = (SWF.ToolStripMenuItem)menuStrip.Items.Cast<SWF.ToolStripItem>().First(i => i.Text == "&File");
                 file.DropDownItems.Cast<SWF.ToolStripItem>().Last(i => i.Text == "Exit").PerformClick();
             };
@@ -46,6 +51,7 @@ namespace Melmedex.Tests
             // Edit hides while all its entries are unavailable; New/Open/Save live on the ASim quick-access bar.
             Assert.Equal(new[] { "File", "View", "Tools" }, menus);
             Assert.True(toolbarButtons >= 1);
+            Assert.True(filesShownAfterReset);
             Assert.Subset(views.ToHashSet(), new[] { "Toolbox", "Files", "Properties", "Messages", "Progress" }.ToHashSet());
         }
 

@@ -18,6 +18,7 @@ namespace Melmedex.UI
             Melmedex.UI.Toolkit.Application.Initialize();
             string userDir = ApplicationConfiguration.DefaultConfiguration.UserDataDirectoryPath;
             Directory.CreateDirectory(userDir);
+            Registry.Load(Path.Combine(ApplicationConfiguration.DefaultConfiguration.RegistryDir, "admin.reg"), RegistryObjectType.Administrator);
             Registry.Load(Path.Combine(userDir, "user.reg"), RegistryObjectType.User);
 
             Kernel kernel = new Kernel();

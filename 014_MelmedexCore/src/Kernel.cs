@@ -52,11 +52,11 @@ namespace Melmedex.Core
             ReportProgress(Locale.Message.Format("Workbench started"));
         }
 
-        /// <summary>Loads the add-ins found in the Addins folder beside the program (once the user interface observes their events).</summary>
+        /// <summary>Loads the add-ins found in the Addins folder of the install root (once the user interface observes their events).</summary>
         public void LoadAddins()
         {
             ReportProgress(Locale.Message.Format("Loading addins..."));
-            AddinManager.LoadAddins(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Addins"));
+            AddinManager.LoadAddins(Path.Combine(Melmedex.Utilities.ApplicationConfiguration.DefaultConfiguration.WorkbenchInstallRootDirectoryPath, "Addins"));
         }
 
         public void Stop()
