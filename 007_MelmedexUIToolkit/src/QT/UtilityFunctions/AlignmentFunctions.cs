@@ -4,14 +4,15 @@ using Melmedex.UI.Toolkit;
 namespace Melmedex.UI.Toolkit.QT.UtilityFunctions
 {
 	/// <summary>
-	/// Converts alignments between the two enums by member name, so each member must have the same
-	/// name in both enums. Enum.Parse throws on a name that exists in only one of them.
+	/// Converts alignments to Qt by value (the Qt members are the same flags, and a toolkit value can
+	/// carry several names) and back by member name, so each Qt member must have the same name in the
+	/// toolkit enum. Enum.Parse throws on a name that exists in only one of them.
 	/// </summary>
 	internal class AlignmentFunctions
 	{
 		internal static Alignment ConvertMelvirenAlignmentToQtAlignment(Melmedex.UI.Toolkit.Alignment melvirenAlign)
 		{
-			return (Alignment)Enum.Parse(typeof(Alignment), melvirenAlign.ToString(), false);
+			return (Alignment)melvirenAlign;
 		}
 
 		internal static Melmedex.UI.Toolkit.Alignment ConvertQtAlignmentToMelvirenAlignment(Alignment qtAlign)
