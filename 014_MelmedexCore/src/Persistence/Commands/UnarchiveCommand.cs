@@ -35,7 +35,9 @@ namespace Melmedex.Core.Persistence.Commands
             string unpacked = Path.Combine(Path.GetTempPath(), "Melmedex", Guid.NewGuid().ToString("N"));
             try
             {
-                var unarchiver = new ZipUnarchiver { ArchiveFile = new FileInfo(archive), DestinationDirectory = new DirectoryInfo(unpacked), Overwrite = true };
+                IUnarchiver unarchiver = GetUnarchiver(archive);
+                unarchiver.DestinationDirectory = new DirectoryInfo(unpacked);
+                unarchiver.Overwrite = true;
                 unarchiver.Extract();
                 Directory.CreateDirectory(Path.GetDirectoryName(target));
                 File.Copy(Path.Combine(unpacked, projectName), target, true);
@@ -58,10 +60,17 @@ namespace Melmedex.Core.Persistence.Commands
 
         internal static string[] GetProjectNamesFromArchive(string archive)
         {
-            var unarchiver = new ZipUnarchiver { ArchiveFile = new FileInfo(archive) };
-            return unarchiver.ListArchiveContents()
+            return GetUnarchiver(archive).ListArchiveContents()
                 .Where(e => e.IndexOfAny(new[] { '/', '\\' }) < 0 && e.EndsWith(FileTypesContainer.Project_FileType_Extension, StringComparison.OrdinalIgnoreCase))
                 .ToArray();
+        }
+
+        /// <summary>The unarchiver of the archive: a gzip tar for a .tar.gz, a zip otherwise.</summary>
+        private static IUnarchiver GetUnarchiver(string archive)
+        {
+            IUnarchiver unarchiver = archive.EndsWith(".tar.gz", StringComparison.OrdinalIgnoreCase) ? (IUnarchiver)new TarUnarchiver(TarCompressionType.GZip) : new ZipUnarchiver();
+            unarchiver.ArchiveFile = new FileInfo(archive);
+            return unarchiver;
         }
     }
 }
