@@ -82,8 +82,10 @@ namespace Melmedex.UI.Toolkit.SWF
             {
                 _message = value;
                 // Refresh repaints right away, so each new message shows during a blocking startup
-                // without waiting for the message loop.
+                // without waiting for the message loop; under Mono the window is mapped and its
+                // picture box painted only once their pending events are processed.
                 Refresh();
+                System.Windows.Forms.Application.DoEvents();
             }
         }
         /// <summary>

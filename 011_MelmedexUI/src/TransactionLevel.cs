@@ -174,6 +174,7 @@ namespace Melmedex.UI
                 foregroundLevels = _totalLevels;
             }
 
+            _uiManager.EventManager.PublishAndWait(new GuiTransactionEvent(EventNames.End, operation, foregroundLevels));
             return foregroundLevels;
         }
 

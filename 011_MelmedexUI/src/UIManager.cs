@@ -6,6 +6,7 @@ using Melmedex.Core.Commands;
 using Melmedex.Core.Events;
 using Melmedex.Core.Locale;
 using Melmedex.Core.Messaging;
+using Melmedex.Core.Preference.Commands;
 using Melmedex.UI.Toolkit;
 using Melmedex.UI.Views;
 using Melmedex.UI.Views.Property;
@@ -48,18 +49,27 @@ namespace Melmedex.UI
         }
 
         /// <summary>
-        /// Registers this assembly's operations and views, then the observers that turn kernel
+        /// Shows the splash screen (until the main window shows) and reads the preferences, then
+        /// registers this assembly's operations and views and the observers that turn kernel
         /// events into UI updates; add-ins loaded after this get their GUI through AddinRegistrar.
         /// </summary>
         internal void Initialize()
         {
+            _splashScreen = new SplashScreen();
+            _splashScreen.Start(ImageLibrary["splash"]);
+            _splashScreen.Kernel = Kernel;
+            OptionsHelper.ReloadPreference(null);
             CreateGuiDefineContext().RegisterAllFromAssembly(typeof(UIManager).Assembly);
             GuiOperationRegistry.LoadAllImages();
             ProgressManager.Instance = new ProgressManager();
             EventManager.Subscribe(ProgressManager.Instance);
+            AddProgressMonitorForFlaggedCommands.Install(Kernel.CommandManager.RootContext);
             MessageHandler.Instance = new MessageHandler(this);
             new UIMediatingEventObserver(this);
             new AddinRegistrar(this);
+            new LanguageChangeHandler();
+            new PreferenceChangeWarnings();
+            new DefaultProjectFolderChangeHandler();
         }
 
         [Published]
@@ -104,7 +114,7 @@ namespace Melmedex.UI
         internal bool NeedRefreshAfterMinimized { get; set; }
         public bool InRefresh { get { return _refreshLevel > 0; } }
         public bool IsShuttingDown { get; private set; }
-        public bool IsBusy { get { return Transaction.TotalLevel > 0; } }
+        public bool IsBusy { get { return Transaction.BackgroundLevels > 0; } }
         public bool ShowPriorities { get; set; }
         public bool ShowGuiOperations { get; set; }
         public bool IgnoreCallbacks { get; set; }
@@ -150,6 +160,7 @@ namespace Melmedex.UI
             window.ToolbarManager.ErrorEncountered += ErrorEncountered;
             ActivateDefaultLayout(workspace, true);
             window.Show(true);
+            StopSplashScreen();
             workspace.Refresh(true);
             return workspace;
         }
@@ -230,7 +241,7 @@ namespace Melmedex.UI
             if (context == null)
                 InvokeOperation(metaData, args);
             else
-                RunOperation(metaData.Name, () => metaData.UiContext.GuiItemCallBack(context, metaData, args));
+                RunOperation(metaData.Name, () => { metaData.UiContext.Source = context.Source; metaData.UiContext.Invoke(metaData, args); });
         }
 
         public void InvokeOperation(Type type)
@@ -376,6 +387,12 @@ namespace Melmedex.UI
         {
             if (eventInfo.Topic == "Data")
                 NeedRefresh = true;
+            if (eventInfo.Source == SetPreferenceValueCommand.Name)
+            {
+                OptionsHelper.ReloadPreference(eventInfo.GetData("Name") as string);
+                if (ToolbarManager != null)
+                    ToolbarManager.ResetToolbarStyle();
+            }
         }
 
         internal void OnSetupStatusBar(StatusBar statusBar) { }

@@ -41,6 +41,7 @@ namespace Melmedex.Core.Preference
             Add(appearance, "WrapTextInTable", Locale.Message.Format("Wrap Text in Tables"), new BooleanSpec { Default = false });
             Add(appearance, "ShowTextOnToolbars", Locale.Message.Format("Show Text on Toolbars"), new BooleanSpec { Default = true });
             Add(appearance, "ShowBetaOptions", Locale.Message.Format("Beta Options"), new BooleanSpec { Default = false });
+            Add(appearance, "Language", Locale.Message.Format("Language"), new StringSpec { Default = "en-us" });
             DataReference projects = AddCategory(system, "ProjectManagement", Locale.Message.Format("Project Management"), true);
             Add(projects, "NumberOfRecentlyUsedFiles", Locale.Message.Format("Number of Recently Used Files"), new IntegerSpec<int> { Min = 1, Max = 20, Default = 10 });
             Add(projects, "AutoDeterminePermanentFilesFolder", Locale.Message.Format("Determine the Default Folder Automatically"), new BooleanSpec { Default = true });
@@ -63,6 +64,13 @@ namespace Melmedex.Core.Preference
             if (name != null && _preferences.TryGetValue(name, out preference))
                 return preference;
             throw new DataEntityNotFoundException(Locale.Message.Format("There is no preference \"{0}\".", name));
+        }
+
+        /// <summary>The entity of the named preference.</summary>
+        public DataReference GetReference(string name)
+        {
+            PreferenceEntity preference = Get(name);
+            return _entities.First(e => e.Value == preference).Key;
         }
 
         /// <summary>How the named category or preference is shown.</summary>

@@ -1,9 +1,9 @@
 using Melmedex.Core.Commands;
-using Melmedex.Core.Events;
+using Melmedex.Core.DataModel;
 
 namespace Melmedex.Core.Preference.Commands
 {
-    /// <summary>Sets a preference (its spec checks the value) and publishes PreferenceChanged.</summary>
+    /// <summary>Sets a preference (its spec checks the value) and publishes EntityModified for its Value.</summary>
     public static class SetPreferenceValueCommand
     {
         public const string Name = "Project.SetPreferenceValue";
@@ -28,7 +28,9 @@ namespace Melmedex.Core.Preference.Commands
 
         internal static void Publish(IProtectedContext context, string name)
         {
-            var changed = new StandardEvent("PreferenceChanged", "Preference", Name);
+            var changed = new StandardDataEvent("EntityModified", Name);
+            changed.AddDataEntity(CommandHelper.KernelOf(context).Preferences.GetReference(name));
+            changed.AddData("Properties", new[] { "Value" });
             changed.AddData("Name", name);
             context.EventManager.PublishAndWait(changed);
         }
