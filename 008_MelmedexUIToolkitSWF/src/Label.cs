@@ -158,8 +158,9 @@ namespace Melmedex.UI.Toolkit.SWF
         public int GetPreferredHeight(int proposedWidth)
         {
             // A height of 0 leaves the height free, so the result is the wrapped text height at
-            // that width.
-            return _label.GetPreferredSize(new System.Drawing.Size(proposedWidth, 0)).Height;
+            // that width. Mono's height leaves out the border, and its label draws no line that it
+            // can't hold whole, so the border is added.
+            return _label.GetPreferredSize(new System.Drawing.Size(proposedWidth, 0)).Height + _label.Height - _label.ClientSize.Height;
         }
 
         /// <summary>

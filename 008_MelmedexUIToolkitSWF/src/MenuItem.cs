@@ -53,6 +53,12 @@ namespace Melmedex.UI.Toolkit.SWF
         {
             SWF.Keys swfKeys = KeyFunctions.ConvertMelvirenKeysToSWFKeys(keys);
             _menuItem.ShortcutKeys = swfKeys;
+            // Mono registers the keys of an item in a menu only as the item is added: add it again
+            // in its place.
+            if (_menuItem.Owner != null)
+            {
+                _menuItem.Owner.Items.Insert(_menuItem.Owner.Items.IndexOf(_menuItem), _menuItem);
+            }
             Application.ShortcutDictionary[swfKeys] = _menuItem;
         }
 

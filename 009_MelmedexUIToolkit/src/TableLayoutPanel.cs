@@ -213,6 +213,15 @@ namespace Melmedex.UI.Toolkit
             _cachedParentFromLastParentChangedEvent = Parent;
         }
 
+        // Rows are measured from the children's shown state, which a table built before its window
+        // existed did not have: lay it out again once shown.
+        protected override void OnVisibilityChanged(EventArgs args)
+        {
+            base.OnVisibilityChanged(args);
+            this.LayoutEngine.PerformLayout();
+            this.LayoutEngine.UpdateControlSize();
+        }
+
         protected override void OnPaint(PaintEventArgs args)
         {
             base.OnPaint(args);

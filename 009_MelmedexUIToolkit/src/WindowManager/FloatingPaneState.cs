@@ -366,14 +366,14 @@ namespace Melmedex.UI.Toolkit.WindowManager
 				_pane.Header.CloseVisible = true;
 				_pane.Header.DropDownVisible = true;
 				_pane.Header.PinState = true;
+
+				// The window is closed before re-laying out the docked windows.
+				CloseFloatingPane();
 			}
 			_winMgr.UnFloatInAllLayout(_pane);
 
 			if (Layout.DuringTemporalSubLayoutSwitch == false)
 			{
-				CloseFloatingPane();
-
-				// The window is closed before re-laying out the docked windows.
 				Layout.Switch(_winMgr.InternalControl, null, _winMgr.ActiveLayout.WindowList);
 
 				_pane.Header.ToolTipTextMap = _pane.DockedState.ToolTipTextMap;

@@ -354,7 +354,7 @@ namespace Melmedex.UI.Dialogs
         }
         /// <summary>
         /// absoluteRowSize gets the pixel height this control adds. For example, a labelled text
-        /// field adds 12 + 24 = 36, a check box 16, and a button 24.
+        /// field adds 16 + 24 = 40, a check box 16, and a button 24.
         /// </summary>
         internal UIControl CreateControl(ref int absoluteRowSize)
         {
@@ -387,7 +387,7 @@ namespace Melmedex.UI.Dialogs
                 int rowSize;
                 if (!String.IsNullOrEmpty(_displayText))
                 {
-                    rowSize = 12;
+                    rowSize = 16;
                     tlp.Rows.Add(TableLayoutSizeType.Absolute, rowSize);
                     absoluteRowSize += rowSize;
 

@@ -3295,7 +3295,7 @@ namespace Melmedex.UI.Workspaces
             // status bar.
             _statusBarProgressButton = new ShowProgressButton(this);
             _statusBarProgressButton.Click += OnProgressButtonClicked;
-            _statusBarProgressButton.Width = 104;
+            _statusBarProgressButton.Width = 128;
             _frameWindow.Window.StatusBar.Items.Add(_statusBarProgressButton);
             if (_statusBarProgressButton.IsChecked)
             {
