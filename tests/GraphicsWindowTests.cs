@@ -6,10 +6,7 @@ using Xunit;
 using SWF = System.Windows.Forms;
 using TK = Melmedex.UI.Toolkit;
 
-// Below Melmedex.Tests on purpose: the "SWF" collection runs its classes in compiled order, a nested namespace's
-// classes come after Melmedex.Tests' own, and StartTests must be the first to open the display (its program's loop
-// runs on a thread of its own and, under Mono, File > Exit ends it only then).
-namespace Melmedex.Tests.Graphics
+namespace Melmedex.Tests
 {
     [Collection("SWF")]
     public class GraphicsWindowTests

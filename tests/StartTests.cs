@@ -15,6 +15,28 @@ namespace Melmedex.Tests
         [Fact]
         public void StartShowsMainWindowAndFileExitEndsIt()
         {
+            // The start runs in a domain of its own, as in a process of its own: Mono's Windows Forms sends the quit of
+            // File > Exit to the thread that first used it, which in a test run may be another test's.
+            System.AppDomain domain = System.AppDomain.CreateDomain("Start", null, System.AppDomain.CurrentDomain.SetupInformation);
+            domain.DoCallBack(Start);
+            Assert.True((bool)domain.GetData("ended"), "the program did not end after File > Exit");
+            try
+            {
+                Assert.Equal(0, domain.GetData("code"));
+                // Edit hides while all its entries are unavailable; New/Open/Save live on the ASim quick-access bar.
+                Assert.Equal(new[] { "File", "View", "Tools" }, (string[])domain.GetData("menus"));
+                Assert.True((int)domain.GetData("toolbarButtons") >= 1);
+                Assert.True((bool)domain.GetData("filesShownAfterReset"));
+                Assert.Subset(((string[])domain.GetData("views")).ToHashSet(), new[] { "Toolbox", "Files", "Properties", "Messages", "Progress" }.ToHashSet());
+            }
+            finally
+            {
+                System.AppDomain.Unload(domain);
+            }
+        }
+
+        static void Start()
+        {
             string[] menus = null, views = null;
             int toolbarButtons = 0;
             bool filesShownAfterReset = false;
@@ -45,14 +67,15 @@ namespace Melmedex.Tests
                 code = Melmedex.UI.Program.Main(new string[0]);
             });
             thread.SetApartmentState(ApartmentState.STA);
+            thread.IsBackground = true;   // a program that does not end does not keep the test run alive
             thread.Start();
-            Assert.True(thread.Join(120000), "the program did not end after File > Exit");
-            Assert.Equal(0, code);
-            // Edit hides while all its entries are unavailable; New/Open/Save live on the ASim quick-access bar.
-            Assert.Equal(new[] { "File", "View", "Tools" }, menus);
-            Assert.True(toolbarButtons >= 1);
-            Assert.True(filesShownAfterReset);
-            Assert.Subset(views.ToHashSet(), new[] { "Toolbox", "Files", "Properties", "Messages", "Progress" }.ToHashSet());
+            var domain = System.AppDomain.CurrentDomain;
+            domain.SetData("ended", thread.Join(120000));
+            domain.SetData("code", code);
+            domain.SetData("menus", menus);
+            domain.SetData("views", views);
+            domain.SetData("toolbarButtons", toolbarButtons);
+            domain.SetData("filesShownAfterReset", filesShownAfterReset);
         }
 
         static System.Collections.Generic.IEnumerable<SWF.Control> AllControls(SWF.Control parent)
