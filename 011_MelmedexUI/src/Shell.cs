@@ -247,6 +247,7 @@ namespace Melmedex.UI
                 }
                 catch (ScriptingExitException)
                 {
+                    _commandRunning = false; // the command has ended, so the window may close
                     if (ShellExit != null)
                         ShellExit(this, new ShellExitEventArgs());
                     return; // We are not interested trying to figure out if the command is complete once we exiting the shell ..

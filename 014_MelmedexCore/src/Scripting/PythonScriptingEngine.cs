@@ -33,6 +33,8 @@ namespace Melmedex.Core.Scripting
             _scope.SetVariable("Invoke", new Func<string, IDictionary<object, object>, object>(Invoke));
             _scope.SetVariable("Container", new Func<string, string, DataContainerReference>(Container));
             _scope.SetVariable("Entity", new Func<string, string, string, string, DataReference>(Entity));
+            // site's exit and quit (the standard library is not shipped): called or shown at the prompt, they leave the interpreter.
+            _engine.Execute("class Quitter:\n    def __call__(self, code=None): raise SystemExit(code)\n    __repr__ = __call__\nexit = quit = Quitter()", _engine.GetBuiltinModule());
         }
 
         public string VersionString => "IronPython " + _engine.LanguageVersion.ToString(3);

@@ -18,6 +18,7 @@ namespace Melmedex.Core.Commands.Standard
 
         internal static object Execute(IProtectedContext context, CommandManager.ArgDictionary args)
         {
+            FileManagement.RecentlyUsedFilesManager.AddFile(args.Get<string>("FilePath"), FileManagement.FileTypesContainer.Journal_FileType_Name);
             using (JournalRecorder.Replaying())
                 ScriptingEngineFactory.GetScriptingEngine().ExecuteFile(args.Get<string>("FilePath"));
             return null;
