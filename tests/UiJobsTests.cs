@@ -15,7 +15,7 @@ namespace Melmedex.Tests
     public class UiJobsTests
     {
         // Types the path into the file dialog the operation opens (Mono's managed one) and presses its Open/Save button.
-        static void AnswerFileDialog(string path)
+        internal static void AnswerFileDialog(string path)
         {
             var timer = new SWF.Timer { Interval = 500 };
             timer.Tick += (s, e) =>
@@ -32,7 +32,7 @@ namespace Melmedex.Tests
             timer.Start();
         }
 
-        static System.Collections.Generic.IEnumerable<SWF.Control> All(SWF.Control parent)
+        internal static System.Collections.Generic.IEnumerable<SWF.Control> All(SWF.Control parent)
         {
             foreach (SWF.Control c in parent.Controls) { yield return c; foreach (var d in All(c)) yield return d; }
         }
@@ -46,18 +46,8 @@ namespace Melmedex.Tests
             string file = Path.Combine(dir, "jobs.wbpj");
             Directory.CreateDirectory(dir);
             RecentlyUsedFilesManager.StoragePath = Path.Combine(dir, "recent.txt");
-            Assert.True(TK.Application.Initialize());
-            var kernel = new Kernel();
-            kernel.Start();
-            var ui = new UIManager(kernel);
-            // Kernels made by tests running beside this one reset the default context: keep this kernel's on this thread.
-            IDisposable use = Melmedex.Core.Commands.CurrentContext.Use(kernel.CommandManager.RootContext);
-            try
+            Run((kernel, ui) =>
             {
-                ui.ImageLibrary.AddImagesFromDirectory(Path.Combine(Path.GetDirectoryName(typeof(UIManager).Assembly.Location), "Images"));
-                ui.IconLibrary["Workbench"] = new TK.Drawing.Icon(ui.ImageLibrary["Workbench"]);
-                ui.Initialize();
-                ui.CreateWindow("Workbench");
                 kernel.Project.SetValue("answer", "42");
 
                 AnswerFileDialog(file);
@@ -74,6 +64,26 @@ namespace Melmedex.Tests
                 Assert.Equal(file, kernel.Project.FileManager.GetProjectFile());
                 Assert.Equal("42", kernel.Project.GetValue("answer"));
                 Assert.StartsWith("jobs", ui.MainWindow.Window.Text);
+            });
+            Directory.Delete(dir, true);
+        }
+
+        // The kernel, the UI manager and the main window as the program's start makes them, for a job on them.
+        internal static void Run(Action<Kernel, UIManager> job)
+        {
+            Assert.True(TK.Application.Initialize());
+            var kernel = new Kernel();
+            kernel.Start();
+            var ui = new UIManager(kernel);
+            // Kernels made by tests running beside this one reset the default context: keep this kernel's on this thread.
+            IDisposable use = Melmedex.Core.Commands.CurrentContext.Use(kernel.CommandManager.RootContext);
+            try
+            {
+                ui.ImageLibrary.AddImagesFromDirectory(Path.Combine(Path.GetDirectoryName(typeof(UIManager).Assembly.Location), "Images"));
+                ui.IconLibrary["Workbench"] = new TK.Drawing.Icon(ui.ImageLibrary["Workbench"]);
+                ui.Initialize();
+                ui.CreateWindow("Workbench");
+                job(kernel, ui);
             }
             finally
             {
@@ -84,7 +94,6 @@ namespace Melmedex.Tests
                 use.Dispose();
                 GC.Collect();
                 GC.WaitForPendingFinalizers();
-                Directory.Delete(dir, true);
             }
         }
     }

@@ -21,7 +21,7 @@ namespace Melmedex.UI.Toolkit.SWF
         {
             // Assumes the clipboard returns a Windows Forms DataObject; any other IDataObject
             // makes the cast throw.
-            return new SWF.DataObject((System.Windows.Forms.DataObject)System.Windows.Forms.Clipboard.GetDataObject());
+            return new SWF.DataObject((System.Windows.Forms.DataObject)System.Windows.Forms.Clipboard.GetDataObject() ?? new System.Windows.Forms.DataObject());
         }
 
         /// <summary>

@@ -169,9 +169,11 @@ namespace Melmedex.UI.Toolkit
             set
             {
                 if (value == _focusedCell) return;
+                if (_focusedCell != null) _focusedCell.InternalSetFocused(false);
                 _focusedCell = value;
                 if (value != null)
                 {
+                    value.InternalSetFocused(true);
                     _selectionManager.SetNavigatingCoordinate(value);
                     EnsureCellIsInVisibleRegion(value);
                 }

@@ -161,6 +161,10 @@ namespace Melmedex.UI
             ActivateDefaultLayout(workspace, true);
             window.Show(true);
             StopSplashScreen();
+            // The panes restored at start were shown before any pane event was hooked.
+            foreach (View view in workspace.Views)
+                if (view.Visible)
+                    view.OnVisibilityChange(true);
             workspace.Refresh(true);
             return workspace;
         }

@@ -157,10 +157,8 @@ namespace Melmedex.UI.Standard
                 }
 
                 // A different extension is still accepted when the file type lists it.
-                if (!okToRename)
+                if (!okToRename && null != extensions)
                 {
-                    // Extensions is null when the file has no file type, so this loop expects the
-                    // extension check above to have matched first.
                     foreach (string e in extensions)
                     {
                         if (e == exnameNew)
