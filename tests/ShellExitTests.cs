@@ -1,21 +1,33 @@
 using System;
 using System.IO;
+using System.Reflection;
 using Melmedex.Core;
 using Melmedex.Core.Commands.Standard;
 using Melmedex.Core.FileManagement;
-using Melmedex.Core.Scripting;
+using Melmedex.UI;
+using Melmedex.UI.Dialogs;
 using Xunit;
 
 namespace Melmedex.Tests
 {
+    [Collection("SWF")]
     public class ShellExitTests
     {
-        // The command window closes when its engine ends with ScriptingExitException: exit, typed
-        // at the prompt (the shell hands the line over with its newline), ends it.
+        // Typing exit at the command window's prompt (Enter hands the line over with its newline) closes the window.
         [Fact]
-        public void TypedExitEndsTheCommandWindowsEngine()
+        public void TypedExitClosesTheCommandWindow()
         {
-            Assert.Throws<ScriptingExitException>(() => ScriptingEngineFactory.GetScriptingEngine().InterpretInput("exit\n"));
+            UiJobsTests.Run((kernel, ui) =>
+            {
+                bool closed = false;
+                var dialog = new ShellDialog();
+                dialog.BeforeClose += (sender, args) => closed = true;
+                dialog.Show();
+                var shell = (Shell)typeof(ShellDialog).GetField("_shell", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+                shell.SetInputText("exit\n");
+                typeof(Shell).GetMethod("OnEnterKeyPressed", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(shell, new object[] { new Melmedex.UI.Toolkit.EventArgs() });
+                Assert.True(closed);
+            });
         }
 
         // Run Script File... runs the script through the core's command; File > Scripting's first
