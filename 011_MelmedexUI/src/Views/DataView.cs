@@ -29,7 +29,7 @@ namespace Melmedex.UI.Views
 
         protected TreeTableAdapter _treeTableAdapter;
         protected object _treeContext;
-        internal object TreeContext
+        public object TreeContext
         {
             get
             {

@@ -1,0 +1,77 @@
+using System;
+using System.Linq;
+using Melmedex.Core;
+using Melmedex.Core.DataModel;
+using Melmedex.Core.DataModel.ProjectSystem;
+using Melmedex.Core.DataSpecs;
+using Melmedex.UI;
+using Melmedex.UI.Attributes;
+using Melmedex.UI.Interfaces;
+using Melmedex.UI.Views;
+using Xunit;
+using TK = Melmedex.UI.Toolkit;
+
+namespace Melmedex.Tests
+{
+    [Collection("SWF")]
+    public class AddinExampleTests
+    {
+        // Add-ins of this assembly, as an add-in author writes them (README, Add-ins).
+        public class ThingAddin : IDefineGui
+        {
+            public void Load(GuiDefineContext context)
+            {
+                context.RegisterOperation(typeof(AddThingOperation));
+                context.RegisterDataReferenceTreeModel("Default", new[] { "Thing" }, new[] { "Thing" });
+            }
+        }
+
+        public class BrokenAddin : IDefineGui
+        {
+            public void Load(GuiDefineContext context)
+            {
+                context.RegisterDataReferenceTreeModel("Default", new[] { "Thing" }, new[] { "Thing" });
+                throw new InvalidOperationException("broken");
+            }
+        }
+
+        public class ThingGui : IDefineGui
+        {
+            public void Load(GuiDefineContext context) => throw new InvalidOperationException("not an add-in");
+        }
+
+        [GuiOperation("Add Thing")]
+        [MenuEntry("Tools")]
+        [Visibility(AttributeOptions.InitialVisibilityOn | AttributeOptions.InitialEnablingOn)]
+        public class AddThingOperation : GuiOperation
+        {
+            public override void Invoke(GuiOperationContext context) { }
+        }
+
+        // The kernel loads the public "...Addin" classes of an assembly and AddinRegistrar runs each one's Load in a
+        // registry transaction: ThingAddin's operation and Outline mapping are registered (the Outline lists its entity
+        // once), BrokenAddin's throwing Load is rolled back with an error message, ThingGui is skipped.
+        [Fact]
+        public void AddinsLoadTheirGuiAndAThrowingLoadIsRolledBack()
+        {
+            Assert.True(TK.Application.Initialize());
+            var kernel = new Kernel();
+            var ui = new UIManager(kernel);
+            new AddinRegistrar(ui);
+            kernel.AddinManager.Load(typeof(AddinExampleTests).Assembly);
+
+            Assert.Equal(new[] { "BrokenAddin", "ThingAddin" }, kernel.AddinManager.GetAddins().Select(a => a.Name).OrderBy(n => n));
+            Assert.Equal("Add Thing", ui.GuiOperationRegistry.GetMetaDataForType(typeof(AddThingOperation)).Name);
+            DataContainerReference things = kernel.Project.GetStaticContainer("Things");
+            var spec = new DataEntitySpec("Thing");
+            spec.AddMember("DisplayText", new StringSpec());
+            new DataObjectContainer(things).AddDataObject(new DataObject(spec, "Thing1"));
+            var outline = new TreeModelMapping(DataView.DefaultMappingName, ui.TreeModelRegistry);
+            Assert.Equal(new[] { "Thing1" }, outline.Model.GetRoots(things).Select(n => ((DataReference)n.Tag).BaseName));
+            var messages = kernel.Project.MessageStorage;
+            Assert.Contains("Error loading GUI for addin BrokenAddin: broken", messages.GetMessages().Select(m => messages.GetStoredMessage(m).Summary));
+            outline.Dispose();
+            ui.ShutDown();
+        }
+    }
+}
