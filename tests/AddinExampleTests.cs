@@ -50,26 +50,45 @@ namespace Melmedex.Tests
 
         // The kernel loads the public "...Addin" classes of an assembly and AddinRegistrar runs each one's Load in a
         // registry transaction: ThingAddin's operation and Outline mapping are registered (the Outline lists its entity
-        // once), BrokenAddin's throwing Load is rolled back with an error message, ThingGui is skipped.
+        // once), BrokenAddin's throwing Load is rolled back with an error message, ThingGui is skipped. In a domain of its
+        // own, as QtStartTests: Mono's toolkit stays with the first thread that starts it in a domain, and StartTests's
+        // File > Exit only ends the program when that thread is its own.
         [Fact]
-        public void AddinsLoadTheirGuiAndAThrowingLoadIsRolledBack()
+        public void LoadedAddinsRegisterTheirGuiAndAThrowingLoadIsRolledBack()
         {
-            Assert.True(TK.Application.Initialize());
+            AppDomain domain = AppDomain.CreateDomain("Addins", null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                domain.DoCallBack(LoadAddinsOfThisAssembly);
+                Assert.Equal(new[] { "BrokenAddin", "ThingAddin" }, (string[])domain.GetData("addins"));
+                Assert.Equal("Add Thing", domain.GetData("operation"));
+                Assert.Equal(new[] { "Thing1" }, (string[])domain.GetData("outline"));
+                Assert.Contains("Error loading GUI for addin BrokenAddin: broken", (string[])domain.GetData("messages"));
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
+        static void LoadAddinsOfThisAssembly()
+        {
+            TK.Application.Initialize();
             var kernel = new Kernel();
             var ui = new UIManager(kernel);
             new AddinRegistrar(ui);
             kernel.AddinManager.Load(typeof(AddinExampleTests).Assembly);
-
-            Assert.Equal(new[] { "BrokenAddin", "ThingAddin" }, kernel.AddinManager.GetAddins().Select(a => a.Name).OrderBy(n => n));
-            Assert.Equal("Add Thing", ui.GuiOperationRegistry.GetMetaDataForType(typeof(AddThingOperation)).Name);
             DataContainerReference things = kernel.Project.GetStaticContainer("Things");
             var spec = new DataEntitySpec("Thing");
             spec.AddMember("DisplayText", new StringSpec());
             new DataObjectContainer(things).AddDataObject(new DataObject(spec, "Thing1"));
             var outline = new TreeModelMapping(DataView.DefaultMappingName, ui.TreeModelRegistry);
-            Assert.Equal(new[] { "Thing1" }, outline.Model.GetRoots(things).Select(n => ((DataReference)n.Tag).BaseName));
             var messages = kernel.Project.MessageStorage;
-            Assert.Contains("Error loading GUI for addin BrokenAddin: broken", messages.GetMessages().Select(m => messages.GetStoredMessage(m).Summary));
+            AppDomain domain = AppDomain.CurrentDomain;
+            domain.SetData("addins", kernel.AddinManager.GetAddins().Select(a => a.Name).OrderBy(n => n).ToArray());
+            domain.SetData("operation", ui.GuiOperationRegistry.GetMetaDataForType(typeof(AddThingOperation))?.Name);
+            domain.SetData("outline", outline.Model.GetRoots(things).Select(n => ((DataReference)n.Tag).BaseName).ToArray());
+            domain.SetData("messages", messages.GetMessages().Select(m => messages.GetStoredMessage(m).Summary).ToArray());
             outline.Dispose();
             ui.ShutDown();
         }
