@@ -51,8 +51,7 @@ namespace Melmedex.Tests
         // The kernel loads the public "...Addin" classes of an assembly and AddinRegistrar runs each one's Load in a
         // registry transaction: ThingAddin's operation and Outline mapping are registered (the Outline lists its entity
         // once), BrokenAddin's throwing Load is rolled back with an error message, ThingGui is skipped. In a domain of its
-        // own, as QtStartTests: Mono's toolkit stays with the first thread that starts it in a domain, and StartTests's
-        // File > Exit only ends the program when that thread is its own.
+        // own, so that the registries it fills start empty.
         [Fact]
         public void LoadedAddinsRegisterTheirGuiAndAThrowingLoadIsRolledBack()
         {
