@@ -1,8 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Melmedex.Core.DataModel;
 using Melmedex.UI;
+using Melmedex.UI.Dialogs;
 using Melmedex.UI.Standard;
 using Melmedex.UI.Views;
 using Melmedex.UI.Workspaces;
@@ -21,7 +23,7 @@ namespace Melmedex.Tests
         public void RemovingFocusedRowClearsFocusAndGridStillDraws()
         {
             Assert.True(TK.Application.Initialize());
-            var grid = new PaintGrid { Size = new TK.Drawing.Size(200, 100) };
+            var grid = new TK.GridView { Size = new TK.Drawing.Size(200, 100) };
             grid.Columns.Add();
             for (int r = 0; r < 3; r++)
             {
@@ -31,16 +33,35 @@ namespace Melmedex.Tests
             grid.Cells[1, 0].Select();
             grid.Rows.RemoveAt(1);
             Assert.Null(grid.FocusedCell);
-            grid.Paint();
+            Paint(grid);
         }
 
-        class PaintGrid : TK.GridView
+        // Ticking Ascending in Sort Settings rebuilds its grid while the click is still handled: the
+        // click then focuses no cell of the old grid, and the grid still paints.
+        [Fact]
+        public void CheckBoxClickThatRebuildsGridKeepsGridDrawn()
         {
-            public void Paint()
+            UiJobsTests.Run((kernel, ui) =>
             {
-                using (var graphics = TK.Drawing.Graphics.FromImage(new TK.Image(Size.Width, Size.Height)))
-                    OnPaint(new TK.Drawing.PaintEventArgs(graphics, new TK.Drawing.Rectangle(0, 0, Size.Width, Size.Height)));
-            }
+                var files = (TableView)ui.GetActiveWorkspace().GetView(FilesView.ViewName);
+                files.Refresh();
+                var view = new SortSettingView();
+                var model = new SortSettingTableModel { SettingView = view, SortedView = files };
+                view.TableModel = model;
+                model.ColumnsToSort = "0";
+                TK.GridView grid = view.GridView;
+                grid.Size = new TK.Drawing.Size(300, 100);
+                TK.Drawing.PointF box = grid.PointFromWorld(grid.Cells[0, 2].Bounds.CenterPoint);
+                typeof(TK.GridView).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { new TK.MouseEventArgs(TK.MouseButton.Left, (int)box.X, (int)box.Y, 0, 0, TK.Keys.None) });
+                Assert.Equal("0-", model.ColumnsToSort);
+                Paint(grid);
+            });
+        }
+
+        static void Paint(TK.GridView grid)
+        {
+            using (var graphics = TK.Drawing.Graphics.FromImage(new TK.Image(grid.Size.Width, grid.Size.Height)))
+                typeof(TK.GridView).GetMethod("OnPaint", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { new TK.Drawing.PaintEventArgs(graphics, new TK.Drawing.Rectangle(0, 0, grid.Size.Width, grid.Size.Height)) });
         }
 
         // Edit > Repair with a file of another type than a file without a file type: the operation

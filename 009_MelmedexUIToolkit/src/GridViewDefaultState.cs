@@ -108,7 +108,7 @@ namespace Melmedex.UI.Toolkit {
                 }
 
                 //otherwise, let HID handle the event
-                else if (_cellMouseIsDownOn != null){  //Note: We need to double check cells as a cell could have been processed as not handled...but been removed from grid causing crudy code in event handlers
+                else if (_cellMouseIsDownOn != null && _cellMouseIsDownOn.ParentGridView == _gridView){  //Note: We need to double check cells as a cell could have been processed as not handled...but been removed from grid causing crudy code in event handlers
                     _gridView.HidHandler.ProcessMouseDownOnCell(args,_cellMouseIsDownOn);
                 }
             }
