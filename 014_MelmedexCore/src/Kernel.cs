@@ -70,6 +70,7 @@ namespace Melmedex.Core
         internal void ReplaceProject(ProjectModel project)
         {
             ProjectModel old = Project;
+            EventManager.PublishAndWait(new StandardEvent("ProjectAboutToReplace", "Project", "Kernel"));
             Project = project;
             CommandManager.ClearHistory();
             if (old != null && old != project)

@@ -60,7 +60,7 @@ namespace Melmedex.Core.DataModel
 
         public bool HasEntityState(DataReference entity) => HasEntity(entity);
 
-        public void ClearEntityState(DataReference entity) => _entities.Remove(entity);
+        public void ClearEntityState(DataReference entity) => ResetEntityState(entity, null);
 
         /// <summary>Drops the entity's edits and reads it again from the data model.</summary>
         public void ResetEntityState(DataReference entity, IQueryContext context)

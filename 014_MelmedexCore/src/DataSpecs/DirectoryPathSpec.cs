@@ -3,5 +3,7 @@ namespace Melmedex.Core.DataSpecs
     public class DirectoryPathSpec : PathSpec
     {
         public bool IsWriteAccessRequired { get; set; }
+
+        public override string TypeString => "DirectoryPath";
     }
 }

@@ -4,5 +4,7 @@ namespace Melmedex.Core.DataSpecs
     {
         /// <summary>The file dialog filter, e.g. "Text Files (*.txt)|*.txt".</summary>
         public string ExtensionFilter { get; set; }
+
+        public override string TypeString => "FilePath";
     }
 }

@@ -11,10 +11,10 @@ namespace Melmedex.Core.Events
         TASK_COMPLETE = 4,
         TASK_ABORT = 8,
         TASK_INTERRUPT = 16,
-        PROGRESS_ABORT = 32,
-        PROGRESS_INTERRUPT = 64,
-        ActionTaskStarted = 128,
-        ActionTaskCompleted = 256,
-        TaskStatusChanged = 512
+        PROGRESS_ABORT = TASK_ABORT,
+        PROGRESS_INTERRUPT = TASK_INTERRUPT,
+        ActionTaskStarted = TASK_INIT,
+        ActionTaskCompleted = TASK_COMPLETE,
+        TaskStatusChanged = TASK_PROGRESS
     }
 }

@@ -36,7 +36,7 @@ namespace Melmedex.Core.Messaging
         {
             _kernel = kernel;
             _project = project;
-            _autoStorage = true;
+            _autoStorage = kernel == null || kernel.Project == null || kernel.Project.MessageStorage._autoStorage;
             if (kernel != null && kernel.EventManager != null)
                 kernel.EventManager.Subscribe(this, new StandardTopicFilter(BaseMessageEvent.MessageTopic));
         }

@@ -44,17 +44,18 @@ namespace Melmedex.Core.Commands.Standard
                     model.SetPropertyExpression(entity, property, e.ExpressionOrAssignment);
                 else
                     model.SetProperty(entity, property, e.Value, byUser);
-                Publish(context, entity);
+                Publish(context, entity, property);
             };
             CommandHelper.KernelOf(context).CommandManager.RecordUndo(new UndoEntry(Locale.Message.Format("Set {0}", property),
                 () => restore(before, wasSetByUser), () => restore(after, true)));
-            Publish(context, entity);
+            Publish(context, entity, property);
         }
 
-        private static void Publish(IProtectedContext context, DataReference entity)
+        private static void Publish(IProtectedContext context, DataReference entity, string property)
         {
             var modified = new StandardDataEvent("EntityModified", Name);
             modified.AddDataEntity(entity);
+            modified.AddData("MemberPaths", new System.Collections.ObjectModel.ReadOnlyCollection<string>(new[] { property }));
             context.EventManager.PublishAndWait(modified);
         }
     }

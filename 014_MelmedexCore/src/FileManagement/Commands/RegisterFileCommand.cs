@@ -24,7 +24,8 @@ namespace Melmedex.Core.FileManagement.Commands
             if (!known)
             {
                 kernel.CommandManager.RecordUndo(new UndoEntry(Locale.Message.Format("Register File"),
-                    () => files.UnregisterFile(file.Path), () => files.RegisterFile(file.Path, file.FileType, file.Deletable)));
+                    () => { files.UnregisterFile(file.Path); Publish(context, "FilesUnregistered", file); },
+                    () => Publish(context, "FilesRegistered", files.RegisterFile(file.Path, file.FileType, file.Deletable))));
                 Publish(context, "FilesRegistered", file);
             }
             return file;

@@ -23,7 +23,8 @@ namespace Melmedex.Core.FileManagement.Commands
                 System.IO.File.Delete(file.Path);
             else
                 CommandHelper.KernelOf(context).CommandManager.RecordUndo(new UndoEntry(Locale.Message.Format("Unregister File"),
-                    () => files.RegisterFile(file.Path, file.FileType, file.Deletable), () => files.UnregisterFile(file.Path)));
+                    () => RegisterFileCommand.Publish(context, "FilesRegistered", files.RegisterFile(file.Path, file.FileType, file.Deletable)),
+                    () => { files.UnregisterFile(file.Path); RegisterFileCommand.Publish(context, "FilesUnregistered", file); }));
             RegisterFileCommand.Publish(context, "FilesUnregistered", file);
             return true;
         }

@@ -32,6 +32,7 @@ namespace Melmedex.Core.Persistence.Commands
             if (!sameFile && File.Exists(filePath) && !args.Get<bool>("Overwrite"))
                 throw new PersistenceException(Locale.Message.Format("The file \"{0}\" already exists.", filePath), null);
             CommandHelper.Step(args, Locale.Message.Format("Saving project"));
+            context.EventManager.PublishAndWait(new Events.StandardEvent("ProjectAboutToSave", "Project", filePath));
             string directory = Path.GetDirectoryName(filePath);
             if (!Directory.Exists(directory))
                 Directory.CreateDirectory(directory);
