@@ -71,6 +71,23 @@ namespace Melmedex.Tests
             Assert.Throws<Melmedex.Core.Units.ValidationException>(() => _kernel.Project.DataModel.SetProperty(reopened, "Stages", 11));
         }
 
+        private class ProjectEvents : IEventObserver
+        {
+            public readonly System.Collections.Generic.List<string> Names = new System.Collections.Generic.List<string>();
+            public void Receive(IEvent eventInfo) { lock (Names) Names.Add(eventInfo.Name); }
+        }
+
+        // A save that fails after it announced itself ends what it announced, so the views it blocked are let go.
+        [Fact]
+        public void ASaveThatFailsEndsTheSaveItAnnounced()
+        {
+            var events = new ProjectEvents();
+            _kernel.EventManager.Subscribe(events, new StandardTopicFilter("Project"));
+            File.WriteAllText(Path.Combine(_dir, "blocked_files"), "");   // a file where the project's files folder goes
+            Assert.ThrowsAny<Exception>(() => SaveCommand.InvokeAndWait(_kernel.CommandManager.RootContext, null, Path.Combine(_dir, "blocked.wbpj"), false));
+            Assert.Equal(new[] { "ProjectAboutToSave", "ProjectOperationFailed" }, events.Names);
+        }
+
         [Fact]
         public void UndoThenRedoOfARegisteredFile()
         {

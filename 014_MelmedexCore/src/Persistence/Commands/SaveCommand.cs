@@ -33,24 +33,33 @@ namespace Melmedex.Core.Persistence.Commands
                 throw new PersistenceException(Locale.Message.Format("The file \"{0}\" already exists.", filePath), null);
             CommandHelper.Step(args, Locale.Message.Format("Saving project"));
             context.EventManager.PublishAndWait(new Events.StandardEvent("ProjectAboutToSave", "Project", filePath));
-            string directory = Path.GetDirectoryName(filePath);
-            if (!Directory.Exists(directory))
-                Directory.CreateDirectory(directory);
-            if (!sameFile)
+            try
             {
-                string target = FileManager.GetProjectFilesDirectory(filePath);
-                if (Directory.Exists(target))
-                    Directory.Delete(target, true);
-                ProjectFile.CopyDirectory(files.GetProjectFilesDirectoryPath(), target);
-                Directory.CreateDirectory(target);
-                files.SetProjectFilePath(filePath);
+                string directory = Path.GetDirectoryName(filePath);
+                if (!Directory.Exists(directory))
+                    Directory.CreateDirectory(directory);
+                if (!sameFile)
+                {
+                    string target = FileManager.GetProjectFilesDirectory(filePath);
+                    if (Directory.Exists(target))
+                        Directory.Delete(target, true);
+                    ProjectFile.CopyDirectory(files.GetProjectFilesDirectoryPath(), target);
+                    Directory.CreateDirectory(target);
+                    files.SetProjectFilePath(filePath);
+                }
+                ProjectFile.Write(project, filePath);
+                project.MarkSaved();
+                if (oldFilePath != null && !sameFile)
+                    FileManager.RemoveProjectBackupDirectory(oldFilePath);
+                files.RefreshBackup();
+                RecentlyUsedFilesManager.AddFile(filePath, FileTypesContainer.Project_FileType_Name);
             }
-            ProjectFile.Write(project, filePath);
-            project.MarkSaved();
-            if (oldFilePath != null && !sameFile)
-                FileManager.RemoveProjectBackupDirectory(oldFilePath);
-            files.RefreshBackup();
-            RecentlyUsedFilesManager.AddFile(filePath, FileTypesContainer.Project_FileType_Name);
+            catch
+            {
+                // The views that the "about to" event blocked are let go again.
+                context.EventManager.PublishAndWait(new Events.StandardEvent("ProjectOperationFailed", "Project", filePath));
+                throw;
+            }
             context.EventManager.PublishAndWait(new Events.StandardEvent("ProjectSaved", "Project", filePath));
             return null;
         }
