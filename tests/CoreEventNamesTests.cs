@@ -89,5 +89,28 @@ namespace Melmedex.Tests
                 Assert.Equal("by-command.txt", value());
             }));
         }
+
+        // With the program's feature definitions loaded as its start loads them, Edit > Undo shows the step of a
+        // set-property command, and clicking it restores the value.
+        [Fact]
+        public void UndoShowsWithTheFeatureDefinitionsAndUndoesSetProperty()
+        {
+            InDomain(() =>
+            {
+                ((Melmedex.Utilities.RuntimeFeatureStatus)Melmedex.Utilities.Features.Current).LoadFeaturesFromAssembly(typeof(UIManager).Assembly, "Melmedex.UI.Features.xml");
+                UiJobsTests.Run((kernel, ui) =>
+                {
+                    string path = Path.Combine(Path.GetTempPath(), "undo-feature-test.txt");
+                    File.WriteAllText(path, "x");
+                    DataReference file = kernel.Project.FileManager.RegisterFile(path, "Text", false).Reference;
+                    SetEntityPropertyCommand.InvokeAndWait(kernel.CommandManager.RootContext, file, "FileName", "by-command.txt");
+                    ui.Refresh();
+                    var menus = SWF.Application.OpenForms.Cast<SWF.Form>().Single(f => f.Text == ui.MainWindow.Window.Text).Controls.OfType<SWF.MenuStrip>().Single();
+                    var edit = (SWF.ToolStripMenuItem)menus.Items.Cast<SWF.ToolStripItem>().Single(i => i.Text == "&Edit" && i.Available);
+                    edit.DropDownItems.Cast<SWF.ToolStripItem>().Single(i => i.Text == "Undo Set FileName" && i.Available && i.Enabled).PerformClick();
+                    Assert.Equal("undo-feature-test.txt", kernel.Project.GetProperty(file, "FileName"));
+                });
+            });
+        }
     }
 }

@@ -23,8 +23,8 @@ namespace Melmedex.Tests
             try
             {
                 Assert.Equal(0, domain.GetData("code"));
-                // Edit hides while all its entries are unavailable; New/Open/Save live on the ASim quick-access bar.
-                Assert.Equal(new[] { "File", "View", "Tools" }, (string[])domain.GetData("menus"));
+                // Edit holds Undo and Redo, which the start's feature definitions let show; New/Open/Save live on the ASim quick-access bar.
+                Assert.Equal(new[] { "File", "Edit", "View", "Tools" }, (string[])domain.GetData("menus"));
                 Assert.True((int)domain.GetData("toolbarButtons") >= 1);
                 Assert.True((bool)domain.GetData("filesShownAfterReset"));
                 Assert.Subset(((string[])domain.GetData("views")).ToHashSet(), new[] { "Toolbox", "Files", "Properties", "Messages", "Progress" }.ToHashSet());

@@ -15,6 +15,7 @@ namespace Melmedex.UI
         [STAThread]
         internal static int Main(string[] args)
         {
+            ((RuntimeFeatureStatus)Features.Current).LoadFeaturesFromAssembly(typeof(Program).Assembly, "Melmedex.UI.Features.xml");
             Melmedex.UI.Toolkit.Application.Initialize();
             string userDir = ApplicationConfiguration.DefaultConfiguration.UserDataDirectoryPath;
             Directory.CreateDirectory(userDir);

@@ -54,11 +54,11 @@ namespace Melmedex.Utilities.XmlMiniDom
         public T GetEnumValue<T>()
         {
             Dictionary<string, T> dic = new Dictionary<string, T>();
-            // Enum names are the keys. Two members sharing one value yield duplicate entries that
-            // format to the same name, so Add throws ArgumentException.
-            foreach (T value in Enum.GetValues(typeof(T)))
+            // The declared names are the keys, so members sharing one value (other names for it)
+            // each map to it.
+            foreach (string name in Enum.GetNames(typeof(T)))
             {
-                dic.Add(value.ToString(), value);
+                dic.Add(name, (T)Enum.Parse(typeof(T), name));
             }
 
             return GetMappedValue(dic);
