@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using Xunit;
 using TK = Melmedex.UI.Toolkit;
 using SWF = System.Windows.Forms;
@@ -27,6 +28,34 @@ namespace Melmedex.Tests
                 Assert.Equal("File", top.Text);
                 top.DropDownItems[0].PerformClick();
                 Assert.Same(exit, clicked);
+            }
+            finally
+            {
+                win.Close();
+            }
+        }
+
+        // A wheel turn over a toolkit grid scrolls it: Mono's Windows Forms raises MouseWheel with a
+        // plain MouseEventArgs, which the backend passes on to the toolkit.
+        [Fact]
+        public void MouseWheelOverGridScrollsIt()
+        {
+            Assert.True(TK.Application.Initialize());
+            var grid = new TK.GridView();
+            grid.Columns.Add();
+            for (int r = 0; r < 30; r++)
+            {
+                grid.Rows.Add();
+                grid.Cells.SetCell(r, 0, new TK.GridViewTextCell(r.ToString()));
+            }
+            var win = new TK.Window { ClientSize = new TK.Drawing.Size(200, 100) };
+            win.Add(grid);
+            win.Show();
+            try
+            {
+                typeof(SWF.Control).GetMethod("OnMouseWheel", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(SWF.Control.FromHandle(grid.Handle), new object[] { new SWF.MouseEventArgs(SWF.MouseButtons.None, 0, 50, 50, -120) });
+                Assert.True(grid.VerticalScrollBarValue > 0);
             }
             finally
             {

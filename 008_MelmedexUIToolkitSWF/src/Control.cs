@@ -968,7 +968,8 @@ namespace Melmedex.UI.Toolkit.SWF
         {
             if (ControlCallbackObj != null)
             {
-                ((System.Windows.Forms.HandledMouseEventArgs)e).Handled = true;
+                if (e is System.Windows.Forms.HandledMouseEventArgs)
+                    ((System.Windows.Forms.HandledMouseEventArgs)e).Handled = true;
                 ControlCallbackObj.OnMouseWheel(UtilityFunctions.MouseFunctions.ConvertSWFWheelEvent(e));
             }
         }

@@ -36,7 +36,8 @@ namespace GraphicsEngine
         public void Export(ImageFormat p_format, string p_string, Size p_size)
         {
             using (var picture = new System.Drawing.Bitmap((int)p_size.width, (int)p_size.height))
-                picture.Save(p_string, Formats[(int)p_format]);
+                try { picture.Save(p_string, Formats[(int)p_format]); }
+                catch (System.Exception e) { throw new COMException(e.Message, e); }
         }
 
         public bool Update() { throw new System.NotSupportedException(); }
