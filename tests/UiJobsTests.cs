@@ -68,6 +68,34 @@ namespace Melmedex.Tests
             Directory.Delete(dir, true);
         }
 
+        // Closing the main window (what the window manager's close does) with a modified project asks
+        // File > Exit's question; Cancel keeps the program running.
+        [Fact]
+        public void ClosingTheMainWindowOfAModifiedProjectAsksAndCancelKeepsItRunning()
+        {
+            string asked = null;
+            var timer = new SWF.Timer { Interval = 500 };
+            timer.Tick += (s, e) =>
+            {
+                SWF.Form dialog = SWF.Application.OpenForms.Cast<SWF.Form>().LastOrDefault(f => f.Modal && f.Visible);
+                if (dialog == null)
+                    return;
+                timer.Stop();
+                asked = string.Join(" ", All(dialog).Select(c => c.Text));
+                All(dialog).OfType<SWF.Button>().First(b => b.Text.Replace("&", "") == "Cancel").PerformClick();
+            };
+            Run((kernel, ui) =>
+            {
+                kernel.Project.SetValue("answer", "42");
+                timer.Start();
+                SWF.Application.OpenForms.Cast<SWF.Form>().Single(f => f.Text == ui.MainWindow.Window.Text).Close();
+                Assert.Contains("The current project has been modified.", asked);
+                Assert.False(ui.IsShuttingDown);
+                Assert.True(ui.MainWindow.Window.Visible);
+            });
+            timer.Dispose();
+        }
+
         // The kernel, the UI manager and the main window as the program's start makes them, for a job on them.
         internal static void Run(Action<Kernel, UIManager> job)
         {

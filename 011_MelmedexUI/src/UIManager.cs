@@ -155,7 +155,7 @@ namespace Melmedex.UI
                 MainWindow = window;
             Workspace workspace = window.Create(workspaceName, x, y, width, height, state, _workspaces.Count + 1);
             _workspaces.Add(workspace);
-            window.Window.BeforeClose += (sender, args) => Close(workspace);
+            window.Window.BeforeClose += (sender, args) => Close(workspace, args);
             window.Menubar.ErrorEncountered += ErrorEncountered;
             window.ToolbarManager.ErrorEncountered += ErrorEncountered;
             ActivateDefaultLayout(workspace, true);
@@ -169,11 +169,14 @@ namespace Melmedex.UI
             return workspace;
         }
 
-        private void Close(Workspace workspace)
+        private void Close(Workspace workspace, WindowCloseEventArgs args)
         {
             if (workspace.FrameWindow == MainWindow)
             {
-                Quit();
+                // Closing the main window goes the way File > Exit goes; Exit's own quit closes it.
+                args.InterruptClose = !IsShuttingDown;
+                if (!IsShuttingDown)
+                    InvokeOperation(typeof(Standard.ExitOperation));
                 return;
             }
             workspace.AboutToShutDown();
@@ -415,6 +418,7 @@ namespace Melmedex.UI
             {
                 workspace.SaveWindowStateBeforeShutdown();
                 workspace.AboutToShutDown();
+                workspace.FrameWindow.WindowManager.CloseAllFloatingPanes();
             }
             UIRegistry.Save();
             Melmedex.UI.Toolkit.Application.Quit();

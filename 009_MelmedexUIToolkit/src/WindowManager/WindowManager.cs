@@ -777,7 +777,7 @@ namespace Melmedex.UI.Toolkit.WindowManager
 		{
 			foreach (Pane pane in Panes)
 				if (pane.ActiveState is FloatingPaneState && pane.FloatedState.FloatingPane != null)
-					pane.FloatedState.FloatingPane.Close();
+					pane.FloatedState.CloseFloatingPane();
 		}
 
 		public void Resize(Pane paneToResize, int newSize)

@@ -872,11 +872,10 @@ namespace Melmedex.UI.Standard
                     string failedFileExceptionFormat = Message.Format("An attempt to open the project has failed because files shown in Details may be in use by other program You must make sure these files are not currently in use before proceeding.");
                     bool handled = InvalidFileExceptionHandler(GetRealException<InvalidFileOperationException>(e), failedFileExceptionFormat, null);
 
-                    // The project is reset only when essential containers are missing. The
-                    // original exception is rethrown only when neither the file dialog nor the
-                    // reset dealt with it.
-                    bool resetted = ConditionalResetProject(context, e);
-                    if (!handled && !resetted)
+                    // The open command puts the read project in place only once its file is read,
+                    // so a failed open leaves the open project as it is; the exception is rethrown
+                    // unless the file dialog dealt with it.
+                    if (!handled)
                         throw;
                 }
             }
