@@ -250,13 +250,19 @@ namespace LormeLix.Archives
       }
       catch (Exception e)
       {
-        // Closing the outer stream first also closes the file, so the partial archive can be
-        // deleted below.
-        if (gzipOutStream != null)
-          gzipOutStream.Close();
-
+        // The archive is closed before the outer stream it writes to, which also closes the file,
+        // so the partial archive can be deleted below; errors while closing are ignored so the
+        // original error is kept.
         if (tarArchive != null)
-          tarArchive.Close();
+        {
+          try { tarArchive.Close(); }
+          catch (Exception) { }
+        }
+        if (gzipOutStream != null)
+        {
+          try { gzipOutStream.Close(); }
+          catch (Exception) { }
+        }
 
         if (ArchiveFile.Exists)
           ArchiveFile.Delete();
