@@ -56,8 +56,8 @@ namespace LormeLix.Archives
     {
       bool createToDir = false;
 
-      // Also fills _allEntries, which the path check below relies on; entries accumulate across
-      // calls on the same instance.
+      // Also fills _allEntries, which the path check below relies on; the list is rebuilt on
+      // each call.
       _totalNumberOfEntries = GetTotalNumberOfEntities();
       _entryCurrentCount    = 0;
 
@@ -170,6 +170,7 @@ namespace LormeLix.Archives
 
     public List<string> ListArchive()
     {
+      _allEntries = new List<string>();
       TarArchive ar = GetTarArchive();
       ar.ProgressMessageEvent += ShowTarContentHandler;
 
@@ -190,7 +191,7 @@ namespace LormeLix.Archives
         ar = null;
       }
 
-      // Returns the shared list, which keeps earlier entries if called again on the same instance.
+      // Returns the list of entries read by this call.
       return _allEntries;
     }
 
