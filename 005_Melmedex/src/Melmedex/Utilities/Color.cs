@@ -188,9 +188,8 @@ namespace Melmedex.Utilities
 
         public static Color FromARGB(short a, short r, short g, short b)
         {
-            // Short values are passed to the float constructor, which clamps them to [0,1], so any
-            // value of 1 or more becomes 255.
-            return new Color(r, g, b, a);
+            // Short values are narrowed to bytes and passed to the byte constructor.
+            return new Color((byte)r, (byte)g, (byte)b, (byte)a);
         }
 
         // ReSharper disable RedundantNameQualifier
@@ -205,6 +204,11 @@ namespace Melmedex.Utilities
             return false;
         }
         // ReSharper restore RedundantNameQualifier
+
+        public override int GetHashCode()
+        {
+            return ToInt();
+        }
 
         public override string ToString()
         {
