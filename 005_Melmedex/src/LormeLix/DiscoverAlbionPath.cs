@@ -123,12 +123,12 @@ namespace LormeLix
 			StringComparison sc = StringComparison.InvariantCultureIgnoreCase;
 
 			info = new AlbionInstallDirInfo();
-			DirectoryInfo workingDir = new DirectoryInfo(iDir);			// albion/bin/<config>/<platform>
+			DirectoryInfo workingDir = new DirectoryInfo(iDir);			// albion/bin/<platform>/<config>
 			DirectoryInfo testBinDir = null;
 
 
 			// Two layouts are accepted: <module>/bin/<platform> with no configuration folder, or
-			// <module>/bin/<config>/<platform>.
+			// <module>/bin/<platform>/<config>.
 			DirectoryInfo testConfigDir = workingDir.Parent;
 			if (testConfigDir.Name.Equals("bin", sc))					//--  using platform: win32, win64, ... (no configuration...)
 			{
@@ -138,14 +138,13 @@ namespace LormeLix
 			}
 			else
 			{
-				info.config = testConfigDir.Name;
+				info.config = workingDir.Name;
 				testBinDir = testConfigDir.Parent;
 				if (!testBinDir.Name.Equals("bin", sc))
 				{
 					return false;
 				}
-				// In the config layout this stores the config folder's name as the platform too,
-				// not workingDir.Name.
+				// In the config layout the working folder is the config and its parent the platform.
 				info.platform = testConfigDir.Name;
 			}
 
@@ -226,9 +225,8 @@ namespace LormeLix
 					string name = txfi.Name;
 					if (name.IndexOf("LormeLix", sc) == 0)
 					{
-						// This passes the file path, not its folder, so the file itself takes the
-						// place of the platform level in the climb.
-						if (CheckForValidInstallDirectory(path, out albioninfo))
+						// The folder holding the file is the platform level in the climb.
+						if (CheckForValidInstallDirectory(txfi.DirectoryName, out albioninfo))
 						{
 							dirIsValid = true;
 							break;
