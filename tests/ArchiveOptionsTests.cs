@@ -45,6 +45,39 @@ namespace Melmedex.Tests
             }
         }
 
+        // File > Archive without "Items in the User_files folder": a folder beside user_files whose name begins with it stays.
+        [Fact]
+        public void ArchiveWithoutUserFilesKeepsFolderNamedLikeUserFiles()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "archivetest-" + Guid.NewGuid().ToString("N"));
+            RecentlyUsedFilesManager.StoragePath = Path.Combine(dir, "recent.txt");
+            var kernel = new Kernel();
+            try
+            {
+                var context = kernel.CommandManager.RootContext;
+                string project = Path.Combine(dir, "pump", "pump.wbpj");
+                SaveCommand.InvokeAndWait(context, null, project, false);
+                string userFiles = FileManager.GetUserFilesDirectory(project);
+                Directory.CreateDirectory(userFiles);
+                File.WriteAllText(Path.Combine(userFiles, "mine.txt"), "mine");
+                Directory.CreateDirectory(userFiles + "_old");
+                File.WriteAllText(Path.Combine(userFiles + "_old", "old.txt"), "old");
+                string archive = Path.Combine(dir, "pump.tar.gz");
+                ArchiveCommand.InvokeAndWait(context, null, archive, false, true, false, false);
+
+                string restored = Path.Combine(dir, "restored", "pump.wbpj");
+                UnarchiveCommand.InvokeAndWait(context, null, archive, restored, false);
+                string restoredUserFiles = FileManager.GetUserFilesDirectory(restored);
+                Assert.False(File.Exists(Path.Combine(restoredUserFiles, "mine.txt")));
+                Assert.Equal("old", File.ReadAllText(Path.Combine(restoredUserFiles + "_old", "old.txt")));
+            }
+            finally
+            {
+                kernel.Stop();
+                Directory.Delete(dir, true);
+            }
+        }
+
         // File > Open of a text file named .wbpj: what the open reads first gives the core's readable answer.
         [Fact]
         public void TextFileNamedAsProjectIsReportedAsUnreadable()

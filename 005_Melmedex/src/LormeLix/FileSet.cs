@@ -71,9 +71,9 @@ namespace LormeLix
             Set<string> setOfFiles = new Set<string>();
             foreach (string file in _files)
             {
-                // This prefix test is ordinal-culture and case sensitive, and "C:\a" also matches
-                // "C:\ab\x"; add a trailing separator to limit it to one folder.
-                if (file.StartsWith(dirPath))
+                // This prefix test is ordinal-culture and case sensitive, and matches only the
+                // folder itself and paths below it.
+                if (IsInDirectory(file, dirPath))
                 {
                     setOfFiles.Add(file);
                 }
@@ -83,7 +83,7 @@ namespace LormeLix
             setOfFiles.Clear();
             foreach (string file in _emptyDirs)
             {
-                if (file.StartsWith(dirPath))
+                if (IsInDirectory(file, dirPath))
                 {
                     setOfFiles.Add(file);
                 }
@@ -215,6 +215,15 @@ namespace LormeLix
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
         {
             return _files.GetEnumerator();
+        }
+
+        private static bool IsInDirectory(string path, string dirPath)
+        {
+            char[] seps = new char[] { Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar };
+            string trimmed = dirPath.TrimEnd(seps);
+            return path == dirPath || path.TrimEnd(seps) == trimmed
+                || path.StartsWith(trimmed + Path.DirectorySeparatorChar)
+                || path.StartsWith(trimmed + Path.AltDirectorySeparatorChar);
         }
 
         private void AddEmptyDir(string dirPath)

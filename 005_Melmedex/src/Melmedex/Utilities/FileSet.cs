@@ -147,10 +147,9 @@ namespace Melmedex.Utilities
             Set<string> tempSet = new Set<string>();
             foreach (string file in _files)
             {
-                // Matching is a plain string prefix, so a directory such as "C:\a" also removes
-                // entries under "C:\ab"; callers should pass a path ending in a separator to limit
-                // removal to one tree.
-                if (file.StartsWith(dirPath))
+                // Matching is a string prefix test limited to the directory itself and paths below
+                // it, so "C:\a" does not remove entries under "C:\ab".
+                if (IsInDirectory(file, dirPath))
                     tempSet.Add(file);
             }
             // Matches are collected first and removed afterwards because the set is being
@@ -162,7 +161,7 @@ namespace Melmedex.Utilities
             tempSet.Clear();
             foreach (string dir in _emptyDirs)
             {
-                if (dir.StartsWith(dirPath))
+                if (IsInDirectory(dir, dirPath))
                     tempSet.Add(dir);
             }
             _emptyDirs.RemoveMany(tempSet);
@@ -384,6 +383,15 @@ namespace Melmedex.Utilities
                 _emptyDirs.Add(dirPath);
         }
 
+        private static bool IsInDirectory(string path, string dirPath)
+        {
+            char[] seps = new char[] { Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar };
+            string trimmed = dirPath.TrimEnd(seps);
+            return path == dirPath || path.TrimEnd(seps) == trimmed
+                || path.StartsWith(trimmed + Path.DirectorySeparatorChar)
+                || path.StartsWith(trimmed + Path.AltDirectorySeparatorChar);
+        }
+
         /// <summary>
         /// Filters a set of string values based on what they start with.
         /// </summary>
@@ -402,7 +410,7 @@ namespace Melmedex.Utilities
                 if (value.Length > startsWith.Length)
                 {
                     // This is an ordinal-free, culture-sensitive prefix test with no separator
-                    // check, so the same sibling-name overlap as in RemoveDirectory applies here.
+                    // check, so a sibling whose name begins with the base name also matches.
                     if (value.StartsWith(startsWith))
                         filteredSet.Add(value);
                 }
