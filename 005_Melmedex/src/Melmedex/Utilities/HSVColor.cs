@@ -68,8 +68,7 @@ namespace Melmedex.Utilities
         }
 
         /// <summary>
-        /// Unpacks each byte to a fraction of 255, including hue, whereas ToInt packs hue scaled by
-        /// 360.
+        /// Unpacks each byte to a fraction of 255, including hue, as ToInt packs it.
         /// </summary>
         public HSVColor(int p_col)
         {
@@ -128,17 +127,17 @@ namespace Melmedex.Utilities
         }
 
         /// <summary>
-        /// Hue is packed as degrees times 360/360 of a turn, so hue 1 gives 360, which does not fit
-        /// in the 8-bit slot.
+        /// Hue is packed as a fraction of 255, like the other components, so it fits in the 8-bit
+        /// slot.
         /// </summary>
         public uint ToUInt()
         {
-            return (uint)((uint)(_hue * 360) << 24) + ((uint)(_sat * 255) << 16) + ((uint)(_val * 255) << 8) + (uint)(_alpha * 255);
+            return (uint)((uint)(_hue * 255) << 24) + ((uint)(_sat * 255) << 16) + ((uint)(_val * 255) << 8) + (uint)(_alpha * 255);
         }
 
         public int ToInt()
         {
-            return ((int)(_hue * 360) << 24) + ((int)(_sat * 255) << 16) + ((int)(_val * 255) << 8) + (int)(_alpha * 255);
+            return ((int)(_hue * 255) << 24) + ((int)(_sat * 255) << 16) + ((int)(_val * 255) << 8) + (int)(_alpha * 255);
         }
 
         public Color ToRGBA()
