@@ -59,7 +59,10 @@ namespace LormeLix
 		#region IComparable implementation
 		public int CompareTo(object other)
 		{
-			// other must be a raw TPrim, not a Primitive.
+			// other may be a raw TPrim or a Primitive.
+			var prim = other as Primitive<TPrim>;
+			if(prim != null)
+				return this.Value.CompareTo(prim.Value);
 			return this.Value.CompareTo(other);
 		}
 		#endregion
