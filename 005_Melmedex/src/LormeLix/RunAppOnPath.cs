@@ -242,12 +242,24 @@ namespace LormeLix
             // also redirect.
             RedirectStdOutput = true;
             Process p = this.Run(iProg, iArgs);
-            // Standard error is not captured here, so StdErr is always empty after this method.
+            // StdErr is cleared here and filled from the child's error stream when it is redirected.
             _stderr = "";
+            string err = "";
+            System.Threading.Thread errThread = null;
+            if (RedirectStdErr)
+            {
+                errThread = new System.Threading.Thread(() => { err = p.StandardError.ReadToEnd(); });
+                errThread.Start();
+            }
             // The output is read to the end before WaitForExit. Waiting first can deadlock once
             // the child fills the output pipe.
             _stdout = p.StandardOutput.ReadToEnd();
             p.WaitForExit();
+            if (errThread != null)
+            {
+                errThread.Join();
+                _stderr = err;
+            }
             return p.ExitCode;
         }
 
@@ -288,8 +300,13 @@ namespace LormeLix
           // empty quoted argument.
           if (!needsQuotes)
             return output;
-          else
-            return "\"" + output + "\"";
+          else {
+            // Trailing backslashes are doubled so that they do not escape the closing quote.
+            int trailing = 0;
+            while (trailing < output.Length && output[output.Length - 1 - trailing] == '\\')
+              trailing++;
+            return "\"" + output + new string('\\', trailing) + "\"";
+          }
         }
 
         /// <summary>
