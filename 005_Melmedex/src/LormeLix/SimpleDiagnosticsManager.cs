@@ -34,16 +34,23 @@ namespace LormeLix
             }
             else
             {
-              // no one to tell if this fails.
-              SetEnabled(split[0], split[1], true);
+              // an invalid name is reported like a malformed entry.
+              try
+              {
+                SetEnabled(split[0], split[1], true);
+              }
+              catch (ArgumentException)
+              {
+                TraceWriter.WriteLine("Bad diagnostic {0}", nsName);
+              }
             }
           }
         }
       }
       catch (System.Security.SecurityException e)
       {
-        // Only SecurityException is caught. An ArgumentException from an invalid name still
-        // escapes and fails type initialization.
+        // Only SecurityException is caught here. An ArgumentException from an invalid name is
+        // handled per entry above.
         TraceWriter.WriteLine("Skipping initialisation of diagnostics manager due to security exception {0}", e.Message);
         // just carry on here.
       }
