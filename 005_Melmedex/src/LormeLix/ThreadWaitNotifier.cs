@@ -148,7 +148,7 @@ namespace LormeLix
                             // slices of 200, 200 and 100 ms, minus handler time.
                             msTimeLeft = millisecondsTimeout - (int)ts.TotalMilliseconds;
                             if (msTimeLeft <= 0)
-                                return WaitHandle.WaitTimeout;
+                                return WaitHandle.WaitAny(handles, 0, exitContext);
                             msWaitTime = Math.Min(tsd.NotifyInterval, msTimeLeft);
                         }
                         // A signal on the wakeup event (index 0) only re-runs the handler. The
