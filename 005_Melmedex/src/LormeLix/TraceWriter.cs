@@ -12,7 +12,7 @@ namespace LormeLix
         private static DiagnosticSetting _toConsole = SimpleDiagnosticsManager.GetSetting("Utilities", "TraceToConsole");
         private static bool _outputToConsole
         {
-          get { return _toConsole.Enabled; }
+          get { return _toConsole != null && _toConsole.Enabled; }
         }
 
         /// <summary>

@@ -18,7 +18,7 @@ namespace Melmedex.Utilities
       {
          get
          {
-			 return _toConsole.Enabled;
+			 return _toConsole != null && _toConsole.Enabled;
          }
       }
 
