@@ -111,6 +111,14 @@ namespace LormeLix
                 || maxLength < 1
                 || string.IsNullOrEmpty(text)) return null;
             if (maxLength == 1) return WrapToSingleCharacterWithLineLimit(text, maxLine);
+            // With a single line allowed there is no room for a marker line, so the marker line
+            // of a two-line wrap closes the first line instead.
+            if (maxLine == 1)
+            {
+                string twoLines = WrapWithLineLimit(text, maxLength, 2, smooth);
+                int lineEnd = twoLines.IndexOf('\n');
+                return lineEnd < 0 ? twoLines : twoLines.Substring(0, lineEnd).TrimEnd('\r') + twoLines.Substring(lineEnd + 1);
+            }
             //--> Parameters to manage the lines
             StringBuilder RetLines = new StringBuilder();
             int charLeft = maxLength;
@@ -268,15 +276,18 @@ namespace LormeLix
                     else
                     {
                         RetLines.AppendFormat("{0}.", dot);
-                        remainSpace = remainSpace - dot.Length;
+                        remainSpace = remainSpace - (dot.Length + 1);
                     }
                 }
             }
             else if (slashes.Length > dots.Length
                 && slashes.Length > lines)
             {
+                int pos = 0;
                 foreach (string slash in slashes)
                 {
+                    char sep = pos + slash.Length < word.Length ? word[pos + slash.Length] : '\\';
+                    pos += slash.Length + 1;
                     if (remainSpace < 2)
                     {
                         RetLines.Append("-\n");
@@ -289,22 +300,21 @@ namespace LormeLix
                             RetLines.Append("-\n");
                             remainSpace = maxLength;
                         }
-                        // Every separator is written back as a backslash, so a '/' in the input
-                        // becomes '\\' in the output.
-                        RetLines.AppendFormat("{0}\\",
-                            SimpleRemainFiller(slash, maxLength, remainSpace, out remainSpace));
+                        // Every separator is written back as it appeared in the input.
+                        RetLines.AppendFormat("{0}{1}",
+                            SimpleRemainFiller(slash, maxLength, remainSpace, out remainSpace), sep);
                     }
                     else
                     {
-                        RetLines.AppendFormat("{0}\\", slash);
-                        remainSpace = remainSpace - slash.Length;
+                        RetLines.AppendFormat("{0}{1}", slash, sep);
+                        remainSpace = remainSpace - (slash.Length + 1);
                     }
                 }
             }
             else
-                RetLines.Append(SimpleRemainFiller(word, maxLength, spaceLeft, out remainSpace));
-            // Drops the last appended character. On the dot and slash paths that is the extra
-            // separator. On the plain path it is the last character SimpleRemainFiller produced.
+                return SimpleRemainFiller(word, maxLength, spaceLeft, out remainSpace);
+            // Drops the last appended character, which is the extra separator of the dot or
+            // slash path.
             RetLines.Remove(RetLines.Length - 1, 1);
             return RetLines.ToString();
         }
@@ -383,8 +393,11 @@ namespace LormeLix
             else if (slashes.Length > dots.Length
                 && slashes.Length >= lines)
             {
+                int pos = 0;
                 foreach (string slash in slashes)
                 {
+                    char sep = pos + slash.Length < word.Length ? word[pos + slash.Length] : '\\';
+                    pos += slash.Length + 1;
                     if (remainSpace < 2)
                     {
                         RetLines.Append("-\n");
@@ -409,21 +422,21 @@ namespace LormeLix
                             }
                             remainSpace = maxLength;
                         }
-                        RetLines.AppendFormat("{0}\\",
+                        RetLines.AppendFormat("{0}{1}",
                             SimpleRemainFillerWithLineLimit(slash, maxLength, remainLine, remainSpace, out remainSpace,
-                                out remainLine));
+                                out remainLine), sep);
                         if (remainLine == 0)
                             break;
                     }
                     else
                     {
-                        RetLines.AppendFormat("{0}\\", slash);
+                        RetLines.AppendFormat("{0}{1}", slash, sep);
                         remainSpace = remainSpace - slash.Length;
                     }
                 }
             }
             else
-                RetLines.Append(SimpleRemainFillerWithLineLimit(word, maxLength, maxLine, spaceLeft, out remainSpace, out remainLine));
+                return SimpleRemainFillerWithLineLimit(word, maxLength, maxLine, spaceLeft, out remainSpace, out remainLine);
             // When the line budget ran out, this removes the last character of _endWord, leaving
             // "...".
             RetLines.Remove(RetLines.Length - 1, 1);
