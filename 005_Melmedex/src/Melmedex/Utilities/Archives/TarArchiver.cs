@@ -424,12 +424,19 @@ namespace Melmedex.Utilities.Archives
             }
             catch (Exception ex)
             {
-                // Both streams are closed so the temp file can be deleted; closing an already
-                // closed stream has no effect on these streams.
-                if (outStream != null)
-                   outStream.Close();
+                // Both streams are closed so the temp file can be deleted; the archive is closed
+                // before the stream it writes to, and errors while closing are ignored so the
+                // original error is kept.
                 if (tarArchive != null)
-                   tarArchive.Close();
+                {
+                    try { tarArchive.Close(); }
+                    catch (Exception) { }
+                }
+                if (outStream != null)
+                {
+                    try { outStream.Close(); }
+                    catch (Exception) { }
+                }
                 if(tempArchiveFile.Exists)
                 {
                     tempArchiveFile.Delete();
