@@ -25,8 +25,8 @@ namespace Melmedex.Utilities.Archives
         int _entryCurrentCount;
         int _totalNumberOfEntries;
         /// <summary>
-        /// Names filled by ShowTarContentHandler while listing; the list is never cleared, so each
-        /// listing adds to entries already present.
+        /// Names filled by ShowTarContentHandler while listing; each listing starts with a new
+        /// list.
         /// </summary>
         List<string> _allEntries = new List<string>();
 
@@ -213,6 +213,7 @@ namespace Melmedex.Utilities.Archives
         public System.Collections.ObjectModel.ReadOnlyCollection<string> ListArchiveContents()
         {
             TarArchive tarFile = GetTarArchive();
+            _allEntries = new List<string>();
             // ListContents reports each entry through this event, and that is how entry names are
             // gathered.
             tarFile.ProgressMessageEvent += new ProgressMessageHandler(ShowTarContentHandler);
