@@ -158,9 +158,9 @@ namespace Melmedex.Utilities.Collections
         /// <remarks>This is not a live object. Changes to this CountedSet will not be reflected in the dictionary afterward.</remarks>
         public ReadOnlyDictionary<T, Int32> ToDictionary()
         {
-            // This wraps the live dictionary rather than copying it, so later Add and Remove calls
-            // show through it.
-            return new ReadOnlyDictionary<T, Int32>(_items);
+            // This wraps a copy of the dictionary, so later Add and Remove calls do not show
+            // through it.
+            return new ReadOnlyDictionary<T, Int32>(new Dictionary<T, Int32>(_items, _items.Comparer));
         }
 
 		/// <summary>
