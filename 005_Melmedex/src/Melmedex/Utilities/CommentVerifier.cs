@@ -85,6 +85,8 @@ namespace Melmedex.Utilities
             while (!current.Equals("bin"))
             {
                 index = directory.LastIndexOf(Path.DirectorySeparatorChar);
+                if (index < 0)
+                    break;
                 current = directory.Substring(index + 1);
                 directory = directory.Substring(0, index);
 
