@@ -106,12 +106,12 @@ namespace Melmedex.Utilities
             }
             else
             { 
-                info.config = dlldir.Name;
+                info.config = path_parent.Name;
                 binDir = dlldir.Parent;
                 if (!binDir.Name.Equals("bin", comp))
                     return false;
-                // Platform is set from the same folder name as config here. For a path ending in
-                // bin/Win64/Release, both come out as "Release".
+                // Platform is taken from the folder above config here. For a path ending in
+                // bin/Win64/Release, platform is "Win64" and config is "Release".
                 info.platform = dlldir.Name;
             }
             DirectoryInfo moduleDir = binDir.Parent;
@@ -174,10 +174,12 @@ namespace Melmedex.Utilities
                 // valid layout is used.
                 foreach (var p in DetermineAssemblyPaths())
                 {
+                    if (string.IsNullOrEmpty(p))
+                        continue;
                     FileInfo assemblyInfo = new FileInfo(p);
                     if (assemblyInfo.Name.IndexOf("LormeLix", comp) == 0)
                     {
-                        if (CheckForValidInstallDirectory(p, out info))
+                        if (CheckForValidInstallDirectory(assemblyInfo.DirectoryName, out info))
                         {
                             validPath = true;
                             break;
