@@ -361,11 +361,16 @@ namespace Melmedex.Utilities
         /// <param name="colWidth">The width of the columns.</param>
         public string ToString(int colWidth)
         {
-            // With zero columns the final append reads column -1 and throws, once there is at
-            // least one row.
+            // With zero columns each row is written as an empty line.
             StringBuilder sb = new StringBuilder(_rowCount * _colCount);
             for (int i = 0; i < _rowCount; i++)
             {
+                if (_colCount == 0)
+                {
+                    sb.AppendLine();
+                    continue;
+                }
+
                 for (int j = 0; j < _colCount - 1; j++)
                 {
                     // colWidth becomes a composite-format alignment. A negative value left-aligns
