@@ -31,7 +31,7 @@ namespace Melmedex.Utilities
         private static readonly Regex _featureNameRegex = new Regex("^[a-zA-Z0-9.]*$", RegexOptions.Compiled);
         /// <summary>
         /// Invalid names are cached as null, so a repeated bad name fails without running the regex
-        /// again. The dictionary is not locked here.
+        /// again. Access to the dictionary is locked on the dictionary itself.
         /// </summary>
         private static readonly System.Collections.Generic.Dictionary<string, string> _cachedNormalizedFeatures =
             new System.Collections.Generic.Dictionary<string, string>();
@@ -101,6 +101,7 @@ namespace Melmedex.Utilities
             if (featureName == "")
                 throw new ArgumentException("Encountered empty feature name");
             string normalizedName = null;
+            lock (_cachedNormalizedFeatures)
             if (!_cachedNormalizedFeatures.TryGetValue(featureName, out normalizedName))
             {
                 if (!_featureNameRegex.IsMatch(featureName))
