@@ -184,7 +184,7 @@ namespace Melmedex.Utilities.Files
             this.checkDiffFileIsPresent();
             var diffFilePath = this.getDiffFilePath();
             DirectoryDiff diff;
-            using (var reader = XmlReader.Create(new StreamReader(diffFilePath)))
+            using (var reader = XmlReader.Create(new StreamReader(diffFilePath), new XmlReaderSettings() { CloseInput = true }))
             {
                 diff = DirectoryDiffLog.Read(reader);
             }
