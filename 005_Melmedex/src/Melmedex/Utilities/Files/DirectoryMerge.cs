@@ -255,7 +255,7 @@ namespace Melmedex.Utilities.Files
                 {
                     FileSystem.CopyFile(Path.Combine(directoryToBeMerged.DirectoryPath, relAddedOrModifiedFile),
                                 Path.Combine(_commonSourceDirectoryPath, relAddedOrModifiedFile),
-                                DuplicateFileResolvePolicy.Ignore);
+                                DuplicateFileResolvePolicy.Overwrite);
                 }
                 // Deletions run after additions within each copy, so a path added and then deleted
                 // ends up removed.
