@@ -103,7 +103,7 @@ namespace Melmedex.Utilities.FormatWriter
                         // Quoting checks for a comma only, never for Separator. With a tab
                         // separator, a field containing a comma is still quoted, and one
                         // containing a tab is not.
-                        if (field.Contains(",") || field.Contains("\""))
+                        if (field.Contains(",") || field.Contains("\"") || field.Contains("\r") || field.Contains("\n"))
                         {
                             // Embedded quotes are doubled before the value is wrapped in quotes,
                             // e.g. a"b becomes "a""b".
