@@ -12,6 +12,8 @@ namespace Melmedex.Utilities
             // Install call scans all assemblies again.
             if (!_installed)
             {
+                AppDomain.CurrentDomain.AssemblyLoad -= OnAssemblyLoad;
+                AppDomain.CurrentDomain.AssemblyLoad += OnAssemblyLoad;
                 InvokeInitializersForExistingAssemblies();
                 _installed = true;
             }
