@@ -184,11 +184,19 @@ namespace Melmedex.Utilities
                 try
                 {
                     // Only if we could print msg
-                    if (msg != null)
+                    if (msg != null && !_reportingLogError)
                     {
                         // The failure is reported through Log itself. The original msg goes in as
                         // an argument, so braces inside it cannot break this second format.
-                        Log(LogLevel.ERROR, "Error logging message: {0}, \n{1}", msg, e.Message);
+                        _reportingLogError = true;
+                        try
+                        {
+                            Log(LogLevel.ERROR, "Error logging message: {0}, \n{1}", msg, e.Message);
+                        }
+                        finally
+                        {
+                            _reportingLogError = false;
+                        }
                     }
                 }
                 catch
@@ -287,5 +295,11 @@ namespace Melmedex.Utilities
         /// Special setting solely to modify diagnostic output to console
         /// </summary>
         private static DiagnosticSetting _showDebugOnConsole;
+
+        /// <summary>
+        /// True while this thread is reporting a logging failure through Log
+        /// </summary>
+        [ThreadStatic]
+        private static bool _reportingLogError;
     }
 }
