@@ -94,6 +94,17 @@ namespace Melmedex.Tests
             Assert.Throws<FormatException>(() => evaluator.EvaluateConstant("true and (false"));
         }
 
+        // A log file that cannot be opened (here a folder's path) leaves logging silent instead of failing the start.
+        [Fact]
+        public void LogFileThatCannotBeOpenedLogsNothing()
+        {
+            string dir = NewTempDir();
+            var logger = new FileLogger(dir, false);
+            logger.Log(LogLevel.INFO, "not written");
+            logger.Close();
+            Directory.Delete(dir);
+        }
+
         class FailingBehavior : IArchiveBehavior, IUnarchiveDiffBehavior
         {
             public ArchiveErrorBehavior ErrorBehavior => ArchiveErrorBehavior.Stop;

@@ -79,7 +79,7 @@ namespace Melmedex.Utilities
             {
                 _writer = new StreamWriter(filePath, append);
             }
-            catch (IOException e)
+            catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
             {
                 // With a null writer, Log and Close do nothing, so a failed open degrades to
                 // silent logging instead of throwing.
@@ -142,6 +142,7 @@ namespace Melmedex.Utilities
             if (_writer != null)
             {
                 _writer.Close();
+                _writer = null;
             }
         }
     }
