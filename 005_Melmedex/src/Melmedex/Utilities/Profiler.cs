@@ -119,8 +119,11 @@ namespace Melmedex.Utilities
                     profname = p.Name;
             }
             sw.Stop();
-            if (profname != null)
-                _records.Remove(profname);
+            lock (_lockObj)
+            {
+                if (profname != null)
+                    _records.Remove(profname);
+            }
             // Integer tick division, so any remainder is truncated.
             return new TimeSpan(sw.Elapsed.Ticks / iterations);
         }
@@ -130,8 +133,11 @@ namespace Melmedex.Utilities
             long numusings = 0;
             // Counts the calls of every record, pushed JavaScript timings included. For example,
             // 100 calls at 50 microseconds gives 5 ms.
-            foreach (Record rec in _records.Values)
-                numusings += rec.NumCalls;
+            lock (_lockObj)
+            {
+                foreach (Record rec in _records.Values)
+                    numusings += rec.NumCalls;
+            }
 
             return new TimeSpan(numusings * overheadperusing.Ticks);
         }
@@ -356,7 +362,7 @@ namespace Melmedex.Utilities
                     message.AppendFormat("{0}: ", StartupProfileName);
                     // Average equals the single startup duration when the region has run once.
                     message.AppendFormat("{0:0.000} s, ", r.Average.TotalSeconds);
-                    message.AppendFormat("{0} kb delta, {0} kb total", r.AverageAllocationIncrease / 1024, GC.GetTotalMemory(false) / 1024);
+                    message.AppendFormat("{0} kb delta, {1} kb total", r.AverageAllocationIncrease / 1024, GC.GetTotalMemory(false) / 1024);
 
                     TraceWriter.WriteLine();
                     Console.WriteLine(message.ToString());
