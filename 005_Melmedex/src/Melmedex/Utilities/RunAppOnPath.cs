@@ -393,13 +393,25 @@ namespace Melmedex.Utilities
             RedirectStdOutput = true;
             System.Diagnostics.Process curProcess = Run(iProg, iArgs);
 
-            // StdErr is only cleared here; the child's error stream is never read.
+            // StdErr is cleared here and filled from the child's error stream when it is redirected.
             _stderr = "";
+            string err = "";
+            System.Threading.Thread errThread = null;
+            if (RedirectStdErr)
+            {
+                errThread = new System.Threading.Thread(() => { err = curProcess.StandardError.ReadToEnd(); });
+                errThread.Start();
+            }
             // Read to the end before waiting. A child that fills the output pipe blocks until the
             // pipe is drained, so waiting first could hang both processes.
             _stdout = curProcess.StandardOutput.ReadToEnd();
 
             curProcess.WaitForExit();
+            if (errThread != null)
+            {
+                errThread.Join();
+                _stderr = err;
+            }
             return curProcess.ExitCode;
             
         }  
@@ -445,7 +457,8 @@ namespace Melmedex.Utilities
 
             if (needsEnclosingQuotes)
             {
-                return "\"" + argProcessed + "\"";
+                string trailing = argProcessed.Substring(argProcessed.TrimEnd('\\').Length);
+                return "\"" + argProcessed + trailing + "\"";
             }
             else
             {
