@@ -69,7 +69,7 @@ namespace Melmedex.Utilities
         /// </summary>
         public static string RemoveLineContainingFirstOccuranceOf(this string toBeReduced, string searchString)
         {
-            return RemoveDelimitedSubstringContainingFirstOccuranceOf(toBeReduced, searchString, Environment.NewLine);
+            return RemoveDelimitedSubstringContainingFirstOccuranceOf(toBeReduced, searchString, "\n");
         }
 
         public static string RemoveDelimitedSubstringContainingFirstOccuranceOf(this string toBeReduced, string searchString, string delimiter)
