@@ -182,11 +182,11 @@ namespace Melmedex.Utilities
                             TimeSpan elapsed = System.DateTime.Now - startTime;
                             // Example with a timeout of 500 and an interval of 200: slices of 200,
                             // 200 and then about 100. After that, the remaining time is at most
-                            // zero and WaitTimeout is returned.
+                            // zero and the supplied handles are checked once without waiting.
                             waitInterval = millisecondsTimeout - (int) elapsed.TotalMilliseconds;
                             if (waitInterval <= 0)
                             {
-                                return WaitHandle.WaitTimeout;
+                                return WaitHandle.WaitAny(handles, 0, exitContext);
                             }
 
                             lastNotifierTime = Math.Min(data.NotifyInterval, waitInterval);
