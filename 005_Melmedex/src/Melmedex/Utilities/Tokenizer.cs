@@ -24,6 +24,7 @@ namespace Melmedex.Utilities
       protected string _expression = string.Empty;
       protected string _token = string.Empty;
       protected int _expidx;
+      private int _tokenStart;
       protected char _asChar;
       protected long _asInteger;
       protected double _asDouble;
@@ -195,6 +196,7 @@ namespace Melmedex.Utilities
          _asString = string.Empty;
          _asDouble = 0.0;
          _asInteger = 0;
+         _tokenStart = _expidx;
       }
 
 
@@ -215,6 +217,7 @@ namespace Melmedex.Utilities
                break;
             _expidx++;
          }
+         _tokenStart = _expidx;
 
          if (_expidx >= _expression.Length)
             return TokenClass.NONE;
@@ -309,7 +312,9 @@ namespace Melmedex.Utilities
             {
                // A trailing 'f' or 'F' marks a float: "1.5f" gives 1.5. Any other token ending in
                // 'f', such as "12ef", throws here rather than becoming a name.
-               if (!double.TryParse(_token.TrimEnd('F', 'f'), out _asDouble))
+               if (!double.TryParse(_token.TrimEnd('F', 'f'),
+                  System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands,
+                  System.Globalization.CultureInfo.InvariantCulture, out _asDouble))
                   throw new ApplicationException(
                      "Invalid floating-point number \"" + _token + "\"");
                _tokenClass = TokenClass.FLOAT;
@@ -343,7 +348,8 @@ namespace Melmedex.Utilities
                {
                   // Values too large for Int64 throw here and fall through to the double attempt,
                   // so "99999999999999999999" comes back as FLOAT.
-                  _asInteger = Convert.ToInt64(_token);
+                  _asInteger = Convert.ToInt64(_token,
+                     System.Globalization.CultureInfo.InvariantCulture);
                   fault = true;
                   _tokenClass = TokenClass.INTEGER;
                }
@@ -355,7 +361,9 @@ namespace Melmedex.Utilities
             {
                try
                {
-                  if (fault = double.TryParse(_token, out _asDouble))
+                  if (fault = double.TryParse(_token,
+                     System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands,
+                     System.Globalization.CultureInfo.InvariantCulture, out _asDouble))
                      _tokenClass = TokenClass.FLOAT;
                }
                catch {}
@@ -492,12 +500,12 @@ namespace Melmedex.Utilities
       }
 
       /// <summary>
-      /// Rewinds by the length of the last token's text only, not by any whitespace skipped before
+      /// Rewinds to where the last token began, not to any whitespace skipped before
       /// it.
       /// </summary>
       public void PutBack()
       {
-         _expidx -= _token.Length;
+         _expidx = _tokenStart;
          if (_expidx < 0)
             throw new ApplicationException(
                "Illegal token -- putting back more than in buffer.");
@@ -549,7 +557,7 @@ namespace Melmedex.Utilities
 
       /// <summary>
       /// Entered with _expidx on the opening quote. Appends decoded characters to _token, which
-      /// starts with a quote, until a decoded '"', then steps past it.
+      /// starts with a quote, until an unescaped '"', then steps past it.
       /// </summary>
       protected void ConsumeString()
       {
@@ -559,9 +567,9 @@ namespace Melmedex.Utilities
          while(_expidx < _expression.Length)
          {
             char oC;
-            GetEscapedChar(out oC);
+            EscapedChar ec = GetEscapedChar(out oC);
             _token += oC.ToString();
-            if (oC == '\"')
+            if (oC == '\"' && ec == EscapedChar.notescape)
             {
                _expidx++;
                return;
@@ -827,10 +835,10 @@ namespace Melmedex.Utilities
             _token += cur.ToString();
             if (cur == '\n')
             {
-               _expidx++;
                break;
             }
          }
+         _expidx++;
 
          _tokenClass = TokenClass.COMMENT;
       }
@@ -849,11 +857,11 @@ namespace Melmedex.Utilities
                break;
             if (cur == '*')
             {
-               char next = _expression[++_expidx];
-               _token += next.ToString();
-               if (next == '/')
+               char next;
+               if (LookAhead(out next) && next == '/')
                {
-                  _expidx++;
+                  _token += next.ToString();
+                  _expidx += 2;
                   acceptable = true;
                   break;
                }
