@@ -137,6 +137,15 @@ namespace Melmedex.Utilities
                 return WrapToSingleCharacterWithLineLimit(text, maxLine);
             }
 
+            // With a single line allowed there is no room for a marker line, so the marker line
+            // of a two-line wrap closes the first line instead.
+            if (maxLine == 1)
+            {
+                string twoLines = WrapWithLineLimit(text, maxLength, 2, smooth);
+                int lineEnd = twoLines.IndexOf('\n');
+                return lineEnd < 0 ? twoLines : twoLines.Substring(0, lineEnd).TrimEnd('\r') + twoLines.Substring(lineEnd + 1);
+            }
+
             var result = new StringBuilder();
 
             var paragraphs = text.Split('\n');
@@ -299,15 +308,19 @@ namespace Melmedex.Utilities
                     else
                     {
                         buf.AppendFormat("{0}.", fileWord);
-                        remainSpace = remainSpace - fileWord.Length;
+                        remainSpace = remainSpace - (fileWord.Length + 1);
                     }
                 }
             }
             else if (url.Length > filepathWords.Length && url.Length > proportionalWordLength)
             {
                 //foreach url word
+                int urlPosition = 0;
                 foreach (var urlWord in url)
                 {
+                    char separator = urlPosition + urlWord.Length < word.Length ? word[urlPosition + urlWord.Length] : '\\';
+                    urlPosition += urlWord.Length + 1;
+
                     if (remainSpace < 2)
                     {
                         buf.Append("-\n");
@@ -322,25 +335,25 @@ namespace Melmedex.Utilities
                             remainSpace = maxLength;
                         }
 
-                        // Both '/' and '\' separators are written back as '\', so forward slashes
-                        // in the input come out as backslashes.
-                        buf.AppendFormat("{0}\\", SimpleRemainFiller(urlWord, maxLength, remainSpace, out remainSpace));
+                        // Each segment is written back with the separator that followed it in the
+                        // input.
+                        buf.AppendFormat("{0}{1}", SimpleRemainFiller(urlWord, maxLength, remainSpace, out remainSpace), separator);
                     }
                     else
                     {
-                        buf.AppendFormat("{0}\\", urlWord);
-                        remainSpace = remainSpace - urlWord.Length;
+                        buf.AppendFormat("{0}{1}", urlWord, separator);
+                        remainSpace = remainSpace - (urlWord.Length + 1);
                     }
                 }
             }
             else //other
             {
-                buf.Append(SimpleRemainFiller(word, maxLength, spaceLeft, out remainSpace));
+                buf.Append(SimpleRemainFiller(word, maxLength, spaceLeft, out remainSpace)).Append(' ');
             }
 
             // This drops the separator appended after the final segment. In the character-split
-            // branch it drops the last character appended instead, which can be part of a "-\n"
-            // break.
+            // branch it drops a placeholder appended after the split word, so the word stays
+            // whole.
             buf.Remove(buf.Length - 1, 1); //remove last processed character in the result string
             return buf.ToString();
         }
@@ -413,8 +426,12 @@ namespace Melmedex.Utilities
             else if (url.Length > filepathWords.Length && url.Length >= proportionalWordLength)
             {
                 //foreach url word
+                int urlPosition = 0;
                 foreach (var urlWord in url)
                 {
+                    char separator = urlPosition + urlWord.Length < word.Length ? word[urlPosition + urlWord.Length] : '\\';
+                    urlPosition += urlWord.Length + 1;
+
                     if (remainSpace < 2)
                     {
                         buf.Append("-\n");
@@ -443,7 +460,7 @@ namespace Melmedex.Utilities
                             remainSpace = maxLength;
                         }
 
-                        buf.AppendFormat("{0}\\", SimpleRemainFillerWithLineLimit(urlWord, maxLength, remainLine, remainSpace, out remainSpace, out remainLine));
+                        buf.AppendFormat("{0}{1}", SimpleRemainFillerWithLineLimit(urlWord, maxLength, remainLine, remainSpace, out remainSpace, out remainLine), separator);
                         if (remainLine == 0)
                         {
                             break;
@@ -451,7 +468,7 @@ namespace Melmedex.Utilities
                     }
                     else
                     {
-                        buf.AppendFormat("{0}\\", urlWord);
+                        buf.AppendFormat("{0}{1}", urlWord, separator);
                         remainSpace = remainSpace - urlWord.Length;
                     }
                 }
@@ -460,7 +477,7 @@ namespace Melmedex.Utilities
             {
                 // This passes the original maxLine and spaceLeft, so the line and space counts
                 // restart from the values the caller gave.
-                buf.Append(SimpleRemainFillerWithLineLimit(word, maxLength, maxLine, spaceLeft, out remainSpace, out remainLine));
+                buf.Append(SimpleRemainFillerWithLineLimit(word, maxLength, maxLine, spaceLeft, out remainSpace, out remainLine)).Append(' ');
             }
 
             buf.Remove(buf.Length - 1, 1); //remove last processed character in the result string
