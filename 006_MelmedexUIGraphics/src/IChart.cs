@@ -31,7 +31,6 @@ namespace Melmedex.UI.Graphics
         /// If the IChart object has been deleted, it will return a null IHandle
         /// </remarks>
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
-        [return: MarshalAs(UnmanagedType.Interface)]
         new HandleT Handle();
 
         /// <summary>

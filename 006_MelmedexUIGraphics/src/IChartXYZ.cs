@@ -18,7 +18,6 @@ namespace Melmedex.UI.Graphics
         /// interfaces do not inherit slots. Reordering them breaks every later call.
         /// </summary>
         [PreserveSig, MethodImpl(MethodImplOptions.InternalCall)]
-        [return: MarshalAs(UnmanagedType.Interface)]
         HandleT Handle();
 
         /// <summary>

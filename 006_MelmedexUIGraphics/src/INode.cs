@@ -22,7 +22,6 @@ public interface INode
 	/// Returns a HandleT interface pointer. The bool-returning setters below report failure through
 	/// their result.
 	/// </summary>
-	[return: MarshalAs(UnmanagedType.Interface)]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
 	HandleT Handle();
 

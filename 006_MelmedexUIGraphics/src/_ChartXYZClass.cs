@@ -24,7 +24,6 @@ namespace Melmedex.UI.Graphics
         /// </summary>
         [PreserveSig]
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
-        [return: MarshalAs(UnmanagedType.Interface)]
         public virtual extern HandleT Handle();
         /// <summary>
         /// Returns the native success flag as a one-byte bool; callers must check it rather than
