@@ -7,7 +7,7 @@ namespace Melmedex.UI.Toolkit.QT.CustomMarshalers
     /// Custom marshaling routines for converting a Managed array of Floats to and from an unmanaged
     /// array of Floats.
     /// </summary>
-    internal class FloatArray
+    internal class FloatArray : ICustomMarshaler
     {
         #region Data fields
 
@@ -40,7 +40,7 @@ namespace Melmedex.UI.Toolkit.QT.CustomMarshalers
         /// <returns>
         /// An instance of ICustomMarshaler.
         /// </returns>
-        public static FloatArray GetInstance(string cookie)
+        public static ICustomMarshaler GetInstance(string cookie)
         {
             // Created on first request. Every later call returns the same instance.
             if (_instance == null)
@@ -256,6 +256,31 @@ namespace Melmedex.UI.Toolkit.QT.CustomMarshalers
 
             // free the memory associated with the array structure
             Marshal.FreeHGlobal(pArrayStruct);
+        }
+
+        void ICustomMarshaler.CleanUpManagedData(object ManagedObj)
+        {
+            CleanUpManagedData(ManagedObj);
+        }
+
+        void ICustomMarshaler.CleanUpNativeData(IntPtr pNativeData)
+        {
+            CleanUpNativeData(pNativeData);
+        }
+
+        int ICustomMarshaler.GetNativeDataSize()
+        {
+            return GetNativeDataSize();
+        }
+
+        IntPtr ICustomMarshaler.MarshalManagedToNative(object ManagedObj)
+        {
+            return MarshalManagedToNative(ManagedObj);
+        }
+
+        object ICustomMarshaler.MarshalNativeToManaged(IntPtr pNativeData)
+        {
+            return MarshalNativeToManaged(pNativeData);
         }
         #endregion Methods
     }

@@ -8,7 +8,7 @@ namespace Melmedex.UI.Toolkit.QT.CustomMarshalers
     /// Marshaler for string[]. Native code receives a struct holding a block of pointers to UTF-16
     /// strings, the count and an ownership flag.
     /// </summary>
-    class StringArray
+    class StringArray : ICustomMarshaler
     {
         static StringArray _instance = null;
 
@@ -46,7 +46,7 @@ namespace Melmedex.UI.Toolkit.QT.CustomMarshalers
         [DllImport("Melviren.QT.dll", EntryPoint = "delete_melviren_qt_StringArray")]
         static extern void delete_melviren_qt_StringArray(IntPtr pStrArray);
 
-        public static StringArray GetInstance(string cookie)
+        public static ICustomMarshaler GetInstance(string cookie)
         {
             if (_instance == null)
             {
@@ -168,6 +168,31 @@ namespace Melmedex.UI.Toolkit.QT.CustomMarshalers
             // Block next, then the struct that points to it.
             Marshal.FreeHGlobal(stringArrayStruct.StringArrayPointer);
             Marshal.FreeHGlobal(pStringArrayStruct);
+        }
+
+        void ICustomMarshaler.CleanUpManagedData(object ManagedObj)
+        {
+            CleanUpManagedData(ManagedObj);
+        }
+
+        void ICustomMarshaler.CleanUpNativeData(IntPtr pNativeData)
+        {
+            CleanUpNativeData(pNativeData);
+        }
+
+        int ICustomMarshaler.GetNativeDataSize()
+        {
+            return -1;
+        }
+
+        IntPtr ICustomMarshaler.MarshalManagedToNative(object ManagedObj)
+        {
+            return MarshalManagedToNative(ManagedObj);
+        }
+
+        object ICustomMarshaler.MarshalNativeToManaged(IntPtr pNativeData)
+        {
+            return MarshalNativeToManaged(pNativeData);
         }
     }
 }
