@@ -222,6 +222,10 @@ namespace Melmedex.UI.Toolkit.QT.CustomMarshalers
         {
             // Releases the three blocks allocated in MarshalManagedToNative: payload, type name
             // and struct.
+            if (!byteArrayStruct.Serialized)
+            {
+                GCHandle.FromIntPtr(Marshal.ReadIntPtr(byteArrayStruct.DataPointer)).Free();
+            }
             Marshal.FreeHGlobal(byteArrayStruct.DataPointer);
             Marshal.FreeHGlobal(byteArrayStruct.TypeStringPointer);
             Marshal.FreeHGlobal(pNativeData);
