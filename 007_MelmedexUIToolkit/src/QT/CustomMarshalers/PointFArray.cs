@@ -84,14 +84,14 @@ namespace Melmedex.UI.Toolkit.QT.CustomMarshalers
                 if (points == null) throw new ArgumentException("Invalid input parameter. Managed object must be a Melmedex.UI.Toolkit.Drawing.PointF[].");
 
                 int length = points.Length;
-                int intPtrSize = IntPtr.Size;
+                int pointSize = Marshal.SizeOf(typeof(Melmedex.UI.Toolkit.Drawing.PointF));
 
-                // Slot stride is IntPtr.Size, so point i is written i * IntPtr.Size bytes in. In a
-                // 64-bit process the third point starts at byte 16.
-                IntPtr pointsArray = Marshal.AllocHGlobal(intPtrSize * length);
+                // Slot stride is the size of one PointF, so point i is written i * pointSize bytes in,
+                // in both 32- and 64-bit processes.
+                IntPtr pointsArray = Marshal.AllocHGlobal(pointSize * length);
                 for (int i = 0; i < length; i++)
                 {
-                    IntPtr pInt = new IntPtr(pointsArray.ToInt64() + (intPtrSize * i));
+                    IntPtr pInt = new IntPtr(pointsArray.ToInt64() + (pointSize * i));
                     Marshal.StructureToPtr(points[i], pInt, false);
                 }
 
