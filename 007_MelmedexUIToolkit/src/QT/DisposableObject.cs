@@ -96,9 +96,9 @@ namespace Melmedex.UI.Toolkit.QT
         /// </summary>
         protected virtual void Dispose(bool explicitCall)
         {
-            // The wrapper is marked disposed before its map entry is removed.
-            MarkDisposed();
+            // The map entry is removed while the native pointer is still set, then the wrapper is marked disposed.
             RemoveObjectFromMap();
+            MarkDisposed();
         }
 
         /// <summary>
@@ -130,7 +130,11 @@ namespace Melmedex.UI.Toolkit.QT
         protected static DisposableObject FromPtr(IntPtr pObj)
         {
             WeakReference weakRef;
-            bool returnValue = ObjectMap.TryGetValue(pObj, out weakRef);
+            bool returnValue;
+            lock (ObjectMapLock)
+            {
+                returnValue = ObjectMap.TryGetValue(pObj, out weakRef);
+            }
             if (returnValue == false)
             {
                 // Null is returned both for unknown pointers and for wrappers that have already
@@ -149,7 +153,11 @@ namespace Melmedex.UI.Toolkit.QT
         private static void OnDeleted(IntPtr pObj)
         {
             WeakReference weakRef;
-            bool returnValue = ObjectMap.TryGetValue(pObj, out weakRef);
+            bool returnValue;
+            lock (ObjectMapLock)
+            {
+                returnValue = ObjectMap.TryGetValue(pObj, out weakRef);
+            }
             if (returnValue == false)
             {
                 return;
