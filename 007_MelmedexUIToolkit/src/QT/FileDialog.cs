@@ -292,16 +292,17 @@ namespace Melmedex.UI.Toolkit.QT
             QTC.FileDialog.melviren_qt_FileDialog_put_MultiSelect(pFileDialog, _multiSelect);
 
             // With an initial file name, InitialDirectory must not be null, or Path.Combine
-            // throws. The combined path is written back, so InitialDirectory returns directory
-            // plus file name after Show.
+            // throws. The combined path is passed to Qt only, so InitialDirectory keeps the
+            // directory that was set.
+            string initialDirectory = _initialDirectory;
             if (_initialFileName != null)
             {
                 // We have an initial file name and directory to start in. 
                 // In Qt we don't have an explicit functions/property, just put 
                 // them together.
-                _initialDirectory = Path.Combine(_initialDirectory, _initialFileName);
+                initialDirectory = Path.Combine(_initialDirectory, _initialFileName);
             }
-            QTC.FileDialog.melviren_qt_FileDialog_put_InitialDirectory(pFileDialog, _initialDirectory);
+            QTC.FileDialog.melviren_qt_FileDialog_put_InitialDirectory(pFileDialog, initialDirectory);
 
             QTC.FileDialog.melviren_qt_FileDialog_put_Title(pFileDialog, _title);
 
