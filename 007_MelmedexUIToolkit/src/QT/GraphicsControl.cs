@@ -61,9 +61,9 @@ namespace Melmedex.UI.Toolkit.QT
         {
             get
             {
-                // Reads through the base control pointer. A zero result means no cursor is set and
+                // Reads through the graphics control pointer. A zero result means no cursor is set and
                 // is returned as null.
-                IntPtr pQCursor = QTC.GraphicsControl.melviren_qt_GraphicsControl_getCursorAsQCursor(this._pMelvirenCtrl);
+                IntPtr pQCursor = QTC.GraphicsControl.melviren_qt_GraphicsControl_getCursorAsQCursor(this._pGraphicsControl);
                 if (pQCursor == IntPtr.Zero)
                     return null;
                 else
