@@ -564,7 +564,10 @@ namespace Melmedex.UI.Toolkit.QT
             // While SuppressSelectedIndexChangedEvent is set, selection changes from the widget
             // are not reported.
             if (_callbackObj == null || _suppressSelectedIndexChangedEvent)
+            {
+                IntegerArray.CleanUpNativeData(selectedIndices);
                 return;
+            }
 
             // The native index array is copied into a managed array and then freed; the pointer
             // must not be read after CleanUpNativeData.
@@ -650,7 +653,7 @@ namespace Melmedex.UI.Toolkit.QT
         /// </summary>
         private void OnItemCompare(int itemXid, int itemYid, ref int _result)
         {
-            if (_callbackObj != null)
+            if (_callbackObj != null || !_comparisonCallbackEnabled)
             {
                 ListViewItem X = _lviCollection[itemXid] as ListViewItem;
                 ListViewItem Y = _lviCollection[itemYid] as ListViewItem;
