@@ -93,6 +93,10 @@ namespace Melmedex.UI.Toolkit.QT
             // The index is taken before the managed removal, because the native side removes by
             // position and that position is gone once the item leaves the managed list.
             int index = _items.IndexOf(qtListViewItem);
+            if (index < 0)
+            {
+                return;
+            }
             _parent.RemoveItem(index);
             _items.Remove(qtListViewItem);
         }
