@@ -306,7 +306,7 @@ namespace Melmedex.UI.Toolkit.QT
                 // Native item pointers are copied into a managed array and mapped to wrappers;
                 // pointers with no matching wrapper are dropped.
                 IntPtr[] pSelectedItems = CustomMarshalers.IntPtrArray.MarshalNativeToManaged(pSelectedItemsCount) as IntPtr[];
-                CustomMarshalers.IntPtrArray.CleanUpManagedData(pSelectedItemsCount);
+                CustomMarshalers.IntPtrArray.CleanUpNativeData(pSelectedItemsCount);
 
                 List<ListViewItem> selectedItems = new List<ListViewItem>();
 
