@@ -272,7 +272,7 @@ namespace Melmedex.UI.Toolkit.QT
             }
 
             // free native resources
-            QTC.StatusBarLabel.delete_melviren_qt_StatusBarLabel(_pStatusBarButton);
+            QTC.StatusBarButton.delete_melviren_qt_StatusBarButton(_pStatusBarButton);
 
             // The base disposal runs after the native delete.
             base.Dispose(explicitCall);
