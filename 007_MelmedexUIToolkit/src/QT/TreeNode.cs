@@ -387,6 +387,10 @@ namespace Melmedex.UI.Toolkit.QT
         public void Dispose()
         {
             CheckDisposed();
+            if (_parentTreeNode != null)
+            {
+                _parentTreeNode.Nodes.Remove(this);
+            }
             // clear child nodes by removing all of them from memory.
             _subNodes.Clear(true); 
             _parentTreeView.RemoveNodeFromNodeList(this);
@@ -675,7 +679,8 @@ namespace Melmedex.UI.Toolkit.QT
             // Each node is attached natively one at a time. If an item has the wrong type, the
             // earlier ones are already attached natively but none have been added to the managed
             // list.
-            foreach (I.ITreeNode node in nodes)
+            List<I.ITreeNode> nodeList = new List<I.ITreeNode>(nodes);
+            foreach (I.ITreeNode node in nodeList)
             {
                 TreeNode addedNode = node as TreeNode;
                 if (addedNode == null)
@@ -689,7 +694,7 @@ namespace Melmedex.UI.Toolkit.QT
                     addedNode.ConnectedToTree = true;
                 }
             }
-            _items.AddRange(nodes);
+            _items.AddRange(nodeList);
         }
 
         /// <summary>
