@@ -167,7 +167,7 @@ namespace Melmedex.UI.Toolkit.QT.UtilityFunctions
 									{
 										return Keys.GreaterThan | noShiftKeys;
 									}
-								case (Melmedex.UI.Toolkit.Keys.Divide):
+								case (Melmedex.UI.Toolkit.Keys.OemQuestion):
 									{
 										return Keys.QuestionMark | noShiftKeys;
 									}
