@@ -448,8 +448,8 @@ namespace Melmedex.UI.Toolkit.QT.WebBrowser
 				_webPage = null;
 			}
 
-			// Only a native object this wrapper created is deleted. An adopted one only has its
-			// deletion delegate removed, so it no longer calls back into this disposed wrapper.
+			// Only a native object this wrapper created is deleted. An adopted one has its
+			// deletion delegate and event callbacks removed, so it no longer calls back into this disposed wrapper.
 			if (!_createdViaActiveX)
 			{
 				qtctypes.delete_melviren_qt_WebBrowser(_pWebBrowser);
@@ -457,6 +457,12 @@ namespace Melmedex.UI.Toolkit.QT.WebBrowser
 			else
 			{
 				qtctypes.melviren_qt_WebBrowser_setDeletedDel(_pWebBrowser, null);
+				qtctypes.melviren_qt_WebBrowser_setProgressChangedCallback(_pWebBrowser, null);
+				qtctypes.melviren_qt_WebBrowser_setLoadFinishedCallback(_pWebBrowser, null);
+				qtctypes.melviren_qt_WebBrowser_setLoadStartedCallback(_pWebBrowser, null);
+				qtctypes.melviren_qt_WebBrowser_setLinkClickedCallback(_pWebBrowser, null);
+				qtctypes.melviren_qt_WebBrowser_setCreateWindowCallback(_pWebBrowser, null);
+				qtctypes.melviren_qt_WebBrowser_setContextMenuCallback(_pWebBrowser, null);
 			}
 
 			// The base runs last, so the pointer is still set for the native calls above.
@@ -541,7 +547,7 @@ namespace Melmedex.UI.Toolkit.QT.WebBrowser
 		bool tryGetWellFormedUrl(ref string str)
 		{
 			string originalString = str;
-			str = Uri.EscapeUriString(str);
+			str = Uri.IsWellFormedUriString(str, UriKind.RelativeOrAbsolute) ? str : Uri.EscapeUriString(str);
 			if (!Uri.IsWellFormedUriString(str, UriKind.Absolute))
 			{
 				str = "http://" + str;
