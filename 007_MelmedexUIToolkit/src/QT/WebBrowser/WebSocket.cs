@@ -225,8 +225,10 @@ namespace Melmedex.UI.Toolkit.QT.WebBrowser
                 }
                 set
                 {
-                    // Writes only to _items. No native add or remove happens on assignment.
+                    // Unregisters the replaced socket natively, then registers the new one.
+                    RemoveItemAt(index);
                     _items[index] = value;
+                    AddItem((WebSocket)value);
                 }
             }
             #endregion IToolkitList Interface
