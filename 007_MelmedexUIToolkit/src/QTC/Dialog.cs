@@ -166,7 +166,7 @@ public class Dialog
    /// </summary>
    [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
    public delegate void melviren_qt_Dialog_closingEvent(
-       bool isSpontaneous, [MarshalAs(UnmanagedType.I1)] ref bool cancel);
+       [MarshalAs(UnmanagedType.I1)] bool isSpontaneous, [MarshalAs(UnmanagedType.I1)] ref bool cancel);
 
    [DllImport("Melviren.QT.dll")]
    public static extern void melviren_qt_Dialog_setClosingEventCallback(IntPtr p,
