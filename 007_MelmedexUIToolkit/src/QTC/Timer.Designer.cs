@@ -25,6 +25,7 @@ namespace Melmedex.UI.Toolkit.QTC
         /// This method is internal for C library use.
         /// </summary>
         [DllImport("Melviren.QT.dll")]
+        [return: MarshalAs(UnmanagedType.I1)]
         public static extern bool melviren_qt_Timer_isActive(IntPtr p);
 
         /// <summary>
