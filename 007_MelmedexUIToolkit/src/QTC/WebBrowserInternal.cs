@@ -257,9 +257,6 @@ namespace Melmedex.UI.Toolkit.QTC
         [DllImport("Melviren.QT.dll")]
         public static extern void melviren_qt_WebElement_setInnerText(IntPtr p, [MarshalAs(UnmanagedType.LPWStr)] string value);
 
-        [DllImport("Melviren.QT.dll")]
-        public static extern void melviren_qt_WebElement_setAttribute(IntPtr p, [MarshalAs(UnmanagedType.LPWStr)] string value);
-
         /// <summary>
         /// Bounds are written through the out parameter, and the layout must match the native
         /// rectangle.
