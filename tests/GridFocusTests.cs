@@ -58,6 +58,38 @@ namespace Melmedex.Tests
             });
         }
 
+        // Tab in the grid's last cell passes the focus on to the next control of its window.
+        [Fact]
+        public void TabInLastCellMovesFocusToNextControl()
+        {
+            Assert.True(TK.Application.Initialize());
+            var grid = new KeyGrid { Size = new TK.Drawing.Size(200, 100) };
+            grid.Columns.Add();
+            grid.Rows.Add();
+            grid.Cells.SetCell(0, 0, new TK.GridViewTextCell("x"));
+            var next = new TK.TextBox();
+            var win = new TK.Window();
+            win.Add(grid);
+            win.Add(next);
+            win.Show();
+            try
+            {
+                grid.Focus();
+                grid.FocusedCell = grid.Cells[0, 0];
+                grid.Key(TK.Keys.Tab);
+                Assert.True(SWF.Control.FromHandle(next.Handle).Focused);
+            }
+            finally
+            {
+                win.Close();
+            }
+        }
+
+        class KeyGrid : TK.GridView
+        {
+            public void Key(TK.Keys keys) { OnKeyDown(new TK.KeyEventArgs(keys)); }
+        }
+
         static void Paint(TK.GridView grid)
         {
             using (var graphics = TK.Drawing.Graphics.FromImage(new TK.Image(grid.Size.Width, grid.Size.Height)))

@@ -673,16 +673,11 @@ namespace Melmedex.UI.Toolkit.SWF
         /// <returns>true if the focus was successfully set to the next control; otherwise, false if there is not another control to set focus to.</returns>
         public bool FocusNextControl(bool forward)
         {
-            // GetNextControl searches from this control within its own container's tab order. Null
-            // means there is no candidate and focus is left unchanged.
-            System.Windows.Forms.Control focusTo = InternalSWFControl.GetNextControl(
-                InternalSWFControl, forward);
-            if (focusTo != null)
-            {
-                focusTo.Focus();
-                return true;
-            }
-            return false;
+            // SelectNextControl searches from this control within its own container's tab order,
+            // passing over controls that cannot take the focus, such as this control's own scroll
+            // bars. With no candidate, focus is left unchanged and false is returned.
+            System.Windows.Forms.Control container = InternalSWFControl.Parent ?? InternalSWFControl;
+            return container.SelectNextControl(InternalSWFControl, forward, true, true, false);
         }
 
         /// <summary>
