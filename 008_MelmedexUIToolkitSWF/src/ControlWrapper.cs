@@ -92,6 +92,7 @@ namespace Melmedex.UI.Toolkit.SWF
 
         private System.Windows.Forms.Cursor _cursor;
         private object              _tag;
+        private bool                _sharedCursor;
 
         #endregion
 
@@ -104,6 +105,7 @@ namespace Melmedex.UI.Toolkit.SWF
         public Cursor(CursorShape cursorShape)
         {
             _cursor = ConvertMelvirenCursorShapeToSWFCursor(cursorShape);
+            _sharedCursor = true;
             // The tag points back to this wrapper so that Current can return the same wrapper
             // object instead of building a new one.
             _cursor.Tag = this;
@@ -226,9 +228,12 @@ namespace Melmedex.UI.Toolkit.SWF
 
         public void Dispose()
         {
-            // A wrapper built with the parameterless constructor has no cursor, so Dispose throws
-            // NullReferenceException.
-            _cursor.Dispose();
+            // A wrapper built with the parameterless constructor has no cursor, and a shape
+            // cursor is shared by the whole application, so neither is disposed here.
+            if (_cursor != null && !_sharedCursor)
+            {
+                _cursor.Dispose();
+            }
             _tag = null;
         }
 
@@ -1248,23 +1253,20 @@ namespace Melmedex.UI.Toolkit.SWF
                     ((e.KeyCode >= System.Windows.Forms.Keys.F1) && (e.KeyCode <= System.Windows.Forms.Keys.F24)))
                 {
                     System.Windows.Forms.Keys keyData;//the temp data to convert the keys
-                    // Only one modifier is kept, with Alt first, then Control, then Shift, so
-                    // Ctrl+Shift+S is looked up as Ctrl+S.
+                    // Every pressed modifier is kept, so Ctrl+Shift+S is looked up as
+                    // Ctrl+Shift+S.
+                    keyData = e.KeyCode;
                     if (e.Alt)//if Alt key is pressed, let's include that.
                     {
-                        keyData = e.KeyCode | System.Windows.Forms.Keys.Alt;
+                        keyData |= System.Windows.Forms.Keys.Alt;
                     }
-                    else if (e.Control)//once again, check ctrrl
+                    if (e.Control)//once again, check ctrrl
                     {
-                        keyData = e.KeyCode | System.Windows.Forms.Keys.Control;
+                        keyData |= System.Windows.Forms.Keys.Control;
                     }
-                    else if (e.Shift)//got woken up?
+                    if (e.Shift)//got woken up?
                     {
-                        keyData = e.KeyCode | System.Windows.Forms.Keys.Shift;
-                    }
-                    else//wow, esay to handle it.
-                    {
-                        keyData = e.KeyCode;
+                        keyData |= System.Windows.Forms.Keys.Shift;
                     }
 
                     ToolStripMenuItem cmds = null;
@@ -1646,6 +1648,10 @@ namespace Melmedex.UI.Toolkit.SWF
                 // Only the text from the last dot on is compared, so "data.cas.gz" is read as
                 // ".gz" and matches a filter that lists "*.gz".
                 ret = selectedFile.Substring(extIndex).Trim();
+            }
+            if (_filter == null)
+            {
+                return selectedFile;
             }
             string [] tempFilter = _filter.Split(new char[] {'|'});
             // Expects filterIndex to be a pattern slot within the current filter; filterIndex past
