@@ -27,8 +27,8 @@ namespace Melmedex.UI.Toolkit.SWF
         {
             get
             {
-                // Throws when the cell has no value yet, because Value is null until set.
-                return _swfCell.Value.ToString();
+                // Returns an empty string when the cell has no value yet, because Value is null until set.
+                return _swfCell.Value == null ? string.Empty : _swfCell.Value.ToString();
             }
             set
             {
