@@ -38,9 +38,8 @@ namespace Melmedex.UI.Toolkit.SWF
         {
             get
             {
-                // Throws until a header text has been set, because the header value starts as
-                // null.
-                return _swfColumn.HeaderCell.Value.ToString();
+                // The header value starts as null, which is read as an empty text.
+                return System.Convert.ToString(_swfColumn.HeaderCell.Value);
             }
             set
             {
