@@ -28,8 +28,7 @@ namespace Melmedex.UI.Toolkit.SWF
             _rows = new GridRowCollection(_dataGrid.Rows);
             _dataGrid.ColumnHeadersVisible = false;
             _dataGrid.RowHeadersVisible = false;
-            // The handler forwards edits to the callback object, which must be set before any cell
-            // value changes.
+            // The handler forwards edits to the callback object, once one has been set.
             _dataGrid.CellValueChanged += new WF.DataGridViewCellEventHandler(OnCellValueChanged);
             
             this.InitializeControl();
@@ -117,7 +116,9 @@ namespace Melmedex.UI.Toolkit.SWF
             // cells.
             if (e.ColumnIndex == -1 || e.RowIndex == -1)
                 return;
-            // Throws if no callback object has been set.
+            // Nothing is forwarded if no callback object has been set.
+            if (_callbackObj == null)
+                return;
             _callbackObj.OnGridCellItemChanged(new GridCellItemChangedEventArgs(e.ColumnIndex, e.RowIndex));
         }
     }
