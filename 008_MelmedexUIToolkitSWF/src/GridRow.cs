@@ -34,9 +34,9 @@ namespace Melmedex.UI.Toolkit.SWF
         {
             get
             {
-                // Throws until a header text has been set, because the header value starts as
+                // Reads as empty until a header text has been set, because the header value starts as
                 // null.
-                return _swfRow.HeaderCell.Value.ToString();
+                return System.Convert.ToString(_swfRow.HeaderCell.Value);
             }
             set
             {
