@@ -96,8 +96,8 @@ namespace Melmedex.UI.Toolkit.SWF
                 // again. If a handler throws, the flag stays true and later calls only use the
                 // base size.
                 _inPreferredSizeRequestEventBroadcast = true;
-                // Throws NullReferenceException when nothing has subscribed.
-                PreferredSizeRequested(this, args);
+                // Nothing is raised when nothing has subscribed.
+                if (PreferredSizeRequested != null) PreferredSizeRequested(this, args);
                 _inPreferredSizeRequestEventBroadcast = false;
 
                 // An empty size from the handlers means no preference, so the base calculation is
@@ -223,9 +223,9 @@ namespace Melmedex.UI.Toolkit.SWF
             // this control
             if (char.ToLower(charCode) == char.ToLower(_mnemonic))
             {
-                // Throws NullReferenceException if nobody has subscribed. With no mnemonic set, a
+                // Nothing is raised if nobody has subscribed. With no mnemonic set, a
                 // character that lowers to the null character would also match.
-                MnemonicTriggered(this, new EventArgs());
+                if (MnemonicTriggered != null) MnemonicTriggered(this, new EventArgs());
                 return true;
             }
 
