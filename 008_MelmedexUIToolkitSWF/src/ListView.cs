@@ -291,6 +291,11 @@ namespace Melmedex.UI.Toolkit.SWF
             else
             {
                 _listView.ListViewItemSorter = _defaultItemComparer;
+                // With Sorting at None the sort is done once: the sorter does not stay installed.
+                if (Sorting == SortOrder.None)
+                {
+                    _listView.ListViewItemSorter = null;
+                }
             }
         }
 
