@@ -171,9 +171,11 @@ namespace Melmedex.UI.Toolkit.SWF
             System.Windows.Forms.ListView listView = _parent.InternalSWFControl as System.Windows.Forms.ListView;
             listView.Items.Insert(index, lvItem.InternalObject);
             _items.Insert(index, item);
-            // The list is re-sorted after inserting. If sorting moves the new item, the native
-            // order can differ from the mirror, which keeps the requested index.
+            // The list is re-sorted after inserting. If sorting moves the new item, the mirror
+            // entry is moved to the position the native control gave it.
             _parent.Sort(0, _parent.Sorting);
+            _items.Remove(item);
+            _items.Insert(listView.Items.IndexOf(lvItem.InternalObject), item);
         }
 
         public IListViewItem this[int index]
