@@ -423,12 +423,13 @@ namespace Melmedex.UI.Toolkit.SWF
                 }
                 case Keys.PageUp:
                 {
-                    if (null == this._lastOutlinedNode)
+                    if (null == this._lastOutlinedNode || 0 == this._lastOutlinedNode.InternalObject.Bounds.Height)
                         break;
 
                     // Page size counts whole rows, e.g. 300 px of control / 20 px rows = 15. The
                     // loop then steps 14 rows so the previous edge row stays in view.
-                    // Bounds.Height of zero (node scrolled out of layout) would divide by zero.
+                    // A Bounds.Height of zero (node scrolled out of layout) is caught above, as it
+                    // would divide by zero.
                     int nodesInPage = this.Bounds.Height / this._lastOutlinedNode.InternalObject.Bounds.Height;
                     System.Windows.Forms.TreeNode newSelection = this._lastOutlinedNode.InternalObject;
                     for (int i = 0; i < nodesInPage - 1; i++)
@@ -457,7 +458,7 @@ namespace Melmedex.UI.Toolkit.SWF
                 }
                 case Keys.PageDown:
                 {
-                    if (null == this._lastOutlinedNode)
+                    if (null == this._lastOutlinedNode || 0 == this._lastOutlinedNode.InternalObject.Bounds.Height)
                         break;
 
                     int nodesInPage = this.Bounds.Height / this._lastOutlinedNode.InternalObject.Bounds.Height;
@@ -790,7 +791,8 @@ namespace Melmedex.UI.Toolkit.SWF
 
         private void DrawHighlightedNode(TreeNode node)
         {
-            DrawNode(this.CreateGraphics(), node, SystemColors.Highlight, SystemColors.HighlightText);
+            using (Graphics graphics = this.CreateGraphics())
+                DrawNode(graphics, node, SystemColors.Highlight, SystemColors.HighlightText);
         }
 
         private void DrawHighlightedNode(Graphics graphics, TreeNode node)
@@ -828,8 +830,8 @@ namespace Melmedex.UI.Toolkit.SWF
         /// </summary>
         private void DrawLolightedNode(TreeNode node)
         {
-            Graphics graphics = this.CreateGraphics();
-            DrawNode(graphics, node, SystemColors.InactiveBorder, SystemColors.WindowText );
+            using (Graphics graphics = this.CreateGraphics())
+                DrawNode(graphics, node, SystemColors.InactiveBorder, SystemColors.WindowText );
         }
 
         /// <summary>
@@ -852,13 +854,16 @@ namespace Melmedex.UI.Toolkit.SWF
             newBounds.Inflate(-.5f, -.5f);
 
             graphics.DrawRectangle(boundingPen, newBounds.X, newBounds.Y, newBounds.Width, newBounds.Height);
+            boundingPen.Dispose();
+            graphics.Dispose();
 
             this._lastOutlinedNode = node;
         }
 
         private void DrawUnhighlightedNode(TreeNode node)
         {
-            DrawUnhighlightedNode(this.CreateGraphics(), node);
+            using (Graphics graphics = this.CreateGraphics())
+                DrawUnhighlightedNode(graphics, node);
         }
 
         private void DrawUnhighlightedNode(Graphics graphics, TreeNode node)
