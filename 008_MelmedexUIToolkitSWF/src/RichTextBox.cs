@@ -223,10 +223,10 @@ namespace Melmedex.UI.Toolkit.SWF
         {
             get
             {
-                // This getter reads the whole control's Font, not SelectionFont, so it can differ
-                // from what the setter just applied to the selection. Each call wraps the font in
+                // This getter reads SelectionFont, falling back to the whole control's Font when the
+                // selection holds more than one font. Each call wraps the font in
                 // a new Font object.
-                return new Font(_textBox.Font);
+                return new Font(_textBox.SelectionFont ?? _textBox.Font);
             }
 
             set
