@@ -189,20 +189,20 @@ namespace Melmedex.UI.Toolkit.SWF
 			int maxY = screenBounds.Y + screenBounds.Height - this.Height;
 			int maxX = screenBounds.X + screenBounds.Width - (this.Width + 1);
 
-			// The lower bound is 0 rather than screenBounds.X or screenBounds.Y, so on a monitor
-			// with negative coordinates the tip is pushed onto the primary screen's origin.
-			if (pt.X < 0)
+			// The lower bound is screenBounds.X and screenBounds.Y, so on a monitor with negative
+			// coordinates the tip stays on that monitor.
+			if (pt.X < screenBounds.X)
 			{
-				pt.X = 0;
+				pt.X = screenBounds.X;
 			}
 			else if (pt.X >= maxX)
 			{
 				pt.X = maxX;
 			}
 
-			if (pt.Y < 0)
+			if (pt.Y < screenBounds.Y)
 			{
-				pt.Y = 0;
+				pt.Y = screenBounds.Y;
 			}
 			else if (pt.Y >= maxY)
 			{
