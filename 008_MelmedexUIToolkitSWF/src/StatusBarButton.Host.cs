@@ -11,6 +11,7 @@ namespace Melmedex.UI.Toolkit.SWF
     internal class StatusBarButton : StatusBarItem, IStatusBarButton
     {
         private InternalStatusBarButton _button;
+        private IImage _image;
 
         /// <summary>
         /// creates an instance of this class
@@ -156,9 +157,9 @@ namespace Melmedex.UI.Toolkit.SWF
         {
             get
             {
-                // The native image is a System.Drawing.Image, so this cast gives null unless that
-                // image also implements IImage.
-                return _button.Image as IImage;
+                // The native image is a System.Drawing.Image, so the toolkit image last assigned
+                // is kept and returned.
+                return _image;
             }
             set
             {
@@ -171,6 +172,7 @@ namespace Melmedex.UI.Toolkit.SWF
                     throw new ArgumentException("Type mismatch. Incorrect Image type.");
 
                 _button.Image = imageObj.InternalObject;
+                _image = value;
 
                 // The transparent color is applied only when one is given; otherwise the previous
                 // ImageTransparentColor stays in effect.
