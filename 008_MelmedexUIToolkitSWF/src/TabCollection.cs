@@ -135,6 +135,9 @@ namespace Melmedex.UI.Toolkit.SWF
         public void Insert(int index,IToolkitTabInterface tab)
         {
             int count = Count;
+            if (index < 0 || index > count)
+                throw new System.ArgumentOutOfRangeException("index");
+            ConvertITabToSWFTab(tab);
 
             // Inserting at the end is a plain add and skips the rebuild.
             if (index == count)
