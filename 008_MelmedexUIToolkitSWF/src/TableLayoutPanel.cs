@@ -48,8 +48,8 @@ namespace Melmedex.UI.Toolkit.SWF
             // change below is applied to both, so RowCount and ColumnCount report the matrix, not
             // the panel.
             _tableLayout = new System.Windows.Forms.TableLayoutPanel();
-            // The matrix starts at five rows by five columns, so RowCount and ColumnCount are not
-            // zero on a fresh panel even before any AddRow or AddColumn call.
+            // The matrix has room for five rows by five columns to start, but RowCount and
+            // ColumnCount are zero, like the panel's style collections, until AddRow or AddColumn.
             _cells = new Melmedex.Utilities.DynamicMatrix<ChildControlInfo>(
                 5, 5);
             System.Drawing.Size s = _tableLayout.Size;
