@@ -248,7 +248,13 @@ namespace Melmedex.UI.Toolkit.SWF
       }
 
       ToolBarItem swfItem = ConvertIToolBarItemToSWFToolBarItem(item);
-      _owner.InternalToolStrip.Items.Insert(index,swfItem.InternalToolStripItem);
+      object target = this[index];
+      int nativeIndex = 0;
+      while (_owner.InternalToolStrip.Items[nativeIndex].Tag != target)
+      {
+        nativeIndex++;
+      }
+      _owner.InternalToolStrip.Items.Insert(nativeIndex,swfItem.InternalToolStripItem);
     }
 
     /// <summary>
@@ -357,9 +363,8 @@ namespace Melmedex.UI.Toolkit.SWF
     /// <param name="index">Index at the array to be copied from</param>
     void ICollection.CopyTo(Array array, int index)
     {
-      for(int i=0; i < Count; i++)
+      foreach (IToolBarItem item in FilteredList)
       {
-        IToolBarItem item = ConvertObjectToIToolBarItem(_owner.InternalToolStrip.Items[i].Tag);
         array.SetValue(item,index);
         index++;
       }
