@@ -53,6 +53,24 @@ namespace Melmedex.Tests
             Assert.Equal(new[] { "0,0", "1,0", "2,0" }, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.OrderBy(System.Linq.Enumerable.Select(grid.SelectedCells, x => x.Text), t => t)));
         }
 
+        // Right from the last row's text cell, with only a progress bar cell (not selectable)
+        // before the grid's edge, finds no cell and leaves the focus where it was.
+        [Fact]
+        public void GridViewRightBeforeProgressCellAtEdgeKeepsFocus()
+        {
+            Assert.True(TK.Application.Initialize());
+            var grid = new KeyGrid();
+            grid.Columns.Add();
+            grid.Columns.Add();
+            grid.Rows.Add();
+            grid.Cells.SetCell(0, 0, new TK.GridViewTextCell("job"));
+            grid.Cells.SetCell(0, 1, new TK.GridViewProgressBarCell());
+            grid.Cells[0, 0].Selected = true;
+            grid.FocusedCell = grid.Cells[0, 0];
+            grid.Key(TK.Keys.Right);
+            Assert.Same(grid.Cells[0, 0], grid.FocusedCell);
+        }
+
         // A grid block names its rows 1, 2, ... and its columns like a spreadsheet: A..Z, then AA, AB.
         [Fact]
         public void DiagramGridBlockNamesRowsAndColumnsByPosition()

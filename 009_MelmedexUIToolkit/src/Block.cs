@@ -1537,9 +1537,10 @@ namespace Melmedex.UI.Toolkit {
 						break;
 				}
 
-				// At the grid edge the loop ends and returns the last cell it read, which can be
-				// null or an unselectable block.
+				// At the grid edge the loop ends and returns null, since no selectable block was
+				// found.
 				if (indexCol < 0 || indexRow < 0 || indexCol >= maxCols || indexRow >= maxRows) {
+					retVal = null;
 					outOfRange = true;
 					continue;
 				}

@@ -234,6 +234,7 @@ namespace Melmedex.UI.Toolkit
                 // Leaving the grid is the only way the loop ends without a selectable cell.
                 if (curColumnIndex < 0 || curColumnIndex >= numColumns || curRowIndex < 0 || curRowIndex >= numRows)
                 {
+                    retCell = null;
                     noSelectableCellsFound = true;
                 }
                 else if (ParentGridView.Rows[curRowIndex].IsVisibleAndExpanded && ParentGridView.Columns[curColumnIndex].Visible)
