@@ -305,12 +305,11 @@ namespace Melmedex.UI.Toolkit
 
             if (_leftMouseButtonDownOnCheckBox && args.Button == MouseButton.Left)
             {
+                // The flag is cleared on every left release, so a later release needs a new press.
+                _leftMouseButtonDownOnCheckBox = false;
+
                 if (CheckBoxBounds.Contains(args.Location) || FocusRectangleBounds.Contains(args.Location))
                 {
-                    // The flag is cleared only when the release lands on the box or label. A
-                    // release elsewhere leaves it set until the next release on the box.
-                    _leftMouseButtonDownOnCheckBox = false;
-
                     // Dragging out of the control and releasing cancels the toggle but still
                     // repaints to remove the pressed look.
                     if (_cursorInControlBounds)
@@ -321,6 +320,10 @@ namespace Melmedex.UI.Toolkit
                     {
                         Invalidate();
                     }
+                }
+                else
+                {
+                    Invalidate();
                 }
             }
         }
@@ -515,8 +518,8 @@ namespace Melmedex.UI.Toolkit
             normalShadowPen.Dispose();
 
             Pen normalDarkShadowPen = new Pen(new Color(64, 64, 64));
-            // This pen is never disposed, unlike the other pens in this method.
             args.Graphics.DrawPolygon(normalDarkShadowPen, normalDarkshadowPoints);
+            normalDarkShadowPen.Dispose();
 
             // Normal White line drawing code
             Pen outlineLightPen = new Pen(new Color(255, 255, 255));
