@@ -180,10 +180,9 @@ namespace Melmedex.UI.Toolkit
         {
             base.OnKeyDown(args);
 
-            if (args.KeyCode == Keys.Space)
+            if (args.KeyCode == Keys.Space && this.FocusedIndex != -1)
             {
-                // FocusedIndex is passed without a -1 check. With no focused item, the list lookup
-                // throws.
+                // With no focused item, FocusedIndex is -1 and nothing is toggled.
                 ToggleCheckStateOfItem(this.FocusedIndex);
             }
         }
