@@ -125,6 +125,8 @@ namespace Melmedex.UI.Toolkit
                     // Alpha is carried into RGB from the incoming color. HSV is derived from the
                     // three color channels only, so HSV never holds transparency here.
                     RGB = new ColorHandler.RGB(value.Red, value.Green, value.Blue, value.Alpha);
+                    alphaValue = RGB.Alpha;
+                    colorWheel.alpha = alphaValue;
                     HSV = ColorHandler.RGBtoHSV(RGB.Red, RGB.Green, RGB.Blue);
                     SetRGBScroll(RGB);
                     SetRGBUpDown(RGB);
@@ -150,6 +152,7 @@ namespace Melmedex.UI.Toolkit
                 // list.
                 List<Color> tempList = new List<Color>(value);
                 this._colorList = tempList;
+                this._initialColorList.Clear();
                 for(int i = 0; i != tempList.Count; ++i)
                 {
                     this._initialColorList.Add(tempList[i]);
@@ -500,6 +503,7 @@ namespace Melmedex.UI.Toolkit
 		    // removing the last swatch selects the new last one.
 		    _colorList.RemoveAt(this._colorBar.SelectedIdx);
 		    this._colorBar.Colors = _colorList;
+		    this._colorBar_SelectedIndexChanged(_colorBar.SelectedIdx);
 			if (this._colorList.Count != colorCount)
 			{
 				addBtn.Enabled = true;
@@ -536,11 +540,12 @@ namespace Melmedex.UI.Toolkit
                     string greenHex = hexText.Text.Substring(2, 2);
                     string blueHex = hexText.Text.Substring(4, 2);
 
-                    // No alpha is passed here, so the alpha this RGB gets comes from the RGB
-                    // constructor, not from alphaValue.
+                    // The hex text holds no alpha, so the alpha this RGB gets comes from
+                    // alphaValue.
                     this.RGB = new ColorHandler.RGB(Int32.Parse(redHex, NumberStyles.HexNumber),
                                                     Int32.Parse(greenHex, NumberStyles.HexNumber),
-                                                    Int32.Parse(blueHex, NumberStyles.HexNumber));
+                                                    Int32.Parse(blueHex, NumberStyles.HexNumber),
+                                                    alphaValue);
                     SetRGBScroll(RGB);
                     SetRGBUpDown(RGB);
                     ColorHandler.HSV HSV = ColorHandler.RGBtoHSV(RGB.Red, RGB.Green, RGB.Blue);
@@ -624,6 +629,7 @@ namespace Melmedex.UI.Toolkit
 				HSV = new ColorHandler.HSV(hueScroll.Position, satScroll.Position, valueScroll.Position, alphaValue);
 				SetHSVUpDown(HSV);
 				ColorHandler.RGB nRGB = ColorHandler.HSVtoRGB(HSV.Hue, HSV.Saturation, HSV.Value);
+				nRGB = new ColorHandler.RGB(nRGB.Red, nRGB.Green, nRGB.Blue, alphaValue);
 				SetRGBScroll(nRGB);
 				SetRGBUpDown(nRGB);
 				SetHexText(nRGB);
@@ -640,6 +646,7 @@ namespace Melmedex.UI.Toolkit
 				HSV = new ColorHandler.HSV(hueUpDown.Value, satUpDown.Value, valueUpDown.Value, alphaValue);
 				SetHSVScroll(HSV);
 				ColorHandler.RGB nRGB = ColorHandler.HSVtoRGB(HSV.Hue, HSV.Saturation, HSV.Value);
+				nRGB = new ColorHandler.RGB(nRGB.Red, nRGB.Green, nRGB.Blue, alphaValue);
 				SetRGBScroll(nRGB);
 				SetRGBUpDown(nRGB);
 				SetHexText(nRGB);
