@@ -86,10 +86,10 @@ namespace Melmedex.UI.Toolkit
                 case WindowState.Minimized:
                     base.WindowState = state;
                     this._WinState = state;
-                    this._IsMaximized = false;
                     break;
 
                 case WindowState.Maximized:
+                    base.WindowState = WindowState.Normal;
                     this.MaximizeDialog();
                     this._WinState = state;
                     break;
@@ -123,8 +123,8 @@ namespace Melmedex.UI.Toolkit
 
         private void RestoreDilaog()
         {
-            // Skipped after a minimize, which clears _IsMaximized, so an earlier maximize's saved
-            // bounds are not applied then.
+            // Skipped unless the dialog is maximized, so saved bounds from an earlier maximize are
+            // not applied then.
             if (this._IsMaximized)
             {
                 this.Bounds = this._oldBounds;
