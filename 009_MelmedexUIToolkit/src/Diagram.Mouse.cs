@@ -26,6 +26,7 @@ namespace Melmedex.UI.Toolkit
                 // untouched.
                 _mouseButtonDown = true;
                 _ptMouseWentDownAt = args.Location;
+                _ptMouseWasLastTrackedAtWhileDown = args.Location;
             }
             base.OnMouseDown(args);
         }
