@@ -322,7 +322,7 @@ namespace Melmedex.UI.Toolkit
                 if (null != row)
                 {
                   rowIndex = row.Index;
-                  colIndex = colCount - 1;
+                  colIndex = colCount + colIndex;
                 }
               }
             }
@@ -338,7 +338,7 @@ namespace Melmedex.UI.Toolkit
                 if (null != row)
                 {
                   rowIndex = row.Index;
-                  colIndex = 0;
+                  colIndex = colIndex - colCount;
                 }
               }
             }
@@ -354,7 +354,7 @@ namespace Melmedex.UI.Toolkit
                 if (null != col)
                 {
                   colIndex = col.Index;
-                  rowIndex = rowCount - 1;
+                  rowIndex = rowCount + rowIndex;
                 }
               }
             }
@@ -370,7 +370,7 @@ namespace Melmedex.UI.Toolkit
                 if (null != col)
                 {
                   colIndex = col.Index;
-                  rowIndex = 0;
+                  rowIndex = rowIndex - rowCount;
                 }
               }
             }
