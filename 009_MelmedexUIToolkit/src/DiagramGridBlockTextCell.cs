@@ -52,12 +52,12 @@ namespace Melmedex.UI.Toolkit
                 return _text;
             }
             // Unlike row and column headers, there is no default fallback here. The value is
-            // stored exactly as given.
+            // stored as given, except that null is stored as empty text.
             set
             {
-                if (value != _text)
+                if ((value ?? String.Empty) != _text)
                 {
-                    _text = value;
+                    _text = value ?? String.Empty;
                     TextOrFontChanged();
                 }
             }
@@ -590,7 +590,7 @@ namespace Melmedex.UI.Toolkit
             }
             set
             {
-                // Non-string values become null, which the Text setter stores as given.
+                // Non-string values become null, which the Text setter stores as empty text.
                 this.Text = value as string;                 
             }
         }
