@@ -107,11 +107,12 @@ namespace Melmedex.UI.Toolkit
 		/// <returns>The overlay if any, null otherwise</returns>
 		internal DiagramOverlay GetOverlayAtPoint(Drawing.PointF pt)
 		{
-			// Hit testing walks in list order and returns the first visible match, which is the
-			// rearmost overlay. BringToFront moves an overlay to the end, so that overlay is found
-			// last.
-			foreach (var overlay in _overlays)
+			// Hit testing walks in reverse list order and returns the first visible match, which is the
+			// frontmost overlay. BringToFront moves an overlay to the end, so that overlay is found
+			// first.
+			for (var i = _overlays.Count - 1; i >= 0; i--)
 			{
+				var overlay = _overlays[i];
 				if (overlay.Bounds.Contains(pt) && overlay.Visible)
 				{
 					return overlay;
