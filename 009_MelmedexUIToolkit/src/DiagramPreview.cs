@@ -30,6 +30,8 @@ namespace Melmedex.UI.Toolkit
 
         DiagramPreviewableItemGroup _defaultGroup;
 
+        List< IDiagramPreviewable > _handledItems = new List< IDiagramPreviewable >();
+
         /// <summary>
         /// Provide a <see cref="Diagram"/> object to operate on
         /// </summary>
@@ -314,6 +316,16 @@ namespace Melmedex.UI.Toolkit
             {
                 _operations[ i ].Undo();
             }
+
+            foreach ( IDiagramPreviewable item in _handledItems )
+            {
+                DetachHandlers( item );
+            }
+            _handledItems.Clear();
+            foreach ( DiagramPreviewableItemGroup group in _groups )
+            {
+                group.DetachHandlers();
+            }
             
             _diagram.EndUpdate();
         }
@@ -332,8 +344,17 @@ namespace Melmedex.UI.Toolkit
             return null;
         }
 
+        void DetachHandlers( IDiagramPreviewable item )
+        {
+            item.MouseEnter -= new EventDelegate( IDiagramPreviewable_MouseEnter );
+            item.MouseLeave -= new EventDelegate( IDiagramPreviewable_MouseLeave );
+            item.DragEnter -= new DragEventDelegate( IDiagramPreviewable_DragEnter );
+            item.DragLeave -= new EventDelegate( IDiagramPreviewable_DragLeave );
+        }
+
         void AttachHandlers( IDiagramPreviewable item )
         {
+            _handledItems.Add( item );
             item.MouseEnter += new EventDelegate( IDiagramPreviewable_MouseEnter );
             item.MouseLeave += new EventDelegate( IDiagramPreviewable_MouseLeave );
             item.DragEnter += new DragEventDelegate( IDiagramPreviewable_DragEnter );

@@ -79,7 +79,7 @@ namespace Melmedex.UI.Toolkit
 
         public void Add( IDiagramPreviewable item )
         {
-            // Handlers are not removed when the preview ends. Adding the same item twice
+            // Handlers are removed when the preview ends. Adding the same item twice
             // subscribes it twice and stores it twice.
             item.MouseDown += new MouseEventDelegate( OnMouseDown );
             item.MouseUp += new MouseEventDelegate( OnMouseUp );
@@ -87,6 +87,17 @@ namespace Melmedex.UI.Toolkit
             item.DragDrop += new DragEventDelegate( OnDragDrop );
 
             _items.Add( item );
+        }
+
+        internal void DetachHandlers()
+        {
+            foreach ( IDiagramPreviewable item in _items )
+            {
+                item.MouseDown -= new MouseEventDelegate( OnMouseDown );
+                item.MouseUp -= new MouseEventDelegate( OnMouseUp );
+                item.MouseDoubleClick -= new MouseEventDelegate( OnMouseDoubleClick );
+                item.DragDrop -= new DragEventDelegate( OnDragDrop );
+            }
         }
 
         public int IndexOf( IDiagramPreviewable item )
