@@ -95,9 +95,12 @@ namespace Melmedex.UI.Toolkit
 
             if (!_userDefinedIndices)
             {
-                // With no rows or columns the end index is clamped to 0, so the lookups below
-                // still index position 0.
+                // With no rows or columns there is nothing to draw, so no overlay is created.
                 AssignIndicesValues();
+                if (_block.Cells.Rows.Count == 0 || _block.Cells.Columns.Count == 0)
+                {
+                    return;
+                }
             }
             else
             {
