@@ -59,9 +59,13 @@ namespace Melmedex.UI.Toolkit
             {
                 DiagramBlock db = _existingBlocksInColumn[i];
                 // Null entries stand for empty cells and are skipped.
-                if (db != null)
+                if (db != null && (i == 0 || !ReferenceEquals(_existingBlocksInColumn[i - 1], db)))
                 {
-                    _diagram.Blocks.AddBlock(db, i, _columnIndex);
+                    // A block that spanned rows is re-added once, over all of its rows.
+                    int rowSpan = 1;
+                    while (i + rowSpan < iR && ReferenceEquals(_existingBlocksInColumn[i + rowSpan], db))
+                        rowSpan++;
+                    _diagram.Blocks.AddBlock(db, i, _columnIndex, rowSpan, 1);
                 }
             }
 
