@@ -155,11 +155,11 @@ namespace Melmedex.UI.Toolkit.FlowControl.ControlStates
             {
                 // For |s| > 1 this divides, so two notches out give 0.95 / 2 = 0.475 rather than
                 // 0.95 squared; a zero delta leaves the scale at 1.
-                ScaleFactor = 0.95 / System.Math.Abs(s);
+                ScaleFactor = (s > -1.0) ? System.Math.Pow(0.95, -s) : 0.95 / System.Math.Abs(s);
             }
             else if(s > 0.0)
             {
-                ScaleFactor = (1 / 0.95) * s;
+                ScaleFactor = (s < 1.0) ? System.Math.Pow(1 / 0.95, s) : (1 / 0.95) * s;
             }
 
             // The world point under the cursor is taken before and after scaling, and the matrix
