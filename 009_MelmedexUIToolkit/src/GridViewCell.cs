@@ -1127,10 +1127,10 @@ namespace Melmedex.UI.Toolkit
                 // The box sits one pixel right of the indent. Example: Bounds.X 100, Padding.Left
                 // 2, hierarchy level 2 gives IndentSize 28, so x = (int)(100 + 2 + 28) + 1 = 131.
                 int x = (int)(r.X + Padding.Left + IndentSize) + 1;
-                // The top edge is placed at the midpoint of the padded height. Example: Y 50,
-                // Height 20, Padding.Top + Padding.Bottom 4 gives 50 + 16 / 2 = 58. The box is
+                // The box is centred vertically in the padded height. Example: Y 50, Height 20,
+                // Padding.Top 2 and Padding.Bottom 2 gives 50 + 2 + (16 - 8) / 2 = 56. The box is
                 // then drawn downward from that point.
-                int y = (int)((r.Y + (r.Height - (Padding.Top + Padding.Bottom)) / 2f));
+                int y = (int)(r.Y + Padding.Top + (r.Height - (Padding.Top + Padding.Bottom) - ExpansionBoxHeight) / 2f);
 
                 return new Rectangle(x, y, ExpansionBoxWidth, ExpansionBoxHeight);
             }
