@@ -332,11 +332,15 @@ namespace Melmedex.UI.Toolkit
             {
                 xCoordinate += _gridView.Rows.HeaderColumn.Width;
             }
-            // Frozen columns are placed one after another even when hidden, unlike the
-            // visible-only loop in SetColumnLocations.
+            // Visible frozen columns are placed one after another, like the visible-only loop in
+            // SetColumnLocations.
             for (int i = 0; i <= _freezeTillIndex; i++)
             {
                 GridViewColumn col = _columns[i];
+                if (!col.Visible)
+                {
+                    continue;
+                }
                 col.XCoordinate = xCoordinate;
                 xCoordinate += col.Width;
             }
@@ -553,6 +557,10 @@ namespace Melmedex.UI.Toolkit
             // rightmost fill column.
             foreach (GridViewColumn column in _columns)
             {
+                if (!column.Visible)
+                {
+                    continue;
+                }
                 if (column.AutoSizeMode == GridViewAutoSizeMode.Fill)
                 {
                     visibleFillColumns.Add(column);
@@ -562,6 +570,12 @@ namespace Melmedex.UI.Toolkit
                 {
                     usedWidth += column.Width;
                 }
+            }
+
+            fillColumnCount = visibleFillColumns.Count;
+            if (fillColumnCount == 0)
+            {
+                return -1;
             }
 
             float initialFillWidthAvailable = gridViewWidth - usedWidth;
