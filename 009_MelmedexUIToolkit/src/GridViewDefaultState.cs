@@ -293,7 +293,7 @@ namespace Melmedex.UI.Toolkit {
 
         private void PasteValueFromClipboard() {
             GridViewTextCell cell = FocusedCell as GridViewTextCell;
-            if (cell == null) {
+            if (cell == null || cell.ReadOnly) {
                 return;
             }
 
