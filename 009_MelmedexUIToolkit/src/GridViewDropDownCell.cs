@@ -153,6 +153,14 @@ namespace Melmedex.UI.Toolkit
                 if (this.ItemList != value)
                 {
                     _itemList = value;
+                    if (value != null)
+                    {
+                        foreach (GridViewDropDownItem item in value)
+                        {
+                            if (item != null)
+                                item.SetParentGridViewDropDownCell(this);
+                        }
+                    }
                 }
             }
         }
@@ -346,7 +354,7 @@ namespace Melmedex.UI.Toolkit
                     return true;
 
                 default:
-                    if (this.TextEditable && _editEngine.IsEditKey(args.KeyCode))
+                    if (!ReadOnly && this.TextEditable && _editEngine.IsEditKey(args.KeyCode))
                     {
                         this.BeginEdit(this.Text);
                         return true;
@@ -365,7 +373,7 @@ namespace Melmedex.UI.Toolkit
             base.OnKeyPress(args);
             // A typed character replaces the text rather than being added to it: the edit starts
             // with just that character.
-            if (this.TextEditable && _editEngine.IsEditCharacter(args.Character))
+            if (!ReadOnly && this.TextEditable && _editEngine.IsEditCharacter(args.Character))
             {
                 BeginEdit(args.Character.ToString());
                 return true;
