@@ -47,7 +47,7 @@ namespace Melmedex.UI.Toolkit
 				// row still points at is also cut loose from it.
 				if (_parent != null && _parent.AssociatedGroups.ParentOf != null)
 				{
-					if (value != null)
+					if (value != null && _parent.AssociatedGroups.ParentOf != this)
 						_parent.AssociatedGroups.ParentOf.Parent = null;
 					_parent.AssociatedGroups.InternalSetParentOf = null;
 				}
