@@ -334,12 +334,13 @@ namespace Melmedex.UI.Toolkit
             if (_gridView.ColumnHeadersVisible)
                 currYCoord += _gridView.Columns.HeaderRow.Height;
 
-            // Every frozen row gets a position here, hidden ones too, and each adds its height.
+            // Every frozen row gets a position here, hidden ones too, but only visible ones add their height.
             for (int i = 0; i <= _freezeTillIndex; i++)
             {
                 GridViewRow row = _rows[i];
                 row.YCoordinate = currYCoord;
-                currYCoord += row.Height;
+                if (row.IsVisibleAndExpanded)
+                    currYCoord += row.Height;
             }
         }
 
@@ -350,7 +351,7 @@ namespace Melmedex.UI.Toolkit
             // hit.
             GridViewRow row = GetRowAtPoint(point);
             // Check if the point passed is not on the column header
-            if (row == null && _gridView.ColumnHeadersVisible)
+            if (row == null && includeHeaderRow && _gridView.ColumnHeadersVisible)
             {
                 GridViewRow colHeader = _gridView.Columns.HeaderRow;
                 if (point.Y >= colHeader.YCoordinate &&
@@ -396,10 +397,13 @@ namespace Melmedex.UI.Toolkit
                 GridViewRow lastFrozenRow = GetLastVisibleFrozenRow();
                 if ( lastFrozenRow != null )
                 {
+                    int lastFrozenPosition = -1;
+                    while (lastFrozenPosition + 1 < rowCount && visibleRows[lastFrozenPosition + 1].Index <= lastFrozenRow.Index)
+                        lastFrozenPosition++;
                     if ((lastFrozenRow != null) && (point.Y <= lastFrozenRow.YCoordinate + lastFrozenRow.Height))
-                        maxIndex = lastFrozenRow.Index;
+                        maxIndex = lastFrozenPosition;
                     else
-                        minIndex = lastFrozenRow.Index + 1;
+                        minIndex = lastFrozenPosition + 1;
                 }
             }
 
