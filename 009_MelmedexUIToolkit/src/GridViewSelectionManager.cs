@@ -320,9 +320,12 @@ namespace Melmedex.UI.Toolkit
 
             if (selectedCellWhenShiftKeyWasDepressed != null)
             {
-                // FocusedCell is used without a null check here. That relies on the anchor having
-                // come from it or on focus being set.
-                ParentGridView.FocusedCell.MarkCellDirty();
+                // FocusedCell may be null when the anchor did not come from it, so it is checked
+                // before being marked dirty.
+                if (ParentGridView.FocusedCell != null)
+                {
+                    ParentGridView.FocusedCell.MarkCellDirty();
+                }
 
                 #region Locals
                 GridViewCell firstCell = selectedCellWhenShiftKeyWasDepressed;
