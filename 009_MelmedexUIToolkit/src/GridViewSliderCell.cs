@@ -557,7 +557,7 @@ namespace Melmedex.UI.Toolkit
             DrawSliderTrack(graphics);
             DrawSliderKnob(graphics);
             // The text is not drawn while the in-place editor is open, so the two do not overlap.
-            if (!_editEngine.Editing)
+            if (ShowText && !_editEngine.Editing)
             {
                 DrawText(Text, graphics);
             }
@@ -905,6 +905,10 @@ namespace Melmedex.UI.Toolkit
             if (args.CancelEdit)
             {
                 SetValue(_valueAtStartOfSliding, true, true, false);
+                if (newValue != Value)
+                {
+                    OnValueChanged(new GridViewSliderCellValueChangedEventArgs((float)Value));
+                }
             }
             else
             {
