@@ -241,6 +241,12 @@ namespace Melmedex.UI.Toolkit.InPlaceEditing
 
             // force user to pass in the current value as the edit will always modifiy the initial value.
             BeginEdit(_host.CurrentValue as string, true, BeginEditReason.Unknown);
+
+            if (_readonlyBeforeEdit && !Editing)
+            {
+                Editable = false;
+                _readonlyBeforeEdit = false;
+            }
         }
 
         /// <summary>
