@@ -262,9 +262,9 @@ namespace Melmedex.UI.Toolkit.InPlaceEditing
 
             float y = 0;
             float x = 0;
-            // This cast assumes Host.Alignment always holds an Alignment; a null or other type
-            // throws here, unlike the static path, which checks first.
-            var alignment = (Alignment) _editEngine.Host.Alignment;
+            // A null or other type in Host.Alignment defaults to center, as in the client bounds
+            // conversion.
+            var alignment = _editEngine.Host.Alignment is Alignment ? (Alignment) _editEngine.Host.Alignment : Alignment.Center;
 
             switch (alignment)
             {
