@@ -466,6 +466,20 @@ namespace Melmedex.UI.Toolkit
         /// <param name="args"></param>
         internal void ProcessItemAdded(ListBoxItemCollectionModifiedEventArgs args)
         {
+            // Selected and focused rows after the insertion point move down with their items.
+            for (int i = 0; i < this._selectedIndices.Count; i++)
+            {
+                if (this._selectedIndices[i] >= args.Index)
+                {
+                    this._selectedIndices[i]++;
+                }
+            }
+
+            if (this._focusedIndex > args.Index)
+            {
+                this._focusedIndex++;
+            }
+
             // let the item know that it has a parent
             args.Item.SetParentListBox(this);
             // The layout has to run before OnItemAdded so that a handler reads valid YCoord and
@@ -502,9 +516,37 @@ namespace Melmedex.UI.Toolkit
             {
                 var newSelectedIndices = new List<int>(this.SelectedIndices);
                 newSelectedIndices.Remove(args.Index);
+                for (int i = 0; i < newSelectedIndices.Count; i++)
+                {
+                    if (newSelectedIndices[i] > args.Index)
+                    {
+                        newSelectedIndices[i]--;
+                    }
+                }
+
                 // Goes through SelectIndices so that the change is redrawn and SelectionChanged is
                 // raised.
                 this.SelectIndices(newSelectedIndices);
+            }
+            else
+            {
+                for (int i = 0; i < this._selectedIndices.Count; i++)
+                {
+                    if (this._selectedIndices[i] > args.Index)
+                    {
+                        this._selectedIndices[i]--;
+                    }
+                }
+            }
+
+            if (this._focusedIndex > args.Index)
+            {
+                this._focusedIndex--;
+            }
+
+            if (this._focusedIndex > this.Items.Count - 1)
+            {
+                this._focusedIndex = this.Items.Count - 1;
             }
 
             // let the item know that it is no longer part of this listbox

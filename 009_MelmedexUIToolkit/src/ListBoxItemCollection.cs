@@ -112,8 +112,8 @@ namespace Melmedex.UI.Toolkit
         [Published]
         public void Insert(int index, ListBoxItem item)
         {
-            // Rows after the insertion point move down, but the selected indices are not shifted
-            // to match.
+            // Rows after the insertion point move down, and the selected indices are shifted to
+            // match.
             this._items.Insert(index, item);
             this._listBox.ProcessItemAdded(new ListBoxItemCollectionModifiedEventArgs(index, item));
         }
