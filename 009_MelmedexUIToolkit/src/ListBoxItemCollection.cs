@@ -242,9 +242,12 @@ namespace Melmedex.UI.Toolkit
             }
             set
             {
-                // Replacing an item this way does not set its parent, lay out the list again or
-                // repaint it.
-                this._items[index] = value;
+                // Replacing an item removes the old one and inserts the new one at the same index,
+                // so the list box is told about both changes.
+                this._listBox.BeginUpdate();
+                this.RemoveAt(index);
+                this.Insert(index, value);
+                this._listBox.EndUpdate();
             }
         }
 
