@@ -90,21 +90,24 @@ namespace Melmedex.UI.Toolkit.SWF
 
             set
             {
-                // A reference-equal image is ignored. Null is refused by the type check, so an
-                // image cannot be cleared once it has been set.
+                // A reference-equal image is ignored. Null clears the image; an image from another
+                // implementation is refused by the type check.
                 if (ReferenceEquals(value, _image) == false)
                 {
                     CheckDisposed();
 
                     Image tmpImage = value as Image;
 
-                    if(tmpImage == null)
+                    if(tmpImage == null && value != null)
                     {
                         throw new ArgumentException("Type mismatch. Incorrect Image type.");
                     }
                     
                     _image = tmpImage;
-                    SetImage();
+                    if (_image == null)
+                        _listViewItem.ImageIndex = -1;
+                    else
+                        SetImage();
                 }
             }
         }

@@ -84,7 +84,7 @@ namespace Melmedex.UI.Toolkit
                 if (img == null) return null;
                 return img.Tag as Image;
             }
-            set { _listViewItem.Image = value.InternalImage; }
+            set { _listViewItem.Image = value == null ? null : value.InternalImage; }
         }
 
         [Published]

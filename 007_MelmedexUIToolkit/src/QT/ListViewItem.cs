@@ -143,15 +143,15 @@ namespace Melmedex.UI.Toolkit.QT
             }
             set
             {
-                // Only this toolkit's Image is accepted; any other implementation, or null, throws
-                // ArgumentException.
+                // Only this toolkit's Image is accepted; any other implementation throws
+                // ArgumentException, and null clears the image by passing IntPtr.Zero.
                 CheckDisposed();
                 Image img = value as Image;
-                if (img == null)
+                if (img == null && value != null)
                 {
                     throw new ArgumentException("Type mismatch. Incorrect Image type.");
                 }
-                melviren_qt_ListViewItem_setImage(_pListViewItem, img.InternalObject);
+                melviren_qt_ListViewItem_setImage(_pListViewItem, img == null ? IntPtr.Zero : img.InternalObject);
                 _image = img;
             }
         }
