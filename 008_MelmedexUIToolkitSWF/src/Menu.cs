@@ -306,19 +306,19 @@ namespace Melmedex.UI.Toolkit.SWF
             set 
             {
                 Image image = value as Image;
-                // Null or an image from another implementation throws, and the previous image is
-                // kept.
-                if (image == null)
+                // Null clears the image; an image from another implementation throws, and the
+                // previous image is kept.
+                if (image == null && value != null)
                 {
                     throw new ArgumentException("Type mismatch. Incorrect Image type.");
                 }
 
-                _menu.Image = (System.Drawing.Image)image.InternalObject;
+                _menu.Image = (image == null) ? null : (System.Drawing.Image)image.InternalObject;
                 _image = image;
 
                 // Without a transparent color, the native item keeps its existing
                 // ImageTransparentColor.
-                if (_image.TransparentColor != null)
+                if (_image != null && _image.TransparentColor != null)
                 {
                     _menu.ImageTransparentColor =
                         System.Drawing.Color.FromArgb(

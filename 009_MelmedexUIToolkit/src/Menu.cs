@@ -152,8 +152,8 @@ namespace Melmedex.UI.Toolkit
             }
             set
             {
-                // Assigning null throws because the wrapper is dereferenced.
-                _menu.Image = value.InternalImage;
+                // Assigning null clears the native image.
+                _menu.Image = value == null ? null : value.InternalImage;
             }
         }
 
@@ -184,15 +184,16 @@ namespace Melmedex.UI.Toolkit
         }
 
         /// <summary>
-        /// Returns the first MenuItem whose bounds contain the point, or null. The foreach casts
-        /// each entry, so a submenu or separator in Items throws an invalid cast.
+        /// Returns the first MenuItem whose bounds contain the point, or null. Entries in Items
+        /// that are not MenuItems, such as submenus or separators, are skipped.
         /// </summary>
         [Published]
         public MenuItem GetMenuItemAtPoint(Drawing.Point point)
         {
-            foreach (MenuItem menuItem in Items)
+            foreach (object entry in Items)
             {
-                if (menuItem.Bounds.Contains(point))
+                MenuItem menuItem = entry as MenuItem;
+                if (menuItem != null && menuItem.Bounds.Contains(point))
                 {
                     return menuItem;
                 }

@@ -237,12 +237,14 @@ namespace Melmedex.UI.Toolkit.QT
       set
       {
         CheckDisposed();
-        if (!(value is Image QtImage))
+        // Null clears the native image by passing IntPtr.Zero.
+        Image QtImage = value as Image;
+        if (QtImage == null && value != null)
         {
           throw new ArgumentException("Type mismatch. Incorrect Image type.");
         }
 
-        Melviren_UI_Toolkit.Menu.melviren_qt_Menu_set_Image(_pMenu, QtImage.InternalObject);
+        Melviren_UI_Toolkit.Menu.melviren_qt_Menu_set_Image(_pMenu, QtImage == null ? IntPtr.Zero : QtImage.InternalObject);
         m_image = QtImage;
       }
     }
