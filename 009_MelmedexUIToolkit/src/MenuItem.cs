@@ -74,7 +74,7 @@ namespace Melmedex.UI.Toolkit
 		{
 			get
 			{
-				object tag = _menuItem.Image.Tag;
+				object tag = (_menuItem.Image == null ? null : _menuItem.Image.Tag);
 				return (tag == null ? null : tag as Image);
 			}
 			set
