@@ -130,7 +130,7 @@ namespace Melmedex.UI.Toolkit {
 		}
 
 		public bool IsDisposed {
-			get { return _navigatorWindow.IsDisposed; }
+			get { return (_navigatorWindow == null) || _navigatorWindow.IsDisposed; }
 		}
 
 		/// <summary>
