@@ -251,7 +251,8 @@ namespace Melmedex.UI.Toolkit
 
         private PaletteControlState _prevState;
         private PaletteItem _itemToolTipIsFor;
-        private ToolTip _toolTip;
+        // One tooltip serves every state, so its native window is made once, not at each hover.
+        private static ToolTip _toolTip;
 
         private void ShowToolTip()
         {
@@ -267,7 +268,8 @@ namespace Melmedex.UI.Toolkit
             {
                 tooltipToShow = _itemToolTipIsFor.Text;
             }
-            _toolTip = new ToolTip();
+            if (_toolTip == null)
+                _toolTip = new ToolTip();
             _toolTip.Show(tooltipToShow, _owner, clientCoords);
         }
 
