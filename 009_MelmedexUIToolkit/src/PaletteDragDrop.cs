@@ -215,7 +215,11 @@ namespace Melmedex.UI.Toolkit
 
         private void ExpandTabUnderMouse()
         {
-            CurrentTabUnderMouse.Expanded = true;
+            PaletteTab tab = CurrentTabUnderMouse;
+            if (tab != null)
+            {
+                tab.Expanded = true;
+            }
         }
 
         #endregion
