@@ -307,9 +307,9 @@ namespace Melmedex.UI.Toolkit
                 Select();
             }
 
-            // The event reports the centre of WorldBounds as the click point, e.g. bounds at
+            // The event reports the centre of the control-relative Bounds as the click point, e.g. bounds at
             // (10,20) sized 28x28 give (24,34).
-            Point pointControl = WorldBounds.CenterPoint;
+            Point pointControl = Bounds.CenterPoint;
             Point pointGlobal = ParentTab.ParentPalette.PointToGlobal(pointControl);
             ParentTab.ParentPalette.InternalRaiseItemMouseClick(new MouseEventArgs(MouseButton.Left, pointControl.X, pointControl.Y, pointGlobal.X, pointGlobal.Y, Keys.None));
         }
@@ -334,7 +334,7 @@ namespace Melmedex.UI.Toolkit
                 Select();
             }
 
-            Point pointControl = WorldBounds.CenterPoint;
+            Point pointControl = Bounds.CenterPoint;
             Point pointGlobal = ParentTab.ParentPalette.PointToGlobal(pointControl);
             ParentTab.ParentPalette.InternalRaiseItemMouseDoubleClick(new MouseEventArgs(MouseButton.Left, pointControl.X, pointControl.Y, pointGlobal.X, pointGlobal.Y, Keys.None));
         }
