@@ -56,7 +56,8 @@ namespace Melmedex.UI.Toolkit.PodsAndExplorers
         if (value != MainControl)
         {
           base.MainControl = value;
-          // Column index 1 goes beyond the single column added in the constructor.
+          // Add takes the row first: the content goes in row 1, the fill row added in the
+          // constructor, column 0.
           _tableLayout.Controls.Add(value, 1, 0);
         }
       }
