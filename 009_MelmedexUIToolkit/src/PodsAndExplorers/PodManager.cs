@@ -176,17 +176,23 @@ namespace Melmedex.UI.Toolkit.PodsAndExplorers
                 }
 
                 // The 100-pixel floor and collapsed pods can still overflow. Each pass then takes
-                // one pixel from every pod not exactly 100 high, including collapsed ones,
-                // repeated once per excess pixel.
+                // one pixel from each expanded pod above 100 high, until the excess is gone or
+                // no pod can shrink further.
                 if (totCalcdHeight > workingRect.Height)   // may have fudged it a bit
                 {
                     int extraPixels = totCalcdHeight - workingRect.Height;
-                    while (extraPixels-- > 0)
+                    bool shrunk = true;
+                    while (extraPixels > 0 && shrunk)
                     {
-                        for (int i = 0; i < Pods.Count; i++)
+                        shrunk = false;
+                        for (int i = 0; i < Pods.Count && extraPixels > 0; i++)
                         {
-                            if (calcdHeights[i] != 100)
+                            if (Pods[i].IsExpanded && calcdHeights[i] > 100)
+                            {
                                 calcdHeights[i]--;
+                                extraPixels--;
+                                shrunk = true;
+                            }
                         }
                     }
                 }
