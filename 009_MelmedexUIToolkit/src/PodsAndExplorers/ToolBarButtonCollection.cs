@@ -31,8 +31,8 @@ namespace Melmedex.UI.Toolkit.PodsAndExplorers
         }
 
         /// <summary>
-        /// Gets or sets the ToolBarButton at the index; raises the ButtonAdded
-        /// event when a different button is set.
+        /// Gets or sets the ToolBarButton at the index; raises the ButtonRemoved and ButtonAdded
+        /// events when a different button is set.
         /// </summary>
         public ToolBarButtonBase this[int index]
         {
@@ -40,12 +40,15 @@ namespace Melmedex.UI.Toolkit.PodsAndExplorers
 
             set
             {
-                // A replaced button is not given this tool bar as parent and the old one keeps its
-                // parent, so neither measures text nor relays changes correctly.
+                // The replaced button's parent is cleared and the new button is given this tool bar
+                // as parent before layout, so its text is measured with the tool bar's font.
                 if (this[index] != value)
                 {
+                    _buttons[index].InternalSetParentPodToolBar(null);
                     _buttons[index] = value;
+                    value.InternalSetParentPodToolBar(_parentToolBar);
                     _parentToolBar.LayoutButtons(true);
+                    _parentToolBar.ProcessButtonRemoved(new EventArgs());
                     _parentToolBar.ProcessButtonAdded(new EventArgs());
                 }
             }
