@@ -203,8 +203,12 @@ namespace Melmedex.UI.Toolkit.PodsAndExplorers
         /// </summary>
         public void HideDropDown()
         {
-            // Expects a panel that was shown at least once; the dialog and the focus map are
+            // Does nothing until a panel has been shown; the dialog and the focus map are
             // created only in ShowDropDown.
+            if (_dropDownDialog == null || _controlsToMonitorFocus == null)
+            {
+                return;
+            }
             DetachHandlers(_dropDownControl);
             _dropDownDialog.Hide();
             // The map is cleared here because AttachHandlers adds each handle again and Add throws
@@ -500,9 +504,10 @@ namespace Melmedex.UI.Toolkit.PodsAndExplorers
 
         private void DropDown_ControlAdded(object sender, ControlEventArgs args)
         {
-            // Children added while the panel is open also close it when they lose focus, but they
-            // are not put in the focus map.
+            // Children added while the panel is open also close it when they lose focus, and they
+            // are put in the focus map.
             args.Control.LostFocus += new EventDelegate(DropDown_LostFocus);
+            _controlsToMonitorFocus[args.Control.Handle] = args.Control;
         }
 
         private void DropDown_LostFocus(object sender, EventArgs args)
