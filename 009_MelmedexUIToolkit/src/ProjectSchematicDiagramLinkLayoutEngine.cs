@@ -509,6 +509,11 @@ namespace Melmedex.UI.Toolkit
             {
                 DiagramGridBlockCell endCell = link.EndObject as DiagramGridBlockCell;
                 DiagramTextBlock startBlock = link.StartObject as DiagramTextBlock;
+                if (endCell == null)
+                {
+                    path.Dispose();
+                    return AttemptToDetermineLinkPathForUnsupportedLink(link);
+                }
 
                 PointF startPoint = endCell.LeftAnchor;
                 float midP1X = linkInfo.EndColumn.Location.X + 6;
