@@ -190,12 +190,16 @@ namespace Melmedex.UI.Toolkit
             // from outside does not check it.
             if (_leftMouseButtonDownOnButton && args.Button == MouseButton.Left)
             {
-                if (RadioButtonBounds.Contains(args.Location)
-                    || FocusRectangleBounds.Contains(args.Location))
+                // The flag is cleared on any left release; only a release on the circle or text
+                // frame can check the button, elsewhere the pressed look is just repainted away.
+                _leftMouseButtonDownOnButton = false;
+                if (!(RadioButtonBounds.Contains(args.Location)
+                    || FocusRectangleBounds.Contains(args.Location)))
                 {
-                    // The flag is cleared only when the release lands on the circle or text frame.
-                    // Released elsewhere, it stays set until a later left release on the button.
-                    _leftMouseButtonDownOnButton = false;
+                    Invalidate();
+                }
+                else
+                {
                     // If the pointer has left the control, the release only repaints and the
                     // checked state is unchanged.
                     if (_cursorInControlBounds)
