@@ -64,10 +64,10 @@ namespace Melmedex.UI.Toolkit
 
         public override void Dispose()
         {
-            // The text box and host exist only after Show has run, so disposing before Show fails
-            // on them.
-            _notesTextBox.Dispose();
-            _textBoxHost.Dispose();
+            // The text box and host exist only after Show has run, so they are disposed only when
+            // present.
+            if (_notesTextBox != null) _notesTextBox.Dispose();
+            if (_textBoxHost != null) _textBoxHost.Dispose();
             base.Dispose();
         }
 
@@ -274,7 +274,7 @@ namespace Melmedex.UI.Toolkit
                 // The point may lie inside the combined rectangle but on no actual screen, for
                 // example in a gap between monitors; in that case this returns null.
                 Screen scr = Screen.FindScreenFromPoint(pt);
-                Rectangle source = scr.WorkingArea;
+                Rectangle source = (scr != null) ? scr.WorkingArea : workingArea;
 
                 // Math.Abs is applied to the coordinates, so on monitors with negative coordinates
                 // the limit is not the screen's right or bottom edge.
@@ -369,18 +369,20 @@ namespace Melmedex.UI.Toolkit
                 }
 
                 string[] words = p.Split(' ');
+                bool firstWord = true;
                 foreach (string w in words)
                 {
                     int wordWidth = 0;
 
                     if (String.IsNullOrEmpty(w))
                     {
-                        wordWidth = MeasureString(grap, ToolTipFont, " ").Width;
+                        wordWidth = firstWord ? 0 : MeasureString(grap, ToolTipFont, " ").Width;
                     }
                     else
                     {
-                        wordWidth = MeasureString(grap, ToolTipFont, w).Width;
+                        wordWidth = MeasureString(grap, ToolTipFont, firstWord ? w : " " + w).Width;
                     }
+                    firstWord = false;
 
                     if (wordWidth > TextBoxWidth)
                     {
