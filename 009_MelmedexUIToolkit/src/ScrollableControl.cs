@@ -406,7 +406,7 @@ namespace Melmedex.UI.Toolkit
         Zoom(xZoomFactor);
       }
 
-      CenterOnToWorldPt(box.CenterPoint);
+      CenterOnToWorldPt(worldBox.CenterPoint);
       EndUpdate();
     }
 
@@ -1232,9 +1232,9 @@ namespace Melmedex.UI.Toolkit
         heightMargin = scrollBarWidth;
       }
 
-      // Inflate with negative amounts shrinks both sides, so the width drops by twice widthMargin,
-      // e.g. 32 pixels for a 16-pixel bar.
-      Size size = Rectangle.Inflate(Bounds, -widthMargin, -heightMargin).Size;
+      // Each visible bar takes its width from one side only, so the width drops by widthMargin,
+      // e.g. 16 pixels for a 16-pixel bar.
+      Size size = new Size(Bounds.Width - widthMargin, Bounds.Height - heightMargin);
       // Raise the event and repaint only when the size actually differs.
       if (size != _portholeSize)
       {
@@ -1393,7 +1393,7 @@ namespace Melmedex.UI.Toolkit
         {
           //auto scroll down
           int value = VerticalScrollBarValue + _vScrollBar.SmallChange;
-          int max = _vScrollBar.Maximum;
+          int max = _vScrollBar.Maximum - _vScrollBar.LargeChange + 1;
           if (value > max)
           {
             value = max;
@@ -1416,7 +1416,7 @@ namespace Melmedex.UI.Toolkit
         {
           //auto scroll right
           int value = HorizontalScrollBarValue + _hScrollBar.SmallChange;
-          int max = _hScrollBar.Maximum;
+          int max = _hScrollBar.Maximum - _hScrollBar.LargeChange + 1;
           if (value > max)
           {
             value = max;
