@@ -167,16 +167,17 @@ namespace Melmedex.UI.Toolkit.SWF
                 // rejected changes the button's image alignment.
                 _button.ImageAlign = System.Drawing.ContentAlignment.TopLeft;
 
+                // Null clears the image.
                 SD.Image imageObj = value as SD.Image;
-                if (null == imageObj)
+                if (null == imageObj && value != null)
                     throw new ArgumentException("Type mismatch. Incorrect Image type.");
 
-                _button.Image = imageObj.InternalObject;
+                _button.Image = imageObj == null ? null : imageObj.InternalObject;
                 _image = value;
 
                 // The transparent color is applied only when one is given; otherwise the previous
                 // ImageTransparentColor stays in effect.
-                if (imageObj.TransparentColor != null)
+                if (imageObj != null && imageObj.TransparentColor != null)
                 {
                     _button.ImageTransparentColor = System.Drawing.Color.FromArgb(
                         imageObj.TransparentColor.Alpha,

@@ -228,7 +228,7 @@ namespace Melmedex.UI.Toolkit
             // The wrapper image is recovered from the toolkit image's Tag; null is returned when
             // no image is set.
             get { return _statusBarButton.Image == null ? null : _statusBarButton.Image.Tag as Image; }
-            set { _statusBarButton.Image = value.InternalImage; }
+            set { _statusBarButton.Image = value == null ? null : value.InternalImage; }
         }
 
         /// <summary>
@@ -285,7 +285,7 @@ namespace Melmedex.UI.Toolkit
         {
             // Counts ticks, not blinks: 5 blinks give 2*(5-1)=8 ticks, or 4 color pulses at 500 ms
             // each. A value of 1 or less gives 0 or a negative limit, so the timer stops after the
-            // first tick.
+            // first pulse.
             _maxBlinks = 2 * (numberOfBlinks - 1);
             _blinkColor = blinkColor;
             StartBlinkTimer();
@@ -374,7 +374,7 @@ namespace Melmedex.UI.Toolkit
                 this.BackColor = _orgColor;
             }
 
-            if (_blinkCounter >= _maxBlinks)
+            if (_blinkCounter >= _maxBlinks && (_blinkCounter % 2) == 0)
             {
                 StopBlinkTimer();
             }

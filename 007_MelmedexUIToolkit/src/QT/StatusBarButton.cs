@@ -165,13 +165,13 @@ namespace Melmedex.UI.Toolkit.QT
             {
                 CheckDisposed();
 
-                // Null fails this cast too, so the image cannot be cleared through this setter.
+                // Null clears the image by passing IntPtr.Zero.
                 Image real = value as Image;
-                if (real == null)
+                if (real == null && value != null)
                 {
                     throw new ArgumentException("Type mismatch. Incorrect Image type.");
                 }
-                QTC.StatusBarButton.melviren_qt_StatusBarButton_setImage(_pStatusBarButton, real.InternalObject);
+                QTC.StatusBarButton.melviren_qt_StatusBarButton_setImage(_pStatusBarButton, real == null ? IntPtr.Zero : real.InternalObject);
                 // The cache is updated only after the native call returns, so a failing native
                 // call leaves _image unchanged.
                 _image = real;
