@@ -40,11 +40,11 @@ namespace Melmedex.UI.Toolkit
         {
             get
             {
-                // The cast fails if the toolkit parent is not an IStatusBar. The following "as
-                // StatusBar" yields null unless the parent object is itself the wrapper.
+                // The cast fails if the toolkit parent is not an IStatusBar. The wrapper is
+                // reached through the Tag back-reference of the toolkit parent.
                 IStatusBar parent = (IStatusBar)InternalStatusBarItem.Parent;
                 if (parent == null) return null;
-                return parent as StatusBar;
+                return parent.Tag as StatusBar;
             }
         }
 
