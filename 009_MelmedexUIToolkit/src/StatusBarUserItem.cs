@@ -21,6 +21,7 @@ namespace Melmedex.UI.Toolkit
         [Sdk] public event EventDelegate                MouseEnter;
         [Sdk] public event EventDelegate                MouseLeave;
         [Sdk] public event MouseEventDelegate           MouseDown;
+        [Sdk] public event MouseEventDelegate           MouseUp;
         [Sdk] public event MouseEventDelegate           MouseMove;
         [Sdk] public event EventDelegate                DoubleClick;
         public event Drawing.PaintEventDelegate Paint;
@@ -178,12 +179,11 @@ namespace Melmedex.UI.Toolkit
         }
 
         /// <summary>
-        /// This raises MouseDown, not a separate mouse-up event, so MouseDown handlers run for both
-        /// press and release.
+        /// This raises MouseUp when the button is released, separate from MouseDown on press.
         /// </summary>
         [Sdk] protected virtual void OnMouseUp(MouseEventArgs args)
         {
-            if (MouseDown != null) MouseDown(this, args);
+            if (MouseUp != null) MouseUp(this, args);
         }
 
         [Sdk] protected virtual void OnMouseMove(MouseEventArgs args)
