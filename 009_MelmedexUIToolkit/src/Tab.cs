@@ -54,8 +54,8 @@ namespace Melmedex.UI.Toolkit
         {
             get
             {
-                // This returns null if the platform image is not an Image.
-                return _tab.Image as Image;
+                // The wrapper is recovered from the platform image's Tag; null when no image is set.
+                return _tab.Image == null ? null : _tab.Image.Tag as Image;
             }
             set
             {
