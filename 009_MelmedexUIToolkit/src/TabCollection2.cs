@@ -118,7 +118,7 @@ namespace Melmedex.UI.Toolkit
         /// <exception cref="System.ArgumentNullException" />
         public void AddRange(IEnumerable<Tab2> tabs)
         {
-            foreach (var tab in tabs)
+            foreach (var tab in tabs.ToList())
             {
                 this.Add(tab);
             }
@@ -132,6 +132,11 @@ namespace Melmedex.UI.Toolkit
         /// <exception cref="System.ArgumentException" />
         public virtual void Insert(int index, Tab2 tab)
         {
+            if (index < 0 || index > _tabs.Count - (_tabs.Contains(tab) ? 1 : 0))
+            {
+                throw new ArgumentOutOfRangeException("index");
+            }
+
             CheckAndHandleParentTabControl(tab);
 
             // Index is applied after any existing entry of the same tab was removed, so positions
