@@ -378,15 +378,15 @@ namespace Melmedex.UI.Toolkit
         }
 
         /// <summary>
-        /// Clamps the offset after tabs are removed; with 3 tabs and offset 5 it becomes 3. The
-        /// offset may still equal Count.
+        /// Clamps the offset after tabs are removed; with 3 tabs and offset 5 it becomes 2. The
+        /// offset stays below Count while any tab remains.
         /// </summary>
         internal void ValidateScrollIndexOffset()
         {
             int count = Tabs.Count;
-            if (_scrollIndexOffset > count)
+            if (_scrollIndexOffset > count - 1)
             {
-                _scrollIndexOffset = count;
+                _scrollIndexOffset = System.Math.Max(count - 1, 0);
             }
         }
 
