@@ -35,7 +35,7 @@ namespace Melmedex.UI.Toolkit
         /// </summary>
         internal override Tab2 GetTabAtPoint(Point pt)
         {
-            if (ParentTabControl.SelectedTab != null && ParentTabControl.SelectedTab.HeaderGraphicsPath.Contains(pt))
+            if (ParentTabControl.SelectedTab != null && ParentTabControl.SelectedTab.Index >= ParentTabControl.ScrollIndexOffset && ParentTabControl.SelectedTab.HeaderGraphicsPath.Contains(pt))
                 return ParentTabControl.SelectedTab;
 
             for (int i = ParentTabControl.ScrollIndexOffset; i < ParentTabControl.Tabs.Count; i++)
