@@ -124,8 +124,11 @@ namespace Melmedex.UI.Toolkit
                     eventArgs = new TabControlTabDragEventArgs(TabControlTabDragEventArgs.TabDragResult.TabMovedToNewTabControl, _tabHeaderBelongsTo, initialTabIndex, newIndex, newParentTabControl);
                     ParentTabControl.ProcessTabDragAfterCompleted(eventArgs);
                     // Both the source and the target raise the after-event; when the move was
-                    // cancelled they are the same control, which then gets it twice.
-                    newParentTabControl.ProcessTabDragAfterCompleted( eventArgs );
+                    // cancelled they are the same control, which then gets it once.
+                    if (newParentTabControl != ParentTabControl)
+                    {
+                        newParentTabControl.ProcessTabDragAfterCompleted( eventArgs );
+                    }
                 }
                 else
                 {
