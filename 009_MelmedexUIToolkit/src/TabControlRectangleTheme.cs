@@ -58,7 +58,8 @@ namespace Melmedex.UI.Toolkit
         /// </summary>
         internal override Tab2 GetTabAtPoint(Drawing.Point pt)
         {
-            if (ParentTabControl.SelectedTab != null)
+            if (ParentTabControl.SelectedTab != null
+                && ParentTabControl.SelectedTab.Index >= ParentTabControl.ScrollIndexOffset)
             {
                 if (ParentTabControl.SelectedTab.HeaderGraphicsPath.Contains(pt))
                 {
