@@ -154,16 +154,15 @@ namespace Melmedex.UI.Toolkit.SWF
             }
             set
             {
-                // Only this toolkit's Image type is accepted; null is rejected, so an image cannot
-                // be cleared through this setter.
+                // Only this toolkit's Image type is accepted; null clears the image.
                 DGS.Image image = value as DGS.Image;
-                if (image == null)
+                if (image == null && value != null)
                     throw new ArgumentException("Type mismatch. Incorrect Image type.");
-                _button.Image = image.InternalObject;
+                _button.Image = image == null ? null : image.InternalObject;
                 _image = image;
                 // If transparent color is specified for the image
                 // then the image button must use the transparent color.
-                if (_image.TransparentColor != null)
+                if (_image != null && _image.TransparentColor != null)
                 {
                     _button.ImageTransparentColor = System.Drawing.Color.FromArgb(_image.TransparentColor.Alpha,
                         _image.TransparentColor.Red,

@@ -139,9 +139,9 @@ namespace Melmedex.UI.Toolkit
         {
             set
             {
-                // A null image is not accepted here because InternalImage is read from it
+                // A null image clears the backend image; otherwise InternalImage is read from it
                 // directly.
-                this._toolBarButton.Image = value.InternalImage;
+                this._toolBarButton.Image = value == null ? null : value.InternalImage;
             }
 
             get

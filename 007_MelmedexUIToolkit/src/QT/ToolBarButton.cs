@@ -179,15 +179,15 @@ namespace Melmedex.UI.Toolkit.QT
             set
             {
                 CheckDisposed();
-                // Null, or a non-Qt image, throws ArgumentException, so an image cannot be
-                // cleared.
+                // A non-Qt image throws ArgumentException; null clears the image by passing
+                // IntPtr.Zero.
                 var qtImage = value as QT.Drawing.Image;
-                if (qtImage == null)
+                if (qtImage == null && value != null)
                 {
                     throw new ArgumentException("Type mismatch. Incorrect Image type.");
                 }
 
-                QTC.ToolBarButton.melviren_qt_ToolBarButton_setImage(_pButton, qtImage.InternalObject);
+                QTC.ToolBarButton.melviren_qt_ToolBarButton_setImage(_pButton, qtImage == null ? IntPtr.Zero : qtImage.InternalObject);
                 _image = qtImage;
             }
         }
