@@ -369,8 +369,8 @@ namespace Melmedex.UI.Toolkit.WebBrowser
                     icon.Dispose();
                 }
             }
-            // isChecked is passed into the item's visible slot, so an action reported as unchecked
-            // gives a hidden menu item.
+            // The backend's third flag is the item's visibility (IWebBrowser.GenerateMenuItem), so
+            // isChecked goes into the item's visible slot.
             return new WebActionMenuItem(text, image, isChecked, isEnabled, this, action);
         }
 
