@@ -21,7 +21,7 @@ namespace Melmedex.UI.Toolkit.WebBrowser
         public WebBrowser Browser
         {
             // Only a Tag set to a WebBrowser gets through this cast; anything else reads as null.
-            get { return _origArgs.Browser as WebBrowser; }
+            get { return _origArgs.Browser == null ? null : _origArgs.Browser.Tag as WebBrowser; }
             // The native browser is stored, so reading it back only works for a WebBrowser whose
             // Tag points to its owner.
             set { _origArgs.Browser = (value == null ? null : value.InternalWebBrowserControl); }
