@@ -397,8 +397,10 @@ namespace Melmedex.UI.Toolkit
 		/// </summary>		
 		[Published] public override void Dispose()
 		{
-			// Base disposal runs first, while _win is still set, since InternalControl returns
-			// _win. Fields are nulled so a second Dispose skips them.
+			// Any navigator overlay is closed first, then base disposal runs while _win is still
+			// set, since InternalControl returns _win. Fields are nulled so a second Dispose skips them.
+			if (_navMode)
+				NavMode = false;
 			base.Dispose ();
 			if (_win != null) {
 				_win.Dispose ();
