@@ -70,6 +70,12 @@ namespace Melmedex.UI.Toolkit.WindowManager
 
             _currentFrame = 0;
 
+            if( _timer != null )
+            {
+                _timer.Stop();
+                _timer.Tick -= new EventDelegate( timer_Tick );
+            }
+
             _timer = new Timer();
             _timer.Interval = 25;  // 4 frames, 100 ms timeToRun
             _timer.Tick += new EventDelegate( timer_Tick );
