@@ -460,7 +460,7 @@ namespace Melmedex.UI.Toolkit.WindowManager
 				_pane.FloatingLocation = _floatingPane.Location;
 				_pane.FloatingSize = _floatingPane.Size;
 			}
-			_winMgr.Dock(_pane);
+			_floatingPane.WindowState = WindowState.Minimized;
 		}
 
 		internal override void doMaximize()
