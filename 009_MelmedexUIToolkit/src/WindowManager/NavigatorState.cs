@@ -375,11 +375,11 @@ namespace Melmedex.UI.Toolkit.WindowManager
             }
             _winMgr.Hide(_hiddenPanes);
 
-            // When tool bars are not shown, every tool bar is disabled, even an invisible one. On
-            // exit only the recorded visible ones are re-enabled.
+            // When tool bars are not shown, every visible tool bar is disabled. On exit the
+            // recorded visible ones are re-enabled.
             foreach (ToolBar toolbar in _window.ToolBars)
             {
-                if (!_showToolBars)
+                if (!_showToolBars && toolbar.Visible)
                 {
                     toolbar.Enabled = false;
                 }
@@ -650,6 +650,10 @@ namespace Melmedex.UI.Toolkit.WindowManager
 
         internal override void doShowStatusBar()
         {
+            if (_window.StatusBar == null)
+            {
+                return;
+            }
             _window.StatusBar.Visible = !_window.StatusBar.Visible;
             // The flag copies the bar's actual visibility instead of flipping on its own, so the
             // two cannot drift apart.
