@@ -29,6 +29,33 @@ namespace Melmedex.Tests
             Assert.Equal(new TK.Drawing.Rectangle(103, 0, 297, 300), ca.Bounds);
         }
 
+        // Removing a view that a pane holds but does not show (Workspace.RemoveView) leaves the
+        // pane showing the view it shows.
+        [Fact]
+        public void PaneRemovingUnshownControlKeepsShownOne()
+        {
+            Assert.True(TK.Application.Initialize());
+            var win = new TK.Window { Text = "ToolkitTests", Size = new TK.Drawing.Size(400, 300) };
+            var wm = new WindowManager { Parent = win };
+            var a = new Pane("A", wm);
+            var ca = new TK.Label();
+            var cb = new TK.Label();
+            a.AddControl(ca, null, "A");
+            a.AddControl(cb, null, "B");
+            wm.CreateNewLayout("Page").Add(a, null, WindowDockLocation.Left, 1f);
+            wm.ActivateLayout("Page");
+            win.Show();
+            try
+            {
+                a.RemoveControl(cb);
+                Assert.True(ca.Visible);
+            }
+            finally
+            {
+                win.Close();
+            }
+        }
+
         // Shift+Down from the focused cell extends the selection from the cell focused when Shift
         // went down, so two presses select the three cells of the column.
         [Fact]

@@ -565,10 +565,13 @@ namespace Melmedex.UI.Toolkit.WindowManager
             }
             else
             {
-                // Without a tab control the displayed control is removed even if it was not the
-                // one passed in.
-                DoInternalSwitchDisplayedControl(_activeControl, null);
-                _activeControl = null;
+                // Without a tab control the displayed control is removed only if it is the one
+                // passed in.
+                if (_activeControl == control)
+                {
+                    DoInternalSwitchDisplayedControl(_activeControl, null);
+                    _activeControl = null;
+                }
             }
 
             // Bring up the desired layout
