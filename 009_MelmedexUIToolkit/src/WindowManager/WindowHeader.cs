@@ -950,9 +950,9 @@ namespace Melmedex.UI.Toolkit.WindowManager
         {
             get
             {
-                // The pin slot counts Close and Restore to its right.
+                // The pin slot counts Close and Minimize to its right.
                 int numRHSButton = this.CloseVisible ? 1 : 0;
-                numRHSButton += this.RestoreVisible ? 1 : 0;
+                numRHSButton += this.MinimizeVisible ? 1 : 0;
                 return ButtonBounds(numRHSButton);
             }
         }
