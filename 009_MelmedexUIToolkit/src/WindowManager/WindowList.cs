@@ -1928,10 +1928,9 @@ namespace Melmedex.UI.Toolkit.WindowManager
                 {
                     newX = lhsWin.X + lhsWin.Width + lhsSplitter.Thickness;
                     newY = lhsWin.Y;
-                    // Without a right neighbour the window runs to the list's far edge. That is
-                    // measured as Width - newX, which equals the edge only when the list starts at
-                    // 0.
-                    newWidth = Width - newX;
+                    // Without a right neighbour the window runs to the list's far edge, measured
+                    // from the list's origin.
+                    newWidth = X + Width - newX;
                     newHeight = lhsWin.Height;
                 }
                 else if ( rhsWin != null )
@@ -1956,7 +1955,7 @@ namespace Melmedex.UI.Toolkit.WindowManager
                     newX = lhsWin.X;
                     newY = lhsWin.Y + lhsWin.Height + lhsSplitter.Thickness;
                     newWidth = lhsWin.Width;
-                    newHeight = Height - newY;
+                    newHeight = Y + Height - newY;
                 }
                 else if ( rhsWin != null )
                 {
