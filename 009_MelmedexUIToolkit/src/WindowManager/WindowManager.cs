@@ -543,7 +543,7 @@ namespace Melmedex.UI.Toolkit.WindowManager
 					HideInAllLayouts(pane);
 				else if (pane.ActiveState is FloatingPaneState)
 				{
-					if (pane.FloatedState.FloatingPane.Visible)
+					if (pane.FloatedState.FloatingPane != null && pane.FloatedState.FloatingPane.Visible)
 						visibleStateChanged.Add(pane);
 					HideFloatingPane(pane);
 					RemovePaneFromDockedList(pane);
@@ -1192,16 +1192,14 @@ namespace Melmedex.UI.Toolkit.WindowManager
 				dockKey.Close();
 			}
 
-			// Rebuilds the bottom dock order from the saved DockedOrder values. The list is sized
-			// to the number of entries read and indexed by order, so the saved orders must run
-			// 0..n-1 without gaps; for example orders {0, 2} give a list of two slots and index 2
-			// throws. Two panes with the same order collapse into one dictionary entry, the later
-			// pane winning.
+			// Rebuilds the bottom dock order from the saved DockedOrder values, taken in ascending
+			// order, so gaps in the saved orders are skipped. Two panes with the same order
+			// collapse into one dictionary entry, the later pane winning.
 			List<Pane> _dockedPanes = new List<Pane>();
-			for (int i = 0; i < dockedPanes.Count; i++)
-				_dockedPanes.Add(null);
-			foreach (KeyValuePair<int, Pane> entry in dockedPanes)
-				_dockedPanes[entry.Key] = entry.Value;
+			List<int> savedOrders = new List<int>(dockedPanes.Keys);
+			savedOrders.Sort();
+			foreach (int savedOrder in savedOrders)
+				_dockedPanes.Add(dockedPanes[savedOrder]);
 
 			// The dock strip is replaced, not merged, so panes minimized before the load are
 			// dropped from it.
