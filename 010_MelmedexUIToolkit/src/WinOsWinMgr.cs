@@ -168,14 +168,14 @@ namespace Melmedex.UI.Toolkit
                     if (horizontal)
                     {
                         // Integer division spreads any remainder over the offsets, e.g. width 1000
-                        // split 3 ways gives x at 0, 333, 666 with width 333 each.
+                        // split 3 ways gives x offsets of 0, 333, 666 from the left edge with width 333 each.
                         GlobalAPI.SetWindowBounds(GlobalAPI.FindMainWindowHandle(plist[procIndex]),
-                            (k * screenBounds.Width) / windows[j].Length, (j * screenBounds.Height) / squareRoot, (screenBounds.Width) / windows[j].Length, (screenBounds.Height) / squareRoot);
+                            screenBounds.X + (k * screenBounds.Width) / windows[j].Length, screenBounds.Y + (j * screenBounds.Height) / squareRoot, (screenBounds.Width) / windows[j].Length, (screenBounds.Height) / squareRoot);
                     }
                     else
                     {
                         GlobalAPI.SetWindowBounds(GlobalAPI.FindMainWindowHandle(plist[procIndex]),
-                            (j * screenBounds.Width) / squareRoot, (k * screenBounds.Height) / windows[j].Length, (screenBounds.Width) / squareRoot, (screenBounds.Height) / windows[j].Length);
+                            screenBounds.X + (j * screenBounds.Width) / squareRoot, screenBounds.Y + (k * screenBounds.Height) / windows[j].Length, (screenBounds.Width) / squareRoot, (screenBounds.Height) / windows[j].Length);
                     }
                     procIndex++;
                 }
