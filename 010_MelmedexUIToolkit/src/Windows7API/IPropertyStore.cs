@@ -19,31 +19,31 @@ namespace Melmedex.UI.Toolkit.Windows7API
         /// Each method returns the raw HRESULT instead of throwing, so callers must check the
         /// result.
         /// </summary>
-        [MethodImpl(MethodImplOptions.InternalCall)]
+        [PreserveSig, MethodImpl(MethodImplOptions.InternalCall)]
         int GetCount(out uint propertyCount);
 
         /// <summary>
         /// The index runs from 0 to the count from GetCount, exclusive.
         /// </summary>
-        [MethodImpl(MethodImplOptions.InternalCall)]
+        [PreserveSig, MethodImpl(MethodImplOptions.InternalCall)]
         int GetAt([In] int propertyIndex, out PropertyKey key);
 
         /// <summary>
         /// Reads the value stored for the key.
         /// </summary>
-        [MethodImpl(MethodImplOptions.InternalCall)]
+        [PreserveSig, MethodImpl(MethodImplOptions.InternalCall)]
         int GetValue([In] ref PropertyKey propertykey, out PropVariant propvarinat);
 
         /// <summary>
         /// The change is not saved until Commit is called.
         /// </summary>
-        [MethodImpl(MethodImplOptions.InternalCall)]
+        [PreserveSig, MethodImpl(MethodImplOptions.InternalCall)]
         int SetValue([In] ref PropertyKey propertykey, [In] PropVariant propvarinat);
 
         /// <summary>
         /// Saves the changes made with SetValue.
         /// </summary>
-        [MethodImpl(MethodImplOptions.InternalCall)]
+        [PreserveSig, MethodImpl(MethodImplOptions.InternalCall)]
         int Commit();
 
     }
