@@ -137,9 +137,9 @@ namespace Melmedex.UI
                 lock (_monitorObject)
                 {
                     _predefinedFrameCounts = value;
-                    // Runs under the lock and may block on the UI thread through Invoke.
-                    PopulateFrameCountDropDown();
                 }
+                // Runs outside the lock, as it may block on the UI thread through Invoke.
+                PopulateFrameCountDropDown();
             }
         }
 
@@ -160,8 +160,8 @@ namespace Melmedex.UI
                 lock (_monitorObject)
                 {
                     _predefinedPlaybackDurations = value;
-                    PopulatePlaybackDurationDropDown();
                 }
+                PopulatePlaybackDurationDropDown();
             }
         }
 
@@ -235,6 +235,8 @@ namespace Melmedex.UI
                 // is a no-op.
                 if (_animationState != State.Paused && _animationState != State.Stopped)
                     return;
+                if (_frameCount <= 0 || _playbackDuration <= 0)
+                    return;
 
                 _animationState = State.Starting;
                 if (AnimationStarting != null)
@@ -247,8 +249,7 @@ namespace Melmedex.UI
                 }
                 UpdateGuiForPlayingState();
                 // Milliseconds per frame: 2 s over 40 frames gives 2 * 1000 / 40 = 50 ms. Before
-                // both drop-downs have a selection the values are 0 or -1, which gives a zero,
-                // negative or infinite interval.
+                // both drop-downs have a selection the values are 0 or -1, and the check above returns.
                 _animationTimer.Interval = _playbackDuration * 1000 / _frameCount;
                 _animationTimer.Start();
                 _animationState = State.Running;
@@ -373,7 +374,7 @@ namespace Melmedex.UI
                 foreach (int count in _predefinedFrameCounts)
                     _frameCountDropDown.AddItem(string.Format("{0} {1}", count, count == 1 ? _localisedString_FRAME : _localisedString_FRAMES));
                 if (_frameCountDropDown.Count > 0)
-                    _frameCountDropDown.SelectedIndex = 1;
+                    _frameCountDropDown.SelectedIndex = 0;
             }
         }
 
@@ -399,7 +400,7 @@ namespace Melmedex.UI
                 foreach (float duration in _predefinedPlaybackDurations)
                     _playbackDurationDropDown.AddItem(string.Format("{0} {1}", duration, duration == 1 ? _localisedString_SECOND : _localisedString_SECONDS));
                 if (_playbackDurationDropDown.Count > 0)
-                    _playbackDurationDropDown.SelectedIndex = 1;
+                    _playbackDurationDropDown.SelectedIndex = 0;
             }
         }
 
@@ -513,7 +514,10 @@ namespace Melmedex.UI
                         sliderValue = _slider.Minimum + _slider.TickInterval;
                     }
                     else if (_repeat)
+                    {
+                        _frameInc = 1;
                         sliderValue = _slider.Minimum;
+                    }
                     else
                         return;
                 }
@@ -575,7 +579,11 @@ namespace Melmedex.UI
             // The timer is stopped around the blocking UI update so elapsed events do not pile up.
             _animationTimer.Stop();
             UpdateSlider();
-            _animationTimer.Start();
+            lock (_monitorObject)
+            {
+                if (_animationState == State.Running)
+                    _animationTimer.Start();
+            }
         }
 
 
