@@ -165,7 +165,7 @@ namespace Melmedex.UI
                 NormalizeOptionLabels();
                 if (_displaySpec.Access != SpecAccess.None)
                 {
-                    for (int i = 1; i < _records.Count; i++)
+                    for (int i = 0; i < _records.Count; i++)
                     {
                         // If any record is read-only the composite shows read-only; the clone
                         // leaves the shared PropertySpec unchanged.
