@@ -372,9 +372,14 @@ namespace Melmedex.UI.Dialogs
                     if (string.IsNullOrEmpty(tmpImgFile) == false)
                     {
                         // Load the tmp image.
-                        Image tmpImg = Toolkit.Image.FromStream(new FileStream(tmpImgFile, FileMode.Open));
+                        Image tmpImg = Toolkit.Image.FromStream(new MemoryStream(File.ReadAllBytes(tmpImgFile)));
+                        Image oldImg = _previewCtrl.PreviewImage;
                         // Set the preview image
                         _previewCtrl.PreviewImage = tmpImg;
+                        if (oldImg != null)
+                        {
+                            oldImg.Dispose();
+                        }
                         // Set the update status.
                         _lastUpdateSize = p_targetSize;
                     }
