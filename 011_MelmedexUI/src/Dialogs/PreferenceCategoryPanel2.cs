@@ -165,10 +165,10 @@ namespace Melmedex.UI.Dialogs
                 PreferenceControl = _categoryTableLayout;
             }
 
-            // Outside size measurement the flag is set here, so a later InitializeDependency call
-            // does nothing.
+            // Outside size measurement the dependencies are initialized here, once all controls
+            // are added; a later InitializeDependency call does nothing.
             if (!PreferenceInfo.IsInitializingPrefferedSize)
-                IsDependencyInitialized = true;
+                InitializeDependency();
 
             return _categoryTableLayout;
         }
