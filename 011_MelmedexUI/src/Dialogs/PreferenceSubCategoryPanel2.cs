@@ -354,7 +354,7 @@ namespace Melmedex.UI.Dialogs
             }
 
             // add columns for all options
-            int columnCount = 2;
+            int columnCount = 1;
 
             categoryTableLayout.Columns.Add(TableLayoutSizeType.Percent, 100);
 
