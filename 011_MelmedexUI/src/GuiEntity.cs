@@ -475,7 +475,8 @@ namespace Melmedex.UI
             {
                 // For GLControl views the pending message pump is skipped. Any other view
                 // processes pending events first, so the menu closes before the operation runs.
-                if (!(UIManager.Instance.GetActiveWorkspace().ActiveView.Control is GLControl))
+                Workspace activeWorkspace = UIManager.Instance.GetActiveWorkspace();
+                if (activeWorkspace == null || activeWorkspace.ActiveView == null || !(activeWorkspace.ActiveView.Control is GLControl))
                     Melmedex.UI.Toolkit.Application.DoEvents();
                 UIManager.Instance.InvokeOperation(_metaData, null, cbInfo);
             }
@@ -633,12 +634,12 @@ namespace Melmedex.UI
             }
 
             // With no invoking view, the active workspace is used. That workspace may be null, and
-            // MainWorkspaceOnly then dereferences it.
+            // MainWorkspaceOnly then treats the entity as not applicable.
             Workspace w = (invokingView == null) ? UIManager.Instance.GetActiveWorkspace() : invokingView.Workspace;
             switch (this.MetaData.Workspace)
             {
                 case WorkspaceApplicabilityOption.MainWorkspaceOnly:
-                    if (!w.IsMainWorkspace)
+                    if (w == null || !w.IsMainWorkspace)
                     {
                         return false;
                     }
