@@ -28,9 +28,8 @@ namespace Melmedex.UI
 
         public GuiEntityWrappedForPython Parent
         {
-            // At the root this returns a wrapper around null, and reading any member of that
-            // wrapper then throws.
-            get { return new GuiEntityWrappedForPython(_wrapped.Parent); }
+            // At the root this returns null.
+            get { return _wrapped.Parent == null ? null : new GuiEntityWrappedForPython(_wrapped.Parent); }
         }
 
         public bool Visible
