@@ -110,7 +110,7 @@ namespace Melmedex.UI
 
         internal GuiEntity_Menu AddMenu(GuiOperationMetaData metaData)
         {
-            int index = GetIndexInEntityList<GuiEntity_Menu>(metaData.Name);
+            int index = GetIndexInEntityList<GuiEntity_Menu>(metaData.IsMenu ? RemoveAccessKeys(metaData.Name) : metaData.Name);
             if (index >= 0)
             {
                 return _entityList[index] as GuiEntity_Menu;
@@ -442,7 +442,7 @@ namespace Melmedex.UI
         #endregion
 
         #region Helpers
-        private string RemoveAccessKeys(string name)
+        internal static string RemoveAccessKeys(string name)
         {
             // Only the first '&' is removed; "A&&B" becomes "A&B".
             if (name.Contains("&"))

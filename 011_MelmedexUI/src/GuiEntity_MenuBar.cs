@@ -65,7 +65,7 @@ namespace Melmedex.UI
 
         internal GuiEntity_Menu AddMenu(GuiOperationMetaData metaData, List<string> location)
         {
-            int index = GetIndexInEntityList<GuiEntity_Menu>(metaData.Name);
+            int index = GetIndexInEntityList<GuiEntity_Menu>(metaData.IsMenu ? GuiEntity_Menu.RemoveAccessKeys(metaData.Name) : metaData.Name);
             if (index >= 0)
             {
                 return _entityList[index] as GuiEntity_Menu;

@@ -106,7 +106,7 @@ internal class GuiEntity_ToolBarDropDownButton : GuiEntity
 
 	internal GuiEntity_Menu AddMenu(GuiOperationMetaData metaData, List<string> location)
 	{
-		int index = GetIndexInEntityList<GuiEntity_Menu>(metaData.Name);
+		int index = GetIndexInEntityList<GuiEntity_Menu>(metaData.IsMenu ? GuiEntity_Menu.RemoveAccessKeys(metaData.Name) : metaData.Name);
 		if (index < 0) 
 		{
 			if ((location == null) || (location.Count == 0))
