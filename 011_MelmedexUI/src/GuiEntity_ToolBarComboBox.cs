@@ -161,8 +161,8 @@ namespace Melmedex.UI
             }
             else if (args.IsStringListValue)
             {
-                // Adds the new items after the existing ones; the list is not cleared first, so
-                // repeated updates build up duplicates.
+                // Replaces the existing items with the new ones.
+                ClearComboBox();
                 ComboBoxItems = args.StringListValue;
             }
         }
