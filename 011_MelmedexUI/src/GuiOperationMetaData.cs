@@ -220,8 +220,8 @@ namespace Melmedex.UI
 
         /// <summary>
         /// Builds a dynamic context menu entry. When the inner operation is null, DynamicOperation
-        /// is used as the type. In that case a null or empty name makes the hash code lookup on the
-        /// next line throw.
+        /// is used as the type. In that case a null or empty name gets a fallback name with a hash
+        /// code of zero.
         /// </summary>
         internal static GuiOperationMetaData BuildContextMenuEntry(
             string name,
@@ -249,7 +249,7 @@ namespace Melmedex.UI
 
             if (string.IsNullOrEmpty(name))
             {
-                name = "Dynamic menu entry - null name! OpType=" + metaData._type.ToString() + ", Hashcode=" + innerOperation.GetHashCode().ToString();
+                name = "Dynamic menu entry - null name! OpType=" + metaData._type.ToString() + ", Hashcode=" + (innerOperation == null ? 0 : innerOperation.GetHashCode()).ToString();
             }
 
             metaData._entryName = name;
@@ -2154,7 +2154,7 @@ namespace Melmedex.UI
         private Attribute[] GetCustomAttributes(Type attributeType)
         {
             List<Attribute> attributes;
-            if (this._attributes.TryGetValue(attributeType, out attributes))
+            if (this._attributes != null && this._attributes.TryGetValue(attributeType, out attributes))
             {
                 return attributes.ToArray();
             }
