@@ -221,6 +221,8 @@ namespace LormeLix
 				List<string> assyPaths = DetermineAssemblyPaths();
 				foreach(string path in assyPaths)
 				{
+					if (string.IsNullOrEmpty(path))
+						continue;
 					FileInfo txfi = new FileInfo(path);
 					string name = txfi.Name;
 					if (name.IndexOf("LormeLix", sc) == 0)
