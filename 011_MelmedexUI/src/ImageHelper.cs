@@ -37,7 +37,10 @@ namespace Melmedex.UI
                 return null;
             }
 
-            return ConvertImageToIcon(System.Drawing.Image.FromFile(imagePath), iconWidth);
+            using (var sourceImage = System.Drawing.Image.FromFile(imagePath))
+            {
+                return ConvertImageToIcon(sourceImage, iconWidth);
+            }
         }
 
         /// <summary>
@@ -82,6 +85,7 @@ namespace Melmedex.UI
             var screen = Screen.FindScreenFromPoint(Cursor.Position);
             if (screen == null)
             {
+                fullSizeImage.Dispose();
                 return null;
             }
 
@@ -94,6 +98,7 @@ namespace Melmedex.UI
             // screen under the cursor, so callers must treat null as "use the original".
             if ((width <= maxWidth) && (height <= maxHeight))
             {
+                fullSizeImage.Dispose();
                 return null;
             }
 
@@ -128,7 +133,9 @@ namespace Melmedex.UI
                 }
             }
 
-            return ConvertSystemDrawingImageToToolkitImage(fullSizeImage.GetThumbnailImage(newWidth, newHeight, null, IntPtr.Zero));
+            var compressedImage = ConvertSystemDrawingImageToToolkitImage(fullSizeImage.GetThumbnailImage(newWidth, newHeight, null, IntPtr.Zero));
+            fullSizeImage.Dispose();
+            return compressedImage;
         }
 
         /// <summary>
