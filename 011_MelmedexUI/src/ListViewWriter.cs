@@ -68,7 +68,12 @@ namespace Melmedex.UI
             _activeType = CallingContextType();
             var str = new StringBuilder(count);
             str.Append(buffer, index, count);
-            string[] lines = str.ToString().Split("\n".ToCharArray());
+            string text = str.ToString().Replace("\r\n", "\n");
+            if (text.EndsWith("\n"))
+            {
+                text = text.Substring(0, text.Length - 1);
+            }
+            string[] lines = text.Split("\n".ToCharArray());
             foreach (string line in lines)
             {
                 _lv.Items.Add((_activeType != null ? _activeType.FullName : "System") + ":" + line);
