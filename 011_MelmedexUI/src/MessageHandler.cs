@@ -281,6 +281,11 @@ namespace Melmedex.UI
         /// <summary>The attention required  move to parent message.</summary>
         internal IEnumerable<DataReference> GetRelatedMessagesForAttentionRequired(DataReference dataRef)
         {
+            if (null == _messages)
+            {
+                this.LoadModel();
+            }
+
             MessagePackage messagePackage = this.GetMessageInfo(dataRef);
             if (messagePackage != null)
             {
@@ -724,6 +729,7 @@ namespace Melmedex.UI
             // different source. Messages are appended in _messages order, which keeps parent
             // selection consistent with that order.
             _sourceToMessages.Clear();
+            _messagesWithNullSources.Clear();
             foreach (var messagePackage in _messages.Values)
             {
                 messagePackage.IsDuplicated = false;
