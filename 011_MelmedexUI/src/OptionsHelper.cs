@@ -462,15 +462,19 @@ namespace Melmedex.UI
             string saveDecimal = GetDecimalSeparator();
             string saveListSeparator = GetListItemSeparator();
             // The shared static separators are overridden for the whole call, so any other
-            // formatting that runs at the same time also sees "." and ",". If GetDisplayString
-            // throws, the invariant values stay in place.
+            // formatting that runs at the same time also sees "." and ",". The saved values are
+            // put back even if GetDisplayString throws.
             _decimalSeparator = ".";
             _listItemSeparator = ",";
-            string result = GetDisplayString(value, spec);
-
-            _decimalSeparator = saveDecimal;
-            _listItemSeparator = saveListSeparator;
-            return result;
+            try
+            {
+                return GetDisplayString(value, spec);
+            }
+            finally
+            {
+                _decimalSeparator = saveDecimal;
+                _listItemSeparator = saveListSeparator;
+            }
         }
 
         /// <summary>
@@ -606,7 +610,8 @@ namespace Melmedex.UI
                 // Expressions are localized only for a non-invariant culture when OS format is on.
                 // Commas become ";" first, then "." becomes the local separator. Example:
                 // "f(1.5,2)" gives "f(1,5;2)".
-                if (System.Globalization.CultureInfo.CurrentCulture != System.Globalization.CultureInfo.InvariantCulture
+                if (retVal != null
+                    && System.Globalization.CultureInfo.CurrentCulture != System.Globalization.CultureInfo.InvariantCulture
                     && OptionsHelper.UseSystemNumericFormat)
                 {
                     string decimalPoint = OptionsHelper.GetDecimalSeparator();
@@ -800,8 +805,7 @@ namespace Melmedex.UI
             //any list separator into comma
             value = value.Replace(GetDecimalSeparator()[0], '.');
             value = value.Replace(GetListItemSeparator()[0], ',');
-            // Each piece is then re-parsed by ConvertInputDoubleValueString. That parse uses the
-            // current culture when OS format is on, after "." was already put in.
+            // Each piece is then parsed as invariant text, since "." was already put in.
             string[] splitItems = value.Split(new char[] { ',' });
             //Make sure each one is correct, don't trap exception here... doesn't hurt as is...
             string back = string.Empty;
@@ -812,7 +816,7 @@ namespace Melmedex.UI
                     //Not using List separator here is right, in .NET Doublelist will be converted to string with comma ',' as list separator.
                     back += ", ";
                 }
-                back += ConvertInputDoubleValueString(item);
+                back += string.IsNullOrEmpty(item) ? string.Empty : MelvirenConvert.ConvertStringToDouble(item, CultureInfo.InvariantCulture).ToString("R", CultureInfo.InvariantCulture);
             }
             return back;
         }
@@ -849,11 +853,11 @@ namespace Melmedex.UI
                 string back = null;
                 foreach (Object subObj in (obj as System.Collections.IEnumerable))
                 {
-                    back += ConvertInputObjectToString(subObj);
                     if (!string.IsNullOrEmpty(back))
                     {
                         back += ", ";
                     }
+                    back += ConvertInputObjectToString(subObj);
                 }
                 return "[" + back + "]";
             }
