@@ -599,8 +599,8 @@ namespace Melmedex.UI
             StringBuilder strConversion = new StringBuilder();
 
             strConversion.Append(FullPropertyName + ":");
-            // This throws when PropertyValue is null.
-            strConversion.Append(PropertyValue.ToString());
+            // A null PropertyValue adds nothing after the colon.
+            strConversion.Append(PropertyValue);
 
             return strConversion.ToString();
         }
@@ -2049,18 +2049,17 @@ namespace Melmedex.UI
                 {
                     return 1;
                 }
-                // A group missing from the order map sorts first whichever side it is on. So two
-                // unmapped groups each compare less than the other, and the ordering is not
-                // consistent for them.
+                // A group missing from the order map sorts before every mapped group. Two
+                // unmapped groups are ordered by their names.
                 int index1;
                 if (!_groupOrders.TryGetValue(group1, out index1))
                 {
-                    return -1;
+                    return _groupOrders.ContainsKey(group2) ? -1 : String.CompareOrdinal(group1, group2);
                 }
                 int index2;
                 if (!_groupOrders.TryGetValue(group2, out index2))
                 {
-                    return -1;
+                    return 1;
                 }
                 return index1.CompareTo(index2);
             }
