@@ -28,9 +28,8 @@ namespace Melmedex.UI.Selection
     public void Receive(IEvent eventInfo)
     {
       UISelectionEvent eventToHandle = eventInfo as UISelectionEvent;
-      // This reads eventToHandle.View.Workspace before the null check on View below, so an event
-      // with no view throws here.
-      if (eventToHandle == null || eventToHandle.View.Workspace != _workspace)
+      // An event with no view is ignored before eventToHandle.View.Workspace is read.
+      if (eventToHandle == null || eventToHandle.View == null || eventToHandle.View.Workspace != _workspace)
       {
         return;
       }
