@@ -343,8 +343,10 @@ namespace Melmedex.UI
                     if (_readBytesOffset >= _readBytes.Length)
                         _readBytes = null;
                 }
-                // An empty line returns 0 without clearing _readBytes, so the next call returns 0
-                // again and does not ask for another line.
+                else if (count > 0)
+                    _readBytes = null;
+                // An empty line returns 0 and clears _readBytes, so the next call asks for
+                // another line.
                 return length;
             }
         }
