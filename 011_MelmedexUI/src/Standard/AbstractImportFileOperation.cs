@@ -32,6 +32,7 @@ namespace Melmedex.UI.Standard
             // Counts only the types that actually add an entry to the filter, so it is the
             // position of an entry in the dialog's filter list.
             int counter = 0;
+            List<DataReference> filterTypes = new List<DataReference>();
             // Preselects the filter entry whose extensions match the last import; it stays 0 when
             // nothing matches.
             int indexOfType = 0;
@@ -78,7 +79,7 @@ namespace Melmedex.UI.Standard
 
                         // TrimEnd removes any trailing spaces left in IFUX description
                         // due to conditional feature level concatenation above.
-                        if (descriptionString.EndsWith(" "))
+                        if (descriptionString != null && descriptionString.EndsWith(" "))
                         {
                             descriptionString = descriptionString.TrimEnd(' ');
                         }
@@ -117,6 +118,7 @@ namespace Melmedex.UI.Standard
 
                             // Types without extensions, and disabled types skipped above, add no
                             // entry and do not advance the counter.
+                            filterTypes.Add(importFileType);
                             counter++;
                         }
                     }
@@ -132,8 +134,8 @@ namespace Melmedex.UI.Standard
 
             string newPath;
             
-            // The dialog writes back the chosen filter position, which indexes the full
-            // importableFileTypes set. That set can also hold nulls, disabled types or types with
+            // The dialog writes back the chosen filter position, which indexes filterTypes. The full
+            // importableFileTypes set can also hold nulls, disabled types or types with
             // no extensions, none of which got an entry.
             int selectedIndex = 0;
 
@@ -150,7 +152,7 @@ namespace Melmedex.UI.Standard
 
             if (result == DialogResult.OK)
             {
-                ImportFile(context, newPath, importableFileTypes[selectedIndex]);
+                ImportFile(context, newPath, filterTypes[selectedIndex]);
             }
         }
 
