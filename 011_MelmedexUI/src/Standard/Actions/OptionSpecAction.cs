@@ -1,6 +1,7 @@
 using Melmedex.Core.Messaging;
 using Melmedex.UI.Attributes;
 using Melmedex.UI.Interfaces;
+using Melmedex.Utilities;
 using System;
 
 namespace Melmedex.UI.Standard.Actions
@@ -31,9 +32,10 @@ namespace Melmedex.UI.Standard.Actions
                     args.Cancelled = true;
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                // Any exception from the action cancels the edit instead of propagating.
+                // Any exception from the action is logged and cancels the edit instead of propagating.
+                LogService.Error("OptionSpecAction failed: {0}", ex);
                 args.Cancelled = true;
             }
         }
