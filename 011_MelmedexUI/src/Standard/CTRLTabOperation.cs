@@ -114,7 +114,7 @@ namespace Melmedex.UI.Standard
             }
 
             // Found nothing, use alternative fake value 
-            if (startIndex < 0 && foreignWindows.Count > 0)
+            if (startIndex < 0)
                 startIndex = 0;
 
             // The list is rotated so the entry at startIndex comes first. For example, with 4
