@@ -72,8 +72,8 @@ namespace Melmedex.UI.Standard
                     --current;
                 else
                 {
-                    // Only deletions inside the loop set notifyObservers; the final DeleteRow call
-                    // leaves it unchanged.
+                    // Every successful deletion sets notifyObservers, including the final DeleteRow
+                    // call.
                     if (tableModel.DeleteRow(new Utilities.Table.Row(current + 1), rowFrom - current))
                         notifyObservers = true;
                     rowFrom = selected[i];
@@ -81,7 +81,8 @@ namespace Melmedex.UI.Standard
                 }
             }
 
-            tableModel.DeleteRow(new Utilities.Table.Row(current + 1), rowFrom - current);
+            if (tableModel.DeleteRow(new Utilities.Table.Row(current + 1), rowFrom - current))
+                notifyObservers = true;
 
             if ((selected.Count > 1 && tableModel is TabularDataTableModel) ||
                 (selected.Count > 0 && tableModel is TabularDataFilterTableModel))
