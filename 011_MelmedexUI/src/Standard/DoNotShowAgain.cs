@@ -64,7 +64,7 @@ namespace Melmedex.UI.Standard
 
       public static bool GetKey(string id, RegistryKey rootKey, out DialogResult result)
       {
-         doNotShowKey = rootKey.OpenSubKey("DoNotShowAgainKeys");
+         RegistryKey doNotShowKey = rootKey.OpenSubKey("DoNotShowAgainKeys");
 
          bool retVal;
 
@@ -94,12 +94,12 @@ namespace Melmedex.UI.Standard
       {
          doNotShowKey = UIRegistry.GetRootKey().OpenSubKey("DoNotShowAgainKeys");
 
-         // The count is taken before deleting, and values are read back by index while entries are
-         // being removed.
+         // The count is taken before deleting; each delete shifts the rest down, so the first value
+         // is read every time.
          int numValues = doNotShowKey.NumberOfValues;
          for (int i = 0; i < numValues; i++)
          {
-            string id = doNotShowKey.GetValueName(i);
+            string id = doNotShowKey.GetValueName(0);
             doNotShowKey.DeleteValue(id);
          }
 
