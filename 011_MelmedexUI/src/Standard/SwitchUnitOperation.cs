@@ -68,7 +68,7 @@ namespace Melmedex.UI.Standard
                 return;
 
             // Invoke operation
-            string unit = quantityUnits[UnitCandidateIndex];
+            string unit = OptionsHelper.UseProjectUnit ? OptionsHelper.GetProjectUnit(variableInfo.QuantityType) : quantityUnits[UnitCandidateIndex];
 
             tableModel.SetUnitForColumn(new Melmedex.Utilities.Table.Column(coordinate.Column), unit);
         }
