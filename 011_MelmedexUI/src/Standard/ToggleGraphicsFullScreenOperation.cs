@@ -17,16 +17,17 @@ namespace Melmedex.UI.Standard
     public class ToggleGraphicsFullScreenOperation : GuiOperation
     {
         /// <summary>
-        /// Static, so the set of views to restore is shared across all instances; a non-empty list
-        /// means full-screen mode is on.
+        /// Static, so the set of views to restore is shared across all instances.
         /// </summary>
         private static List<View> _visibleViews = new List<View>();
+
+        private static bool _isFullScreen;
 
         public override void Invoke(GuiOperationContext context)
         {
             // Restore path: reactivate the hidden views, then bring back the menu bar, workspace
             // enabling and a normal window frame.
-            if (_visibleViews.Count > 0)
+            if (_isFullScreen)
             {
                 foreach (var view in _visibleViews)
                 {
@@ -34,6 +35,7 @@ namespace Melmedex.UI.Standard
                 }
 
                 _visibleViews.Clear();
+                _isFullScreen = false;
                 Workspace.ActiveWorkspace.FrameWindow.Menubar.MenuBar.Visible = true;
                 Workspace.ActiveWorkspace.Enabled = true;
                 Workspace.ActiveWorkspace.FrameWindow.Window.Style = DialogStyle.Border | DialogStyle.Resizable | DialogStyle.Title;
@@ -64,6 +66,7 @@ namespace Melmedex.UI.Standard
             Workspace.ActiveWorkspace.FrameWindow.Menubar.MenuBar.Visible = false;
             Workspace.ActiveWorkspace.Enabled = false;
             Workspace.ActiveWorkspace.FrameWindow.Window.Style = DialogStyle.MaximizeBox;
+            _isFullScreen = true;
         }
 
         public override void GuiItemCallBack(GuiInformationContext context)
