@@ -443,9 +443,12 @@ namespace Melmedex.UI
             // populate additional menu items
             foreach (GuiOperationMetaData metaData in pendingMenus)
             {
-                // Category is used as stored, so a menu whose ToolBarGroup is empty would fail
-                // this lookup. Only the earlier loop falls back to Project.
+                // An empty ToolBarGroup falls back to Project, as in the earlier loop.
                 string category = metaData.ToolBarGroup;
+                if (string.IsNullOrEmpty(category))
+                {
+                    category = TOOLBAR_PROJECT;
+                }
                 GuiEntity_ToolBar menu = _toolbars[category];
 
                 if (metaData.ButtonMenuLocation != null)
@@ -463,6 +466,10 @@ namespace Melmedex.UI
             foreach (GuiOperationMetaData metaData in pendingMenuItems)
             {
                 string category = metaData.ToolBarGroup;
+                if (string.IsNullOrEmpty(category))
+                {
+                    category = TOOLBAR_PROJECT;
+                }
                 GuiEntity_ToolBar menu = _toolbars[category];
 
                 if (metaData.ButtonMenuLocation != null)
@@ -530,6 +537,10 @@ namespace Melmedex.UI
         private void RemoveToolbarItem(GuiOperationMetaData metaData)
         {
             string category = metaData.ToolBarGroup;
+            if (string.IsNullOrEmpty(category) && !_toolbars.ContainsKey(category ?? string.Empty))
+            {
+                category = TOOLBAR_PROJECT;
+            }
             if (_toolbars.ContainsKey(category))
             {
                 GuiEntity bar = null;
