@@ -170,9 +170,10 @@ namespace Melmedex.UI.Views
                             int wholeIndex = _columnLabels.IndexOf(lable);
                             map[wholeIndex] = subIndex++;
                         }
-                        if (entry.Cells != null)
+                        int entryIndex;
+                        if (entry.Cells != null && map.TryGetValue(column.Index, out entryIndex))
                         {
-                            cell = entry.Cells[map[column.Index]];
+                            cell = entry.Cells[entryIndex];
                         }
                         else
                         {
