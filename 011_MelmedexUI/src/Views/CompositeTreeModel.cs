@@ -400,9 +400,9 @@ namespace Melmedex.UI.Views
             foreach (TreeModel model in _models)
             {
                 bool found = false;
-                // This queries the whole composite, not the current model, so any roots at all
-                // return the first model's labels.
-                foreach (TreeNodeInfo info in GetRoots(container))
+                // Each model is queried on its own, so the labels come from the model that
+                // provides the container.
+                foreach (TreeNodeInfo info in model.GetRoots(container))
                 {
                     found = true;
                     break;
@@ -460,9 +460,8 @@ namespace Melmedex.UI.Views
         {
             if (_models != null)
             {
-                // The cast assumes every model implements IViewModelEvents; Add did not require
-                // that.
-                foreach (IViewModelEvents model in _models)
+                // Only models that implement IViewModelEvents were subscribed in Add.
+                foreach (IViewModelEvents model in _models.OfType<IViewModelEvents>())
                 {
                     if (model != null)
                     {
