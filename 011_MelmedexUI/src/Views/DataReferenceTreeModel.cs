@@ -103,9 +103,9 @@ namespace Melmedex.UI.Views
         {
             if (_visibletypes == null || _visibletypes.Count == 0)
                 return true;
-            // Only the parent's type is tested, not the candidate's, so a visible parent shows all
-            // of its referenced children.
-            return _visibletypes.ContainsKey(entity.Type);
+            // Only the candidate's type is tested, so a referenced child is shown when its type
+            // is visible.
+            return _visibletypes.ContainsKey(candidate.Type);
         }
 
         /// <summary>
