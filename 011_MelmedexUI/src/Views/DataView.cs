@@ -117,6 +117,12 @@ namespace Melmedex.UI.Views
                     _view.Reset();
                 }
             }
+
+            internal void Detach()
+            {
+                _view = null;
+                UIManager.Instance.EventManager.Unsubscribe(this);
+            }
         }
 
         protected override string DefaultTabText
@@ -126,13 +132,15 @@ namespace Melmedex.UI.Views
 
         private Dictionary<string, TreeModelMapping> _mappings = new Dictionary<string, TreeModelMapping>();
 
+        private ProjectResetHandler _resetHandler;
+
         public DataView(string name)
             : base(name)
         {
             ProcessGroups = true;
             // The handler subscribes itself in its constructor, and the event manager keeps it
             // alive.
-            new ProjectResetHandler(this);
+            _resetHandler = new ProjectResetHandler(this);
         }
 
         protected override void AssignColumnProperties(GridViewColumnCollection columns)
@@ -227,6 +235,12 @@ namespace Melmedex.UI.Views
                     map.Dispose();
                 }
                 _mappings.Clear();
+
+                if (_resetHandler != null)
+                {
+                    _resetHandler.Detach();
+                    _resetHandler = null;
+                }
 
                 if (_treeTableAdapter != null)
                 {
