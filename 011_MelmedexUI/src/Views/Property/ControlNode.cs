@@ -541,8 +541,6 @@ namespace Melmedex.UI.Views.Property
         /// <param name="before">The control node to move before</param>
         public void MoveTo(IControlNode target, IControlNode before)
         {
-			Parent.children.Remove(this);
-
 			ControlNode targetNode = (ControlNode)target;
 			ControlNode target2 = targetNode;
 
@@ -554,6 +552,11 @@ namespace Melmedex.UI.Views.Property
 
 			if (this == target2)
 				throw new InvalidOperationException(Message.Format("Attempting to move node to node or descendant of node"));
+
+			if (before != null && (before == this || !targetNode.children.Contains((ControlNode)before)))
+				throw new InvalidOperationException(Message.Format("Attempting to move node before a node that is not a child of the target"));
+
+			Parent.children.Remove(this);
 
 			if (before == null)
                 targetNode.children.Add(this);
