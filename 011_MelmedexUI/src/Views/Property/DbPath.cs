@@ -161,6 +161,8 @@ namespace Melmedex.UI.Views.Property
                 {
                     throw new FormatException(Message.Format("Syntax error in DB Path.  Expecting member reference, array item reference or dictionary item reference.  Successfully parsed to '{0}' with problem parsing '{1}'.  Original string '{2}'", corePath, input, inputStr));
                 }
+
+                throw new FormatException(Message.Format("Syntax error in DB Path.  Expecting member reference, array item reference or dictionary item reference.  Successfully parsed to '{0}' with problem parsing '{1}'.  Original string '{2}'", corePath, input, inputStr));
             }
 		}
 
