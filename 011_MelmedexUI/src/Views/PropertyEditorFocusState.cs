@@ -47,9 +47,6 @@ namespace Melmedex.UI.Views
                     // A ValidationException thrown by any check below marks the row invalid.
                     try
                     {
-                        if (record.PropertySpec.IsOptional)
-                            return;
-
                         if (record.InvalidThroughSandbox)
                         {
                             // This will only ever be true in Run-config, not Setup, and will only apply to properties marked as Run Required
