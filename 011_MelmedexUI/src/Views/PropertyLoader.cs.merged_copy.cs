@@ -467,18 +467,17 @@ namespace Melmedex.UI.Views
             }
             else
             {
-                // An element with no spec is shown as read-only text. The value must be non-null
-                // here, because ToString is called on it.
+                // An element with no spec is shown as read-only text. A null value stays null.
                 recordSpec = new StringSpec();
-                value = value.ToString();
+                value = value?.ToString();
                 recordSpec.Access = SpecAccess.ReadOnly;
                 recordSpec.Filter = parentRecord.PropertySpec.Filter;
             }
             recordSpec.Label = label;
 
-            // The check runs against the original member spec, which may be null; a null spec
-            // means the row is not loaded.
-            if (!ShouldProcessMember(member, memberSpec, FilterOptions))
+            // The check runs against the original member spec, or against the read-only text
+            // spec when there is no member spec.
+            if (!ShouldProcessMember(member, memberSpec ?? recordSpec, FilterOptions))
                 yield break;
 
             string fullMemberName = PropertyRecord.BuildFullPropertyName(parentRecord, member);
