@@ -63,14 +63,14 @@ namespace Melmedex.UI.Views
                 try
                 {
                     var xml = GetRssFeed(urlString, -1);
-                    buffer.AppendFormat("<h2>{0}</h2><h4>{1}</h4><hr><br>", System.Web.HttpUtility.HtmlEncode(xml.Title), xml.Description);
+                    buffer.AppendFormat("<h2>{0}</h2><h4>{1}</h4><hr><br>", System.Web.HttpUtility.HtmlEncode(xml.Title), System.Web.HttpUtility.HtmlEncode(xml.Description));
                     foreach (var item in xml.Items)
                     {
                         buffer.Append("<p>");
                         buffer.AppendFormat("<a href=\"{0}\">", System.Web.HttpUtility.HtmlAttributeEncode(item.Link));
                         buffer.Append(System.Web.HttpUtility.HtmlEncode(item.Title));
                         buffer.Append("</a><br>");
-                        buffer.Append(item.Description);
+                        buffer.Append(System.Web.HttpUtility.HtmlEncode(item.Description));
                         buffer.Append("</p>");
                     }
                 }
@@ -78,6 +78,14 @@ namespace Melmedex.UI.Views
                 {
 
                     buffer.Append(e.Message);
+                }
+                catch (XmlException e)
+                {
+                    buffer.Append(System.Web.HttpUtility.HtmlEncode(e.Message));
+                }
+                catch (InvalidOperationException e)
+                {
+                    buffer.Append(System.Web.HttpUtility.HtmlEncode(e.Message));
                 }
             }
             buffer.Append("</font></body></html>");
