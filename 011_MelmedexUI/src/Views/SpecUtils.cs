@@ -189,11 +189,11 @@ namespace Melmedex.UI.Views {
       }
 
       if (anyChanges) {
-        // Removal matches the original option and label text rather than the index. This way,
+        // Removal goes by index, from the highest down. This way,
         // earlier removals cannot shift the positions of later ones.
-        foreach (int option in toRemove) {
-          newOptions.Remove(copy.Options[option]);
-          newLabels.Remove(copy.OptionLabels[option]);
+        for (int j = toRemove.Count - 1; j >= 0; --j) {
+          newOptions.RemoveAt(toRemove[j]);
+          newLabels.RemoveAt(toRemove[j]);
         }
 
         copy.Options = newOptions.ToArray();
