@@ -373,7 +373,8 @@ namespace Melmedex.UI.Views
         {
             Workspace.FrameWindow.Menubar.Refresh(Workspace.ActiveView);
 
-            // The menu bar items are appended to ctxMenu on every click without clearing it first.
+            // ctxMenu is cleared and the menu bar items are appended to it on every click.
+            ctxMenu.Items.Clear();
             foreach (Toolkit.Menu item in Workspace.FrameWindow.Menubar.MenuBar.Items)
             {
                 ctxMenu.Items.Add(item);
@@ -719,12 +720,12 @@ namespace Melmedex.UI.Views
             tabagent.Source = source;
             tabagent.Owner = owner;
 
-            // The new key is written before the old one is removed. If both criteria are equal,
-            // the entry is removed and the agent is lost from the map.
+            // The old key is removed before the new one is written, so equal criteria keep the
+            // agent in the map.
             Tuple<string, object, object> oldCriteria = tabagent.SourceCriteria;
             tabagent.SourceCriteria = new Tuple<string, object, object>(tabagent.AssociatedLayout, source, owner);
-            _idToTabAgents[tabagent.SourceCriteria] = tabagent;
             _idToTabAgents.Remove(oldCriteria);
+            _idToTabAgents[tabagent.SourceCriteria] = tabagent;
         }
 
         /// <summary>
@@ -784,17 +785,25 @@ namespace Melmedex.UI.Views
             /// when user switches to compare mode for the WebUI
             if (tabagent == this.ProjectTabContext)
             {
+                _projectTab = tab;
                 UIManager.Instance.EventManager.Publish(new ActiveTabContextChangedEvent(null, tabagent));
                 tabagent.OnActivated();
             }
+            else if (tabagent == _homeTabAgent)
+                _homeTab = tab;
+            else if (tabagent == _webUITabAgent)
+                _webUITab = tab;
         }
 
         internal void AddUserContext(string layout, string subLayout, string label, Toolkit.Image icon)
         {
             TabContext tabagent = CreateTabAgent(layout, null, null);
+            if (tabagent == null)
+                return;
             tabagent.Label = label;
 
-            Add(tabagent);
+            tabagent.Tab.Text = tabagent.DisplayedText;
+            tabagent.Tab.ToolTipText = tabagent.Tooltip;
         }
 
         /// <summary>
