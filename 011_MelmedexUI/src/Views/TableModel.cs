@@ -741,7 +741,7 @@ namespace Melmedex.UI.Views
         {
             if (args is TableModelClipboardOperationArgs)
             {
-                PasteFromClipboard(args as TableModelClipboardOperationArgs);
+                return PasteFromClipboard(args as TableModelClipboardOperationArgs);
             }
             else if (args.View is TableView)
             {
@@ -756,7 +756,7 @@ namespace Melmedex.UI.Views
                     targetCells = ViewHelper.ExtractSelectedCoordinates(tableView, null);
                 }
                 TableModelClipboardOperationArgs tableArgs = new TableModelClipboardOperationArgs(tableView, args.Source, args.Data, targetCells, args.IsCut);
-                PasteFromClipboard(tableArgs);
+                return PasteFromClipboard(tableArgs);
             }
             return base.PasteFromClipboard(args);
         }
