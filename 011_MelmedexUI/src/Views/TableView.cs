@@ -2966,9 +2966,8 @@ namespace Melmedex.UI.Views
                 else if (viewModelEvent is UpdateTableRegionEvent)
                 {
                     UpdateTableRegionEvent updateRegionEvent = viewModelEvent as UpdateTableRegionEvent;
-                    // The loop condition compares StartRow with itself, so this never adds any
-                    // events.
-                    for (int r = updateRegionEvent.StartRow; r < updateRegionEvent.StartRow; r++)
+                    // Each cell of the region becomes a single cell update event.
+                    for (int r = updateRegionEvent.StartRow; r < updateRegionEvent.EndRow; r++)
                     {
                         for (int c = updateRegionEvent.StartColumn; c < updateRegionEvent.EndColumn; c++)
                         {
@@ -2989,6 +2988,7 @@ namespace Melmedex.UI.Views
                 {
                     Set<Row> savedRows = new Set<Row>();
                     DeleteTableRowEvent deleteRowEvent = tableEvent as DeleteTableRowEvent;
+                    List<ViewModelEvent> removedEvents = new List<ViewModelEvent>();
                     // Updates already queued for rows after the deleted one are shifted up by one;
                     // a row is adjusted only once per delete.
                     foreach (ViewModelEvent viewModelEvent in finalEvents)
@@ -3003,7 +3003,7 @@ namespace Melmedex.UI.Views
                             else if (cellEvent.Row == deleteRowEvent.RowIndex)
                             {
                                 // remove the update to a data row that will be deleted later
-                                cellEvent = null;
+                                removedEvents.Add(cellEvent);
                             }
                         }
                         else if (viewModelEvent is AddTableRowEvent)
@@ -3024,6 +3024,19 @@ namespace Melmedex.UI.Views
                         }
                     }
                     savedRows.Clear();
+                    if (removedEvents.Count > 0)
+                    {
+                        ViewModelEvent[] remaining = finalEvents.ToArray();
+                        finalEvents.Clear();
+                        for (int k = remaining.Length - 1; k >= 0; k--)
+                        {
+                            ViewModelEvent candidate = remaining[k];
+                            if (!removedEvents.Exists(e => object.ReferenceEquals(e, candidate)))
+                            {
+                                finalEvents.Push(candidate);
+                            }
+                        }
+                    }
                     finalEvents.Push(tableEvent);
                 }
                 else if (tableEvent is AddTableRowEvent)
