@@ -55,6 +55,8 @@ namespace Melmedex.UI.Views
             _selectedTexts = new List<string>(another._selectedTexts);
             _selectedTags = new List<object>(another._selectedTags);
             _hasFocus = another._hasFocus;
+            _focusedCellSpecified = another._focusedCellSpecified;
+            _excludeAutoEditCell = another._excludeAutoEditCell;
             _hscrollValue = another._hscrollValue;
             _vscrollValue = another._vscrollValue;
             _sortedColumns = another._sortedColumns;
@@ -405,7 +407,7 @@ namespace Melmedex.UI.Views
                 {
                     if (rowIndex >= 0)
                     {
-                        for (int j = 0; j < tableControl.ColumnCount; j++)
+                        for (int j = 0; rowIndex < tableControl.RowCount && j < tableControl.ColumnCount; j++)
                         {
                             GridViewCell temp = tableControl.Cells[rowIndex, j];
                             if (IsDesiredCellToFocus(k, temp))
