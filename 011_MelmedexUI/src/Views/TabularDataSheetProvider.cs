@@ -699,7 +699,7 @@ namespace Melmedex.UI.Views
             ClearCacheData(true, false);
             _unitRow = -999;
             _sheetNameRow = -999;
-            _unitRow = -999;
+            _varNameRow = -999;
             _valueRowStartIndex = 0;
             _newRowIndex = -999;
             _qualifierRow = -999;
@@ -902,7 +902,7 @@ namespace Melmedex.UI.Views
                         if (string.IsNullOrEmpty(value))
                             values.Add(UndefinedDoubleValue);
                         else
-                            values.Add(float.Parse(value));
+                            values.Add(float.Parse(value, NumberStyles.Float | NumberStyles.AllowTrailingSign, CultureInfo.InvariantCulture));
                         break;
                     }
                 case TabularData.DatamType.Int:
@@ -1152,6 +1152,7 @@ namespace Melmedex.UI.Views
                     }
                     bool valueInvalid = false;
                     values_.Add(null);
+                    try
                     {
                         if (string.IsNullOrEmpty(value))
                             valueInvalid = true;
@@ -1164,12 +1165,16 @@ namespace Melmedex.UI.Views
                                     }
                                 case TabularData.DatamType.Double:
                                     {
-                                        values_[rowIndex] = double.Parse(value, NumberStyles.Float | NumberStyles.AllowTrailingSign, CultureInfo.InvariantCulture);
+                                        double parsedDouble;
+                                        if (double.TryParse(value, NumberStyles.Float | NumberStyles.AllowTrailingSign, CultureInfo.InvariantCulture, out parsedDouble))
+                                            values_[rowIndex] = parsedDouble;
+                                        else
+                                            valueInvalid = true;
                                         break;
                                     }
                                 case TabularData.DatamType.Float:
                                     {
-                                        values_[rowIndex] = float.Parse(value);
+                                        values_[rowIndex] = float.Parse(value, NumberStyles.Float | NumberStyles.AllowTrailingSign, CultureInfo.InvariantCulture);
                                         break;
                                     }
                                 case TabularData.DatamType.Int:
@@ -1236,6 +1241,10 @@ namespace Melmedex.UI.Views
                                 default:
                                     return false;
                             }
+                    }
+                    catch (FormatException)
+                    {
+                        valueInvalid = true;
                     }
                     // Valid values the model accepts are kept. Everything else falls through to
                     // the default-restoring branch below.
@@ -1380,6 +1389,8 @@ namespace Melmedex.UI.Views
             int indexInUI = row.Index - _valueRowStartIndex;
             for (int i = 0; i < count; i++)
             {
+                if (indexInUI + i >= ValueRowCount)
+                    break;
                 int toBeDeletedRowIndex = GetRowIndexInOriginalTable(indexInUI + i);
                 if (toBeDeletedRowIndex < 0)
                     break;
@@ -2057,7 +2068,7 @@ namespace Melmedex.UI.Views
         {
             get
             {
-                if (_cacheDirty)
+                if (_cacheDirty || _valCells == null)
                     return ValueRowCount + (AllowAddNewRow ? 1 : 0);
                 else
                     return _valCells.GetLength(0);
