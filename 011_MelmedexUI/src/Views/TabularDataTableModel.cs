@@ -622,6 +622,7 @@ namespace Melmedex.UI.Views
             // The shared header rows are counted from zero again on every call, and this count
             // becomes the offset for every sheet's first row.
             _sheetRowStartIndex = 0;
+            _unitRow = -999;
 
             // Special rows.
 
@@ -640,7 +641,8 @@ namespace Melmedex.UI.Views
                 if (ShowUnitRow && _sheetProviders[0].HasUnitToShow)
                 {
                     // The unit row index is kept so that GetVariableInfoCell and SetCellValue can
-                    // recognise this row. It stays unchanged when the row is not added.
+                    // recognise this row. It is reset on each call, so no row matches it when the
+                    // row is not added.
                     _unitRow = _sheetRowStartIndex++;
                     row = new Row("" + (_unitRow + 1), _unitRow);
                     row.Style = Row.RowStyle.UnitRow;
@@ -684,14 +686,14 @@ namespace Melmedex.UI.Views
                     // In side-by-side mode the rows are shared across sheets, so only the rows
                     // beyond those already collected are appended; earlier providers' rows stand
                     // for the overlapping part.
-                    if (rows.Count > rowStartIndexInColumnMode)
+                    if (providerRows.Count > rowStartIndexInColumnMode)
                     {
                         for (int index = rowStartIndexInColumnMode; index < providerRows.Count; index++)
                         {
-                            rows[index].Index = rowStartIndex++;
+                            providerRows[index].Index = rowStartIndex++;
                             rows.Add(providerRows[index]);
                         }
-                        rowStartIndexInColumnMode = rows.Count;
+                        rowStartIndexInColumnMode = providerRows.Count;
                     }
                 }
 
@@ -1140,15 +1142,18 @@ namespace Melmedex.UI.Views
         protected internal override int Compare(int rowIndex1, int rowIndex2, int column, object data1, object data2)
         {
             // FindSheetProviderByLocation changes rowIndex1 and column in place. Rows from
-            // different sheets keep their table order, using rowIndex2 after its own conversion.
+            // different sheets keep their table order, using the table row indexes taken before
+            // conversion.
             ISheetInfo sheet1 = null;
+            int tableRow1 = rowIndex1;
+            int tableRow2 = rowIndex2;
+            int column2 = column;
             TabularDataSheetProvider provider = FindSheetProviderByLocation(ref rowIndex1, ref column, out sheet1);
             ISheetInfo sheet2 = null;
-            // column is converted twice here; in side-by-side mode the second call shifts it again
-            // by the start column.
+            // Each call converts its own copy of the table column.
             if ((provider == null) ||
-                (provider != FindSheetProviderByLocation(ref rowIndex2, ref column, out sheet2)))
-                return rowIndex1.CompareTo(rowIndex2);
+                (provider != FindSheetProviderByLocation(ref rowIndex2, ref column2, out sheet2)))
+                return tableRow1.CompareTo(tableRow2);
 
             return provider.CompareCells(rowIndex1, rowIndex2, column, data1, data2);
         }
@@ -1263,25 +1268,26 @@ namespace Melmedex.UI.Views
                 }
                 else
                 {
-                    // Side-by-side sort strings are joined with ';'. Column indexes stay local to
-                    // each provider, because the getter does not shift them back.
+                    // Side-by-side sort strings are joined with ';'. Column indexes are shifted by
+                    // each provider's start column to give table columns.
                     string result = string.Empty;
                     foreach (TabularDataSheetProvider provider in _sheetProviders)
                     {
+                        string sorted = OffsetSortedColumns(provider.SortedColumns, _sheetLocationIndexes[provider]);
                         // Once result is non-empty, a provider with no sort adds nothing. While
                         // result is still empty, the provider's string, which may itself be empty,
                         // replaces it.
                         if (result != string.Empty)
                         {
                             // Ending with a dilimiter.
-                            if (provider.SortedColumns != string.Empty)
+                            if (sorted != string.Empty)
                             {
-                                result += ";" + provider.SortedColumns;
+                                result += ";" + sorted;
                             }
                         }
                         else
                         {
-                            result = provider.SortedColumns;
+                            result = sorted;
                         }
                     }
                     return result;
@@ -1354,6 +1360,31 @@ namespace Melmedex.UI.Views
                     }
                 }
             }
+        }
+
+        private static string OffsetSortedColumns(string sortedColumns, int offset)
+        {
+            if (string.IsNullOrEmpty(sortedColumns) || offset <= 0)
+            {
+                return sortedColumns;
+            }
+            string[] parts = sortedColumns.Split(new char[] { ';' });
+            for (int i = 0; i < parts.Length; i++)
+            {
+                string info = parts[i];
+                if (info.Length == 0)
+                {
+                    continue;
+                }
+                string sortOrder = string.Empty;
+                if (info.EndsWith("+") || info.EndsWith("-"))
+                {
+                    sortOrder = info.Substring(info.Length - 1);
+                    info = info.Substring(0, info.Length - 1);
+                }
+                parts[i] = (int.Parse(info) + offset).ToString() + sortOrder;
+            }
+            return string.Join(";", parts);
         }
 
         /// <summary>
@@ -2131,21 +2162,23 @@ namespace Melmedex.UI.Views
                         // Test all Columns the same.
                         IVariableInfoIter varInfoIter = tabularData.GetVariableInfoIter(firstSheet);
                         IVariableInfoIter varInfoIter1 = tabularData.GetVariableInfoIter(sheetInfoIter.Current);
-                        bool headerMatch = false;
-                        // headerMatch becomes true if any pair of variables matches in name,
-                        // dependency, type and quantity, not only if all pairs match.
+                        bool headerMatch = true;
+                        // headerMatch stays true only if every pair of variables matches in name,
+                        // dependency, type and quantity.
                         while (varInfoIter.MoveNext())
                         {
                             if (!varInfoIter1.MoveNext())
                             {
+                                headerMatch = false;
                                 break;
                             }
-                            if (varInfoIter1.Current.Name == varInfoIter.Current.Name &&
+                            if (!(varInfoIter1.Current.Name == varInfoIter.Current.Name &&
                                 varInfoIter1.Current.Dependent == varInfoIter.Current.Dependent &&
                                 varInfoIter1.Current.DataType == varInfoIter.Current.DataType &&
-                                varInfoIter1.Current.QuantityType == varInfoIter.Current.QuantityType)
+                                varInfoIter1.Current.QuantityType == varInfoIter.Current.QuantityType))
                             {
-                                headerMatch = true;
+                                headerMatch = false;
+                                break;
                             }
                         }
 
