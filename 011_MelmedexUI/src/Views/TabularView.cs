@@ -259,7 +259,7 @@ namespace Melmedex.UI.Views
         {
             // Models other than TabularDataFilterTableModel are ignored.
             if (!(model is TabularDataFilterTableModel)) return;
-            base.HookViewModel(model);
+            base.UnhookViewModel(model);
         }
     }
 }
