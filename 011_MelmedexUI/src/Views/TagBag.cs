@@ -31,9 +31,9 @@ namespace Melmedex.UI.Views
 
         public void Merge(TagBag bag)
         {
-            // Continues numbering from Count. After a key has been removed, this can collide with
-            // an existing key and Add throws.
-            int index = this.Count;
+            // Continues numbering after the highest existing key, so removed keys cannot cause
+            // a collision.
+            int index = this.Count == 0 ? 0 : this.Keys.Max() + 1;
             foreach (object obj in bag.Values)
                 this.Add(index++, obj);
         }
@@ -123,8 +123,11 @@ namespace Melmedex.UI.Views
 
         public override int GetHashCode()
         {
-            // The hash depends on value order, while Equals ignores order.
-            return CombineHashCodes.Combine<object>(this.Values);
+            // The hash ignores value order and repetition, as Equals does.
+            int hash = this.Count;
+            foreach (object obj in this.Values.Distinct())
+                hash ^= obj == null ? 0 : obj.GetHashCode();
+            return hash;
         }
 
     }
