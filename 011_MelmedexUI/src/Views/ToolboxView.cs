@@ -546,7 +546,7 @@ namespace Melmedex.UI.Views
             }
          }
 
-         _cachedEntries[model] = entries;
+         _cachedEntries[model] = entries == null ? null : (IToolboxEntry[])entries.Clone();
       }
 
       private void UpdateEntry( IToolboxEntry entry )
