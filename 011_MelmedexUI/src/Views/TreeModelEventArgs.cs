@@ -16,7 +16,7 @@ namespace Melmedex.UI.Views
 
         internal void AddNode(TreeNodeInfo node)
         {
-            AddNode(node, 0);
+            AddNode(node, -1);
         }
 
         internal void AddNode(TreeNodeInfo node, int column)
