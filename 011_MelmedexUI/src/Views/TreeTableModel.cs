@@ -318,9 +318,9 @@ namespace Melmedex.UI.Views
 
             List<Row> retRows = new List<Row>();
             List<TreeNodeInfo> toRegroup = new List<TreeNodeInfo>();
-            int rowIndex = groupRow.Index;
-            // Child rows are numbered from the group row's own index on, while the map places the
-            // children at group index + 1 onward. FillTreeNodes also applies the depth limit,
+            int rowIndex = groupRow.Index + 1;
+            // Child rows are numbered from group index + 1 onward, matching where the map places
+            // the children. FillTreeNodes also applies the depth limit,
             // using the current _currentDepth.
             foreach (TreeNodeInfo child in GetChildren(parent))
             {
@@ -332,13 +332,13 @@ namespace Melmedex.UI.Views
             int count = toRegroup.Count;
             // Row keys after the old children move by the difference in child count. For example,
             // with group row 4, 2 old children and 3 new ones, key 7 becomes 8 and keys 5 and 6
-            // are replaced by 5 to 7. The group row's own key, 4, is not copied into the new map.
+            // are replaced by 5 to 7. The group row's own key, 4, is kept in the new map.
             if (count > 0 || oldCount > 0)
             {
                 Dictionary<int, TreeNodeInfo> map = new Dictionary<int, TreeNodeInfo>();
                 foreach (int i in _nodeRowMap.Keys)
                 {
-                    if (i < groupRow.Index)
+                    if (i <= groupRow.Index)
                     {
                         map.Add(i, _nodeRowMap[i]);
                     }
@@ -672,7 +672,7 @@ namespace Melmedex.UI.Views
         {
             int index = column.Index;
             TreeNodeInfo node = BindNode(row.Index, ref index);
-            if (node == null)
+            if (node == null || node.Model == null)
             {
                 return value;
             }
