@@ -222,6 +222,10 @@ namespace Melmedex.UI.Views
             {
                 dict["TreeModel.SelectedRows"] = new List<int>(_selectedRows);
             }
+            if (_selectedColumns.Count > 0)
+            {
+                dict["TreeModel.SelectedColumns"] = new List<int>(_selectedColumns);
+            }
         }
 
         public override void RestoreContext(IDictionary<string, object> dict)
@@ -231,25 +235,29 @@ namespace Melmedex.UI.Views
             this.ClearCurrentSelection();
             _useImportedUISatusSettingForRefresh = true;
 
-            if (dict.ContainsKey("Expansion"))
+            if (dict.ContainsKey("TreeModel.Expansion"))
             {
-                _currentNodeCollapsedStates = new Dictionary<string, NodeCollapsedState>(dict["Expansion"] as IDictionary<string, NodeCollapsedState>);
+                _currentNodeCollapsedStates = new Dictionary<string, NodeCollapsedState>(dict["TreeModel.Expansion"] as IDictionary<string, NodeCollapsedState>);
             }
-            if (dict.ContainsKey("SelectedNodes"))
+            if (dict.ContainsKey("TreeModel.SelectedNodes"))
             {
-                _selectedNodes = new List<TreeNodeInfo>(dict["SelectedNodes"] as IEnumerable<TreeNodeInfo>);
+                _selectedNodes = new List<TreeNodeInfo>(dict["TreeModel.SelectedNodes"] as IEnumerable<TreeNodeInfo>);
             }
-            if (dict.ContainsKey("SelectedTags"))
+            if (dict.ContainsKey("TreeModel.SelectedTags"))
             {
-                _selectedTags = new List<object>(dict["SelectedTags"] as IEnumerable<object>);
+                _selectedTags = new List<object>(dict["TreeModel.SelectedTags"] as IEnumerable<object>);
             }
-            if (dict.ContainsKey("SelectedTexts"))
+            if (dict.ContainsKey("TreeModel.SelectedTexts"))
             {
-                _selectedTexts = new List<string>(dict["SelectedTexts"] as IEnumerable<string>);
+                _selectedTexts = new List<string>(dict["TreeModel.SelectedTexts"] as IEnumerable<string>);
             }
-            if (dict.ContainsKey("SelectedRows"))
+            if (dict.ContainsKey("TreeModel.SelectedRows"))
             {
-                _selectedRows = new List<int>(dict["SelectedRows"] as IEnumerable<int>);
+                _selectedRows = new List<int>(dict["TreeModel.SelectedRows"] as IEnumerable<int>);
+            }
+            if (dict.ContainsKey("TreeModel.SelectedColumns"))
+            {
+                _selectedColumns = new List<int>(dict["TreeModel.SelectedColumns"] as IEnumerable<int>);
             }
         }
 
