@@ -1587,7 +1587,9 @@ namespace Melmedex.UI.Views
                 _models[1].OnDeactivated(this, false);
             }
 
-            // hook up model's event handler
+            // hook up model's event handler; remove first so a model moved to the front keeps
+            // exactly one subscription
+            model.ViewModelEventListener -= _modelEventHandler;
             model.ViewModelEventListener += _modelEventHandler;
 
             LogModelEvent(new ViewModelEvent(ViewModelEvent.UPDATE, Name));
