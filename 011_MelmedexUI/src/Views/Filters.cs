@@ -88,7 +88,13 @@ namespace Melmedex.UI.Views
             if (_isNumeric)
             {
                 double d;
-                if (!double.TryParse(value,
+                string v = value;
+                try
+                {
+                    v = OptionsHelper.ConvertInputDoubleValueString(value);
+                }
+                catch { }
+                if (!double.TryParse(v,
                     NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite | NumberStyles.AllowLeadingSign | NumberStyles.AllowTrailingSign
                     | NumberStyles.AllowDecimalPoint | NumberStyles.AllowThousands | NumberStyles.AllowExponent,
                     CultureInfo.InvariantCulture, out d))

@@ -1037,10 +1037,18 @@ namespace Melmedex.UI.Views
                 }
                 return (this._sValue.CompareTo(value) < 1);
             }
+            string str = value;
+            try
+            {
+                str = OptionsHelper.ConvertInputDoubleValueString(value);
+            }
+            catch
+            {
+            }
             double num = 0.0;
-            // The cell text is parsed as given here. This differs from GreaterThanfilter, which
-            // first converts the cell text with ConvertInputDoubleValueString.
-            if (!double.TryParse(value, NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite | NumberStyles.AllowLeadingSign | NumberStyles.AllowTrailingSign | NumberStyles.AllowDecimalPoint | NumberStyles.AllowThousands | NumberStyles.AllowExponent, CultureInfo.InvariantCulture, out num))
+            // As in GreaterThanfilter, the cell text is first converted with
+            // ConvertInputDoubleValueString.
+            if (!double.TryParse(str, NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite | NumberStyles.AllowLeadingSign | NumberStyles.AllowTrailingSign | NumberStyles.AllowDecimalPoint | NumberStyles.AllowThousands | NumberStyles.AllowExponent, CultureInfo.InvariantCulture, out num))
             {
                 return true;
             }
