@@ -47,7 +47,8 @@ namespace Melmedex.UI.Views
 					_viewName = value;
 					// The registry is keyed by name, so a rename moves the entry only when this
 					// instance is the one registered under the old name.
-					if (UIManager.Instance.ViewRegistry.GetView(toRename) == this) UIManager.Instance.ViewRegistry.Rename(toRename, this);
+					ViewMetaData registered;
+					if (UIManager.Instance.ViewRegistry.TryGetView(toRename, out registered) && registered == this) UIManager.Instance.ViewRegistry.Rename(toRename, this);
 				}
 			}
 		}
