@@ -23,7 +23,10 @@ namespace Melmedex.UI.Widgets
             // Registered by operation even when there is no view, but UnRegisterOngoingAction
             // removes it only through a view. An entry made without a view therefore stays until
             // it is replaced.
-            OngoingActions[widget.GuiOpMetaData] = widget;
+            if (widget.GuiOpMetaData != null)
+            {
+                OngoingActions[widget.GuiOpMetaData] = widget;
+            }
         }
         protected static void UnRegisterOngoingAction(GridView sender, IActionWidget widget)
 		{
@@ -36,7 +39,7 @@ namespace Melmedex.UI.Widgets
                     OngoingActionsInView.Remove(sender);
                     if (widget.GuiOpMetaData != null)
                     {
-                        if (OngoingActions.ContainsKey(widget.GuiOpMetaData))
+                        if (OngoingActions.ContainsKey(widget.GuiOpMetaData) && OngoingActions[widget.GuiOpMetaData] == widget)
                         {
                             OngoingActions.Remove(widget.GuiOpMetaData);
                         }
