@@ -379,7 +379,8 @@ namespace Melmedex.UI.Widgets
                     // If there is other cells in this table view that are in the stage of editing,
                     // it should be ended first.
                     // Note this editing cell may not be in the same worksheet or view.
-                    if (ActionWidget.OngoingActionsInView.ContainsKey(UIObject.ParentGridView))
+                    if (ActionWidget.OngoingActionsInView.ContainsKey(UIObject.ParentGridView) &&
+                        !ReferenceEquals(ActionWidget.OngoingActionsInView[UIObject.ParentGridView], this))
                     {
                         // An ongoing button cell runs its own selection handler, which ends its
                         // process and hides its button, because the new selection does not hold
