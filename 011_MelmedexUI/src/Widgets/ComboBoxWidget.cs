@@ -52,6 +52,12 @@ namespace Melmedex.UI.Widgets
                 string[] oldLabels = ((IOptionSpecProperties)oldSpec).OptionLabels;
                 int oldLabelCount = oldLabels.Length;
                 int oldSelIndex = UIObject.SelectedIndex;
+                if (_hasNullSelection)
+                {
+                    _hasNullSelection = false;
+                    UIObject.DeleteItemAt(0);
+                    --oldSelIndex;
+                }
                 string prevSelOption = null;
                 if (oldSelIndex >= 0 && oldSelIndex < oldLabelCount)
                 {
@@ -103,6 +109,11 @@ namespace Melmedex.UI.Widgets
                 {
                     if (opt == select)
                     {
+                        if (_hasNullSelection)
+                        {
+                            _hasNullSelection = false;
+                            _uiObject.DeleteItemAt(0);
+                        }
                         _uiObject.SelectedIndex = i;
                         break;
                     }
@@ -144,12 +155,13 @@ namespace Melmedex.UI.Widgets
             if (_hasNullSelection)
                 return null;
 
-            _selectedText[0] = ToOption(_uiObject.SelectedText);
+            string selected = ToOption(_uiObject.SelectedText);
 
             string[] oldStrings = oldValue as string[];
-            if(oldStrings != null && oldStrings.Length == 1 && oldStrings[0] == _selectedText[0])
+            if(oldStrings != null && oldStrings.Length == 1 && oldStrings[0] == selected)
                 return null;
 
+            _selectedText[0] = selected;
             return _selectedText;
         }
 
