@@ -85,8 +85,8 @@ namespace Melmedex.UI.Widgets
         {
             // Any non-empty text is accepted; empty text is left to the base spec validation,
             // which reports failure by throwing.
-            return base.CanAccept(spec, value) || 
-                !string.IsNullOrEmpty(value);
+            return !string.IsNullOrEmpty(value) ||
+                base.CanAccept(spec, value);
         }
     }
 }
