@@ -7,7 +7,8 @@ namespace Melmedex.UI.Widgets
 {
     /// <summary>
     /// A drop-down cell whose edits run through an ActionMediator. Without actions or edit info no
-    /// mediator is created, and the IActionWidget members would then throw on null.
+    /// mediator is created; AsyncProcessActionCallback then does nothing, and the other
+    /// IActionWidget members would throw on null.
     /// </summary>
     internal class DropDownWithActionsCellWidget : DropDownCellWidget, IActionWidget
     {
@@ -125,6 +126,8 @@ namespace Melmedex.UI.Widgets
         /// </summary>
         public virtual void AsyncProcessActionCallback(PropertyEditActionArgs.TerminateAsyncProcessRequest request, string actionName)
         {
+            if (_actionMediator == null)
+                return;
             Toolkit.GridViewCell cell = null;
             // The cell argument is always null here.
             _actionMediator.AsyncProcessActionCallback(request, actionName, cell,
