@@ -83,7 +83,7 @@ namespace Melmedex.UI.Widgets
     /// </summary>
     private void InitializeActionList(IOptionSpecProperties optionSpec)
     {
-      var types = optionSpec.Actions;
+      var types = optionSpec?.Actions;
       if (types == null || types.Length == 0)
         return;
       var labels = optionSpec.ActionLabels;
@@ -321,7 +321,7 @@ namespace Melmedex.UI.Widgets
       panel.Columns.Add(TableLayoutSizeType.Length, width);
       panel.Columns.Add(TableLayoutSizeType.Ratio, 100);
       panel.Rows.Add(TableLayoutSizeType.Ratio, 50);
-      panel.Rows.Add(TableLayoutSizeType.Percentage, height);
+      panel.Rows.Add(TableLayoutSizeType.Length, height);
       panel.Rows.Add(TableLayoutSizeType.Ratio, 50);
       panel.Controls.Add(control, 1, 0);
       _dropDownPanel.Rows.Add(TableLayoutSizeType.Length, height + 4);
