@@ -33,9 +33,9 @@ namespace Melmedex.UI.Widgets
             {
                 int result = Int32.Parse(displayText, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowTrailingSign, System.Globalization.CultureInfo.InvariantCulture);
                 base.SetValue(OptionsHelper.GetDisplayString(result));
-                // The edit string is built from a float, so ints above 2^24 (16777216) can lose
-                // precision; 16777217 becomes 16777216.
-                EditText = OptionsHelper.GetEditString((float)result);
+                // The edit string is built from the int itself, so large values keep
+                // full precision.
+                EditText = result.ToString(System.Globalization.CultureInfo.InvariantCulture);
             }
             else
             {
