@@ -102,17 +102,20 @@ namespace Melmedex.UI.Widgets
       {
         //Add in the new option spec to the list of options instead
         var allOptions = new List<string>(spec.Options);
-        if (!allOptions.Contains(label))
+        if (!allOptions.Contains(label) && (spec.OptionLabels == null || Array.IndexOf(spec.OptionLabels, label) < 0))
         {
           allOptions.Add(label);
 
           string[] updatedOptions = allOptions.ToArray();
 
+          var allLabels = new List<string>(spec.OptionLabels ?? spec.Options);
+          allLabels.Add(label);
+
           var replaceSpec = (OptionSpec)spec.Clone();
           //Set the new options list
           replaceSpec.Options = updatedOptions;
           //Also include the option label
-          replaceSpec.OptionLabels = updatedOptions;
+          replaceSpec.OptionLabels = allLabels.ToArray();
           replaceSpec.Default = new string[] { label };
           // Replace existing spec
           Spec = replaceSpec;
@@ -127,6 +130,11 @@ namespace Melmedex.UI.Widgets
       }
 
       var labels = opSpec.OptionLabels;
+      if (labels == null)
+      {
+        //we still want to support object types even though it's not proper
+        return true;
+      }
       int index = Array.IndexOf(labels, label);
 
       // Numeric text is reformatted through GetDisplayString, so for example "1.50" can still
