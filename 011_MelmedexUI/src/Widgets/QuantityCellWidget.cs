@@ -54,7 +54,7 @@ namespace Melmedex.UI.Widgets
         //can accept value is a function which is used to verify the type of the number if a double type is passed it verfies for the Quantity spec
         internal override bool CanAccept(DataSpec spec, string value)
         {
-            if (value == String.Empty)
+            if (String.IsNullOrEmpty(value))
             {
                 value = null;
                 // Empty input skips number parsing entirely; the base validates null, so the spec
