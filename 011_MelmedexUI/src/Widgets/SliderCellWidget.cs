@@ -35,7 +35,7 @@ namespace Melmedex.UI.Widgets
                         if (spec.Min is double)
                             uiObject.Minimum = (double)(object)spec.Min;
                         else if (spec.Min is float)
-                            uiObject.Minimum = (double)(object)spec.Min;
+                            uiObject.Minimum = (double)(float)(object)spec.Min;
                         else
                             uiObject.Minimum = Double.Parse(OptionsHelper.ConvertObjectToString(spec.Min), System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowTrailingSign, System.Globalization.CultureInfo.InvariantCulture);
                     }
@@ -47,7 +47,7 @@ namespace Melmedex.UI.Widgets
                         if (spec.Max is double)
                             uiObject.Maximum = (double)(object)spec.Max;
                         else if (spec.Max is float)
-                            uiObject.Maximum = (double)(object)spec.Max;
+                            uiObject.Maximum = (double)(float)(object)spec.Max;
                         else
                             uiObject.Maximum = Double.Parse(OptionsHelper.ConvertObjectToString(spec.Max), System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowTrailingSign, System.Globalization.CultureInfo.InvariantCulture);
                     }
