@@ -279,6 +279,11 @@ namespace Melmedex.UI.Workspaces
       StatusRecord statusRecord = null;
       if (_statusRecords.TryGetValue(record.ID, out statusRecord))
       {
+        if (ReferenceEquals(statusRecord, record))
+        {
+          return statusRecord;
+        }
+
         // Clear first, so cursors the old record had but the new one lacks are dropped instead of
         // kept.
         statusRecord.Clear();
