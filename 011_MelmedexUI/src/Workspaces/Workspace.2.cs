@@ -66,15 +66,15 @@ namespace Melmedex.UI.Workspaces
     {
       foreach (WorkspaceMetaData workspaceMetadata in other)
       {
-        // Entries merged from another registry are keyed by Name as it stands, not lower-cased, so
-        // a mixed-case name merged here is not found by CreateWorkspace.
-        _registeredWorkspaces[workspaceMetadata.Name] = workspaceMetadata;
+        // Entries merged from another registry are keyed by the lower-cased Name, as in
+        // RegisterWorkspace, so CreateWorkspace finds them.
+        _registeredWorkspaces[workspaceMetadata.Name.ToLowerInvariant()] = workspaceMetadata;
 
         // The pending list exists only between BeginLoading and Commit or Cancel; outside a load,
         // additions are permanent at once.
         if (_uncommittedWorkspaces != null)
         {
-          _uncommittedWorkspaces.Add(workspaceMetadata.Name);
+          _uncommittedWorkspaces.Add(workspaceMetadata.Name.ToLowerInvariant());
         }
       }
     }
