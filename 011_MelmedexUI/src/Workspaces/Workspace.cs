@@ -511,6 +511,7 @@ namespace Melmedex.UI.Workspaces
                 return;
             }
             _disposed = true;
+            ProgressManager.Instance.Changed -= ProgressUpdated;
             // Distroy created data.
             if (_data.ContainsKey(Name + WindowTitleAppendix))
             {
