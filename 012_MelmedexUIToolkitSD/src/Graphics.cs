@@ -17,6 +17,9 @@ namespace Melmedex.UI.Toolkit.SD
         [System.Runtime.InteropServices.DllImport("User32.dll")]
         private static extern IntPtr GetDC(IntPtr hwnd);
 
+        [System.Runtime.InteropServices.DllImport("User32.dll")]
+        private static extern int ReleaseDC(IntPtr hwnd, IntPtr hdc);
+
         System.Drawing.Graphics _graphics;
         IntPtr desktop;
        
@@ -148,10 +151,12 @@ namespace Melmedex.UI.Toolkit.SD
 
         public Melmedex.UI.Toolkit.Interfaces.Drawing.IGraphics FromDesktop() 
         {
-            // The desktop DC is kept in a field of this instance; the returned Graphics wraps it
-            // but does not own the handle.
-            desktop = GetDC(IntPtr.Zero);
-            return new Melmedex.UI.Toolkit.SD.Graphics(System.Drawing.Graphics.FromHdc(desktop));            
+            // The desktop DC is kept in a field of the returned Graphics, which owns the handle
+            // and releases it when disposed.
+            IntPtr hdc = GetDC(IntPtr.Zero);
+            var result = new Melmedex.UI.Toolkit.SD.Graphics(System.Drawing.Graphics.FromHdc(hdc));
+            result.desktop = hdc;
+            return result;
         }
 
         public void TestDraw(int x, int y, int width, int height)
@@ -173,7 +178,13 @@ namespace Melmedex.UI.Toolkit.SD
 
         public void Dispose()
         {
-           _graphics.Dispose();
+           if (_graphics != null)
+               _graphics.Dispose();
+           if (desktop != IntPtr.Zero)
+           {
+               ReleaseDC(IntPtr.Zero, desktop);
+               desktop = IntPtr.Zero;
+           }
         }
 
         #endregion
