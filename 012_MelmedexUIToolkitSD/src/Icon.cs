@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Runtime.InteropServices;
 using Melmedex.UI.Toolkit.Interfaces.Drawing;
 using SDI = System.Drawing;
 
@@ -27,9 +28,9 @@ namespace Melmedex.UI.Toolkit.SD
         public Icon(string filePath)
         {
             // GetHicon creates an unmanaged icon handle that Icon.FromHandle does not take
-            // ownership of; disposing _icon leaves that handle allocated.
+            // ownership of; an owned copy is kept and that handle is destroyed.
             SDI.Bitmap image = new SDI.Bitmap(filePath);
-            _icon = SDI.Icon.FromHandle(image.GetHicon());
+            _icon = CreateOwnedIcon(image.GetHicon());
 
             // The bitmap can be released once the handle exists, because the handle holds its own
             // copy of the pixels.
@@ -51,7 +52,7 @@ namespace Melmedex.UI.Toolkit.SD
             }
 
             // The source image stays owned by the caller and is not disposed here.
-            _icon = SDI.Icon.FromHandle(sdImage.InternalObject.GetHicon());
+            _icon = CreateOwnedIcon(sdImage.InternalObject.GetHicon());
         }
 
         /// <summary>
@@ -64,6 +65,24 @@ namespace Melmedex.UI.Toolkit.SD
             // the caller's instance too.
             _icon = icon;
         }
+
+        private static SDI.Icon CreateOwnedIcon(IntPtr hIcon)
+        {
+            try
+            {
+                using (SDI.Icon temp = SDI.Icon.FromHandle(hIcon))
+                {
+                    return (SDI.Icon)temp.Clone();
+                }
+            }
+            finally
+            {
+                DestroyIcon(hIcon);
+            }
+        }
+
+        [DllImport("user32.dll", SetLastError = true)]
+        private static extern bool DestroyIcon(IntPtr hIcon);
 
         #region IIcon Members
         /// <summary>

@@ -1,10 +1,11 @@
 /* Stands in for the user32 calls the Windows Forms backend (008) makes: GetFocus and
- * GetWindowLong(GWL_STYLE), and TrackMouseEvent (GlobalAPI, 010). Under Mono the windows are Mono's own (System.Windows.Forms over X11),
+ * GetWindowLong(GWL_STYLE), TrackMouseEvent (GlobalAPI, 010) and DestroyIcon (Icon, 012). Under Mono the windows are Mono's own (System.Windows.Forms over X11),
  * so the answers are read from Mono's window bookkeeping: the window that has the keyboard focus,
  * and whether a window itself is shown (WS_VISIBLE), whatever its parents are. The mono_* calls
  * are resolved from the running Mono process. */
 #include <stdint.h>
 #include <string.h>
+#include <dlfcn.h>
 #include <mono/metadata/image.h>
 #include <mono/metadata/class.h>
 #include <mono/metadata/object.h>
@@ -73,4 +74,13 @@ int32_t TrackMouseEvent(TRACKMOUSEEVENT *tme)
     args[0] = &tme->hwndTrack;
     hwnd = mono_runtime_invoke(from_handle, NULL, args, &exc);
     return hwnd && !exc;
+}
+
+/* DestroyIcon: under Mono an icon handle from Bitmap.GetHicon is a libgdiplus image, so it is
+ * released as libgdiplus releases an image. */
+int32_t DestroyIcon(void *icon)
+{
+    void *gdiplus = dlopen("libgdiplus.so.0", RTLD_LAZY);
+    int32_t (*dispose_image)(void *) = gdiplus ? (int32_t (*)(void *))dlsym(gdiplus, "GdipDisposeImage") : NULL;
+    return icon && dispose_image && dispose_image(icon) == 0;
 }
