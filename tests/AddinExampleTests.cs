@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Melmedex.Core;
 using Melmedex.Core.DataModel;
@@ -68,6 +69,32 @@ namespace Melmedex.Tests
             {
                 AppDomain.Unload(domain);
             }
+        }
+
+        // The Outline expands a root into the entities it references whose type is visible: a RefThing referring to an
+        // Other has no child while only RefThing is visible, and lists the Other once Other is visible too.
+        [Fact]
+        public void OutlineListsOnlyReferencedChildrenOfAVisibleType()
+        {
+            Assert.True(TK.Application.Initialize());
+            if (UIManager.Instance == null)
+                new UIManager(new Kernel());
+            DataContainerReference container = UIManager.Instance.Kernel.Project.GetStaticContainer("RefThings");
+            var otherSpec = new DataEntitySpec("Other");
+            otherSpec.AddMember("DisplayText", new StringSpec());
+            var thingSpec = new DataEntitySpec("RefThing");
+            thingSpec.AddMember("DisplayText", new StringSpec());
+            thingSpec.AddMember("Part", new DataReferenceSpec());
+            var things = new DataObjectContainer(container);
+            DataReference other = things.AddDataObject(new DataObject(otherSpec, "Other1"));
+            things.AddDataObject(new DataObject(thingSpec, "Thing1", new Dictionary<string, object> { { "Part", other } }));
+            string[] Children(params string[] visible)
+            {
+                var model = new DataReferenceTreeModel(new List<string> { "RefThing" }, visible.ToList());
+                return model.GetRoots(container).SelectMany(model.GetChildren).Select(n => ((DataReference)n.Tag).BaseName).ToArray();
+            }
+            Assert.Empty(Children("RefThing"));
+            Assert.Equal(new[] { "Other1" }, Children("RefThing", "Other"));
         }
 
         static void LoadAddinsOfThisAssembly()

@@ -193,5 +193,36 @@ namespace Melmedex.Tests
             Assert.Empty(GetMessagesQuery.InvokeAndWait(context));
             Assert.False(message.IsAlive);
         }
+
+        private class MessageStore : Melmedex.UI.IMessageStorage
+        {
+            public readonly System.Collections.Generic.Dictionary<DataReference, StoredMessage> Stored = new System.Collections.Generic.Dictionary<DataReference, StoredMessage>();
+            public DataReferenceSet GetMessages() => new DataReferenceSet(Stored.Keys);
+            public StoredMessage GetStoredMessage(DataReference message, bool lockContainer) => Stored[message];
+            public DataReference StoreMessage(IFullContext context, IMessage iMessage) => null;
+            public void DeleteMessages(object associatedObject, Func<StoredMessage, bool> shouldMessageBeDeleted) { }
+        }
+
+        // Two sourceless warnings swap their texts: after the update they still differ, so the
+        // Messages view must not mark either as a duplicate.
+        [Fact]
+        public void UpdatedSourcelessMessagesAreNotDuplicatesOfTheirOldTexts()
+        {
+            var context = _kernel.CommandManager.RootContext;
+            StoredMessage Stored(string text) => new StoredMessage(new StandardMessageEvent(MessageType.Warning, "W", null, text, null), null, null, MessageCategory.General);
+            _kernel.EventManager.PublishAndWait(new StandardMessageEvent(MessageType.Warning, "W", "Solver", "a", null));
+            _kernel.EventManager.PublishAndWait(new StandardMessageEvent(MessageType.Warning, "W", "Solver", "b", null));
+            DataReference[] messages = GetMessagesQuery.InvokeAndWait(context).ToArray();
+            var store = new MessageStore();
+            store.Stored[messages[0]] = Stored("a");
+            store.Stored[messages[1]] = Stored("b");
+            var handler = new Melmedex.UI.MessageHandler(store, m => false);
+            handler.LoadModel();
+            store.Stored[messages[0]] = Stored("b");
+            store.Stored[messages[1]] = Stored("a");
+            handler.UpdateMessages(messages);
+            Assert.False(handler.GetMessageInfo(messages[0]).IsDuplicated);
+            Assert.False(handler.GetMessageInfo(messages[1]).IsDuplicated);
+        }
     }
 }

@@ -58,6 +58,20 @@ namespace Melmedex.Tests
             });
         }
 
+        // A cell update queued for a row that is then deleted (Remove from List) goes with the row,
+        // so the refresh does not draw a row that is gone (for the last row, one past the end).
+        [Fact]
+        public void UpdateQueuedForDeletedRowIsDropped()
+        {
+            UiJobsTests.Run((kernel, ui) =>
+            {
+                var files = (TableView)ui.GetActiveWorkspace().GetView(FilesView.ViewName);
+                files.Refresh();
+                var events = new ViewModelEvent[] { new UpdateTableCellEvent(files.TableModel, 1, 0), new DeleteTableRowEvent(files.TableModel, new Melmedex.Utilities.Table.Row(1)) };
+                Assert.DoesNotContain(files.BuildCellUpdateEventStack(events), e => e is UpdateTableCellEvent);
+            });
+        }
+
         // Tab in the grid's last cell passes the focus on to the next control of its window.
         [Fact]
         public void TabInLastCellMovesFocusToNextControl()

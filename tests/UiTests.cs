@@ -56,5 +56,20 @@ namespace Melmedex.Tests
             Assert.Equal("Exit", items.Last().EntityName);
             window.Close();
         }
+
+        // Leaving a document tab saves a tree view's selection into the tab's context; coming back
+        // restores it, each selected node with its cell index.
+        [Fact]
+        public void TreeSelectionSavedWhenLeavingATabIsRestoredOnReturn()
+        {
+            var left = new TreeViewUIState();
+            left.AddFocusedNode(new TreeNodeInfo("Part1", null), 0);
+            var context = new System.Collections.Generic.Dictionary<string, object>();
+            left.SaveForContext(context);
+            var back = new TreeViewUIState();
+            back.RestoreContext(context);
+            Assert.Equal(new object[] { "Part1" }, back.SelectedTags);
+            Assert.Equal(new[] { 0 }, back.SelectedCellIndices);
+        }
     }
 }
