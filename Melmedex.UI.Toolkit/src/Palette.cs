@@ -1,381 +1,708 @@
 using System;
 using Melmedex.UI.Toolkit.Drawing;
-using Melmedex.Utilities;
-using Melmedex.Utilities.Sdk;
-using Graphics = Melmedex.UI.Toolkit.Drawing.Graphics;
-using Point = Melmedex.UI.Toolkit.Drawing.Point;
-using PointF = Melmedex.UI.Toolkit.Drawing.PointF;
-using Rectangle = Melmedex.UI.Toolkit.Drawing.Rectangle;
-using Font = Melmedex.UI.Toolkit.Drawing.Font;
-using StringFormat = Melmedex.UI.Toolkit.Drawing.StringFormat;
-using FontStyle = Melmedex.UI.Toolkit.Drawing.FontStyle;
-using Size = Melmedex.UI.Toolkit.Drawing.Size;
-using StringAlignment = Melmedex.UI.Toolkit.Drawing.StringAlignment;
-using Pen = Melmedex.UI.Toolkit.Drawing.Pen;
-using Brush = Melmedex.UI.Toolkit.Drawing.Brush;
-using PaintEventArgs = Melmedex.UI.Toolkit.Drawing.PaintEventArgs;
-using SolidBrush = Melmedex.UI.Toolkit.Drawing.SolidBrush;
-using Timer = Melmedex.UI.Toolkit.Timer;
-
+using Melmedex.UI.Toolkit.Base.Controls;
 
 namespace Melmedex.UI.Toolkit
 {
-    ///<exclude/>
-    internal abstract class PaletteControlState
+    /// <summary>
+    /// A palette is a stack of tabs that contain items.
+    /// </summary>
+    public class Palette : ScrollableControl
     {
-        protected Palette _owner;
-        internal PaletteControlState(Palette owner)
-        {
-            _owner = owner;
-        }
-        internal Palette Owner
-        {
-            get { return _owner; }
-        }
-        internal virtual void OnPaint(PaintEventArgs args)
-        {
-            Graphics graphics = args.Graphics;
-            // A palette with no tabs shows only the empty message, and only when that message is
-            // not empty.
-            if (_owner.Tabs.Count == 0)
-            {
-                if (_owner.EmptyPaletteMessage.Length != 0)
-                {
-                    DrawEmptyPaletteMessage(graphics);
-                }
-                return;
-            }
-            int startTabIndex, endTabIndex;
-            // The paint bounds are moved into world space so they can be compared with tab bounds,
-            // which are in world space.
-            Rectangle paintBounds = Rectangle.Truncate(
-                _owner.PaletteWorldConverter.TransformToWorldRect(args.Bounds));
-            GetStartAndEndTabIndicesForBounds(paintBounds, out startTabIndex, out endTabIndex);
-            if (startTabIndex == -1 || endTabIndex == -1)
-            {
-                // Nothing to paint.
-                return;
-            }
-            // Only tabs that overlap the paint bounds are drawn.
-            for (int i = startTabIndex; i <= endTabIndex; i++)
-            {
-                _owner.Tabs[i].DrawTab(args);
-            }
-        }
-        internal virtual void OnMouseMove(WorldMouseEventArgs args)
-        {
+        #region Constructors/destructors
 
-        }
-        internal virtual void OnMouseDown(WorldMouseEventArgs args)
-        {
-        }
-        internal virtual void OnMouseUp(WorldMouseEventArgs args)
-        {
-        }
-        internal virtual void OnMouseDoubleClick(WorldMouseEventArgs args)
-        {
-        }
-        internal virtual void OnMouseLeave(EventArgs args)
-        {
-        }
-        internal virtual void OnKeyDown(KeyEventArgs args)
-        {
-        }
-        internal virtual void OnKeyUp(KeyEventArgs args)
-        {
-        }
-        internal virtual void OnDragMove(DragEventArgs args)
-        {
-        }
-        internal virtual void OnDragDrop(DragEventArgs args)
-        {
-        }
-        protected PaletteHitResult HitDetect(PointF point)
-        {
-            PaletteTab tab;
-            return HitDetect(point, out tab);
-        }
         /// <summary>
-        /// The first tab reporting a hit wins. tab stays null when nothing is hit.
+        /// Initializes a new instance of the <see cref="Melmedex.UI.Toolkit.Palette"/> class.
         /// </summary>
-        protected PaletteHitResult HitDetect(PointF point, out PaletteTab tab)
+        public Palette()
         {
-            tab = null;
-            foreach (PaletteTab paletteTab in _owner.Tabs)
-            {
-                PaletteHitResult hitResult = paletteTab.HitDetect(point);
-                if (hitResult != PaletteHitResult.None)
-                {
-                    tab = paletteTab;
-                    return hitResult;
-                }
-            }
-            return PaletteHitResult.None;
-        }
-        protected PaletteTab TabHitDetect(PointF point)
-        {
-            PaletteTab ownerTab;
-            HitDetect(point, out ownerTab);
-            return ownerTab;
-        }
-        protected PaletteItem ItemHitDetect(PointF point)
-        {
-            PaletteItem footerItem = null;
-            foreach (PaletteTab paletteTab in _owner.Tabs)
-            {
-                footerItem = ItemHitDetect(point, paletteTab);
-                if (footerItem != null)
-                {
-                    break;
-                }
-            }
-            return footerItem;
-        }
-        protected PaletteItem ItemHitDetect(PointF point, PaletteTab tab)
-        {
-            foreach (PaletteItem footerItem in tab.Items)
-            {
-                if (footerItem.HitDetect(point))
-                {
-                    return footerItem;
-                }
-            }
-            return null;
-        }
-        protected void ProcessAppKeyDown()
-        {
-            Point location;
-            // With no selected item, the context menu is anchored at the centre of the control.
-            // Otherwise it goes to the centre of the selected item, moved back out of world space.
-            if (_owner.SelectedItem == null)
-            {
-                Rectangle bounds = _owner.Bounds;
-                int centerValueX = bounds.Size.Width / 2;
-                int centerValueY = bounds.Size.Height / 2;
-                location = Point.Offset(bounds.Location, centerValueX, centerValueY);
-            }
-            else
-            {
-                location = Point.Truncate(
-                    _owner.PaletteWorldConverter.TransformFromWorldPoint(
-                    _owner.SelectedItem.WorldBounds.CenterPoint));
+            // Kept non-null so the setter's comparison and painting code never see a null message.
+            _emptyPaletteMessage = string.Empty;
+            AllowDrop = true;
 
-            }
-            _owner.InternalRaiseBeforeShowContextMenu(location);
-        }
-        private void GetStartAndEndTabIndicesForBounds(Rectangle bounds,
-                               out int startIndex, out int endIndex)
-        {
-            // Both indices start at -1, meaning no visible tab. Tabs are taken to be in vertical
-            // order, so the loop stops at the first tab starting below the bounds.
-            startIndex = endIndex = -1;
-            foreach (PaletteTab tab in _owner.Tabs)
-            {
-                if (startIndex == -1)
-                {
-                    if (tab.Bounds.Bottom >= bounds.Top)
-                    {
-                        // The start is the first tab whose bottom reaches the top of the bounds.
-                        startIndex = tab.Index;
-                    }
-                }
-                if (tab.Bounds.Top <= bounds.Bottom)
-                {
-                    endIndex = tab.Index;
-                }
-                else
-                {
-                    return;
-                }
-            }
+            AllowHorizontalScrolling = false;
+
+            BackColor = Utilities.Palette.White;
+
+            Font = Theme.ControlFont;
+
+            // The tab collection is created before the default state, which is given this palette
+            // and may read its tabs.
+            _tabs = new PaletteTabCollection(this);
+            // The current state starts as the default state; RevertToDefaultState compares against
+            // this same instance.
+            _curState = _defaultState = new PaletteDefaultState(this);
         }
 
-        private void DrawEmptyPaletteMessage(Graphics graphics)
-        {
-            StringFormat format = new StringFormat();
-            format.HorizontalAlignment = StringAlignment.Center;
-            format.VerticalAlignment = StringAlignment.Near;
-            format.WrapMode = WordWrap.Word;
-
-            //Calculate the size of the text to be drawn
-            Size size = new Size(_owner.Size.Width - 28, _owner.Size.Height - 40);
-
-            // A width of at least 40 keeps the message readable on very narrow palettes. The
-            // margins of 28 and 40 match the text origin (14, 20) used on each side.
-            if (size.Width < 40)
-            {
-                size.Width = 40;
-            }
-            Rectangle stringBounds = new Rectangle(new Point(14, 20), size);
-            Pen pen = new Pen(_owner.ForeColor);
-            TextRenderer.DrawText(graphics, pen, _owner.Font, stringBounds,
-                                format, _owner.EmptyPaletteMessage);
-            pen.Dispose();
-            format.Dispose();
-            // The measured size is discarded. The size passed on is the layout box, not the text
-            // extent.
-            graphics.MeasureString(_owner.EmptyPaletteMessage,
-                                   _owner.Font, size);
-            Size minimumControlSize = Size.Truncate(size);
-            _owner.SetChildControlSize(minimumControlSize);
-        }
-    }
-    ///<exclude/>
-    internal class PaletteDefaultState : PaletteControlState
-    {
-        private Timer _hoverTimer;
-        internal PaletteDefaultState(Palette owner)
-            : base(owner)
-        {
-            _hoverTimer = new Timer();
-            // The hover interval is 700 ms, the wait on an item before the tool tip state is
-            // entered.
-            _hoverTimer.Interval = 700;
-            _hoverTimer.Tick += new EventDelegate(_hoverTimer_Tick);
-        }
-
-        internal override void OnMouseDown(WorldMouseEventArgs args)
-        {
-            // Any press cancels a pending tool tip.
-            _hoverTimer.Stop();
-            base.OnMouseDown(args);
-            if (args.Button != MouseButton.Left &&
-                args.Button != MouseButton.Right)
-            {
-                return;
-            }
-            PointF location = args.Location;
-            PaletteTab tab;
-            PaletteHitResult result = HitDetect(location, out tab);
-            switch (result)
-            {
-                case PaletteHitResult.Header:
-                    // A press on a header goes to its own state, which receives the button and
-                    // location.
-                    PaletteMouseDownOnTabState state =
-                        new PaletteMouseDownOnTabState(_owner, tab, args.Button, args.Location);
-                    _owner.SetControlState(state);
-                    break;
-                case PaletteHitResult.ExpansionBox:
-                    tab.Expanded = !tab.Expanded;
-                    break;
-                case PaletteHitResult.Item:
-                    PaletteItem item = ItemHitDetect(location, tab);
-                    // A disabled item is not selected and the state stays the same.
-                    if (item != null && item.Enabled)
-                    {
-                        item.Selected = true;
-                        _owner.SelectedItem = item;
-                        CurrentlyHighlightedItem = item;
-                        _hoverTimer.Stop();
-                        PaletteMouseDownOnItemState itemState =
-                            new PaletteMouseDownOnItemState(this, args.Button, args.Location);
-                        _owner.SetControlState(itemState);
-                    }
-                    break;
-            }
-        }
-
-        internal override void OnMouseMove(WorldMouseEventArgs args)
-        {
-            PaletteTab tab;
-            base.OnMouseMove(args);
-            PointF point = args.Location;
-            if (HitDetect(point, out tab) == PaletteHitResult.Item)
-            {
-                PaletteItem item = ItemHitDetect(point, tab);
-                CurrentlyHighlightedItem = item;
-            }
-            else
-            {
-                CurrentlyHighlightedItem = null;
-            }
-        }
-        internal override void OnMouseDoubleClick(WorldMouseEventArgs args)
-        {
-            _hoverTimer.Stop();
-            base.OnMouseDoubleClick(args);
-            // Only a left double click on a header toggles expansion, the same as a single press
-            // on the expansion box.
-            if (args.Button != MouseButton.Left)
-            {
-                return;
-            }
-            PointF point = args.Location;
-            PaletteTab tab;
-            PaletteHitResult result = HitDetect(point, out tab);
-            if (result == PaletteHitResult.Header)
-            {
-                tab.Expanded = !tab.Expanded;
-            }
-        }
-        internal override void OnMouseLeave(EventArgs args)
-        {
-            base.OnMouseLeave(args);
-            _hoverTimer.Stop();
-            CurrentlyHighlightedItem = null;
-        }
-        internal override void OnKeyDown(KeyEventArgs args)
-        {
-            base.OnKeyDown(args);
-            switch (args.KeyCode)
-            {
-                case Keys.Apps:
-                    ProcessAppKeyDown();
-                    break;
-                case Keys.F10:
-                    // Shift+F10 opens the context menu the same way the Apps key does.
-                    if (args.Shift)
-                    {
-                        ProcessAppKeyDown();
-                    }
-                    break;
-
-            }
-        }
-
-        #region Private Properties
-        private PaletteItem CurrentlyHighlightedItem
-        {
-            get { return _owner.CurrentlyHighlightedItem; }
-            set
-            {
-                // Only a real change restarts the timer and repaints, so mouse moves within the
-                // same item do not keep resetting the hover delay.
-                if (CurrentlyHighlightedItem != value)
-                {
-                    _owner.CurrentlyHighlightedItem = value;
-                    if (value != null)
-                    {
-                        _hoverTimer.Start();
-                    }
-                    else
-                    {
-                        _hoverTimer.Stop();
-                    }
-                    _owner.Invalidate();
-                }
-            }
-        }
         #endregion
 
-        #region Private Methods
-        private void _hoverTimer_Tick(object sender, EventArgs args)
+        #region Public members
+        /// <summary>
+        /// Gets the collection of tabs that are managed with a <see cref="Palette"/> control.
+        /// </summary>
+        public PaletteTabCollection Tabs
         {
-            // The timer is stopped so the tool tip is entered only once per hover.
-            _hoverTimer.Stop();
-            SetToolTipState();
-        }
-        private void SetToolTipState()
-        {
-            // The highlight may have been cleared since the timer started, in which case the state
-            // stays the same.
-            if (CurrentlyHighlightedItem != null)
+            get
             {
-                PaletteToolTipState state = new PaletteToolTipState(this, CurrentlyHighlightedItem);
-                _owner.SetControlState(state);
+                return _tabs;
             }
         }
+
+        /// <summary>
+        /// Gets or sets the selected item in the <see cref="Melmedex.UI.Toolkit.Palette"/>. 
+        /// This is the item selected when a palette item is clicked.
+        /// </summary>
+        public PaletteItem SelectedItem
+        {
+            get
+            {
+                return _curSelectedItem;
+            }
+            set
+            {
+                // Assigning the current item again does nothing, so SelectionChanged fires only on
+                // a real change.
+                if (value != SelectedItem)
+                {
+                    PaletteItem prevItem = null;
+                    // The old item is cleared before the new one is marked, so at most one item
+                    // has Selected set at a time.
+                    if (SelectedItem != null)
+                    {
+                        SelectedItem.Selected = false;
+                        prevItem = SelectedItem;
+                    }
+                    if (value != null)
+                    {
+                        value.Selected = true;
+                    }
+
+                    // The field is set before the event is raised, so handlers reading
+                    // SelectedItem see the new item.
+                    _curSelectedItem = value;
+                    OnSelectionChanged(new PaletteSelectionChangedEventArgs(prevItem, SelectedItem));
+                    Invalidate();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets the message that is displayed when the <see cref="Melmedex.UI.Toolkit.Palette"/> has no tabs.
+        /// </summary>
+        public string EmptyPaletteMessage
+        {
+            get
+            {
+                return _emptyPaletteMessage;
+            }
+            set
+            {
+                // Null is stored as an empty string, so the getter never returns null.
+                if (value == null)
+                {
+                    value = string.Empty;
+                }
+
+                if (value != EmptyPaletteMessage)
+                {
+                    _emptyPaletteMessage = value;
+                    Invalidate();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Gets the specified size of the Palette control.
+        /// </summary>
+        public override Size PreferredSize
+        {
+            get
+            {
+                // Returns the size last applied by SetChildControlSize, not a measured size.
+                return _paletteSize;
+            }
+        }
+
+        /// <summary>
+        /// Gets the <see cref="WorldConverter" /> instance that is
+        /// used to convert points in and out of world space.
+        /// </summary>
+        public new WorldConverter WorldConverter
+        {
+            get
+            {
+                return base.WorldConverter;
+            }
+        }
+
+        /// <summary>
+        /// Returns -1, as a preferred height for a given width is not supported.
+        /// </summary>
+        /// <param name="width">The width for which to calculate the height.</param>
+        /// <returns>Always -1.</returns>
+        public override int GetPreferredHeightForWidth(int width)
+        {
+            return -1;
+        }
+
+        /// <summary>
+        /// Resumes painting the control after BeginUpdate is called.
+        /// </summary>
+        public override void EndUpdate()
+        {
+            base.EndUpdate();
+            // A size requested while updating is held back and applied once here, when the
+            // outermost EndUpdate leaves the updating state.
+            if (!IsUpdating && !_ctrlSizeAssignedDuringUpdate.IsEmpty)
+            {
+                SetChildControlSize(_ctrlSizeAssignedDuringUpdate);
+                // Size.Empty marks that no deferred size is waiting.
+                _ctrlSizeAssignedDuringUpdate = Size.Empty;
+            }
+        }
+
+        /// <summary>
+        /// Gets the item at the specified point.
+        /// </summary>
+        /// <param name="pt">The point at which to find an item.</param>
+        /// <returns>The <see cref="Melmedex.UI.Toolkit.PaletteItem"/> at
+        /// the specified point; otherwise, null.</returns>
+        public PaletteItem GetItemAtPoint(Point pt)
+        {
+            // Tab and item bounds are kept in world space, so the client point is converted before
+            // hit testing.
+            PointF worldPt = WorldConverter.TransformToWorldPoint((PointF)pt);
+            PaletteTab tab = Tabs.GetTabAtPoint(worldPt);
+            
+            if (tab == null)
+            {
+                return null;
+            }
+
+            return tab.Items.GetItemAtPoint(worldPt);
+        }
+
+        /// <summary>
+        /// Gets the tab at the specified point.
+        /// </summary>
+        /// <param name="pt">The point at which to find a tab.</param>
+        /// <returns>The <see cref="Melmedex.UI.Toolkit.PaletteTab"/> at
+        /// the specified point; otherwise, null.</returns>
+        public PaletteTab GetTabAtPoint(Point pt)
+        {
+            PointF worldPt = WorldConverter.TransformToWorldPoint((PointF)pt);
+            return Tabs.GetTabAtPoint(worldPt);
+        }
+
+        /// <summary>
+        /// Scrolls the palette to show the main portion of the specified tab.
+        /// </summary>
+        /// <param name="tab">Tab to scroll into view.</param>
+        public void ScrollToTab(PaletteTab tab)
+        {
+            // With no vertical scroll bar the content already fits, so there is nothing to scroll.
+            if (!IsVerticalScrollBarVisible)
+            {
+                return;
+            }
+            // The tab's top is used as the scroll position and clamped to the maximum, so tabs
+            // near the end show as far as scrolling allows.
+            int scrollPos = tab.Bounds.Top;
+            if (scrollPos > VerticalScrollBarMaximum)
+            {
+                scrollPos = VerticalScrollBarMaximum;
+            }
+            VerticalScrollBarValue = scrollPos;
+        }
+
+        /// <summary>
+        /// Scrolls the palette to show the main portion of the specified item.
+        /// </summary>
+        /// <param name="item">Item to scroll into view.</param>
+        public void ScrollToItem(PaletteItem item)
+        {
+            if (!IsVerticalScrollBarVisible)
+            {
+                return;
+            }
+            // Uses WorldBounds, unlike EnsureItemVisible, because the scroll value is a world
+            // coordinate.
+            int scrollPos = item.WorldBounds.Top;
+            if (scrollPos > VerticalScrollBarMaximum)
+            {
+                scrollPos = VerticalScrollBarMaximum;
+            }
+            VerticalScrollBarValue = scrollPos;
+        }
+
+        /// <summary>
+        /// Scrolls the palette to show the specified tab in the viewport. This method
+        /// scrolls by the minimum amount necessary to see the specified tab.
+        /// </summary>
+        /// <param name="tab">The tab to show.</param>
+        public void EnsureTabVisible(PaletteTab tab)
+        {
+            // HeaderBounds is relative to the viewport: a negative Y means above the view and
+            // Bottom past Height means below it. The scroll value moves by just that overshoot,
+            // for example Bottom 530 with Height 500 scrolls down 30.
+            int scrollPos = VerticalScrollBarValue;
+            int modScrollPos = scrollPos;
+
+            if (tab.HeaderBounds.Y < 0)
+            {
+                modScrollPos += tab.HeaderBounds.Y;
+            }
+            else if (tab.HeaderBounds.Bottom > Height)
+            {
+                modScrollPos += tab.HeaderBounds.Bottom - Height;
+            }
+
+            // The scroll bar is set only when the position actually changes.
+            if (modScrollPos != scrollPos)
+            {
+                VerticalScrollBarValue = modScrollPos;
+            }
+        }
+
+        /// <summary>
+        /// Scrolls the palette to show the specified item in the viewport. This method 
+        /// expands the parent tab automatically and scrolls by the minimum amount 
+        /// necessary to see the specified item.
+        /// </summary>
+        /// <param name="item">The item to show.</param>
+        public void EnsureItemVisible(PaletteItem item)
+        {
+            // The parent tab is expanded first so the item has bounds inside the tab before they
+            // are measured.
+            if (!item.ParentTab.Expanded)
+            {
+                item.ParentTab.Expanded = true;
+            }
+
+            int scrollPos = VerticalScrollBarValue;
+            int modScrollPos = scrollPos;
+
+            // Same minimal scroll as EnsureTabVisible, using the item's viewport-relative Bounds.
+            if (item.Bounds.Y < 0)
+            {
+                modScrollPos += item.Bounds.Y;
+            }
+            else if (item.Bounds.Bottom > Height)
+            {
+                modScrollPos += item.Bounds.Bottom - Height;
+            }
+
+            if (modScrollPos != scrollPos)
+            {
+                VerticalScrollBarValue = modScrollPos;
+            }
+        }
+
+        /// <summary>
+        /// Clears all tabs from this palette.
+        /// </summary>
+        public void Clear()
+        {
+            _tabs.Clear();
+        }
+
+
+        /// <summary>
+        /// Disposes all managed resources inside <see cref="Palette"/>
+        /// </summary>
+        public override void Dispose()
+        {
+            // The base is disposed before the tabs.
+            base.Dispose();
+            Tabs.Dispose();
+        }
+
+        #endregion
+
+        #region Internals
+
+        /// <summary>
+        /// Only one item is highlighted at a time; the old item's flag is cleared before the new
+        /// item's flag is set.
+        /// </summary>
+        internal PaletteItem CurrentlyHighlightedItem
+        {
+            get
+            {
+                return _curHighlightedItem;
+            }
+            set
+            {
+                if (_curHighlightedItem != value)
+                {
+                    if (_curHighlightedItem != null)
+                    {
+                        _curHighlightedItem.Highlighted = false;
+                    }
+
+                    _curHighlightedItem = value;
+
+                    if (_curHighlightedItem != null)
+                    {
+                        _curHighlightedItem.Highlighted = true;
+                    }
+
+                    Invalidate();
+                }
+            }
+        }
+        internal int VisibleWidth
+        {
+            get
+            {
+                return PortholeSize.Width;
+            }
+        }
+
+        internal WorldConverter PaletteWorldConverter
+        {
+            get
+            {
+                return base.WorldConverter;
+            }
+        }
+
+        /// <summary>
+        /// While updating, the size is only recorded and EndUpdate applies it later; otherwise the
+        /// preferred size and the scrollable size change together.
+        /// </summary>
+        internal void SetChildControlSize(Size size)
+        {
+            if (IsUpdating)
+            {
+                _ctrlSizeAssignedDuringUpdate = size;
+                return;
+            }
+
+            _paletteSize = size;
+            DerivedControlSize = size;
+        }
+
+        /// <summary>
+        /// Every mouse, key, paint and drag event is forwarded to the state set here.
+        /// </summary>
+        internal void SetControlState(PaletteControlState curState)
+        {
+            _curState = curState;
+        }
+
+        internal void RevertToDefaultState()
+        {
+            if (_curState != _defaultState)
+            {
+                SetControlState(_defaultState);
+            }
+        }
+
+        /// <summary>
+        /// The event carries the selected item, not the item under the point, plus both client and
+        /// global positions.
+        /// </summary>
+        internal void InternalRaiseBeforeShowContextMenu(Point clientPt)
+        {
+            Point globalPt = PointToGlobal(clientPt);
+            PaletteContextMenuEventArgs contextEventArgs = new PaletteContextMenuEventArgs(SelectedItem, clientPt, globalPt);
+            OnBeforeShowContextMenu(contextEventArgs);
+        }
+
+        /// <summary>
+        /// The click is reported against SelectedItem; with no selection no event is raised.
+        /// </summary>
+        internal void InternalRaiseItemMouseClick(MouseEventArgs mouseEventArgs)
+        {
+            PaletteItem downOn = SelectedItem;
+            if (downOn == null)
+            {
+                return;
+            }
+
+            OnItemMouseClick(new PaletteItemMouseClickEventArgs(mouseEventArgs, downOn));
+        }
+
+        internal void InternalRaiseItemMouseDoubleClick(MouseEventArgs mouseEventArgs)
+        {
+            PaletteItem downOn = SelectedItem;
+            if (downOn == null)
+            {
+                return;
+            }
+
+            OnItemMouseDoubleClick(new PaletteItemMouseClickEventArgs(mouseEventArgs, downOn));
+        }
+
+        #endregion
+        
+        #region Control overrides
+
+        /// <summary>
+        /// Takes the given delta and returns the vertical scroll change for the mouse wheel event.
+        /// </summary>
+        /// <param name="delta">The amount the mouse wheel has turned.</param>
+        /// <returns>The distance to scroll. 0 if the distance cannot be ascertained.</returns>
+        protected override int GetMouseWheelVerticalScrollChange(int delta)
+        {
+            // The tab under a point just inside the top-left corner decides the scroll unit; with
+            // no tab there the wheel does not scroll.
+            PaletteTab tabUnderLoc = GetTabAtPoint(new Point(5, 5));
+            if (tabUnderLoc == null)
+                return 0;
+
+            // One notch is 120 delta, and a positive delta scrolls up. For example delta 240 with
+            // 3 wheel lines gives -6 units.
+            int numClicks = -(delta / 120) * Application.WheelScrollLines;
+            int vertSmallChange = 0;
+
+            // An expanded tab with items scrolls by its first item's height, otherwise by its
+            // header height. For example -6 units of a 20-pixel item is -120.
+            if (tabUnderLoc.Expanded && tabUnderLoc.Items.Count > 0)
+            {
+                if (tabUnderLoc.Items.Count > 0)
+                {
+                    vertSmallChange = tabUnderLoc.Items[0].WorldBounds.Height * numClicks;
+                }
+            }
+            else
+            {
+                vertSmallChange = tabUnderLoc.HeaderBounds.Height * numClicks;
+            }
+
+            return vertSmallChange;
+        }
+
+        /// <summary>
+        /// Paints the control.
+        /// </summary>
+        /// <param name="args">A <see cref="Melmedex.UI.Toolkit.Drawing.PaintEventArgs"/> that contains the data object
+        /// for this paint event.</param>
+        protected override void OnPaint(PaintEventArgs args)
+        {
+            base.OnPaint(args);
+            // The base paints first, then the current state draws its overlay, such as a drop
+            // marker.
+            _curState.OnPaint(args);
+        }
+
+        /// <summary>
+        /// Handles the mouse moving across the control's canvas.
+        /// </summary>
+        /// <param name="args">A <see cref="MouseEventArgs"/> 
+        /// that contains the data object for this event.</param>
+        protected override void OnMouseMove(MouseEventArgs args)
+        {
+            base.OnMouseMove(args);
+            // States work in world coordinates, so mouse arguments are converted before they are
+            // forwarded.
+            _curState.OnMouseMove(PaletteWorldConverter.ConvertToWorldMouseEventArgs(args));
+        }
+
+        /// <summary>
+        /// Handles the left or right mouse button being pressed down.
+        /// </summary>
+        /// <param name="args">A <see cref="MouseEventArgs"/> 
+        /// that contains the data object for this event.</param>
+        protected override void OnMouseDown(MouseEventArgs args)
+        {
+            base.OnMouseDown(args);
+            _curState.OnMouseDown(PaletteWorldConverter.ConvertToWorldMouseEventArgs(args));
+        }
+
+        /// <summary>
+        /// Handles the left or right mouse button being released.
+        /// </summary>
+        /// <param name="args">A <see cref="MouseEventArgs"/> 
+        /// that contains the data object for this event.</param>
+        protected override void OnMouseUp(MouseEventArgs args)
+        {
+            base.OnMouseUp(args);
+            _curState.OnMouseUp(PaletteWorldConverter.ConvertToWorldMouseEventArgs(args));
+        }
+
+        /// <summary>
+        /// Occurs when the control is double-clicked by the mouse.
+        /// </summary>
+        /// <param name="args">A <see cref="MouseEventArgs"/> 
+        /// that contains the data object for this event.</param>
+        protected override void OnMouseDoubleClick(MouseEventArgs args)
+        {
+            base.OnMouseDoubleClick(args);
+            _curState.OnMouseDoubleClick(PaletteWorldConverter.ConvertToWorldMouseEventArgs(args));
+        }
+
+        /// <summary>
+        /// Occurs when the mouse leaves the control.
+        /// </summary>
+        /// <param name="args">A <see cref="System.EventArgs"/> 
+        /// that contains the data object for this event.</param>
+        protected override void OnMouseLeave(EventArgs args)
+        {
+            base.OnMouseLeave(args);
+            _curState.OnMouseLeave(args);
+        }
+
+        /// <summary>
+        /// Occurs when the control has focus and a key has been pressed down.
+        /// </summary>
+        /// <param name="args">A <see cref="KeyEventArgs"/> that contains the event data.</param>
+        protected override void OnKeyDown(KeyEventArgs args)
+        {
+            base.OnKeyDown(args);
+            _curState.OnKeyDown(args);
+        }
+
+        /// <summary>
+        /// Occurs when the control has focus and a key has been released.
+        /// </summary>
+        /// <param name="args">A <see cref="KeyEventArgs"/> that contains the event data.</param>
+        protected override void OnKeyUp(KeyEventArgs args)
+        {
+            base.OnKeyUp(args);
+            _curState.OnKeyUp(args);
+        }
+
+        /// <summary>
+        /// When an object is dragged into a control's bounds.
+        /// </summary>
+        /// <param name="args">A <see cref="DragEventArgs"/> that contains the event data.</param>
+        protected override void OnDragEnter(DragEventArgs args)
+        {
+            base.OnDragEnter(args);
+        }
+
+        /// <summary>
+        /// When an object is dragged over a control's bounds.
+        /// </summary>
+        /// <param name="args">A <see cref="DragEventArgs"/> that contains the event data.</param>
+        protected override void OnDragMove(DragEventArgs args)
+        {
+            base.OnDragMove(args);
+            _curState.OnDragMove(args);
+        }
+
+        /// <summary>
+        /// When an object has been dragged out of the control's bounds.
+        /// </summary>
+        /// <param name="args">A <see cref="System.EventArgs"/> that contains the event data.</param>
+        protected override void OnDragLeave(EventArgs args)
+        {
+            base.OnDragLeave(args);
+            // Leaving the control during a drag ends any drag state and clears its drop marker.
+            RevertToDefaultState();
+            Invalidate();
+        }
+
+        /// <summary>
+        /// When an object has been dropped onto the control.
+        /// </summary>
+        /// <param name="args">A <see cref="DragEventArgs"/> that contains the event data.</param>
+        protected override void OnDragDrop(DragEventArgs args)
+        {
+            base.OnDragDrop(args);
+            _curState.OnDragDrop(args);
+        }
+
+        #endregion
+
+        #region Virtual functions
+
+        /// <summary>
+        /// Raises the <see cref="SelectionChanged"/> event.
+        /// </summary>
+        /// <param name="args">An event argument that contains the event data.</param>
+        protected virtual void OnSelectionChanged(PaletteSelectionChangedEventArgs args)
+        {
+            if (SelectionChanged != null)
+            {
+                SelectionChanged(this, args);
+            }
+        }
+
+        /// <summary>
+        /// Raises the <see cref="BeforeShowContextMenu"/> event.
+        /// </summary>
+        /// <param name="args">An event argument that contains the event data.</param>
+        protected virtual void OnBeforeShowContextMenu(PaletteContextMenuEventArgs args)
+        {
+            if (BeforeShowContextMenu != null)
+            {
+                BeforeShowContextMenu(this, args);
+            }
+        }
+
+        /// <summary>
+        /// Raises the <see cref="ItemMouseClick"/> event.
+        /// </summary>
+        /// <param name="args">An event argument that contains the event data.</param>
+        protected virtual void OnItemMouseClick(PaletteItemMouseClickEventArgs args)
+        {
+            if (ItemMouseClick != null)
+            {
+                ItemMouseClick(this, args);
+            }
+        }
+
+        /// <summary>
+        /// Raises the <see cref="ItemMouseDoubleClick"/> event.
+        /// </summary>
+        /// <param name="args">An event argument that contains the event data.</param>
+        protected virtual void OnItemMouseDoubleClick(PaletteItemMouseClickEventArgs args)
+        {
+            if (ItemMouseDoubleClick != null)
+            {
+                ItemMouseDoubleClick(this, args);
+            }
+        }
+
+        /// <summary>
+        /// Called when the porthole size has changed.
+        /// </summary>
+        /// <param name="args">An event argument that contains the event data.</param>
+        protected override void OnPortholeSizeChanged(SizeChangedEventArgs args)
+        {
+            base.OnPortholeSizeChanged(args);
+            // Tab positions are laid out again from the top when the visible area changes size.
+            Tabs.SetLocations(0);
+        }
+		
+        #endregion
+
+        #region Events
+
+        /// <summary>
+        /// Occurs when the palette's selected item is changed.
+        /// </summary>
+        public event PaletteSelectionChangedEventDelegate SelectionChanged;
+
+        /// <summary>
+        /// Occurs when a context menu for the palette is about to be shown.
+        /// </summary>
+        public event PaletteContextMenuEventDelegate BeforeShowContextMenu;
+
+        /// <summary>
+        /// Occurs when the left or right mouse button is clicked on an item in the palette.
+        /// </summary>
+        public event PaletteItemMouseClickEventDelegate ItemMouseClick;
+
+        /// <summary>
+        /// Occurs when an item in the palette is double clicked.
+        /// </summary>
+        public event PaletteItemMouseClickEventDelegate ItemMouseDoubleClick;
+
+        #endregion
+
+        #region Private members
+        private PaletteTabCollection _tabs;
+        private PaletteControlState _curState;
+        private PaletteControlState _defaultState;
+        private PaletteItem _curSelectedItem;
+        private PaletteItem _curHighlightedItem;
+        private Size _ctrlSizeAssignedDuringUpdate;
+        private string _emptyPaletteMessage;
+        private Size _paletteSize;
         #endregion
     }
 }
