@@ -1,4 +1,4 @@
-// Stands in for the native component system's list interface, which 006 passes to the graphics engine.
+// Stands in for the native component system's list interface, which Melmedex.UI.Graphics passes to the graphics engine.
 using System.Runtime.InteropServices;
 
 namespace Melviren.ComponentSystem
