@@ -1,4 +1,4 @@
-/* Stands in for the gdi32 world-transform calls of the Windows Forms backend's TextRenderer (008):
+/* Stands in for the gdi32 world-transform calls of the Windows Forms backend's TextRenderer (Melviren.UI.Toolkit.SWF):
  * SetGraphicsMode, SetWorldTransform, GetWorldTransform and ModifyWorldTransform. It keeps, per
  * device context, the graphics mode and the world transform as GDI does (a transform can only be
  * set in advanced mode; identity, left and right multiply). Under Mono text is drawn through GDI+,

@@ -1,5 +1,5 @@
-/* Stands in for the user32 calls the Windows Forms backend (008) makes: GetFocus and
- * GetWindowLong(GWL_STYLE), TrackMouseEvent (GlobalAPI, 010) and DestroyIcon (Icon, 012). Under Mono the windows are Mono's own (System.Windows.Forms over X11),
+/* Stands in for the user32 calls the Windows Forms backend (Melviren.UI.Toolkit.SWF) makes: GetFocus and
+ * GetWindowLong(GWL_STYLE), TrackMouseEvent (GlobalAPI, Melmedex.UI.Toolkit.Base) and DestroyIcon (Icon, Melmedex.UI.Toolkit.SD). Under Mono the windows are Mono's own (System.Windows.Forms over X11),
  * so the answers are read from Mono's window bookkeeping: the window that has the keyboard focus,
  * and whether a window itself is shown (WS_VISIBLE), whatever its parents are. The mono_* calls
  * are resolved from the running Mono process. */
