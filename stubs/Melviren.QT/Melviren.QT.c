@@ -1,6 +1,6 @@
-/* Stands in for Melviren.QT.dll, the maker's native Qt layer that the Qt backend (007) P/Invokes and
+/* Stands in for Melviren.QT.dll, the maker's native Qt layer that the Qt backend (Melviren.UI.Toolkit.QT) P/Invokes and
  * that can't be had: a plain stand-in that draws nothing. generate.py writes, at build time, a
- * function for every entry point 007 declares and includes this file, leaving to it the entry
+ * function for every entry point the backend declares and includes this file, leaving to it the entry
  * points defined here. A handle is a fresh block of memory; the base control a constructor also
  * hands out belongs to it, and a delete frees both. Every other call answers zero, so the
  * application's event loop (melviren_qt_Application_Exec) returns at once, as with no events. */

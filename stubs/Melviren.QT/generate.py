@@ -1,16 +1,16 @@
 #!/usr/bin/env python3
 """Writes the C of the stand-in for Melviren.QT.dll from the DllImport declarations of the Qt
-backend (007): one function for every entry point 007 declares, with the return and parameter
+backend (Melviren.UI.Toolkit.QT): one function for every entry point it declares, with the return and parameter
 types it declares. A constructor (new_*) gives a fresh handle, and another in its out IntPtr (the
 base control, which belongs to it); a delete (delete_*) frees its handle; every other call writes
 zero into its out parameters and answers zero. Entry points that Melviren.QT.c defines are left to it.
 
-usage: generate.py <out.c> <Melviren.QT.c> <source folder>...  (007's, and 010's for its enums)"""
+usage: generate.py <out.c> <Melviren.QT.c> <source folder>...  (Melviren.UI.Toolkit.QT's, and Melmedex.UI.Toolkit.Base's for its enums)"""
 import os, re, sys
 
 out_path, own_path, folders = sys.argv[1], sys.argv[2], sys.argv[3:]
 
-# C types of the value types the declarations pass (010's Drawing structs, 010's Padding, 007's Matrix).
+# C types of the value types the declarations pass (Melmedex.UI.Toolkit.Base's Drawing structs and Padding, Melviren.UI.Toolkit.QT's Matrix).
 STRUCTS = {'Point': 'int32_t v[2]', 'Size': 'int32_t v[2]', 'PointF': 'float v[2]', 'SizeF': 'float v[2]',
            'Rectangle': 'int32_t v[4]', 'Padding': 'int32_t v[4]', 'RectangleF': 'float v[4]', 'Matrix': 'float v[6]'}
 PRIMITIVES = {'void': 'void', 'int': 'int32_t', 'Int32': 'int32_t', 'uint': 'uint32_t', 'ulong': 'uint64_t',
@@ -69,7 +69,7 @@ for text in sources.values():
             params.append((c_type(words[-2], marshal), words[0] == 'out'))
         decls.setdefault(entry, (c_type(s.group(2), s.group(1) or ''), params))
 
-lines = ['/* Written by generate.py from the DllImport declarations of 007 at build time: do not edit. */',
+lines = ['/* Written by generate.py from the DllImport declarations of Melviren.UI.Toolkit.QT at build time: do not edit. */',
          '#include "Melviren.QT.c"', '']
 for name in sorted(STRUCTS):
     lines.append('typedef struct { %s; } %s;' % (STRUCTS[name], name))
