@@ -11,7 +11,7 @@ namespace Melmedex.Tests
     [Collection("SWF")]
     public class GraphicsWindowTests
     {
-        // A GLWindow (002, loaded from beside the tests) in a toolkit window gets its control from the engine's
+        // A GLWindow (Melmedex.UI.Graphics.Window, loaded from beside the tests) in a toolkit window gets its control from the engine's
         // stand-in through MiniCom: a click on its native control passes the engine's event handler, which
         // handles nothing, on to the toolkit's MouseDown; Print has the engine write a picture of the asked size.
         [Fact]

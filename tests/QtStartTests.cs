@@ -9,7 +9,7 @@ namespace Melmedex.Tests
     {
         // The toolkit keeps one backend a process, so the Qt one is picked as the program picks it
         // (MELMEDEX_USE_QT=1, the install root in AWP_ROOT<version>) in a domain of its own: a window
-        // with a menu bar is then made of 007's controls over the stand-in for Melviren.QT.dll.
+        // with a menu bar is then made of Melviren.UI.Toolkit.QT's controls over the stand-in for Melviren.QT.dll.
         [Fact]
         public void ToolkitWindowWithMenuBarOnQtBackend()
         {

@@ -20,7 +20,7 @@ namespace Melmedex.Tests
             return operations;
         }
 
-        // The start registers 011's own operations by scanning its assembly: the File menu's
+        // The start registers Melmedex.UI's own operations by scanning its assembly: the File menu's
         // New, Open, Save, Save As and Exit must come out of that scan, placed under "File".
         [Fact]
         public void RegisterAllFromAssemblyFillsTheFileMenuOperations()
