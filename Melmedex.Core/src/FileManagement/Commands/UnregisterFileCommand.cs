@@ -15,8 +15,7 @@ namespace Melmedex.Core.FileManagement.Commands
         internal static object Execute(IProtectedContext context, CommandManager.ArgDictionary args)
         {
             FileManager files = context.Project.FileManager;
-            object value = args.Get<object>("File");
-            RegisteredFile file = RegisterFileCommand.Find(files, value, null);
+            RegisteredFile file = RegisterFileCommand.Find(files, args.Get<object>("File"), null);
             if (file == null || !files.UnregisterFile(file.Path))
                 return false;
             if (args.Get<bool>("DeleteFile") && file.Deletable && System.IO.File.Exists(file.Path))
