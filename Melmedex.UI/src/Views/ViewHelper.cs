@@ -29,37 +29,37 @@ namespace Melmedex.UI.Views
         {
             // Empty lines are dropped, so a trailing newline adds no row. Only Environment.NewLine
             // splits rows, so "\n"-only text stays as a single row.
-            string[] strArray = value.Split(new string[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
-            int length = 0;
-            List<object> list = new List<object>();
-            foreach (string str in strArray)
+            string[] lines = value.Split(new string[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
+            int columnCount = 0;
+            List<object> rows = new List<object>();
+            foreach (string line in lines)
             {
-                string[] strArray2 = str.Split(new char[] { '\t' });
-                if (length < strArray2.Length)
+                string[] cells = line.Split(new char[] { '\t' });
+                if (columnCount < cells.Length)
                 {
-                    length = strArray2.Length;
+                    columnCount = cells.Length;
                 }
-                list.Add(strArray2);
+                rows.Add(cells);
             }
             // The grid is as wide as the longest line. Shorter lines are padded with string.Empty.
             // For example, "a\tb" on one line and "c" on the next give the rows [a,b] and [c,""].
-            object[,] objArray = new object[strArray.Length, length];
-            for (int i = 0; i < strArray.Length; i++)
+            object[,] matrix = new object[lines.Length, columnCount];
+            for (int i = 0; i < lines.Length; i++)
             {
-                string[] strArray3 = list[i] as string[];
-                for (int j = 0; j < length; j++)
+                string[] rowCells = rows[i] as string[];
+                for (int j = 0; j < columnCount; j++)
                 {
-                    if (j < strArray3.Length)
+                    if (j < rowCells.Length)
                     {
-                        objArray[i, j] = strArray3[j];
+                        matrix[i, j] = rowCells[j];
                     }
                     else
                     {
-                        objArray[i, j] = string.Empty;
+                        matrix[i, j] = string.Empty;
                     }
                 }
             }
-            return objArray;
+            return matrix;
         }
 
         /// <summary>
