@@ -79,16 +79,16 @@ namespace Melmedex.UI.Views
             {
                 rowCount = values.GetLength(0) - startRow;
             }
-            int length = values.GetLength(1);
-            object[,] objArray = new object[rowCount, length];
+            int columnCount = values.GetLength(1);
+            object[,] slice = new object[rowCount, columnCount];
             for (int i = 0; i < rowCount; i++)
             {
-                for (int j = 0; j < length; j++)
+                for (int j = 0; j < columnCount; j++)
                 {
-                    objArray[i, j] = values[startRow + i, j];
+                    slice[i, j] = values[startRow + i, j];
                 }
             }
-            return objArray;
+            return slice;
         }
 
         private static bool IsCsvFormat(string value) => false;
