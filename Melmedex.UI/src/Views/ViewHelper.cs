@@ -130,16 +130,16 @@ namespace Melmedex.UI.Views
         internal static string CopyPlainText(Melmedex.UI.Toolkit.GridViewCell[] cells)
         {
             StringBuilder builder = new StringBuilder(cells.Length * 5);
-            int num = -1;
+            int lastRow = -1;
             foreach (Melmedex.UI.Toolkit.GridViewCell cell in cells)
             {
-                if (cell.StartRowIndex > num)
+                if (cell.StartRowIndex > lastRow)
                 {
-                    if (num != -1)
+                    if (lastRow != -1)
                     {
                         builder.Append("\r\n");
                     }
-                    num = cell.StartRowIndex;
+                    lastRow = cell.StartRowIndex;
                 }
                 else
                 {
