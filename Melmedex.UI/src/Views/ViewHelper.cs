@@ -255,9 +255,9 @@ namespace Melmedex.UI.Views
 
         public static bool HasDataEntitySelected(View view, string entityType)
         {
-            foreach (object obj2 in view.GetSelection<DataReference>())
+            foreach (DataReference dataReference in view.GetSelection<DataReference>())
             {
-                if (((DataReference)obj2).Type == entityType)
+                if (dataReference.Type == entityType)
                 {
                     return true;
                 }
