@@ -362,28 +362,28 @@ namespace Melmedex.UI.Views
         internal static IEnumerable<Pair<int, int>> FindRowIndexBlocks(List<int> ascendRows)
         {
             int start = -1;
-            int num3 = 0;
+            int count = 0;
             for (int i = 0; i < ascendRows.Count; i++)
             {
                 if (start == -1)
                 {
                     start = ascendRows[i];
-                    num3++;
+                    count++;
                 }
-                else if ((start + num3) == ascendRows[i])
+                else if ((start + count) == ascendRows[i])
                 {
-                    num3++;
+                    count++;
                 }
                 else
                 {
-                    yield return new Pair<int, int>(start, num3);
+                    yield return new Pair<int, int>(start, count);
                     start = ascendRows[i];
-                    num3 = 1;
+                    count = 1;
                 }
             }
             if (start >= 0)
             {
-                yield return new Pair<int, int>(start, num3);
+                yield return new Pair<int, int>(start, count);
             }
         }
 
