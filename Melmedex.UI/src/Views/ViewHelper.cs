@@ -389,24 +389,24 @@ namespace Melmedex.UI.Views
 
         internal static void UpdateFontStyle(TableCellInfo cellData, Melmedex.UI.Toolkit.GridViewCell cell)
         {
-            FontStyle regular = FontStyle.Regular;
+            FontStyle fontStyle = FontStyle.Regular;
             if (cellData.FontBold)
             {
-                regular |= FontStyle.Bold;
+                fontStyle |= FontStyle.Bold;
             }
             if (cellData.FontItalic)
             {
-                regular |= FontStyle.Italic;
+                fontStyle |= FontStyle.Italic;
             }
             if (cellData.FontStrikeOut)
             {
-                regular |= FontStyle.Strikeout;
+                fontStyle |= FontStyle.Strikeout;
             }
             if (cellData.FontUnderline)
             {
-                regular |= FontStyle.Underline;
+                fontStyle |= FontStyle.Underline;
             }
-            UpdateFontStyle(regular, cell);
+            UpdateFontStyle(fontStyle, cell);
         }
 
         /// <summary>
