@@ -513,52 +513,52 @@ namespace Melmedex.UI.Views
                 // Only the slots both rows hold are compared. For example, with sizes 3 and 5,
                 // slots 0 to 2 are compared, and only a full tie falls through to the size check
                 // below.
-                int num4 = (x.Size > y.Size) ? y.Size : x.Size;
-                int num = 0;
-                for (; num < num4; num++)
+                int sharedSize = (x.Size > y.Size) ? y.Size : x.Size;
+                int slot = 0;
+                for (; slot < sharedSize; slot++)
                 {
-                    int num2 = 0;
-                    IVariableInfo info = this._variables[num];
-                    bool flag = this._ascending[num];
+                    int result = 0;
+                    IVariableInfo info = this._variables[slot];
+                    bool ascending = this._ascending[slot];
                     // Each stored value is unboxed to the CLR type its DatamType maps to, so a
                     // value boxed as any other type throws InvalidCastException. Real, binary and
                     // date-time values are all expected as boxed doubles. A type not listed leaves
-                    // num2 at 0, so that slot never decides the order.
+                    // result at 0, so that slot never decides the order.
                     switch (info.DataType)
                     {
                         case DatamType.DatamInt:
-                            num2 = ((int) x[num]).CompareTo((int) y[num]);
+                            result = ((int) x[slot]).CompareTo((int) y[slot]);
                             break;
 
                         case DatamType.DatamUInt:
-                            num2 = ((uint) x[num]).CompareTo((uint) y[num]);
+                            result = ((uint) x[slot]).CompareTo((uint) y[slot]);
                             break;
 
                         case DatamType.DatamBool:
-                            num2 = ((bool) x[num]).CompareTo((bool) y[num]);
+                            result = ((bool) x[slot]).CompareTo((bool) y[slot]);
                             break;
 
                         case DatamType.DatamString:
-                            num2 = ((string) x[num]).CompareTo((string) y[num]);
+                            result = ((string) x[slot]).CompareTo((string) y[slot]);
                             break;
 
                         case DatamType.DatamReal:
                         case DatamType.DatamBinary:
                         case DatamType.DatamDateTime:
-                            num2 = ((double) x[num]).CompareTo((double) y[num]);
+                            result = ((double) x[slot]).CompareTo((double) y[slot]);
                             break;
                     }
-                    if (num2 != 0)
+                    if (result != 0)
                     {
-                        if (!flag)
+                        if (!ascending)
                         {
-                            return -num2;
+                            return -result;
                         }
-                        return num2;
+                        return result;
                     }
                 }
                 // When all shared slots tie, the shorter row sorts first under an ascending flag.
-                // The flag used is the one at index num, which here equals the shorter size, so
+                // The flag used is the one at index slot, which here equals the shorter size, so
                 // _ascending needs an entry at that index as well.
                 if (x.Size == y.Size)
                 {
@@ -566,13 +566,13 @@ namespace Melmedex.UI.Views
                 }
                 if (x.Size <= y.Size)
                 {
-                    if (!this._ascending[num])
+                    if (!this._ascending[slot])
                     {
                         return 1;
                     }
                     return -1;
                 }
-                if (!this._ascending[num])
+                if (!this._ascending[slot])
                 {
                     return -1;
                 }
