@@ -596,20 +596,20 @@ namespace Melmedex.UI.Views
         /// </summary>
         public int Compare(TableCellInfo x, TableCellInfo y)
         {
-            double num;
-            double num2;
-            if (double.TryParse(x.DisplayText, NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite | NumberStyles.AllowLeadingSign | NumberStyles.AllowTrailingSign | NumberStyles.AllowDecimalPoint | NumberStyles.AllowThousands | NumberStyles.AllowExponent, CultureInfo.InvariantCulture, out num))
+            double xValue;
+            double yValue;
+            if (double.TryParse(x.DisplayText, NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite | NumberStyles.AllowLeadingSign | NumberStyles.AllowTrailingSign | NumberStyles.AllowDecimalPoint | NumberStyles.AllowThousands | NumberStyles.AllowExponent, CultureInfo.InvariantCulture, out xValue))
             {
-                if (double.TryParse(y.DisplayText, NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite | NumberStyles.AllowLeadingSign | NumberStyles.AllowTrailingSign | NumberStyles.AllowDecimalPoint | NumberStyles.AllowThousands | NumberStyles.AllowExponent, CultureInfo.InvariantCulture, out num2))
+                if (double.TryParse(y.DisplayText, NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite | NumberStyles.AllowLeadingSign | NumberStyles.AllowTrailingSign | NumberStyles.AllowDecimalPoint | NumberStyles.AllowThousands | NumberStyles.AllowExponent, CultureInfo.InvariantCulture, out yValue))
                 {
                     // The less-than check comes before the tolerance check, so a pair within
                     // tolerance where x is smaller still returns -1. Only x >= y with near-equal
                     // values returns 0.
-                    if (num < num2)
+                    if (xValue < yValue)
                     {
                         return -1;
                     }
-                    if (Melmedex.Math.Compare.EqualAbsolute(num, num2))
+                    if (Melmedex.Math.Compare.EqualAbsolute(xValue, yValue))
                     {
                         return 0;
                     }
@@ -617,7 +617,7 @@ namespace Melmedex.UI.Views
                 }
                 return 1;
             }
-            if (double.TryParse(y.DisplayText, NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite | NumberStyles.AllowLeadingSign | NumberStyles.AllowTrailingSign | NumberStyles.AllowDecimalPoint | NumberStyles.AllowThousands | NumberStyles.AllowExponent, CultureInfo.InvariantCulture, out num2))
+            if (double.TryParse(y.DisplayText, NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite | NumberStyles.AllowLeadingSign | NumberStyles.AllowTrailingSign | NumberStyles.AllowDecimalPoint | NumberStyles.AllowThousands | NumberStyles.AllowExponent, CultureInfo.InvariantCulture, out yValue))
             {
                 return -1;
             }
