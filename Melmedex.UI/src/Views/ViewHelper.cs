@@ -692,11 +692,11 @@ namespace Melmedex.UI.Views
         {
             isInversed = filterString.StartsWith("!");
             int index = filterString.IndexOf(":");
-            string str = isInversed ? filterString.Substring(1, index - 1) : filterString.Substring(0, index);
+            string method = isInversed ? filterString.Substring(1, index - 1) : filterString.Substring(0, index);
             filterValue = filterString.Substring(index + 1);
-            if (str != null)
+            if (method != null)
             {
-                switch (str)
+                switch (method)
                 {
                     case "BeginWith":
                         return FilterMethod.BeginWith;
