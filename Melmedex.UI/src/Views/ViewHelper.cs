@@ -737,60 +737,60 @@ namespace Melmedex.UI.Views
         internal static FilterOperator CreateFilterOperator(TableModel model, int column)
         {
             ColumnFilter columnFilter;
-            string str = model.Filters[column];
-            int index = str.IndexOf(":");
-            string key = str.Substring(0, index);
-            if (key != null)
+            string filterString = model.Filters[column];
+            int index = filterString.IndexOf(":");
+            string method = filterString.Substring(0, index);
+            if (method != null)
             {
-                switch (key)
+                switch (method)
                 {
                     case "BeginWith":
-                        return new BeginWithFilter(str.Substring(index + 1));
+                        return new BeginWithFilter(filterString.Substring(index + 1));
 
                     case "!BeginWith":
-                        return new BeginWithFilter(str.Substring(index + 1), true);
+                        return new BeginWithFilter(filterString.Substring(index + 1), true);
 
                     case "EndWith":
-                        return new EndWithfilter(str.Substring(index + 1));
+                        return new EndWithfilter(filterString.Substring(index + 1));
 
                     case "!EndWith":
-                        return new EndWithfilter(str.Substring(index + 1), true);
+                        return new EndWithfilter(filterString.Substring(index + 1), true);
 
                     case "Contains":
-                        return new Containsfilter(str.Substring(index + 1));
+                        return new Containsfilter(filterString.Substring(index + 1));
 
                     case "!Contains":
-                        return new Containsfilter(str.Substring(index + 1), true);
+                        return new Containsfilter(filterString.Substring(index + 1), true);
 
                     case "Equal":
-                        return new EqualTofilter(str.Substring(index + 1));
+                        return new EqualTofilter(filterString.Substring(index + 1));
 
                     case "!Equal":
-                        return new EqualTofilter(str.Substring(index + 1), true);
+                        return new EqualTofilter(filterString.Substring(index + 1), true);
 
                     case "GreaterThan":
-                        return new GreaterThanfilter(str.Substring(index + 1), false);
+                        return new GreaterThanfilter(filterString.Substring(index + 1), false);
 
                     case "!GreaterThan":
-                        return new GreaterThanfilter(str.Substring(index + 1), false, true);
+                        return new GreaterThanfilter(filterString.Substring(index + 1), false, true);
 
                     case "GreaterThanOrEqual":
-                        return new GreaterThanfilter(str.Substring(index + 1), true);
+                        return new GreaterThanfilter(filterString.Substring(index + 1), true);
 
                     case "!GreaterThanOrEqual":
-                        return new GreaterThanfilter(str.Substring(index + 1), true, true);
+                        return new GreaterThanfilter(filterString.Substring(index + 1), true, true);
 
                     case "LessThan":
-                        return new LessThanfilter(str.Substring(index + 1), false);
+                        return new LessThanfilter(filterString.Substring(index + 1), false);
 
                     case "!LessThan":
-                        return new LessThanfilter(str.Substring(index + 1), false, true);
+                        return new LessThanfilter(filterString.Substring(index + 1), false, true);
 
                     case "LessThanOrEqual":
-                        return new LessThanfilter(str.Substring(index + 1), true);
+                        return new LessThanfilter(filterString.Substring(index + 1), true);
 
                     case "!LessThanOrEqual":
-                        return new LessThanfilter(str.Substring(index + 1), true, true);
+                        return new LessThanfilter(filterString.Substring(index + 1), true, true);
 
                     case "Between":
                     case "!Between":
@@ -799,19 +799,19 @@ namespace Melmedex.UI.Views
                         // method splits low from high, and the brackets are stripped only when
                         // present. For example, "Between:[1:5]" gives "1" and "5", and both bounds
                         // are passed as inclusive.
-                        string str3 = str.Substring(index + 1);
-                        index = str3.IndexOf(":");
-                        string filterValue = str3.Substring(0, index);
-                        string str5 = str3.Substring(index + 1);
-                        if (filterValue.StartsWith("["))
+                        string bounds = filterString.Substring(index + 1);
+                        index = bounds.IndexOf(":");
+                        string lowerValue = bounds.Substring(0, index);
+                        string upperValue = bounds.Substring(index + 1);
+                        if (lowerValue.StartsWith("["))
                         {
-                            filterValue = filterValue.Remove(0, 1);
+                            lowerValue = lowerValue.Remove(0, 1);
                         }
-                        if (str5.EndsWith("]"))
+                        if (upperValue.EndsWith("]"))
                         {
-                            str5 = str5.Remove(str5.Length - 1);
+                            upperValue = upperValue.Remove(upperValue.Length - 1);
                         }
-                        return new Betweenfilter(filterValue, str5, true, true, str.StartsWith("!"));
+                        return new Betweenfilter(lowerValue, upperValue, true, true, filterString.StartsWith("!"));
                     }
                 }
             }
