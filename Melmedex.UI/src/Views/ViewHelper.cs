@@ -930,17 +930,17 @@ namespace Melmedex.UI.Views
 
         public GreaterThanfilter(string value, bool equal, bool inversed)
         {
-            string str = value;
+            string converted = value;
             try
             {
-                str = OptionsHelper.ConvertInputDoubleValueString(value);
+                converted = OptionsHelper.ConvertInputDoubleValueString(value);
             }
             catch
             {
             }
-            if (double.TryParse(str, NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite | NumberStyles.AllowLeadingSign | NumberStyles.AllowTrailingSign | NumberStyles.AllowDecimalPoint | NumberStyles.AllowThousands | NumberStyles.AllowExponent, CultureInfo.InvariantCulture, out this._dValue))
+            if (double.TryParse(converted, NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite | NumberStyles.AllowLeadingSign | NumberStyles.AllowTrailingSign | NumberStyles.AllowDecimalPoint | NumberStyles.AllowThousands | NumberStyles.AllowExponent, CultureInfo.InvariantCulture, out this._dValue))
             {
-                this._sValue = str;
+                this._sValue = converted;
                 this._isNumeric = true;
             }
             else
@@ -965,17 +965,17 @@ namespace Melmedex.UI.Views
                 }
                 return (this._sValue.CompareTo(value) > -1);
             }
-            string str = value;
+            string converted = value;
             try
             {
-                str = OptionsHelper.ConvertInputDoubleValueString(value);
+                converted = OptionsHelper.ConvertInputDoubleValueString(value);
             }
             catch
             {
             }
-            double num = 0.0;
+            double number = 0.0;
             // Cell text that does not parse as a number is always filtered out in numeric mode.
-            if (!double.TryParse(str, NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite | NumberStyles.AllowLeadingSign | NumberStyles.AllowTrailingSign | NumberStyles.AllowDecimalPoint | NumberStyles.AllowThousands | NumberStyles.AllowExponent, CultureInfo.InvariantCulture, out num))
+            if (!double.TryParse(converted, NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite | NumberStyles.AllowLeadingSign | NumberStyles.AllowTrailingSign | NumberStyles.AllowDecimalPoint | NumberStyles.AllowThousands | NumberStyles.AllowExponent, CultureInfo.InvariantCulture, out number))
             {
                 return true;
             }
@@ -984,9 +984,9 @@ namespace Melmedex.UI.Views
                 // The "or equal" case keeps values within the units tolerance of the bound. For
                 // example, with a bound of 5, a value of 4.9999999 can still pass if
                 // AreValuesVirtuallyEqual treats it as 5.
-                return (!(num > this._dValue) && !Melmedex.Core.Units.UnitsManager.AreValuesVirtuallyEqual(num, this._dValue));
+                return (!(number > this._dValue) && !Melmedex.Core.Units.UnitsManager.AreValuesVirtuallyEqual(number, this._dValue));
             }
-            return !(num > this._dValue);
+            return !(number > this._dValue);
         }
     }
 
@@ -1003,17 +1003,17 @@ namespace Melmedex.UI.Views
 
         public LessThanfilter(string value, bool equal, bool inversed)
         {
-            string str = value;
+            string converted = value;
             try
             {
-                str = OptionsHelper.ConvertInputDoubleValueString(value);
+                converted = OptionsHelper.ConvertInputDoubleValueString(value);
             }
             catch
             {
             }
-            if (double.TryParse(str, NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite | NumberStyles.AllowLeadingSign | NumberStyles.AllowTrailingSign | NumberStyles.AllowDecimalPoint | NumberStyles.AllowThousands | NumberStyles.AllowExponent, CultureInfo.InvariantCulture, out this._dValue))
+            if (double.TryParse(converted, NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite | NumberStyles.AllowLeadingSign | NumberStyles.AllowTrailingSign | NumberStyles.AllowDecimalPoint | NumberStyles.AllowThousands | NumberStyles.AllowExponent, CultureInfo.InvariantCulture, out this._dValue))
             {
-                this._sValue = str;
+                this._sValue = converted;
                 this._isNumeric = true;
             }
             else
@@ -1037,26 +1037,26 @@ namespace Melmedex.UI.Views
                 }
                 return (this._sValue.CompareTo(value) < 1);
             }
-            string str = value;
+            string converted = value;
             try
             {
-                str = OptionsHelper.ConvertInputDoubleValueString(value);
+                converted = OptionsHelper.ConvertInputDoubleValueString(value);
             }
             catch
             {
             }
-            double num = 0.0;
+            double number = 0.0;
             // As in GreaterThanfilter, the cell text is first converted with
             // ConvertInputDoubleValueString.
-            if (!double.TryParse(str, NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite | NumberStyles.AllowLeadingSign | NumberStyles.AllowTrailingSign | NumberStyles.AllowDecimalPoint | NumberStyles.AllowThousands | NumberStyles.AllowExponent, CultureInfo.InvariantCulture, out num))
+            if (!double.TryParse(converted, NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite | NumberStyles.AllowLeadingSign | NumberStyles.AllowTrailingSign | NumberStyles.AllowDecimalPoint | NumberStyles.AllowThousands | NumberStyles.AllowExponent, CultureInfo.InvariantCulture, out number))
             {
                 return true;
             }
             if (this._equal)
             {
-                return (!(num < this._dValue) && !Melmedex.Core.Units.UnitsManager.AreValuesVirtuallyEqual(num, this._dValue));
+                return (!(number < this._dValue) && !Melmedex.Core.Units.UnitsManager.AreValuesVirtuallyEqual(number, this._dValue));
             }
-            return !(num < this._dValue);
+            return !(number < this._dValue);
         }
     }
 }
