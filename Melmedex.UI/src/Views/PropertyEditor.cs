@@ -192,7 +192,7 @@ namespace Melmedex.UI.Views
                 UpdateMemberSpec(entity, fullPropertyName);
 
             //Problem here with nested dictionary specs that produce different results when cloning only the specs (here) vs. cloning the entire entity spec (in TrackPropertyValueChange).
-            //This is the cause of FLUX-547 where this nested dictionary spec's value type has changed because the child item contains a dimensioned spec that requires the spec context to resolve the dimension and the
+            //This is the cause of a bug where this nested dictionary spec's value type has changed because the child item contains a dimensioned spec that requires the spec context to resolve the dimension and the
             //enclosing containing spec is not used correctly.
             if (!Sandbox.HasEntityProperty(entity, fullPropertyName) || !ReferenceEquals(Sandbox.GetProperty(entity, fullPropertyName), propertyValue))
             {
@@ -712,7 +712,7 @@ namespace Melmedex.UI.Views
         }
 
         /// <summary>
-        /// See FLUX-11559 for overall issue. Commit routine removes all entities and any of their subentities from sandbox, and then re-applies
+        /// Commit routine removes all entities and any of their subentities from sandbox, and then re-applies
         /// any local changes back to sandbox as a series of updates to data model and initializes the sandbox from the data model again. This routine
         /// is based on the assumption the underlying data model has not been updated.
         /// </summary>
@@ -813,7 +813,7 @@ namespace Melmedex.UI.Views
                     continue;
                 licplChanges.Insert(0,change);                
                 Tracker.RemoveAt(i);
-                //Bug 487917: if the sandboxed expression type failed to bind because 
+                //If the sandboxed expression type failed to bind because 
                 //of unloaded dependent type spec, reset the sandbox SandboxedExpression.ExposedType to Unknown, 
                 //this will force the SandboxedExpression to bind during value commit when all typspecs are loaded and thus get the right type.
                 //This also helps to get the sandbox into the valid state, this already happens in case of dependent type spec failure
@@ -928,7 +928,6 @@ namespace Melmedex.UI.Views
 
             // Edge case: If the only changes we have are in the sandbox because of the scope provider, then we need to check if we need to
             // enter deferred commit mode (can occur during the processng of equations)
-            // see FLUX-10858
             if (Tracker.Count == 0 && _sandboxEntityStateModifiedByEvaluator.Count > 0 && CommitMode == PropertyEditCommitMode.Sandboxed)
             {
                 foreach (var entity in _sandboxEntityStateModifiedByEvaluator)
@@ -1269,7 +1268,7 @@ namespace Melmedex.UI.Views
             // then the expression evaluation that gets run during the data reference table model refresh may have modified things in the sandbox even though it should not.
             // This bug stems from an inherent model of the model and the way expressions are bound and evaluated (they're tied together early in this model).
             // We can detect that this happens because if the values in the model are different from the values in the sandbox and no pending changes exist.
-            //Bug 407910 This is really where the above scenario is valid. It also applies when data model entities are still present in sandbox, but not the records collection.
+            //This is really where the above scenario is valid. It also applies when data model entities are still present in sandbox, but not the records collection.
             if (Features.Current.GetFeatureState("Framework.AutomaticallyEnterDeferredCommit2").IsEnabled
                 && this.CommitMode == PropertyEditCommitMode.Immediate && Tracker.Count - Tracker.InitialChangeCount == 0)
             {
