@@ -223,7 +223,7 @@ namespace Melmedex.UI.Views
                 // their children.
                 if (cell.UseTreeStyling && cell.Tag is string && cell.Tag.ToString() == "TableView.GROUPCELL")
                 {
-                    //Bug 362504: hide the group cell if all child rows/groups are filtered out
+                    //Hide the group cell if all child rows/groups are filtered out
                     bool visible = false;
                     foreach (GridViewRow childRow in gridViewRows[gridViewRow].AssociatedGroups.ParentOf.Children)
                     {
@@ -311,7 +311,7 @@ namespace Melmedex.UI.Views
                 GridViewCell cell = gridViewCells[gridViewRow, 0];
                 if (cell.UseTreeStyling && cell.Tag is string && cell.Tag.ToString() == "TableView.GROUPCELL")
                 {
-                    //Bug 362504: hide the group cell if all child rows/groups are filtered out
+                    //Hide the group cell if all child rows/groups are filtered out
                     bool groupCellVisible = false;
                     foreach (GridViewRow childRow in gridViewRows[gridViewRow].AssociatedGroups.ParentOf.Children)
                     {
