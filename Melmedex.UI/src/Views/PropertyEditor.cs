@@ -357,7 +357,7 @@ namespace Melmedex.UI.Views
                     _aawoRecordCount = _allRecords.Count(r => Equals(r.Parent, record.Parent));
                     //Recursive call within the method for the children. Cannot use recursive call to SetPropertyValue
                     //because of confirmation dialogs and set value notifications.
-                    return ProcessSetValueForListSpecItem_FLUX_Fix(record, newValue);
+                    return ProcessSetValueForListSpecItem(record, newValue);
                 }
                 //Now i'm the last recursive call
                 _aawoRecordSetCount++;
@@ -648,7 +648,7 @@ namespace Melmedex.UI.Views
             return record;
         }
 
-        private bool ProcessSetValueForListSpecItem_FLUX_Fix(PropertyRecord record, object value)
+        private bool ProcessSetValueForListSpecItem(PropertyRecord record, object value)
         {
             bool ret = true;
             foreach (var r in _allRecords.Where(r => Equals(r.Parent, record.Parent)))
@@ -679,7 +679,7 @@ namespace Melmedex.UI.Views
 
         private bool IsLastRecordOfAccessAsWholeObject(PropertyRecord record)
         {
-            // This holds only after the fan-out in ProcessSetValueForListSpecItem_FLUX_Fix has
+            // This holds only after the fan-out in ProcessSetValueForListSpecItem has
             // counted every sibling. Outside that loop both counters keep whatever the last
             // fan-out left in them.
             return _aawoRecordCount == _aawoRecordSetCount;
