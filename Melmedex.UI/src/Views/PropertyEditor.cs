@@ -671,7 +671,7 @@ namespace Melmedex.UI.Views
             {
                 var listSpec = parent.PropertySpec as IListSpecProperties;
                 //In theory listSpec cannot be null and IsNestedListSpec returns true for any IListSpecProperties, but tests
-                //by updating to PropertySpec to IDictionary to fix 378172 didn't test this.
+                //by updating to PropertySpec to IDictionary didn't test this.
                 return listSpec != null && listSpec.AccessAsWholeObject;
             } 
             return false;
