@@ -371,72 +371,72 @@ namespace Melmedex.UI.Views
                 {
                     throw new ArgumentException(SystemMessage.Format("Argument s is null or empty"), "s");
                 }
-                string str = string.Empty;
+                string converted = string.Empty;
                 if (s.EndsWith(" UT", StringComparison.OrdinalIgnoreCase))
                 {
-                    str = s.Substring(0, s.LastIndexOf(" UT") + 1) + "+00:00";
+                    converted = s.Substring(0, s.LastIndexOf(" UT") + 1) + "+00:00";
                 }
                 else if (s.EndsWith(" GMT", StringComparison.OrdinalIgnoreCase))
                 {
-                    str = s.Substring(0, s.LastIndexOf(" GMT") + 1) + "+00:00";
+                    converted = s.Substring(0, s.LastIndexOf(" GMT") + 1) + "+00:00";
                 }
                 else if (s.EndsWith(" EST", StringComparison.OrdinalIgnoreCase))
                 {
-                    str = s.Substring(0, s.LastIndexOf(" EST") + 1) + "-05:00";
+                    converted = s.Substring(0, s.LastIndexOf(" EST") + 1) + "-05:00";
                 }
                 else if (s.EndsWith(" EDT", StringComparison.OrdinalIgnoreCase))
                 {
-                    str = s.Substring(0, s.LastIndexOf(" EDT") + 1) + "-04:00";
+                    converted = s.Substring(0, s.LastIndexOf(" EDT") + 1) + "-04:00";
                 }
                 else if (s.EndsWith(" CST", StringComparison.OrdinalIgnoreCase))
                 {
-                    str = s.Substring(0, s.LastIndexOf(" CST") + 1) + "-06:00";
+                    converted = s.Substring(0, s.LastIndexOf(" CST") + 1) + "-06:00";
                 }
                 else if (s.EndsWith(" CDT", StringComparison.OrdinalIgnoreCase))
                 {
-                    str = s.Substring(0, s.LastIndexOf(" CDT") + 1) + "-05:00";
+                    converted = s.Substring(0, s.LastIndexOf(" CDT") + 1) + "-05:00";
                 }
                 else if (s.EndsWith(" MST", StringComparison.OrdinalIgnoreCase))
                 {
-                    str = s.Substring(0, s.LastIndexOf(" MST") + 1) + "-07:00";
+                    converted = s.Substring(0, s.LastIndexOf(" MST") + 1) + "-07:00";
                 }
                 else if (s.EndsWith(" MDT", StringComparison.OrdinalIgnoreCase))
                 {
-                    str = s.Substring(0, s.LastIndexOf(" MDT") + 1) + "-06:00";
+                    converted = s.Substring(0, s.LastIndexOf(" MDT") + 1) + "-06:00";
                 }
                 else if (s.EndsWith(" PST", StringComparison.OrdinalIgnoreCase))
                 {
-                    str = s.Substring(0, s.LastIndexOf(" PST") + 1) + "-08:00";
+                    converted = s.Substring(0, s.LastIndexOf(" PST") + 1) + "-08:00";
                 }
                 else if (s.EndsWith(" PDT", StringComparison.OrdinalIgnoreCase))
                 {
-                    str = s.Substring(0, s.LastIndexOf(" PDT") + 1) + "-07:00";
+                    converted = s.Substring(0, s.LastIndexOf(" PDT") + 1) + "-07:00";
                 }
                 else if (s.EndsWith(" Z", StringComparison.OrdinalIgnoreCase))
                 {
-                    str = s.Substring(0, s.LastIndexOf(" Z") + 1) + "+00:00";
+                    converted = s.Substring(0, s.LastIndexOf(" Z") + 1) + "+00:00";
                 }
                 else if (s.EndsWith(" A", StringComparison.OrdinalIgnoreCase))
                 {
-                    str = s.Substring(0, s.LastIndexOf(" A") + 1) + "-01:00";
+                    converted = s.Substring(0, s.LastIndexOf(" A") + 1) + "-01:00";
                 }
                 else if (s.EndsWith(" M", StringComparison.OrdinalIgnoreCase))
                 {
-                    str = s.Substring(0, s.LastIndexOf(" M") + 1) + "-12:00";
+                    converted = s.Substring(0, s.LastIndexOf(" M") + 1) + "-12:00";
                 }
                 else if (s.EndsWith(" N", StringComparison.OrdinalIgnoreCase))
                 {
-                    str = s.Substring(0, s.LastIndexOf(" N") + 1) + "+01:00";
+                    converted = s.Substring(0, s.LastIndexOf(" N") + 1) + "+01:00";
                 }
                 else if (s.EndsWith(" Y", StringComparison.OrdinalIgnoreCase))
                 {
-                    str = s.Substring(0, s.LastIndexOf(" Y") + 1) + "+12:00";
+                    converted = s.Substring(0, s.LastIndexOf(" Y") + 1) + "+12:00";
                 }
                 else
                 {
-                    str = s;
+                    converted = s;
                 }
-                return str;
+                return converted;
             }
 
             internal static string ToString(DateTime utcDateTime)
