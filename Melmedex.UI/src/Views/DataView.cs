@@ -146,13 +146,13 @@ namespace Melmedex.UI.Views
         protected override void AssignColumnProperties(GridViewColumnCollection columns)
         {
             TableViewUIState mi = Model.UIState as TableViewUIState;
-            int num = 0;
+            int savedWidthCount = 0;
             if (mi != null)
-                num = mi.ColumnWidth.Count;
+                savedWidthCount = mi.ColumnWidth.Count;
             
             // Columns that already have a saved width keep it; only the columns after them are
             // sized to fit their contents.
-            for (int i = num; i < columns.Count; i++)
+            for (int i = savedWidthCount; i < columns.Count; i++)
             {
                 columns[i].ResizeToContents(); 
             }
