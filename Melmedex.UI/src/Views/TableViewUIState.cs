@@ -675,10 +675,10 @@ namespace Melmedex.UI.Views
             {
                 builder = new StringBuilder();
                 List<string> keys = new List<string>(_collapsedRows.Keys);
-                foreach (string str in keys)
+                foreach (string key in keys)
                 {
-                    if (!string.IsNullOrEmpty(str))
-                        builder.Append(str).Append("\t").Append(_collapsedRows[str].ToString()).Append("\t");
+                    if (!string.IsNullOrEmpty(key))
+                        builder.Append(key).Append("\t").Append(_collapsedRows[key].ToString()).Append("\t");
                 }
 
                 modelKey.SetValue("CollapsedRows", builder.ToString());
