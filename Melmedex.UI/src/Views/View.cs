@@ -1839,10 +1839,10 @@ namespace Melmedex.UI.Views
                 // entry, or with an entry that is not a dictionary, is left as it is.
                 if (model != null && data.ContainsKey(model.Name + ":UIState"))
                 {
-                    var data2 = data[model.Name + ":UIState"] as IDictionary<string, object>;
-                    if (data2 != null)
+                    var modelData = data[model.Name + ":UIState"] as IDictionary<string, object>;
+                    if (modelData != null)
                     {
-                        model.RestoreContext(this, data2);
+                        model.RestoreContext(this, modelData);
                     }
                 }
             }
@@ -1866,11 +1866,11 @@ namespace Melmedex.UI.Views
             // Save the active UI state of this doc to support multi-doc switcher.
             foreach (ViewModel model in _models)
             {
-                Dictionary<string, object> data2 = new Dictionary<string, object>();
-                model.SaveForContext(this, data2);
+                Dictionary<string, object> modelData = new Dictionary<string, object>();
+                model.SaveForContext(this, modelData);
                 // A model name that appears twice in the list overwrites the earlier entry under
                 // the same key.
-                data[model.Name + ":UIState"] = data2;
+                data[model.Name + ":UIState"] = modelData;
             }
         }
         #endregion
