@@ -542,15 +542,15 @@ namespace Melmedex.UI.Views.Property
         public void MoveTo(IControlNode target, IControlNode before)
         {
 			ControlNode targetNode = (ControlNode)target;
-			ControlNode target2 = targetNode;
+			ControlNode ancestor = targetNode;
 
 			// Check that there is no circularity
-			while (this != target2 && this.RootControlNode != target2)
+			while (this != ancestor && this.RootControlNode != ancestor)
 			{
-				target2 = target2.Parent;
+				ancestor = ancestor.Parent;
 			}
 
-			if (this == target2)
+			if (this == ancestor)
 				throw new InvalidOperationException(Message.Format("Attempting to move node to node or descendant of node"));
 
 			if (before != null && (before == this || !targetNode.children.Contains((ControlNode)before)))
