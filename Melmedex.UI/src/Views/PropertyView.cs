@@ -131,9 +131,9 @@ namespace Melmedex.UI.Views
         /// </summary>
         internal static void AssignColumnPropertiesBasedOnTableModel(TableModel model, GridView gridView, GridViewColumnCollection columns)
         {
-            if (model is DataReferenceTableModel)  // fix B136719, fix a column size problem
+            if (model is DataReferenceTableModel)  // fix a column size problem
             {
-                bool shouldShowSecondaryTextColumn = false;   // fix B83353, show secondary column only when the information is necessary
+                bool shouldShowSecondaryTextColumn = false;   // show secondary column only when the information is necessary
                 // The scan starts at row 2, so the leading rows are skipped. A single non-empty
                 // cell in column 2 that does not span other columns is enough to reveal that
                 // column.
@@ -149,7 +149,7 @@ namespace Melmedex.UI.Views
                     }
                 }
 
-                bool shouldShowParameterColumn = false; // fixes US406964, show parameter column only when there is a parameter can be show
+                bool shouldShowParameterColumn = false; // show parameter column only when there is a parameter can be show
                 // When parameters are turned off in the options, the column stays hidden without a
                 // scan.
                 if (OptionsHelper.ShowParametersInPropertyView)
@@ -191,7 +191,7 @@ namespace Melmedex.UI.Views
                 columns[1].MinimumWidth = 40f;
                 columns[1].Resizable = true;
 
-                // B83353: secondary text of property name
+                // secondary text of property name
                 if (shouldShowSecondaryTextColumn)
                 {
                     columns[2].Hidden = false;
@@ -207,7 +207,6 @@ namespace Melmedex.UI.Views
                     columns[2].Hidden = true;
                 }
 
-                // fixes US406964
                 columns[3].Resizable = false;
                 if (shouldShowParameterColumn)
                 {
@@ -227,7 +226,7 @@ namespace Melmedex.UI.Views
             }
             else // treat as a normal tableModel
             {
-                var tableViewState = model.UIState as TableViewUIState; // fixes B86902, size to content after property grid were re-fitted based on the different viewmodel
+                var tableViewState = model.UIState as TableViewUIState; // size to content after property grid were re-fitted based on the different viewmodel
                 // A normal model sizes its first column to its contents, but only when no width
                 // was saved. That saved width survives when the grid is rebuilt for a different
                 // view model.
