@@ -73,7 +73,7 @@ namespace Melmedex.UI.Views
         {
             // Column index 5 must exist in the shared table model's column set, or this indexer
             // fails before the base layout runs.
-            columns[5].MinimumWidth = 300;
+            columns[FilesTableModel.COLUMN_INDEX_LOCATION].MinimumWidth = 300;
             base.AssignColumnProperties(columns);
         }
         #endregion
