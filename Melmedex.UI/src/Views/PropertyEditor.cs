@@ -794,7 +794,7 @@ namespace Melmedex.UI.Views
             Tracker.MergeLeftOvers();
 
             // Changes whose properties are not in the sandbox are taken off and kept as left overs
-            var licplChanges = new List<PendingChange>();
+            var leftOverChanges = new List<PendingChange>();
 
             // This walks backward so RemoveAt keeps the remaining indices valid. Insert(0) keeps
             // the left-overs in their original order.
@@ -811,7 +811,7 @@ namespace Melmedex.UI.Views
                 var record = change.Record;
                 if (Sandbox.HasEntityProperty(record.Entity, record.FullPropertyName))
                     continue;
-                licplChanges.Insert(0,change);                
+                leftOverChanges.Insert(0,change);                
                 Tracker.RemoveAt(i);
                 //If the sandboxed expression type failed to bind because 
                 //of unloaded dependent type spec, reset the sandbox SandboxedExpression.ExposedType to Unknown, 
@@ -944,7 +944,7 @@ namespace Melmedex.UI.Views
             _sandboxEntityStateModifiedByEvaluator.Clear();
 
             // Replace temporary entity references of the left over changes with the actual entity references.
-            foreach (var change in licplChanges)
+            foreach (var change in leftOverChanges)
             {
                 // If its a temp entity reference replace it with an actual entity reference.
                 var record = change.Record;
@@ -953,7 +953,7 @@ namespace Melmedex.UI.Views
             }
 
             // Now, re-add in left overs that we took off
-            Tracker.AddLeftOvers(licplChanges);
+            Tracker.AddLeftOvers(leftOverChanges);
 
             // Reset to commit deferred commit flags for all entities that were in deferred commit for commit
             foreach (var entity in new List<DataReference>(_commitModes.Keys))
