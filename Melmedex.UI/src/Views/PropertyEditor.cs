@@ -855,7 +855,7 @@ namespace Melmedex.UI.Views
             }
 
             //Note: cannot use for loop because Commit method on change might add more Changes.
-            var optExpressionChanged = new Set<PropertyRecord>();
+            var expressionChanged = new Set<PropertyRecord>();
             foreach (var change in Tracker.PendingChanges)
             {
                 if (change is PendingEntityCreationChange)
@@ -893,7 +893,7 @@ namespace Melmedex.UI.Views
                     // A value is not committed when an expression with content was already
                     // committed for the same record earlier in this pass. Expression changes are
                     // queued ahead of value changes in the same pass, so the expression wins.
-                    if (!optExpressionChanged.Contains(record))
+                    if (!expressionChanged.Contains(record))
                     {
                         change.Commit();
                         // Now that the entities state has been committed to the data model, remove it from the sandbox so we can reload it from the data model.
@@ -917,7 +917,7 @@ namespace Melmedex.UI.Views
                     {
                         change.Commit();
                         if (((PendingExpressionChange)change).ExpressionObject.HasExpression)
-                            optExpressionChanged.Add(record);
+                            expressionChanged.Add(record);
                     }
                     continue;
                 }
