@@ -978,18 +978,18 @@ namespace Melmedex.UI.Views
 
         public bool ClearCachedProperties(IEnumerable<DataReference> Entities)
         {
-            bool optClear = false;
+            bool cleared = false;
             foreach (var entity in Entities)
             {
                 if (ClearCachedProperties(entity))
-                    optClear = true;
+                    cleared = true;
             }
-            return optClear;
+            return cleared;
         }
 
         private bool ClearCachedProperties(DataReference entity)
         {
-            bool optClear = false;
+            bool cleared = false;
             if (entity != null)
             {
                 // In Sandboxed mode the cached state is rebuilt by replaying local edits (only
@@ -1002,7 +1002,7 @@ namespace Melmedex.UI.Views
                         // Issue here is that we need to reapply the local values that we have stored for user edits for
                         // properties not handled by custom user code. This would normally be done in the rollback call.                        
                         ReApplyLocalChangesToSandbox(entity);
-                        optClear = true;
+                        cleared = true;
                     }
                 }
                 else
@@ -1021,13 +1021,13 @@ namespace Melmedex.UI.Views
                         }
                         else
                             Sandbox.ClearEntityState(entity);                        
-                        optClear = true;
+                        cleared = true;
                     }
                 }
                 // Clearing the cache lifts the ignored-modification block for the entity.
                 _entitiesWithIgnoredModifications.Remove(entity);
             }
-            return optClear;
+            return cleared;
         }
 
         private List<DataReference> _entitiesRequiringSandboxClearingAtEndOfSetPropertyValue = new List<DataReference>();
