@@ -553,15 +553,15 @@ namespace Melmedex.UI.Views
                 return;
             }
 
-            Melmedex.UI.Toolkit.DataObject obj = new Melmedex.UI.Toolkit.DataObject();
+            Melmedex.UI.Toolkit.DataObject dataObject = new Melmedex.UI.Toolkit.DataObject();
             string copyText;
             ClipboardOption copyOption = GetCopyOption(args.Item, out copyText);
             // If the cell's content can be copied, dragging copies it as text; otherwise the
             // cell's object is dragged for a move.
-            if (copyOption >= ClipboardOption.DefaultFormat && OnCopy(args.Item, obj, false))
+            if (copyOption >= ClipboardOption.DefaultFormat && OnCopy(args.Item, dataObject, false))
             {
                 // drag to copy
-                _tableControl.DoDragDrop(obj, DragDropEffects.All);
+                _tableControl.DoDragDrop(dataObject, DragDropEffects.All);
                 return;
             }
 
@@ -586,8 +586,8 @@ namespace Melmedex.UI.Views
             {
                 return;
             }
-            obj.SetData(data);
-            _tableControl.DoDragDrop(obj, DragDropEffects.All);
+            dataObject.SetData(data);
+            _tableControl.DoDragDrop(dataObject, DragDropEffects.All);
         }
 
         private void _tableControl_DragDrop(object sender, DragEventArgs args)
@@ -1589,11 +1589,11 @@ namespace Melmedex.UI.Views
         #region clipboard
         protected void _tableControl_CopyRequested(object sender, GridViewCopyRequestedEventArgs args)
         {
-            Melmedex.UI.Toolkit.DataObject obj = new Melmedex.UI.Toolkit.DataObject();
-            args.Handled = OnCopy(this, obj, false);
+            Melmedex.UI.Toolkit.DataObject dataObject = new Melmedex.UI.Toolkit.DataObject();
+            args.Handled = OnCopy(this, dataObject, false);
             if (args.Handled)
             {
-                Toolkit.Clipboard.SetDataObject(obj);
+                Toolkit.Clipboard.SetDataObject(dataObject);
             }
         }
 
