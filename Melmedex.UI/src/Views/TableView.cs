@@ -3590,8 +3590,8 @@ namespace Melmedex.UI.Views
             // note that, the cell does not exist in the gridview but the content will be filtered
             if (RowFilter != null && column.Index == 0)
             {
-                object obj = cell.Tag is WidgetBase ? (cell.Tag as WidgetBase).Tag : null;
-                RowFilter.FilterItem(obj, _tableControl.Rows[cell.StartRowIndex]);
+                object tag = cell.Tag is WidgetBase ? (cell.Tag as WidgetBase).Tag : null;
+                RowFilter.FilterItem(tag, _tableControl.Rows[cell.StartRowIndex]);
             }
 
             if (ProcessGroups && column.Index == GroupByColumn)
