@@ -2209,16 +2209,16 @@ namespace Melmedex.UI.Views
 
                     for (int i = 0; i < numRows; i++)
                     {
-                        GridViewRow temp = null;
+                        GridViewRow sameNameRow = null;
                         if (i == 0)
                         {
-                            temp = _rowByPath[newPath];
+                            sameNameRow = _rowByPath[newPath];
                         }
                         else
                         {
-                            temp = _rowByPath[newPath + TreePathAppendixSeparator + i];
+                            sameNameRow = _rowByPath[newPath + TreePathAppendixSeparator + i];
                         }
-                        if (temp.Index > row.Index)
+                        if (sameNameRow.Index > row.Index)
                         {
                             // find the position
                             position = i;
