@@ -1020,8 +1020,8 @@ namespace Melmedex.UI.Views.Property
 
 		private static System.Collections.ObjectModel.ReadOnlyCollection<ControlNodeWrapperForScripting> ToListOfWrappedNodes(IEnumerable<IControlNode> nodes)
 		{
-            var foo = nodes.Select(x => new ControlNodeWrapperForScripting(x)).ToList();
-            return new System.Collections.ObjectModel.ReadOnlyCollection<ControlNodeWrapperForScripting>(foo);
+            var wrappedNodes = nodes.Select(x => new ControlNodeWrapperForScripting(x)).ToList();
+            return new System.Collections.ObjectModel.ReadOnlyCollection<ControlNodeWrapperForScripting>(wrappedNodes);
 		}
 
 		public System.Collections.ObjectModel.ReadOnlyCollection<ControlNodeWrapperForScripting> Children
