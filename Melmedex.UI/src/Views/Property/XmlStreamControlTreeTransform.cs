@@ -331,9 +331,9 @@ namespace Melmedex.UI.Views.Property
 			element.CheckElementsAreInSet();
 			IDictionary<string, XmlMiniAttribute> attributes = element.Attributes;
 
-			var toS = determineNodeSetForTransformation(context, element, "", true);
+			var targets = determineNodeSetForTransformation(context, element, "", true);
 
-			foreach (var target in toS)
+			foreach (var target in targets)
 			{
 				// RemoveChildren defaults to true, which prunes the whole subtree. When false, the
 				// node is replaced by its children and they stay in the tree.
