@@ -88,7 +88,7 @@ namespace Melmedex.Utilities.Process
 
             // Take a snapshot of all processes that are in the system
             // See https://msdn.microsoft.com/en-us/library/windows/desktop/ms686701(v=vs.85).aspx
-            IntPtr hProcessSnap = CreateToolhelp32Snapshot((uint)0x02, (uint)proc.Id);
+            IntPtr hProcessSnap = CreateToolhelp32Snapshot(0x02, (uint)proc.Id);
 
             // An empty or failed snapshot yields an empty collection rather than an exception.
             if (!Process32First(hProcessSnap, ref pe32) )
@@ -133,7 +133,7 @@ namespace Melmedex.Utilities.Process
                 else
                 {
                     // Non-recursive mode keeps only direct children of proc.
-                    if( pparent.Id == (int)proc.Id )
+                    if( pparent.Id == proc.Id )
                     {
                         proc_list.Add(pchild);
                     }
