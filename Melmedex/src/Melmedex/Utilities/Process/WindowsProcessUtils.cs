@@ -199,13 +199,13 @@ namespace Melmedex.Utilities.Process
         {
             foreach (KeyValuePair<Process, Process> kvp in proc_map)
             {
-                var key = kvp.Key.Id;
-                var value = kvp.Value.Id;
+                var parentId = kvp.Key.Id;
+                var childId = kvp.Value.Id;
 
-                if (key == ppid)
+                if (parentId == ppid)
                 {
                     proc_list.Add(kvp.Value);
-                    EnumerateProcessesRecursive((uint)value, ref proc_map, ref proc_list);
+                    EnumerateProcessesRecursive((uint)childId, ref proc_map, ref proc_list);
                 }
             }
         }
