@@ -132,7 +132,7 @@ namespace Melmedex.Utilities
         /// </summary>
         public uint ToUInt()
         {
-            return (uint)((uint)(_hue * 255) << 24) + ((uint)(_sat * 255) << 16) + ((uint)(_val * 255) << 8) + (uint)(_alpha * 255);
+            return ((uint)(_hue * 255) << 24) + ((uint)(_sat * 255) << 16) + ((uint)(_val * 255) << 8) + (uint)(_alpha * 255);
         }
 
         public int ToInt()
