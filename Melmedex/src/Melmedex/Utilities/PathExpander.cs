@@ -227,7 +227,7 @@ namespace Melmedex.Utilities
                 // Matches come from the original input, so substituted values are never scanned
                 // again. Replace changes every occurrence, so a repeated token is handled on its
                 // first match.
-                String str = input;
+                String expanded = input;
 
                 foreach (Match match in matches)
                 {
@@ -239,19 +239,19 @@ namespace Melmedex.Utilities
                     _knownTokens.TryGetValue(real_token_name, out kt);
                     // A table token overrides an environment variable with the same name.
                     if (kt != null)
-                        str = str.Replace(token_name, kt.Value);
+                        expanded = expanded.Replace(token_name, kt.Value);
                     else
                     {
                         // if a token is not specifically defined in WB (see list above) then defer to OS     
                         String osvalue = PlatformSettings.GetEnvironmentVariable(real_token_name);
 
                         if (osvalue == String.Empty)
-                            str = str.Replace(token_name, "");
+                            expanded = expanded.Replace(token_name, "");
                         else 
-                            str = str.Replace(token_name, osvalue);
+                            expanded = expanded.Replace(token_name, osvalue);
                     }
                 }
-                input = str;
+                input = expanded;
             }
             return input;
         }
