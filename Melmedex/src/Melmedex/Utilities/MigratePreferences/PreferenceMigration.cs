@@ -204,27 +204,27 @@ namespace Melmedex.Utilities.MigratePreferences
             // the first that exists.
             while ((--curVer) > 169) // 2013 support ends with v169
             {
-                string possibleXxx = "v" + curVer.ToString();
-                if (Directory.Exists(Path.Combine(this.Wb2UserDataRoot, possibleXxx)))
-                    return possibleXxx;
+                string versionDirName = "v" + curVer.ToString();
+                if (Directory.Exists(Path.Combine(this.Wb2UserDataRoot, versionDirName)))
+                    return versionDirName;
             }
             return null;
         }
 
         private void writeDebugLog()
         {
-            string str = this._debugLogBuilder.ToString();
+            string debugLog = this._debugLogBuilder.ToString();
             try
             {
                 if (File.Exists(this._attemptedCheckFile))
                 {
                     // Overwrites the marker file's contents with the log. The file still exists
                     // afterwards, so the skip check keeps working.
-                    File.WriteAllText(this._attemptedCheckFile, str);
+                    File.WriteAllText(this._attemptedCheckFile, debugLog);
                 }
                 else
                 {
-                    LogService.Debug(str);
+                    LogService.Debug(debugLog);
                 }
             }
             catch (Exception e)
