@@ -50,18 +50,18 @@ namespace Melmedex.Utilities.Graphs
         /// </summary>
         static string doGetCycleReport(int indent, DirectedGraphNodeHandle<TNode> node, List<DirectedGraphNodeHandle<TNode>> traversed)
         {
-            var str = node.Payload.ToString();
+            var report = node.Payload.ToString();
             if (traversed.Contains(node))
-                return str + " SEEN ALREADY";
+                return report + " SEEN ALREADY";
 
             traversed.Add(node);
             foreach (var provider in node.Payload.Providers)
             {
-                str += string.Format("\n{0}{1}",
+                report += string.Format("\n{0}{1}",
                                      new string(' ', indent + 2),
                                      doGetCycleReport(indent + 2, provider.EndNode, traversed));
             }
-            return str;
+            return report;
         }
 
         /// <summary>
@@ -129,12 +129,12 @@ namespace Melmedex.Utilities.Graphs
 
                     visited.Add(node);
 
-                    var t = node.Payload;
-                    if ((toProvider ? t.Dependents : t.Providers).Any(arc => supportsPropagation.Contains(arc.EndNode)))
+                    var payload = node.Payload;
+                    if ((toProvider ? payload.Dependents : payload.Providers).Any(arc => supportsPropagation.Contains(arc.EndNode)))
                     {
                         bool continuePropagation, graphStructureChanged;
                         visitNode(
-                            t,
+                            payload,
                             out continuePropagation,
                             out graphStructureChanged);
 
