@@ -23,25 +23,25 @@ namespace Melmedex.Utilities
             }
 
             var pair = new Pair<Type, BindingFlags>(type, access);
-            Func<object> r;
+            Func<object> creater;
             // The lock is released while the delegate is generated, so two threads may each build
             // one. Only the first is stored, and either works correctly.
             lock (_lock)
             {
-                _creaters.TryGetValue(pair, out r);
+                _creaters.TryGetValue(pair, out creater);
             }
 
-            if (r == null)
+            if (creater == null)
             {
-                r = generateCreater(type, access);
+                creater = generateCreater(type, access);
                 lock (_lock)
                 {
                     if (!_creaters.ContainsKey(pair))
-                        _creaters.Add(pair, r);
+                        _creaters.Add(pair, creater);
                 }
             }
 
-            return r();
+            return creater();
         }
 
         public static object CreateInstance(Type type)
