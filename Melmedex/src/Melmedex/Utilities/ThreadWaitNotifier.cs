@@ -270,7 +270,7 @@ namespace Melmedex.Utilities
             {
                 foreach (EventWaitHandle info in _wakeupHandles.Values)
                 {
-                    ((AutoResetEvent) info).Set();
+                    info.Set();
                 }
             }
         }
