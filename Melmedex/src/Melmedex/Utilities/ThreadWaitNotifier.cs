@@ -268,9 +268,9 @@ namespace Melmedex.Utilities
             // notification, which does not end that wait.
             lock (((ICollection) _wakeupHandles).SyncRoot)
             {
-                foreach (EventWaitHandle info in _wakeupHandles.Values)
+                foreach (EventWaitHandle wakeupHandle in _wakeupHandles.Values)
                 {
-                    info.Set();
+                    wakeupHandle.Set();
                 }
             }
         }
