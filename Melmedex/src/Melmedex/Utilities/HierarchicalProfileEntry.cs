@@ -112,7 +112,7 @@ namespace Melmedex.Utilities
         private HierarchicalProfileEntry()
         {
             _id = -1;
-            _parent = -1;
+            _parent = NoParent;
             _isNullEntry = true;
         }
 
