@@ -77,10 +77,9 @@ namespace Melmedex.Utilities.Archives
             if (!File.Exists(file) && ErrorBehavior == ArchiveErrorBehavior.Stop) 
               throw new FileNotFoundException(String.Format(CultureInfo.InvariantCulture, "File '{0}' does not exist.", file));
             
-            float progress;
             // Stage one reports up to totalEntries*ratio. For example, 50 entries at ratio 0.2
             // ends this loop at progress 10.
-            UpdateArchiveProgress(this, totalEntries, (int)(progress = ++currentEntry*_stageOneProgressRatio), file, false);
+            UpdateArchiveProgress(this, totalEntries, (int)(++currentEntry*_stageOneProgressRatio), file, false);
             // Assumes every file lies under baseDir. The entry name is the path relative to it.
             string entryName = file.Substring(baseDir.Length);
             if (entryName.Length > 0 && entryName[0] == Path.DirectorySeparatorChar)
@@ -115,10 +114,9 @@ namespace Melmedex.Utilities.Archives
           }
           if (IncludeEmptyDirectories) {
             foreach (string dir in filteredEmptyDirSet) {
-              float progress;
               // The counter advances even for skipped folders, so progress still reaches
               // totalEntries*ratio.
-              UpdateArchiveProgress(this, totalEntries, (int)(progress = ++currentEntry*_stageOneProgressRatio), dir, true);
+              UpdateArchiveProgress(this, totalEntries, (int)(++currentEntry*_stageOneProgressRatio), dir, true);
               if (_addedDirs.Contains(dir))
                 continue;
               // The +1 skips the separator after baseDir. This assumes every folder lies strictly
