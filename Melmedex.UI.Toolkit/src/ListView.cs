@@ -350,7 +350,7 @@ namespace Melmedex.UI.Toolkit
             /// </summary>
             object IList.this[int index]
             {
-                get { return (object)this[index]; }
+                get { return this[index]; }
                 set { throw new NotSupportedException(); }
             }
 
@@ -567,7 +567,7 @@ namespace Melmedex.UI.Toolkit
 
             object IList.this[int index]
             {
-                get { return (object)this[index]; }
+                get { return this[index]; }
                 set { throw new NotSupportedException(); }
             }
 
