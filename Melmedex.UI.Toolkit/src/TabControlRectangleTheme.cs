@@ -178,11 +178,11 @@ namespace Melmedex.UI.Toolkit
             {
                 // Room for a 16-pixel icon plus a 4-pixel gap. DrawTabHeader takes back the same
                 // 20 pixels from the text area.
-                tabWidth += IMAGE_SIZE.Width + 4;
+                tabWidth += IMAGE_SIZE.Width + IMAGE_WHITESPACE_BUFFER;
             }
             if (tab.ShowCloseButton)
             {
-                tabWidth += CLOSE_BUTTON_SIZE.Width + 4;
+                tabWidth += CLOSE_BUTTON_SIZE.Width + CLOSE_BUTTON_WHITESPACE_BUFFER;
             }
 
             // Check the tab width against the max width if it exists.
@@ -523,8 +523,8 @@ namespace Melmedex.UI.Toolkit
                 graphics.DrawImage(tab.Image,
                     new Drawing.Rectangle(Drawing.Point.Offset(tabBounds.Location,
                     IMAGE_WHITESPACE_BUFFER, (_tabHeaderHeight - IMAGE_SIZE.Height) / 2), IMAGE_SIZE));
-                textBounds.X += 16 + 4;
-                textBounds.Width -= 16 + 4;
+                textBounds.X += IMAGE_SIZE.Width + IMAGE_WHITESPACE_BUFFER;
+                textBounds.Width -= IMAGE_SIZE.Width + IMAGE_WHITESPACE_BUFFER;
             }
 
             //Draw the Close button.
