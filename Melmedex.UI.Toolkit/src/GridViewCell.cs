@@ -785,7 +785,7 @@ namespace Melmedex.UI.Toolkit
                 if (!UseTreeStyling)
                     clientBounds.X = bounds.Left + Padding.Left + 1;
                 else
-                    clientBounds.X = bounds.Left + Padding.Left + IndentSize + 8 + PADDING_BETWEEN_EXPANSION_BOX_AND_RIGHT_OBJECT;
+                    clientBounds.X = bounds.Left + Padding.Left + IndentSize + ExpansionBoxWidth + PADDING_BETWEEN_EXPANSION_BOX_AND_RIGHT_OBJECT;
 
                 // Width and height are measured from the shifted origin to the padded far edge.
                 // They can come out negative when the cell is narrower than its padding and
