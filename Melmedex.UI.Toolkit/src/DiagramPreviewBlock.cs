@@ -166,7 +166,7 @@ namespace Melmedex.UI.Toolkit
                 RectangleF bounds = this.BoxBounds;
                 // Starts 6 below the box, while the strip set aside is only the font height plus
                 // 2, so the caption can reach past the block's bounds.
-                PointF location = PointF.Offset( bounds.Location, 0, bounds.Height + 6 );
+                PointF location = PointF.Offset( bounds.Location, 0, bounds.Height + TEXT_VERTICAL_OFFSET );
                 SizeF textSize = new SizeF( bounds.Width, ( this.Font.Height + FONT_HEIGHT_BUFFER ) );
                 return new RectangleF( location, textSize );
             }
