@@ -405,7 +405,7 @@ namespace Melmedex.UI.Toolkit
         {
             get
             {
-                float paddingFromLeft = 5 + 16 + 5;
+                float paddingFromLeft = PADDING_BETWEEN_LEFT_EDGE_AND_IMAGE + IMAGE_WIDTH + PADDING_BETWEEN_TEXT_AND_IMAGE;
                 float paddingFromRight = 31.0f;
 
                 RectangleF retval = RectangleF.Offset(Bounds, paddingFromLeft, 0);
