@@ -210,9 +210,9 @@ namespace Melmedex.UI.Toolkit
                 // Reuses the wrapper stored in the native cursor's Tag when there is one.
                 // Otherwise a new Cursor is built on every read, so two reads may return different
                 // objects.
-                Cursor cursor2 = cursor.Tag as Cursor;
-                if (cursor2 != null)
-                    return cursor2;
+                Cursor wrapper = cursor.Tag as Cursor;
+                if (wrapper != null)
+                    return wrapper;
 
                 return new Cursor(cursor);
             }
