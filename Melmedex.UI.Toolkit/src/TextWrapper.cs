@@ -74,8 +74,8 @@ namespace Melmedex.UI.Toolkit
                                     for (int index = 0; index < token.Length; index += chunkSize)
                                     {
                                         int subChunk = Math.Min(token.Length - index, chunkSize);
-                                        String str = token.Substring(index, subChunk);
-                                        newText.Append(str);
+                                        String chunk = token.Substring(index, subChunk);
+                                        newText.Append(chunk);
                                         // Full chunks end their line; only the last, shorter piece
                                         // stays open on the current line and is tracked in preText
                                         // so later tokens measure against it. A token whose length
@@ -85,7 +85,7 @@ namespace Melmedex.UI.Toolkit
                                             newText.Append("\n");
                                         else
                                         {
-                                            preText.Append(str);
+                                            preText.Append(chunk);
                                         }
                                     }
                                 }
