@@ -742,8 +742,8 @@ namespace Melmedex.UI.Toolkit
             }
 
             // Data that is not a tab drag gets null here and is ignored.
-            TabControlTabDragInfo obj = (TabControlTabDragInfo)args.Data.GetData(typeof(TabControlTabDragInfo));
-            if (obj == null)
+            TabControlTabDragInfo dragInfo = (TabControlTabDragInfo)args.Data.GetData(typeof(TabControlTabDragInfo));
+            if (dragInfo == null)
             {
                 return;
             }
@@ -757,7 +757,7 @@ namespace Melmedex.UI.Toolkit
                     args.Effect = DragDropEffects.Move;
 
                     //we didn't start the drag-drop
-                    TabControlTabDragState newState = new TabControlTabDragState(this, obj, false);
+                    TabControlTabDragState newState = new TabControlTabDragState(this, dragInfo, false);
                     this.CurrentControlState = newState;
                     // Initialize runs after the state is installed, so anything it calls on this
                     // control already sees the drag state.
@@ -769,7 +769,7 @@ namespace Melmedex.UI.Toolkit
                 // A drag this control began comes back in, for example after leaving its bounds,
                 // and is handed to the existing state.
                 args.Effect = DragDropEffects.Move;
-                this.CurrentControlState.OnDragEnter(args, obj);
+                this.CurrentControlState.OnDragEnter(args, dragInfo);
             }
         }
 
