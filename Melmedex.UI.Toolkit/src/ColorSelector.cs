@@ -1025,8 +1025,7 @@ namespace Melmedex.UI.Toolkit
                         float xLoc = args.Location.X - Bounds.X;
                         if (itemWidth > 0)
                         {
-                            int num = (int)(xLoc / itemWidth);
-                            this.SelectedIdx = num;
+                            this.SelectedIdx = (int)(xLoc / itemWidth);
                         }
                     }
                     this.Invalidate();
