@@ -47,8 +47,7 @@ namespace Melmedex.UI.Toolkit
         {
             get
             {
-                int x = this._oldArgs.X;
-                return x;
+                return this._oldArgs.X;
             }
         }
 
@@ -60,8 +59,7 @@ namespace Melmedex.UI.Toolkit
         {
             get
             {
-                int y = this._oldArgs.Y;
-                return y;
+                return this._oldArgs.Y;
             }
         }
 
@@ -87,8 +85,7 @@ namespace Melmedex.UI.Toolkit
         {
             get
             {
-                int globalX = this._oldArgs.GlobalX;
-                return globalX;
+                return this._oldArgs.GlobalX;
             }
         }
 
@@ -100,8 +97,7 @@ namespace Melmedex.UI.Toolkit
         {
             get
             {
-                int globalY = this._oldArgs.GlobalY;
-                return globalY;
+                return this._oldArgs.GlobalY;
             }
         }
 
