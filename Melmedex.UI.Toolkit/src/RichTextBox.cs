@@ -230,8 +230,7 @@ namespace Melmedex.UI.Toolkit
                 }
                 else
                 {
-                    Font fontResult = font.Tag as Font;
-                    return fontResult;
+                    return font.Tag as Font;
                 }
             }
             set
