@@ -74,8 +74,7 @@ namespace Melmedex.UI.Toolkit
 			Melmedex.Utilities.Color color = new Melmedex.Utilities.Color();
 			color = HSVtoMelvirenColor(hue, sat, value);
 			// Channels are truncated with an int cast, not rounded, and alpha is reset to 255.
-			RGB rgb = new RGB((int)color.Red, (int)color.Green, (int)color.Blue);
-			return rgb;
+			return new RGB((int)color.Red, (int)color.Green, (int)color.Blue);
 		}
 		
 		public static HSV RGBtoHSV (int Red, int Green, int Blue)
