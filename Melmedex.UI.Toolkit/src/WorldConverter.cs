@@ -101,8 +101,7 @@ namespace Melmedex.UI.Toolkit
 			PointF pt2 = TransformToWorldPoint(rect.BottomRightPoint);
 			float width = pt2.X - pt1.X;
 			float height = pt2.Y - pt1.Y;
-			RectangleF newRect = new RectangleF(pt1.X, pt1.Y, width, height);
-			return newRect;
+			return new RectangleF(pt1.X, pt1.Y, width, height);
 		}
 
 		/// <summary>
@@ -153,8 +152,7 @@ namespace Melmedex.UI.Toolkit
 			PointF pt2 = TransformFromWorldPoint(rect.BottomRightPoint);
 			float width = pt2.X - pt1.X;
 			float height = pt2.Y - pt1.Y;
-			RectangleF newRect = new RectangleF(pt1.X, pt1.Y, width, height);
-			return newRect;
+			return new RectangleF(pt1.X, pt1.Y, width, height);
 		}
 		
 		/// <summary>
