@@ -197,117 +197,117 @@ namespace Melmedex.UI.Toolkit
 
 		private Control AddControlsLayout()
 		{
-            TableLayoutPanelObsolete layout3 = new TableLayoutPanelObsolete();
-            layout3.Location = new Point(150, 0);
-            layout3.Size = new Size(250, 200);
+            TableLayoutPanelObsolete layout = new TableLayoutPanelObsolete();
+            layout.Location = new Point(150, 0);
+            layout.Size = new Size(250, 200);
 
-			layout3.AddColumn(SizeType.Relative, 18);
-			layout3.AddColumn(SizeType.Relative, 60);
-			layout3.AddColumn(SizeType.Relative, 22);
+			layout.AddColumn(SizeType.Relative, 18);
+			layout.AddColumn(SizeType.Relative, 60);
+			layout.AddColumn(SizeType.Relative, 22);
 
 
-			layout3.AddRow(SizeType.Relative, 7);
-			layout3.AddRow(SizeType.Relative, 12);
-			layout3.AddRow(SizeType.Relative, 12);
-			layout3.AddRow(SizeType.Relative, 12);
-			layout3.AddRow(SizeType.Relative, 12);
-			layout3.AddRow(SizeType.Relative, 7);
-			layout3.AddRow(SizeType.Relative, 12);
-			layout3.AddRow(SizeType.Relative, 12);
-			layout3.AddRow(SizeType.Relative, 12);
+			layout.AddRow(SizeType.Relative, 7);
+			layout.AddRow(SizeType.Relative, 12);
+			layout.AddRow(SizeType.Relative, 12);
+			layout.AddRow(SizeType.Relative, 12);
+			layout.AddRow(SizeType.Relative, 12);
+			layout.AddRow(SizeType.Relative, 7);
+			layout.AddRow(SizeType.Relative, 12);
+			layout.AddRow(SizeType.Relative, 12);
+			layout.AddRow(SizeType.Relative, 12);
 
-			layout3.AddRow(SizeType.Relative, 10);
+			layout.AddRow(SizeType.Relative, 10);
 
 			rgbLabel = new Label();
 			rgbLabel.Text = "RGB:";
 			rgbLabel.Alignment = Alignment.Left;
-			layout3.SetCell(rgbLabel, 0, 0);
+			layout.SetCell(rgbLabel, 0, 0);
 
 			redLabel = new Label();
 			redLabel.Text = "R:";
 			redLabel.Alignment = Alignment.Left;
-			layout3.SetCell(redLabel, 1, 0);
+			layout.SetCell(redLabel, 1, 0);
 
 			greenLabel = new Label();
 			greenLabel.Text = "G:";
 			greenLabel.Alignment = Alignment.Left;
-			layout3.SetCell(greenLabel, 2, 0);
+			layout.SetCell(greenLabel, 2, 0);
 
 			blueLabel = new Label();
 			blueLabel.Text = "B:";
 			blueLabel.Alignment = Alignment.Left;
-			layout3.SetCell(blueLabel, 3, 0);
+			layout.SetCell(blueLabel, 3, 0);
 
             hexLabel = new Label();
             hexLabel.Text = "Hex:";
             hexLabel.Alignment = Alignment.Left;
-            layout3.SetCell(hexLabel, 4, 0);
+            layout.SetCell(hexLabel, 4, 0);
 
 			hsvLabel = new Label();
 			hsvLabel.Text = "HSV:";
 			hsvLabel.Alignment = Alignment.Left;
-			layout3.SetCell(hsvLabel, 5, 0);
+			layout.SetCell(hsvLabel, 5, 0);
 
 			hueLabel = new Label();
 			hueLabel.Text = "H:";
 			hueLabel.Alignment = Alignment.Left;
-			layout3.SetCell(hueLabel, 6, 0);
+			layout.SetCell(hueLabel, 6, 0);
 
 			satLabel = new Label();
 			satLabel.Text = "S:";
 			satLabel.Alignment = Alignment.Left;
-			layout3.SetCell(satLabel, 7, 0);
+			layout.SetCell(satLabel, 7, 0);
 
 			valueLabel = new Label();
 			valueLabel.Text = "V:";
 			valueLabel.Alignment = Alignment.Left;
-			layout3.SetCell(valueLabel, 8, 0);
+			layout.SetCell(valueLabel, 8, 0);
 
 			alphaLabel = new Label("Alpha:");
 			alphaLabel.Alignment = Alignment.Left;
-			layout3.SetCell(alphaLabel, 9, 0);
+			layout.SetCell(alphaLabel, 9, 0);
 
 			redScroll = new Slider();
 			redScroll.Minimum = 0;
 			redScroll.Maximum = 255;
 			redScroll.TickInterval = 255;
 			redScroll.Moved += new SliderMovedEventDelegate(RGB_SliderMoved);
-			layout3.SetCell(redScroll, 1, 1);
+			layout.SetCell(redScroll, 1, 1);
 
 			greenScroll = new Slider();
 			greenScroll.Minimum = 0;
 			greenScroll.Maximum = 255;
 			greenScroll.TickInterval = 255;
 			greenScroll.Moved += new SliderMovedEventDelegate(RGB_SliderMoved);
-			layout3.SetCell(greenScroll, 2, 1);
+			layout.SetCell(greenScroll, 2, 1);
 
 			blueScroll = new Slider();
 			blueScroll.Minimum = 0;
 			blueScroll.Maximum = 255;
 			blueScroll.TickInterval = 255;
 			blueScroll.Moved += new SliderMovedEventDelegate(RGB_SliderMoved);
-			layout3.SetCell(blueScroll, 3, 1);
+			layout.SetCell(blueScroll, 3, 1);
 
 			hueScroll = new Slider();
 			hueScroll.Minimum = 0;
 			hueScroll.Maximum = 360;
 			hueScroll.TickInterval = 360;
 			hueScroll.Moved += new SliderMovedEventDelegate(HSV_SliderMoved);
-			layout3.SetCell(hueScroll, 6, 1);
+			layout.SetCell(hueScroll, 6, 1);
 
 			satScroll = new Slider();
 			satScroll.Minimum = 0;
 			satScroll.Maximum = 100;
 			satScroll.TickInterval = 100;
 			satScroll.Moved += new SliderMovedEventDelegate(HSV_SliderMoved);
-			layout3.SetCell(satScroll, 7, 1);
+			layout.SetCell(satScroll, 7, 1);
 
 			valueScroll = new Slider();
 			valueScroll.Minimum = 0;
 			valueScroll.Maximum = 100;
 			valueScroll.TickInterval = 100;
 			valueScroll.Moved += new SliderMovedEventDelegate(HSV_SliderMoved);
-			layout3.SetCell(valueScroll, 8, 1);
+			layout.SetCell(valueScroll, 8, 1);
 
 			alphaScroll = new Slider();
 			alphaScroll.Minimum = 0;
@@ -315,55 +315,55 @@ namespace Melmedex.UI.Toolkit
 			alphaScroll.TickInterval = 255;
             alphaScroll.Position = 255;
 			alphaScroll.Moved += new SliderMovedEventDelegate(alphaSlider_ValueChanged);
-			layout3.SetCell(alphaScroll, 9, 1);
+			layout.SetCell(alphaScroll, 9, 1);
 
 			redUpDown = new NumericUpDown();
 			redUpDown.Maximum = 255;
 			redUpDown.Minimum = 0;
 			redUpDown.Alignment = HorizontalAlignment.Right;
             redUpDown.ValueChanged += new NumericUpDownValueChangedEventDelegate(RGBUpDown_ValueChanged);
-            layout3.SetCell(redUpDown, 1, 2);
+            layout.SetCell(redUpDown, 1, 2);
 
 			greenUpDown = new NumericUpDown();
 			greenUpDown.Maximum = 255;
 			greenUpDown.Minimum = 0;
 			greenUpDown.Alignment = HorizontalAlignment.Right;
             greenUpDown.ValueChanged += new NumericUpDownValueChangedEventDelegate(RGBUpDown_ValueChanged);
-            layout3.SetCell(greenUpDown, 2, 2);
+            layout.SetCell(greenUpDown, 2, 2);
 
 			blueUpDown = new NumericUpDown();
 			blueUpDown.Maximum = 255;
 			blueUpDown.Minimum = 0;
 			blueUpDown.Alignment = HorizontalAlignment.Right;
             blueUpDown.ValueChanged += new NumericUpDownValueChangedEventDelegate(RGBUpDown_ValueChanged);
-            layout3.SetCell(blueUpDown, 3, 2);
+            layout.SetCell(blueUpDown, 3, 2);
 
             hexText = new TextBox();
             hexText.Text = "ffffff";
             hexText.TextChanged += new TextBoxTextChangedEventDelegate(hexText_TextChanged);
             hexText.Alignment = HorizontalAlignment.Right;
-            layout3.SetCell(hexText, 4, 2);
+            layout.SetCell(hexText, 4, 2);
 
 			hueUpDown = new NumericUpDown();
 			hueUpDown.Maximum = 360;
 			hueUpDown.Minimum = 0;
 			hueUpDown.Alignment = HorizontalAlignment.Right;
             hueUpDown.ValueChanged += new NumericUpDownValueChangedEventDelegate(HSVUpDown_ValueChanged);
-            layout3.SetCell(hueUpDown, 6, 2);
+            layout.SetCell(hueUpDown, 6, 2);
 
 			satUpDown = new NumericUpDown();
 			satUpDown.Maximum = 100;
 			satUpDown.Minimum = 0;
 			satUpDown.Alignment = HorizontalAlignment.Right;
             satUpDown.ValueChanged += new NumericUpDownValueChangedEventDelegate(HSVUpDown_ValueChanged);
-            layout3.SetCell(satUpDown, 7, 2);
+            layout.SetCell(satUpDown, 7, 2);
 
 			valueUpDown = new NumericUpDown();
 			valueUpDown.Maximum = 100;
 			valueUpDown.Minimum = 0;
 			valueUpDown.Alignment = HorizontalAlignment.Right;
             valueUpDown.ValueChanged += new NumericUpDownValueChangedEventDelegate(HSVUpDown_ValueChanged);
-            layout3.SetCell(valueUpDown, 8, 2);
+            layout.SetCell(valueUpDown, 8, 2);
 
 			alphaUpDown = new NumericUpDown();
 			alphaUpDown.Maximum = 255;
@@ -371,9 +371,9 @@ namespace Melmedex.UI.Toolkit
             alphaUpDown.Value = 255;
 			alphaUpDown.Alignment = HorizontalAlignment.Right;
 			alphaUpDown.ValueChanged += new NumericUpDownValueChangedEventDelegate(alphaUpDown_ValueChanged);
-			layout3.SetCell(alphaUpDown, 9, 2);
+			layout.SetCell(alphaUpDown, 9, 2);
 
-            return layout3;
+            return layout;
 		}
 
 		private Control AddBtnLayout()
