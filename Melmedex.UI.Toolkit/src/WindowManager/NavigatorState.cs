@@ -366,11 +366,11 @@ namespace Melmedex.UI.Toolkit.WindowManager
             // Only panes whose active control is visible are recorded. Panes that were already
             // hidden therefore stay hidden when the mode ends.
             _hiddenPanes.Clear();
-            foreach (Pane pane2 in Pane.AllPanes)
+            foreach (Pane otherPane in Pane.AllPanes)
             {
-                if (pane2 != pane && pane2.ActiveControl != null && pane2.ActiveControl.Visible == true)
+                if (otherPane != pane && otherPane.ActiveControl != null && otherPane.ActiveControl.Visible == true)
                 {
-                    _hiddenPanes.Add(pane2);
+                    _hiddenPanes.Add(otherPane);
                 }
             }
             _winMgr.Hide(_hiddenPanes);
