@@ -32,25 +32,25 @@ namespace Melmedex.UI.Toolkit.PodsAndExplorers
             }
             else
             {
-                ToolBarButtonBase o = ParentPodToolBar.GetButtonAtPoint(args.Location);
-                if (_lastButtonMouseWasOver != o)
+                ToolBarButtonBase button = ParentPodToolBar.GetButtonAtPoint(args.Location);
+                if (_lastButtonMouseWasOver != button)
                 {
                     if (_lastButtonMouseWasOver != null)
                     {
                         _lastButtonMouseWasOver.ProcessMouseLeave(new EventArgs());
                     }
 
-                    if (o != null)
+                    if (button != null)
                     {
-                        o.ProcessMouseEnter(new EventArgs());
+                        button.ProcessMouseEnter(new EventArgs());
                     }
 
-                    _lastButtonMouseWasOver = o;
+                    _lastButtonMouseWasOver = button;
                 }
 
-                if (o != null)
+                if (button != null)
                 {
-                    o.ProcessMouseMove(args);
+                    button.ProcessMouseMove(args);
                 }
             }
         }
