@@ -14,8 +14,7 @@ namespace Melmedex.UI.Toolkit.WindowManager
 		{
 			_pane = pane;
 
-			string x = pane.DisplayText;
-			this.Text = x;
+			this.Text = pane.DisplayText;
 			this.BeforeClose += new WindowCloseEventDelegate(FloatingPane_BeforeClose);
 			this.Parent = parent;
 
