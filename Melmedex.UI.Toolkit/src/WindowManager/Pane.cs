@@ -575,8 +575,7 @@ namespace Melmedex.UI.Toolkit.WindowManager
             }
 
             // Bring up the desired layout
-            Rectangle bounds = _bounds;
-            this.Bounds = bounds;
+            this.Bounds = _bounds;
         }
 
         public int ControlCount
@@ -642,8 +641,7 @@ namespace Melmedex.UI.Toolkit.WindowManager
             }
 
             // Bring up the desired layout
-            Rectangle bounds = _bounds;
-            this.Bounds = bounds;
+            this.Bounds = _bounds;
         }
 
         /// <summary>
@@ -752,8 +750,7 @@ namespace Melmedex.UI.Toolkit.WindowManager
             }
 
             // Bring up the desired layout
-            Rectangle bounds = _bounds;
-            this.Bounds = bounds;
+            this.Bounds = _bounds;
         }
 
         internal void HideAllControls()
