@@ -444,10 +444,10 @@ namespace Melmedex.UI.Toolkit
             Melmedex.UI.Toolkit.Drawing.LinearGradientBrush brush1 = new Melmedex.UI.Toolkit.Drawing.LinearGradientBrush(new Melmedex.UI.Toolkit.Drawing.Point(0, _headerBounds.Y + _headerBounds.Height), new Melmedex.UI.Toolkit.Drawing.Point(0, _headerBounds.Y), _lighterGradColor, _darkerGradColor);
             Melmedex.UI.Toolkit.Drawing.LinearGradientBrush brush2 = new Melmedex.UI.Toolkit.Drawing.LinearGradientBrush(new Melmedex.UI.Toolkit.Drawing.Point(0, _headerBounds.Y), new Melmedex.UI.Toolkit.Drawing.Point(0, _headerBounds.Y + _headerBounds.Height), _lighterGradColor, _darkerGradColor);
 
-            int height = _headerBounds.Height / 2;
-            Melmedex.UI.Toolkit.Drawing.Rectangle topRect = new Melmedex.UI.Toolkit.Drawing.Rectangle(_headerBounds.Location, new Melmedex.UI.Toolkit.Drawing.Size(_headerBounds.Width, height));
-            int height2 = _headerBounds.Height - height;
-            Melmedex.UI.Toolkit.Drawing.Rectangle bottomRect = new Melmedex.UI.Toolkit.Drawing.Rectangle(Melmedex.UI.Toolkit.Drawing.Point.Offset(_headerBounds.Location, 0, height), new Melmedex.UI.Toolkit.Drawing.Size(_headerBounds.Width, height2));
+            int topHeight = _headerBounds.Height / 2;
+            Melmedex.UI.Toolkit.Drawing.Rectangle topRect = new Melmedex.UI.Toolkit.Drawing.Rectangle(_headerBounds.Location, new Melmedex.UI.Toolkit.Drawing.Size(_headerBounds.Width, topHeight));
+            int bottomHeight = _headerBounds.Height - topHeight;
+            Melmedex.UI.Toolkit.Drawing.Rectangle bottomRect = new Melmedex.UI.Toolkit.Drawing.Rectangle(Melmedex.UI.Toolkit.Drawing.Point.Offset(_headerBounds.Location, 0, topHeight), new Melmedex.UI.Toolkit.Drawing.Size(_headerBounds.Width, bottomHeight));
 
             graphics.FillRectangle(brush1, topRect);
             graphics.FillRectangle(brush2, bottomRect);
