@@ -318,10 +318,10 @@ namespace Melmedex.UI.Toolkit.WindowManager
 				else
 				{
 					RemovePaneFromDockedList(pane);
-					Window dummy;
+					Window window;
 					WindowList windowList;
-					if (ActiveLayout.WindowList.Find(pane, out dummy, out windowList))
-						windowList.Show(dummy);
+					if (ActiveLayout.WindowList.Find(pane, out window, out windowList))
+						windowList.Show(window);
 				}
 			}
 			EndUpdate();
@@ -357,10 +357,10 @@ namespace Melmedex.UI.Toolkit.WindowManager
 
 			if (layout == _activeLayout)
 				BeginUpdate();
-			Window dummy;
+			Window window;
 			WindowList windowList;
-			if (layout.WindowList.Find(paneToShow, out dummy, out windowList))
-				windowList.Show(dummy);
+			if (layout.WindowList.Find(paneToShow, out window, out windowList))
+				windowList.Show(window);
 			if (layout == _activeLayout)
 				EndUpdate();
 			UpdateAll(layout);
