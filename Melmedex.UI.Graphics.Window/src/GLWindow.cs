@@ -247,7 +247,7 @@ namespace Melmedex.UI.Graphics.Window
     {
       Key key = new Key();
       // The toolkit key value is passed through as an integer code, with no mapping.
-      key.key = (int)args.KeyValue;
+      key.key = args.KeyValue;
       bool handled = false;
       lock (_lockable)
       {
@@ -262,7 +262,7 @@ namespace Melmedex.UI.Graphics.Window
     protected override void OnKeyUp(KeyEventArgs args)
     {
       Key key = new Key();
-      key.key = (int)args.KeyValue;
+      key.key = args.KeyValue;
       bool handled = false;
       lock (_lockable)
       {
