@@ -23,8 +23,8 @@ namespace Melviren.Rsm.Localization {
         public object MarshalNativeToManaged(IntPtr pNativeData) {
             // A null pointer yields null here, and an empty native string yields an empty string;
             // both are returned as string.Empty so callers never receive null.
-            string handler = Marshal.PtrToStringUni(pNativeData);
-            return (handler != null) && handler.Length > 0 ? handler : string.Empty;
+            string text = Marshal.PtrToStringUni(pNativeData);
+            return (text != null) && text.Length > 0 ? text : string.Empty;
         }
 
         /// <summary>
