@@ -54,18 +54,17 @@ namespace Melmedex.UI.Toolkit.SWF
             }
             set
             {
-                IFont value2 = value;
                 // Each IFont style flag becomes the matching System.Drawing.FontStyle bit. For
                 // example, Bold and Underline together give Bold|Underline, and no flags gives
                 // Regular (0).
-                System.Drawing.FontStyle fStyle = (System.Drawing.FontStyle)((value2.Bold ? (int)System.Drawing.FontStyle.Bold : 0) |
-                (value2.Italic ? (int)System.Drawing.FontStyle.Italic : 0) |
-                (value2.Strikeout ? (int)System.Drawing.FontStyle.Strikeout : 0) |
-                (value2.Underline ? (int)System.Drawing.FontStyle.Underline : 0));
+                System.Drawing.FontStyle fStyle = (System.Drawing.FontStyle)((value.Bold ? (int)System.Drawing.FontStyle.Bold : 0) |
+                (value.Italic ? (int)System.Drawing.FontStyle.Italic : 0) |
+                (value.Strikeout ? (int)System.Drawing.FontStyle.Strikeout : 0) |
+                (value.Underline ? (int)System.Drawing.FontStyle.Underline : 0));
 
                 // A new System.Drawing.Font is built from the family, size and style, so other
                 // IFont settings are not carried over. A null value throws NullReferenceException.
-                System.Drawing.Font sdfont = new System.Drawing.Font(value2.FamilyName, value2.PointSize, fStyle);
+                System.Drawing.Font sdfont = new System.Drawing.Font(value.FamilyName, value.PointSize, fStyle);
                 _subItem.Font = sdfont;
             }
         }
