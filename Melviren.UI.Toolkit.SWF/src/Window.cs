@@ -412,10 +412,10 @@ namespace Melmedex.UI.Toolkit.SWF
                 inCloseEvent = true;
                 Melmedex.UI.Toolkit.WindowCloseEventArgs evtargs = new WindowCloseEventArgs();
 
-                System.Windows.Forms.FormClosingEventArgs fce1 = e as System.Windows.Forms.FormClosingEventArgs;
-                if (fce1 != null)
+                System.Windows.Forms.FormClosingEventArgs formClosingArgs = e as System.Windows.Forms.FormClosingEventArgs;
+                if (formClosingArgs != null)
                 {
-                    switch (fce1.CloseReason)
+                    switch (formClosingArgs.CloseReason)
                     {
                         // Closes forced by Windows shutdown or Task Manager are reported with
                         // CloseApplication set.
