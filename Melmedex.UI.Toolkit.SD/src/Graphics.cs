@@ -161,16 +161,16 @@ namespace Melmedex.UI.Toolkit.SD
 
         public void TestDraw(int x, int y, int width, int height)
         {
-            var rect1 = new System.Drawing.Rectangle(x, y ,width ,height );
+            var rect = new System.Drawing.Rectangle(x, y ,width ,height );
 
             // Vertical gradient from a fixed blue at the top to white at the bottom across the
             // given rectangle.
             var centerColor = System.Drawing.Color.FromArgb(107, 140, 222);
             var backColor = System.Drawing.Color.FromArgb(255, 255, 255);
 
-            var brush1 = new System.Drawing.Drawing2D.LinearGradientBrush(rect1, centerColor, backColor, System.Drawing.Drawing2D.LinearGradientMode.Vertical);
-            _graphics.FillRectangle(brush1, rect1);
-            brush1.Dispose();       
+            var brush = new System.Drawing.Drawing2D.LinearGradientBrush(rect, centerColor, backColor, System.Drawing.Drawing2D.LinearGradientMode.Vertical);
+            _graphics.FillRectangle(brush, rect);
+            brush.Dispose();       
         }
         
 
