@@ -187,8 +187,7 @@ namespace Melmedex.UI.Toolkit.SWF
 
                 // A Tag that is not a toolkit item yields null here, whereas the enumerator throws
                 // for the same case.
-                A.IStatusBarItem statusBarItem = toolStripItem.Tag as A.IStatusBarItem;
-                return statusBarItem;
+                return toolStripItem.Tag as A.IStatusBarItem;
             }
         }
 
