@@ -93,8 +93,7 @@ namespace Melmedex.UI.Toolkit.SWF
         {
             get 
             {
-                ITreeNode[] ret  = _treeView.SelectedNodes;
-                return ret;  
+                return _treeView.SelectedNodes;
             }
             set 
             {
