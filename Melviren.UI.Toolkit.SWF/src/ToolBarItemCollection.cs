@@ -477,8 +477,7 @@ namespace Melmedex.UI.Toolkit.SWF
       {
         // Copies through this collection's enumerator. The result is a snapshot, unaffected by
         // later changes to the strip.
-        List<IToolBarItem> items = new List<IToolBarItem>(this);
-        return items;
+        return new List<IToolBarItem>(this);
       }      
     }
     #endregion
