@@ -296,9 +296,9 @@ namespace Melmedex.UI.Toolkit.SWF
         public Melmedex.UI.Toolkit.Interfaces.IToolBar AddToolBar()
         {
             ToolBar tb = new ToolBar();
-            int n = _toolStripContainer.TopToolStripPanel.Controls.Count;
-            int l = n > 0 ? _toolStripContainer.TopToolStripPanel.Controls[n - 1].Bounds.Right + 1 : 3;
-            _toolStripContainer.TopToolStripPanel.Join(tb.InternalToolStrip, l, 0);
+            int count = _toolStripContainer.TopToolStripPanel.Controls.Count;
+            int left = count > 0 ? _toolStripContainer.TopToolStripPanel.Controls[count - 1].Bounds.Right + 1 : 3;
+            _toolStripContainer.TopToolStripPanel.Join(tb.InternalToolStrip, left, 0);
             tb.InternalToolStrip.BackColorChanged += new EventHandler(InternalToolStrip_BackColorChanged);
             tb.InternalToolStrip.MouseLeave += new EventHandler(InternalToolStrip_MouseLeave);
             return tb;
