@@ -143,7 +143,7 @@ namespace Melmedex.UI.Toolkit.SD
             if (!(image is Melmedex.UI.Toolkit.SD.Image))
                 throw new ArgumentException("Type mismatch. Incorrect Image type.");
   
-           System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(sdImage.InternalObject as System.Drawing.Image);
+           System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(sdImage.InternalObject);
            // Surfaces made from images get grid-fitted antialiased text.
            graphics.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAliasGridFit;
            return new Melmedex.UI.Toolkit.SD.Graphics(graphics);
@@ -267,7 +267,7 @@ namespace Melmedex.UI.Toolkit.SD
                 return;
             }
 
-            _graphics.DrawImage(sdImage.InternalObject as System.Drawing.Image, DrawingFunctions.ConvertMelvirenPoint(pt));
+            _graphics.DrawImage(sdImage.InternalObject, DrawingFunctions.ConvertMelvirenPoint(pt));
         }
 
 
@@ -292,7 +292,7 @@ namespace Melmedex.UI.Toolkit.SD
                 return;
             }
 
-            _graphics.DrawImage(sdImage.InternalObject as System.Drawing.Image, DrawingFunctions.ConvertMelvirenRectangle(rect));
+            _graphics.DrawImage(sdImage.InternalObject, DrawingFunctions.ConvertMelvirenRectangle(rect));
         }
 
         public void DrawImageF(Melmedex.UI.Toolkit.Interfaces.Drawing.IImage image, Melmedex.UI.Toolkit.Drawing.RectangleF rect)
@@ -317,7 +317,7 @@ namespace Melmedex.UI.Toolkit.SD
                 return;
             }
 
-            _graphics.DrawImage(sdImage.InternalObject as System.Drawing.Image, DrawingFunctions.ConvertMelvirenRectangleF(rect));
+            _graphics.DrawImage(sdImage.InternalObject, DrawingFunctions.ConvertMelvirenRectangleF(rect));
         }
 
         public void DrawImageFInGrayScale(Melmedex.UI.Toolkit.Interfaces.Drawing.IImage image, Melmedex.UI.Toolkit.Drawing.RectangleF rect)
