@@ -1118,7 +1118,7 @@ namespace Melmedex.UI.Toolkit.SWF
                 // outcome follow it. The converted data object is disposed after the callback, so
                 // the callback must not keep a reference to it.
                 e.Effect = UtilityFunctions.MiscFunctions.ConvertMelvirenDragDropEffects(dragEvent.Effect);
-                ((IDisposable)dragEvent.Data).Dispose(); // In case the toolkit didn't.
+                dragEvent.Data.Dispose(); // In case the toolkit didn't.
             }
         }
 
@@ -1151,7 +1151,7 @@ namespace Melmedex.UI.Toolkit.SWF
                 // The effect is sent only when the event passes the duplicate filter. For a
                 // filtered event, the effect the framework already holds is left unchanged.
                 e.Effect = UtilityFunctions.MiscFunctions.ConvertMelvirenDragDropEffects(dragEvent.Effect);
-                ((IDisposable)dragEvent.Data).Dispose(); // In case the toolkit didn't.
+                dragEvent.Data.Dispose(); // In case the toolkit didn't.
             }
         }
 
@@ -1174,7 +1174,7 @@ namespace Melmedex.UI.Toolkit.SWF
                 // The final effect set by the callback is returned to the drag source as the
                 // result of the drop.
                 e.Effect = UtilityFunctions.MiscFunctions.ConvertMelvirenDragDropEffects(dragEvent.Effect);
-                ((IDisposable)dragEvent.Data).Dispose(); // In case the toolkit didn't.
+                dragEvent.Data.Dispose(); // In case the toolkit didn't.
             }
         }
 
@@ -1463,7 +1463,7 @@ namespace Melmedex.UI.Toolkit.SWF
             /// </summary>
             private List<IControl> FilteredList
             {
-                get { return new List<IControl>((IEnumerable<IControl>)this); }
+                get { return new List<IControl>(this); }
             }
 
             #region IEnumerable<IControl> Members
