@@ -234,7 +234,7 @@ namespace Melmedex.UI.Toolkit.SWF
                     throw new ArgumentException("Type mismatch. Incorrect Image type.");
                 }
 
-                _label.Image = (System.Drawing.Image)image.InternalObject;
+                _label.Image = image.InternalObject;
                 _image = image;
             }
         }

@@ -169,7 +169,7 @@ namespace Melmedex.UI.Toolkit.SWF
                 imageList = owner.SmallImageList;
             }
 
-            imageList.Images.Add(_image.InternalObject as SWFDrawing.Image);
+            imageList.Images.Add(_image.InternalObject);
             // The new image is always the last entry, so its index is Count - 1; for example, with
             // 3 images already present the index is 3.
             _listViewItem.ImageIndex = imageList.Images.Count - 1;

@@ -136,7 +136,7 @@ namespace Melmedex.UI.Toolkit.SWF
                 {
                     throw new System.ArgumentException("Type mismatch. Incorrect Image type.");
                 }
-                this._statusLabel.Image = (SD.Image)melvirenSTImage.InternalObject;
+                this._statusLabel.Image = melvirenSTImage.InternalObject;
                 this._image = melvirenSTImage;
 
                 // The transparent colour is only ever set, never cleared. An image without one

@@ -174,7 +174,7 @@ namespace Melmedex.UI.Toolkit.SWF
           throw new ArgumentException("Type mismatch. Incorrect Image type.");
         }
 
-        _button.Image = (System.Drawing.Image) img.InternalObject;
+        _button.Image = img.InternalObject;
         _image = img;
 
         // The transparent colour is copied only when the wrapper has one. Otherwise
