@@ -245,7 +245,7 @@ namespace Melmedex.UI.Toolkit.SWF
             if (this._ToolBarButtonClickEventDelegate != null)
             {
                 // The handler gets this wrapper, not the Windows Forms button, as the sender.
-                this._ToolBarButtonClickEventDelegate((Interfaces.IToolBarItem)this, new ToolBarButtonClickEventArgs());
+                this._ToolBarButtonClickEventDelegate(this, new ToolBarButtonClickEventArgs());
             }
         }
 
