@@ -211,7 +211,7 @@ namespace Melmedex.UI.Toolkit.SWF
                     return;
                 }
                 ItemDragEventArgs evntArgs =
-                new ItemDragEventArgs(newTreeNode as object, MouseFunctions.ConvertSWFMouseButton(e.Button));
+                new ItemDragEventArgs(newTreeNode, MouseFunctions.ConvertSWFMouseButton(e.Button));
                 _callbackObj.OnItemDrag(evntArgs);
             }
         }
