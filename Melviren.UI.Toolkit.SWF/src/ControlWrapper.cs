@@ -1639,7 +1639,7 @@ namespace Melmedex.UI.Toolkit.SWF
         private string ProcessFileExtension(string selectedFile, int filterIndex)
         {
             
-            string ret = null; //this is the extension defined in the original file
+            string currentExtension = null; //this is the extension defined in the original file
             // A dot in a folder name also counts here, so "C:\dir.v2\file" yields ".v2\file" as
             // the current extension.
             int extIndex = selectedFile.LastIndexOf('.');
@@ -1647,7 +1647,7 @@ namespace Melmedex.UI.Toolkit.SWF
             {
                 // Only the text from the last dot on is compared, so "data.cas.gz" is read as
                 // ".gz" and matches a filter that lists "*.gz".
-                ret = selectedFile.Substring(extIndex).Trim();
+                currentExtension = selectedFile.Substring(extIndex).Trim();
             }
             if (_filter == null)
             {
@@ -1662,26 +1662,26 @@ namespace Melmedex.UI.Toolkit.SWF
             bool found = false;//if we found the extension already in the filter set.
             foreach(string ext in extFilters)
             {
-                string temp = ext.Trim();
-                int index = temp.LastIndexOf('.');
+                string filterExtension = ext.Trim();
+                int index = filterExtension.LastIndexOf('.');
                 if (index > -1)
                 {
-                    temp = temp.Substring(index);
+                    filterExtension = filterExtension.Substring(index);
                     // Wildcard patterns such as "*.*" name no extension, so they neither supply a
                     // default nor count as a match.
-                    if ( string.Equals(temp, ".*") == false)
+                    if ( string.Equals(filterExtension, ".*") == false)
                     {
                         // Only the first concrete extension of the selected filter becomes the
                         // default, so for "*.cmdb;*.gz;*.cas" a name with no extension gets
                         // ".cmdb" appended.
                         if(count++ == 0)//This one sets the extension if user doesn't.
                         {
-                            extensionData = temp;
+                            extensionData = filterExtension;
                         }
 
                         // The match is exact and case-sensitive, so "a.CAS" against "*.cas" is not
                         // found and gets ".cas" appended, giving "a.CAS.cas".
-                        if(string.Equals(temp, ret))
+                        if(string.Equals(filterExtension, currentExtension))
                         {
                             found = true;
                             break;
