@@ -116,8 +116,8 @@ namespace Melmedex.UI.Toolkit.SWF.ActiveQt
             Guid CLSID = new Guid(clsid);
             Guid IID_IClassFactory = new Guid("00000001-0000-0000-C000-000000000046");
 
-            object obj = null;
-            if(getClassObject(ref CLSID, ref IID_IClassFactory, out obj) != S_OK)
+            object classFactory = null;
+            if(getClassObject(ref CLSID, ref IID_IClassFactory, out classFactory) != S_OK)
             {
                 return false;
             }
@@ -125,7 +125,7 @@ namespace Melmedex.UI.Toolkit.SWF.ActiveQt
             uint cookie;
             // A multiple-use in-process registration lets every later instance of this CLSID in
             // this process use the same factory.
-            if(CoRegisterClassObject(CLSID, obj, CLSCTX_INPROC_SERVER, REGCLS_MULTIPLEUSE, out cookie) != S_OK)
+            if(CoRegisterClassObject(CLSID, classFactory, CLSCTX_INPROC_SERVER, REGCLS_MULTIPLEUSE, out cookie) != S_OK)
             {
                 return false;
             }
