@@ -59,12 +59,12 @@ namespace Melmedex.UI.Toolkit.SWF.UtilityFunctions
         /// </summary>
         internal static DragEventArgs ConvertSWFDragEvent(swf.DragEventArgs args)
         {
-            swf.DataObject obj = args.Data as swf.DataObject;
-            if (obj == null)
+            swf.DataObject swfData = args.Data as swf.DataObject;
+            if (swfData == null)
             {
                 throw new System.ArgumentException("Data from args should be DataObject type.");
             }
-            DataObject data = new DataObject(obj);
+            DataObject data = new DataObject(swfData);
             drawing.Point point = new drawing.Point(args.X, args.Y);
             DragDropEffects allowedEffect = ConvertSWFDragDropEffects(args.AllowedEffect);
             DragDropEffects effect = ConvertSWFDragDropEffects(args.Effect);
