@@ -87,7 +87,7 @@ namespace Melmedex.UI
                         // 200 pump passes before returning.
                         if (UIManager.Instance != null && UIManager.Instance.MainWindow != null && UIManager.Instance.MainWindow.Window != null && UIManager.Instance.MainWindow.Window.WindowState == WindowState.Minimized)
                         {
-                            // #15893: crash on exit due to DoEvents with window minimized on OpenGL window
+                            // crash on exit due to DoEvents with window minimized on OpenGL window
                             // force a wait of 0.2 seconds so that drawing does not happen on a minimized window
                             System.Diagnostics.Stopwatch timer = new System.Diagnostics.Stopwatch();
                             timer.Start();

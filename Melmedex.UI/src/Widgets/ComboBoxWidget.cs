@@ -14,7 +14,7 @@ namespace Melmedex.UI.Widgets
     internal class ComboBoxWidget : OptionsWidget<ComboBox>
     {
         /// <summary>
-        /// Members used to suppport fixes for CXB55378 and CXB37617
+        /// Members used for the blank item that shows a null selection
         /// </summary>
         private bool _hasNullSelection;
         private const string _nullSelection = "";

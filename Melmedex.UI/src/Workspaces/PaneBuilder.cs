@@ -105,7 +105,7 @@ namespace Melmedex.UI.Workspaces
             pane.MaintainSizePerSubLayout = false;
             // AlwaysOnTop keeps the autohidden Project pane able to pop out on hover when autohide
             // is toggled.
-            pane.AlwaysOnTop = true; //required to allow Project to be hovered-in autohide mode always when toggling on/off autohide (AME 3651)
+            pane.AlwaysOnTop = true; //required to allow Project to be hovered-in autohide mode always when toggling on/off autohide
             pane.Autohide = true;
             _availablePanes.Project = pane;
 
