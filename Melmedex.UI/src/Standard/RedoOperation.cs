@@ -21,8 +21,8 @@ namespace Melmedex.UI.Standard {
             Melmedex.Core.Commands.IProtectedContext ctxt = context.QueryContext as Melmedex.Core.Commands.IProtectedContext;
             // The cast's result is used without a null check, so the query context must implement
             // IProtectedContext.
-            bool flag = ctxt.CanRedo();
-            if (flag) {
+            bool canRedo = ctxt.CanRedo();
+            if (canRedo) {
                 String name = ctxt.NextRedoName();
                 // Adds the next action's name to the current text, e.g. "Redo" becomes "Redo
                 // Move".
@@ -30,7 +30,7 @@ namespace Melmedex.UI.Standard {
             }
             // Enabling follows CanRedo. The attribute starts the item disabled until this callback
             // runs.
-            context.Enabled = flag;
+            context.Enabled = canRedo;
         }
     }
 }
