@@ -1008,19 +1008,19 @@ namespace Melmedex.UI
 
         protected void RemoveUnusedSeparatorAt(int index)
         {
-            GuiEntity tmp = null;
+            GuiEntity entity = null;
             // Removes the separator at index, or at the end of the list when index equals Count. A
             // separator in the middle is removed only when it sits at the head or right after
             // another separator. Anything else is left as it is.
             if (index < _entityList.Count)
             {
-                tmp = _entityList[index];
-                if (tmp is GuiEntity_MenuSeparator || tmp is GuiEntity_ToolBarSeparator)
+                entity = _entityList[index];
+                if (entity is GuiEntity_MenuSeparator || entity is GuiEntity_ToolBarSeparator)
                 {
                     if (index != 0)
                     {
-                        GuiEntity tmp2 = _entityList[index - 1];
-                        if (!(tmp2 is GuiEntity_MenuSeparator || tmp2 is GuiEntity_ToolBarSeparator))
+                        GuiEntity previous = _entityList[index - 1];
+                        if (!(previous is GuiEntity_MenuSeparator || previous is GuiEntity_ToolBarSeparator))
                         {
                             index = -1;
                         }
@@ -1033,8 +1033,8 @@ namespace Melmedex.UI
             }
             else if (index == _entityList.Count && index > 0)
             {
-                tmp = _entityList[index - 1];
-                if (tmp is GuiEntity_MenuSeparator || tmp is GuiEntity_ToolBarSeparator)
+                entity = _entityList[index - 1];
+                if (entity is GuiEntity_MenuSeparator || entity is GuiEntity_ToolBarSeparator)
                 {
                     index--;
                 }
@@ -1053,24 +1053,24 @@ namespace Melmedex.UI
                 if (this is GuiEntity_Menu)
                 {
                     (this as GuiEntity_Menu).Menu.Items.RemoveAt(index);
-                    // Remove(tmp) deletes by reference. In the end-of-list case tmp is the last
+                    // Remove(entity) deletes by reference. In the end-of-list case entity is the last
                     // item, so this matches the widget index after the decrement.
-                    _entityList.Remove(tmp);
+                    _entityList.Remove(entity);
                 }
                 else if (this is GuiEntity_ContextMenu)
                 {
                     (this as GuiEntity_ContextMenu).ContextMenu.Items.RemoveAt(index);
-                    _entityList.Remove(tmp);
+                    _entityList.Remove(entity);
                 }
                 else if (this is GuiEntity_ToolBar)
                 {
                     (this as GuiEntity_ToolBar).ToolBar.Items.RemoveAt(index);
-                    _entityList.Remove(tmp);
+                    _entityList.Remove(entity);
                 }
                 else if (this is GuiEntity_ToolBarDropDownButton)
                 {
                     (this as GuiEntity_ToolBarDropDownButton).ToolBarDropDownButton.ButtonMenu.Items.RemoveAt(index);
-                    _entityList.Remove(tmp);
+                    _entityList.Remove(entity);
                 }
             }
         }
