@@ -687,7 +687,7 @@ namespace Melmedex.UI.Dialogs
                             }
                         }
                     }
-                    Cursor c2 = Cursor.Current;
+                    Cursor previousCursor = Cursor.Current;
                     Cursor.Current = Cursors.Busy;
                     try
                     {
@@ -696,7 +696,7 @@ namespace Melmedex.UI.Dialogs
                     }
                     catch (Exception ex)
                     {
-                        Cursor.Current = c2;
+                        Cursor.Current = previousCursor;
                         // After a failed save, the value now stored is read back. If the widget
                         // shows no difference from it, the save took effect and only a later step
                         // failed, so this is a warning returning 0. Otherwise the widget shows the
@@ -716,7 +716,7 @@ namespace Melmedex.UI.Dialogs
                             return 1;
                         }
                     }
-                    Cursor.Current = c2;
+                    Cursor.Current = previousCursor;
                 }
             }
             return 0;
