@@ -746,7 +746,7 @@ namespace Melmedex.UI.Dialogs
             if (null != _selectList && _selectList.Count > 0)
             {
                 _radiosButtons = new List<RadioButton>();
-                int num = 0;
+                int index = 0;
                 foreach (string item in _selectList)
                 {
                     // Newlines are flattened so that each choice is one radio label, matching how
@@ -754,11 +754,11 @@ namespace Melmedex.UI.Dialogs
                     RadioButton rb = new RadioButton(item.Replace('\n', ' '));
                     // The first choice is pre-checked, so a selection always exists and _selected
                     // starts at 0.
-                    if (0 == num)
+                    if (0 == index)
                         rb.IsChecked = true;
                     // The tag carries the choice's index. ToggledDelegate casts it back to int, so
                     // it must stay an int.
-                    rb.Tag = num++;
+                    rb.Tag = index++;
                     rb.Toggled += ToggledDelegate;
                     _radiosButtons.Add(rb);
                 }
@@ -944,10 +944,10 @@ namespace Melmedex.UI.Dialogs
                 // selection area is shared equally.
                 if(null != _selectItemHeights && _selectItemHeights.Count == _radiosButtons.Count)
                 {
-                    int num = 0;
+                    int index = 0;
                     foreach (RadioButton rb in _radiosButtons)
                     {
-                        _infoPanel.Rows.Add(TableLayoutSizeType.AutoSize, (_selectItemHeights[num++] * 100) / allHeight);
+                        _infoPanel.Rows.Add(TableLayoutSizeType.AutoSize, (_selectItemHeights[index++] * 100) / allHeight);
                         _infoPanel.Controls.Add(rb, i++, 0);
                     }
                 }
@@ -1283,22 +1283,22 @@ namespace Melmedex.UI.Dialogs
 
         private int CalculateDialogHeight(int dialogWidth)
         {
-            int num;
+            int totalHeight;
             int height = CalculateBriefInfoHeight(dialogWidth) + CalculateSelectionAreaHeight(dialogWidth);
             if (_buttonAlignment == MessageDialogButtonAlignment.Vertical)
             {
                 int buttonHeight = CalculateVerticalButtonHeight();
                 // With vertical buttons, the text and the button column sit side by side. The
                 // taller of the two sets the height.
-                num = height > buttonHeight ? height : buttonHeight;
+                totalHeight = height > buttonHeight ? height : buttonHeight;
             }
             else
-                num = height + CalculateHorizontalButtonHeight();
+                totalHeight = height + CalculateHorizontalButtonHeight();
             if (_offerDoNotShowAgain)
-                num += _fontHeight + _margin * 2;
+                totalHeight += _fontHeight + _margin * 2;
             // The result is stored as well as returned. DetailButtonClicked and LayoutBasePanel
             // use it as the height of the upper part.
-            _suggestHeight = num > _initialHeight ? num : _initialHeight;
+            _suggestHeight = totalHeight > _initialHeight ? totalHeight : _initialHeight;
             return _suggestHeight;
         }
 
@@ -1452,20 +1452,20 @@ namespace Melmedex.UI.Dialogs
                 if (null == _selectItemHeights)
                     _selectItemHeights = new List<int>(_selectItemLengths.Count);
                 _selectItemHeights.Clear();
-                int num;
-                int temp = 0;
+                int lineCount;
+                int totalLineCount = 0;
                 foreach (int length in _selectItemLengths)
                 {
                     // Each choice gets its wrapped lines plus 2. For example, a width of 500 over
                     // 300 usable gives 3 lines, which is 48 at a font height of 16.
-                    num = length / oUsefulWidth + 2;
-                    _selectItemHeights.Add(num * _fontHeight);
-                    temp += num;
+                    lineCount = length / oUsefulWidth + 2;
+                    _selectItemHeights.Add(lineCount * _fontHeight);
+                    totalLineCount += lineCount;
                 }
 
                 // The total includes the same quarter-button gap that LayoutInfoPanel adds below
                 // the list.
-                _selectionsHeight = temp * _fontHeight + (_buttonMinHeight / 4);
+                _selectionsHeight = totalLineCount * _fontHeight + (_buttonMinHeight / 4);
             }
             return _selectionsHeight;
         }
@@ -1666,12 +1666,12 @@ namespace Melmedex.UI.Dialogs
 
         private void ToggledDelegate(object sender, Melmedex.UI.Toolkit.EventArgs args)
         {
-            RadioButton obj = sender as RadioButton;
+            RadioButton radioButton = sender as RadioButton;
             // Toggling fires for the choice being cleared as well. Only the newly checked one
             // updates the selection.
-            if (null != obj && obj.IsChecked)
+            if (null != radioButton && radioButton.IsChecked)
             {
-                _selected = (int)obj.Tag;
+                _selected = (int)radioButton.Tag;
             }
         }
 
