@@ -165,9 +165,9 @@ namespace Melmedex.UI.Dialogs
         sb.AppendLine();
       }
 
-      DataObject obj = new DataObject();
-      obj.SetText(sb.ToString());
-      Clipboard.SetDataObject(obj);
+      DataObject dataObject = new DataObject();
+      dataObject.SetText(sb.ToString());
+      Clipboard.SetDataObject(dataObject);
     }
   }
 }
