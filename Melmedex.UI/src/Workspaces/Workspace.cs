@@ -1006,10 +1006,10 @@ namespace Melmedex.UI.Workspaces
             string keyStr = typeof(T).FullName;
             if (thedata.ContainsKey(keyStr))
             {
-                object value2 = thedata[keyStr];
+                object existingValue = thedata[keyStr];
                 // A value of another type under the same key causes an exception. A null value may
                 // be replaced by any type.
-                if (!(value2 is T) && (value2 != null))
+                if (!(existingValue is T) && (existingValue != null))
                 {
                     throw new System.InvalidOperationException(
                         string.Format("The requested keyword \"{0}\" is already used by another type of object.", keyStr));
@@ -1108,8 +1108,8 @@ namespace Melmedex.UI.Workspaces
             string keyStr = typeof(T).FullName;
             if (thedata.ContainsKey(keyStr))
             {
-                object value2 = thedata[keyStr];
-                if (!(value2 is T) && (value2 != null))
+                object existingValue = thedata[keyStr];
+                if (!(existingValue is T) && (existingValue != null))
                 {
                     throw new System.InvalidOperationException(
                         string.Format("The requested keyword \"{0}\" is already used by another type of object.", keyStr));
@@ -1215,10 +1215,10 @@ namespace Melmedex.UI.Workspaces
 
             if (thedata.ContainsKey(keyStr))
             {
-                object value2 = thedata[keyStr];
+                object existingValue = thedata[keyStr];
                 // Removal by type checks the stored type first and throws without removing if
                 // another type's value sits under the same name.
-                if (!(value2 is T) && (value2 != null))
+                if (!(existingValue is T) && (existingValue != null))
                 {
                     throw new System.InvalidOperationException(
                         string.Format("The requested keyword \"{0}\" is already used by another type of object.", keyStr));
@@ -1262,8 +1262,8 @@ namespace Melmedex.UI.Workspaces
 
             if (thedata.ContainsKey(keyStr))
             {
-                object value2 = thedata[keyStr];
-                if (!(value2 is T) && (value2 != null))
+                object existingValue = thedata[keyStr];
+                if (!(existingValue is T) && (existingValue != null))
                 {
                     throw new System.InvalidOperationException(
                         string.Format("The requested keyword \"{0}\" is already used by another type of object.", keyStr));
