@@ -1109,16 +1109,16 @@ namespace Melmedex.UI.Widgets
 
             // The reference is shown as text through a new StringSpec carrying only Label and
             // Access.
-            var spec1 = new StringSpec();
-            spec1.Label = spec.Label;
-            spec1.Access = spec.Access;
+            var textSpec = new StringSpec();
+            textSpec.Label = spec.Label;
+            textSpec.Access = spec.Access;
 
-            var widget1 = new TextCellWidget(spec1, cell as GridViewTextCell);
+            var textWidget = new TextCellWidget(textSpec, cell as GridViewTextCell);
             cell.ForeColor = foreColor;
             cell.BackColor = backColor;
             (cell as GridViewTextCell).Image = image;
 
-            return widget1;
+            return textWidget;
         }
 
         /// <summary>
@@ -1139,16 +1139,16 @@ namespace Melmedex.UI.Widgets
             // Always a text cell with a substitute StringSpec, so the value is shown as text.
             cell = new GridViewTextCell();
 
-            var spec1 = new StringSpec();
-            spec1.Label = spec.Label;
-            spec1.Access = spec.Access;
+            var textSpec = new StringSpec();
+            textSpec.Label = spec.Label;
+            textSpec.Access = spec.Access;
 
-            var widget1 = new TextCellWidget(spec1, cell as GridViewTextCell);
+            var widget = new TextCellWidget(textSpec, cell as GridViewTextCell);
             cell.ForeColor = foreColor;
             cell.BackColor = backColor;
             (cell as GridViewTextCell).Image = image;
 
-            return widget1;
+            return widget;
         }
 
         /// <summary>
@@ -1475,24 +1475,24 @@ namespace Melmedex.UI.Widgets
         {
             // The widget builds its parts inside its own panel. Colours go to its text box only,
             // and the panel is what gets placed in container.
-            var container1 = new TableLayoutPanel();
-            var widget = new FileBrowseWidget2(spec, container1);
+            var panel = new TableLayoutPanel();
+            var widget = new FileBrowseWidget2(spec, panel);
             // An explicit cast, which throws InvalidCastException if the widget's TextBox is not a
             // Control.
             var textbox = (Control)widget.TextBox;
             textbox.ForeColor = foreColor;
             textbox.BackColor = backColor;
-            container.Controls.Add(container1, row, col, rowspan, colspan);
+            container.Controls.Add(panel, row, col, rowspan, colspan);
             return widget;
         }
         public FolderBrowseWidget2 Create(DirectoryPathSpec spec, TableLayoutPanel container, int row, int col, int rowspan, int colspan, Utilities.Color foreColor, Utilities.Color backColor)
         {
-            var container1 = new TableLayoutPanel();
-            var widget = new FolderBrowseWidget2(spec, container1);
+            var panel = new TableLayoutPanel();
+            var widget = new FolderBrowseWidget2(spec, panel);
             var textbox = (Control)widget.TextBox;
             textbox.ForeColor = foreColor;
             textbox.BackColor = backColor;
-            container.Controls.Add(container1, row, col, rowspan, colspan);
+            container.Controls.Add(panel, row, col, rowspan, colspan);
             return widget;
         }
         public PasswordTextBoxWidget Create(PasswordSpec spec, TableLayoutPanel container, int row, int col, int rowspan, int colspan, Utilities.Color foreColor, Utilities.Color backColor)
@@ -1834,13 +1834,13 @@ namespace Melmedex.UI.Widgets
         {
             // The browse widget builds inside its own obsolete panel, and only that panel is
             // placed in container.
-            var container1 = new TableLayoutPanelObsolete();
-            var widget = new FileBrowseWidget(spec, container1);
+            var panel = new TableLayoutPanelObsolete();
+            var widget = new FileBrowseWidget(spec, panel);
             var textbox = (Control)widget.TextBox;
             textbox.ForeColor = foreColor;
             textbox.BackColor = backColor;
 
-            container.SetCell(container1, row, col, rowspan, colspan);
+            container.SetCell(panel, row, col, rowspan, colspan);
             return widget;
         }
 
@@ -1858,13 +1858,13 @@ namespace Melmedex.UI.Widgets
         /// <returns></returns>
         public FolderBrowseWidget Create(DirectoryPathSpec spec, TableLayoutPanelObsolete container, int row, int col, int rowspan, int colspan, Utilities.Color foreColor, Utilities.Color backColor)
         {
-            var container1 = new TableLayoutPanelObsolete();
-            var widget = new FolderBrowseWidget(spec, container1);
+            var panel = new TableLayoutPanelObsolete();
+            var widget = new FolderBrowseWidget(spec, panel);
             var textbox = (Control)widget.TextBox;
             textbox.ForeColor = foreColor;
             textbox.BackColor = backColor;
 
-            container.SetCell(container1, row, col, rowspan, colspan);
+            container.SetCell(panel, row, col, rowspan, colspan);
             return widget;
         }
 
