@@ -312,11 +312,11 @@ namespace Melmedex.UI.Widgets
       control.ForeColor = new Color(Palette.Blue.ToUInt());
       HookupMouseDown(control);
 
-      var size2 = Melmedex.UI.Toolkit.Drawing.Graphics.MeasureStringWithNonspecificGraphics(control.Text, control.Font);
+      var textSize = Melmedex.UI.Toolkit.Drawing.Graphics.MeasureStringWithNonspecificGraphics(control.Text, control.Font);
       // Adds padding to the measured text: for example, text 60x14 gives a 84x18 link, inside a
       // row 22 high.
-      var width = (int)size2.Width + 24;
-      var height = (int)size2.Height + 4;
+      var width = (int)textSize.Width + 24;
+      var height = (int)textSize.Height + 4;
       var panel = new TableLayoutPanel();
       panel.Columns.Add(TableLayoutSizeType.Length, width);
       panel.Columns.Add(TableLayoutSizeType.Ratio, 100);
@@ -344,9 +344,9 @@ namespace Melmedex.UI.Widgets
       control.Font = new Melmedex.UI.Toolkit.Drawing.Font(control.Font, Melmedex.UI.Toolkit.Drawing.FontStyle.Underline);
       HookupMouseDown(control);
 
-      var size2 = Melmedex.UI.Toolkit.Drawing.Graphics.MeasureStringWithNonspecificGraphics(control.Text, control.Font);
-      var width = (int)size2.Width + 24;
-      var height = (int)size2.Height + 4;
+      var textSize = Melmedex.UI.Toolkit.Drawing.Graphics.MeasureStringWithNonspecificGraphics(control.Text, control.Font);
+      var width = (int)textSize.Width + 24;
+      var height = (int)textSize.Height + 4;
       var panel = new TableLayoutPanel();
       panel.Columns.Add(TableLayoutSizeType.Length, _imageHolderLength);
       panel.Columns.Add(TableLayoutSizeType.Length, width);
