@@ -170,7 +170,7 @@ namespace Melmedex.UI
 			{
 				// Unsubscribes this instance, while the constructor subscribed a proxy wrapping
 				// it.
-				_link.Unsubscribe( (IEventObserver)this );
+				_link.Unsubscribe( this );
 				this._link = null;
 			}
 		}
