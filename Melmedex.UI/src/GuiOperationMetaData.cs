@@ -2020,7 +2020,7 @@ namespace Melmedex.UI
             {
                 if (IsDynamicOperation)
                 {
-                    return (IGuiOperation)this._innerOperation;
+                    return this._innerOperation;
                 }
                 return null;
             }
