@@ -1229,8 +1229,7 @@ namespace Melmedex.UI
         {
             get
             {
-                var beta = Message.Format(" (Beta)");
-                return beta;
+                return Message.Format(" (Beta)");
             }
         }
 
