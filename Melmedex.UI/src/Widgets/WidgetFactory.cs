@@ -488,8 +488,7 @@ namespace Melmedex.UI.Widgets
             // Access. Every other spec is returned as the same instance.
             if (spec is ListSpec<string> || spec is DataContainerReferenceSpec || spec is DataReferenceSpec)
             {
-                var newSpec = new StringSpec() { Label = spec.Label, Access = spec.Access };
-                return newSpec;
+                return new StringSpec() { Label = spec.Label, Access = spec.Access };
             }
             return spec;
         }
@@ -1589,8 +1588,7 @@ namespace Melmedex.UI.Widgets
             internalcontainer.BackColor = backColor;
             // The inner panel is parented to the label rather than added through a table cell.
             internalcontainer.Parent = container;
-            var widget = new RadioButtonWidget2(spec, internalcontainer, vertical);
-            return widget;
+            return new RadioButtonWidget2(spec, internalcontainer, vertical);
         }
         
         public ListBoxWidget2 CreateList(IOptionSpecProperties spec, Label container, Utilities.Color foreColor, Utilities.Color backColor)
@@ -1599,8 +1597,7 @@ namespace Melmedex.UI.Widgets
             internalcontainer.ForeColor = foreColor;
             internalcontainer.BackColor = backColor;
             internalcontainer.Parent = container;
-            var widget = new ListBoxWidget2(spec, internalcontainer);
-            return widget;
+            return new ListBoxWidget2(spec, internalcontainer);
         }
 
         #endregion
@@ -2058,8 +2055,7 @@ namespace Melmedex.UI.Widgets
             internalcontainer.ForeColor = foreColor;
             internalcontainer.BackColor = backColor;
             internalcontainer.Parent = container;
-            var widget = new RadioButtonWidget(spec, internalcontainer, vertical);
-            return widget;
+            return new RadioButtonWidget(spec, internalcontainer, vertical);
         }
 
         /// <summary>
@@ -2076,8 +2072,7 @@ namespace Melmedex.UI.Widgets
             internalcontainer.ForeColor = foreColor;
             internalcontainer.BackColor = backColor;
             internalcontainer.Parent = container;
-            var widget =  new ListBoxWidget(spec, internalcontainer);
-            return widget;
+            return new ListBoxWidget(spec, internalcontainer);
         }
         #endregion
 
@@ -2092,8 +2087,7 @@ namespace Melmedex.UI.Widgets
         {
             // container is not used, so the check box is not added anywhere. The caller must place
             // it.
-            var widget = new CheckBoxWidget(spec, new CheckBox(), null);
-            return widget;
+            return new CheckBoxWidget(spec, new CheckBox(), null);
         }
 
         /// <summary>
