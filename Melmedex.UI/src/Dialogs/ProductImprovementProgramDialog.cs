@@ -259,22 +259,22 @@ namespace Melmedex.UI.Dialogs
             string style = string.Format("<style>body{{font-size: {0}; font-family: {1}}}</style>", Font.Height - 2, Font.FamilyName);
 
             // Top message
-            string tmsg0 = Message.Format(@"<body bgcolor=""#F0F0F0""><center><h3>Melmedex Product Improvement Program</h3></center>" +
+            string topMessage = Message.Format(@"<body bgcolor=""#F0F0F0""><center><h3>Melmedex Product Improvement Program</h3></center>" +
                         "<p>Melmedex Product Improvement Program helps improve Melmedex products.  Participating in this program is like filling out a survey.  Without interrupting your work, the software reports anonymous usage information such as errors, machine and solver statistics, features used, etc. to Melmedex.  We never use the data to identify or contact you.</p>" +
                         "<p>The data does NOT contain:</p><ul><li>Any personally identifiable information including names, IP address, file names, part names etc.</li><li>Any information about your geometry or design specific inputs.</li></ul>" +
                         "<p>You can stop participation at any time.  To change your selection go to Help >> Melmedex Product Improvement Program.</p></body>");
 
-            _htmlViewerTop.Html = style + tmsg0;
+            _htmlViewerTop.Html = style + topMessage;
 
             // Bottom message
-            string bmsg = Message.Format("<body bgcolor=\"#F0F0F0\">" +
+            string bottomMessage = Message.Format("<body bgcolor=\"#F0F0F0\">" +
                                                  "For more information about the Melmedex Privacy Policy, please check:" +
                                                  "<p>" +
                                                  "<center><a href=\"http://www.melmedex.com/privacy\">http://www.melmedex.com/privacy</a></center>" +
                                                  "</p>" +
                                                  "</body>");
 
-            _htmlViewerBottom.Html = style + bmsg;
+            _htmlViewerBottom.Html = style + bottomMessage;
         }
 
         /// <summary>
