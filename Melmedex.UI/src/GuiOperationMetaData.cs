@@ -1110,19 +1110,19 @@ namespace Melmedex.UI
             }
             else
             {
-                int visibilityOn, visibilityOff;
+                int onBits, offBits;
                 if ((_options & AttributeOptions.NoneFound) == 0)
                 {
-                    visibilityOn = (int)(_options & AttributeOptions.InitialVisibilityOn);
-                    visibilityOff = (int)(_options & AttributeOptions.InitialVisibilityOff);
+                    onBits = (int)(_options & AttributeOptions.InitialVisibilityOn);
+                    offBits = (int)(_options & AttributeOptions.InitialVisibilityOff);
 
                     // When both the On and Off bits are set, the conflict is only logged and the
                     // flag keeps its previous value. It is neither turned on nor off.
-                    if (visibilityOn > 0 && visibilityOff > 0)
+                    if (onBits > 0 && offBits > 0)
                     {
                         Console.WriteLine("!Invalid Visibility Attribute Values");
                     }
-                    else if (visibilityOn > visibilityOff)
+                    else if (onBits > offBits)
                     {
                         _opDefaultVisibility = true;
                     }
@@ -1131,16 +1131,16 @@ namespace Melmedex.UI
                         _opDefaultVisibility = false;
                     }
 
-                    // The visibilityOn and visibilityOff locals are reused here for the enabling
+                    // The onBits and offBits locals are reused here for the enabling
                     // bits. The rules are the same as for visibility.
-                    visibilityOn = (int)(_options & AttributeOptions.InitialEnablingOn);
-                    visibilityOff = (int)(_options & AttributeOptions.InitialEnablingOff);
+                    onBits = (int)(_options & AttributeOptions.InitialEnablingOn);
+                    offBits = (int)(_options & AttributeOptions.InitialEnablingOff);
 
-                    if (visibilityOn > 0 && visibilityOff > 0)
+                    if (onBits > 0 && offBits > 0)
                     {
                         Console.WriteLine("!Invalid Enabling Atrribute Values");
                     }
-                    else if (visibilityOn > visibilityOff)
+                    else if (onBits > offBits)
                     {
                         _opDefaultEnabling = true;
                     }
