@@ -92,8 +92,8 @@ namespace Melmedex.UI.Widgets
         /// <summary>
         /// Change enable status
         /// </summary>
-        /// <param name="flag"></param>
-        internal virtual void SetEnabled(bool flag)
+        /// <param name="enabled"></param>
+        internal virtual void SetEnabled(bool enabled)
         {
         }
 
@@ -295,13 +295,13 @@ namespace Melmedex.UI.Widgets
         /// <summary>
         /// Sets the enable or disable property for the cell having control
         /// </summary>
-        /// <param name="flag"></param>
-        internal override void SetEnabled(bool flag)
+        /// <param name="enabled"></param>
+        internal override void SetEnabled(bool enabled)
         {
             // Only cells that are controls can be enabled or disabled; other cell types ignore the
             // call.
             if (_uiObject is Control)
-                (_uiObject as Control).Enabled = flag;
+                (_uiObject as Control).Enabled = enabled;
         }
 
         #endregion
