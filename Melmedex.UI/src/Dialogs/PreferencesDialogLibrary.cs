@@ -293,8 +293,8 @@ namespace Melmedex.UI.Dialogs
         internal int DependencyIndentation { get { return _preferenceInfo.DependencyIndentation; } }
         internal bool Visible { get { return _preferenceInfo.Visible; } }
 
-        internal void SetEnabled(bool flag) { if (_preferenceControl != null) _preferenceControl.Enabled = flag; }
-        internal void SetVisible(bool flag) { if (_preferenceControl != null) _preferenceControl.Visible = flag; }
+        internal void SetEnabled(bool enabled) { if (_preferenceControl != null) _preferenceControl.Enabled = enabled; }
+        internal void SetVisible(bool visible) { if (_preferenceControl != null) _preferenceControl.Visible = visible; }
         #endregion
 
         #region Protected helpers
