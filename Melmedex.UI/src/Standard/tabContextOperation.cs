@@ -116,15 +116,15 @@ namespace Melmedex.UI.Standard
             TabContextView tabcontext = context.Workspace.GetView("TabContext") as TabContextView;
             if (tabcontext == null) return;
             // Without a current tab nothing is closed, since there is no tab to keep.
-            TabContext c = tabcontext.CurrentTab;
-            if (c != null)
+            TabContext currentTab = tabcontext.CurrentTab;
+            if (currentTab != null)
             {
                 // A copy is enumerated so that closing tabs cannot change the collection being
                 // looped over.
-                foreach (TabContext tI in new List<TabContext>(tabcontext.Tabs))
+                foreach (TabContext tab in new List<TabContext>(tabcontext.Tabs))
                 {
-                    if (tI != c && tI != tabcontext.ProjectTabContext && tI != tabcontext.HomeTabContext) // close all tabs which are not this tab, not project and not home
-                        tabcontext.InternalClose(tI);
+                    if (tab != currentTab && tab != tabcontext.ProjectTabContext && tab != tabcontext.HomeTabContext) // close all tabs which are not this tab, not project and not home
+                        tabcontext.InternalClose(tab);
                 }
             }
         }
