@@ -834,18 +834,18 @@ namespace Melmedex.UI.Dialogs
 
             if (_buttonAlignment == MessageDialogButtonAlignment.Horizontal)
             {
-                TableLayoutPanel upopanel = new TableLayoutPanel();
-                upopanel.Columns.Add(TableLayoutSizeType.Percent, 100);
-                upopanel.Rows.Add(TableLayoutSizeType.Percent,100);
+                TableLayoutPanel upperPartPanel = new TableLayoutPanel();
+                upperPartPanel.Columns.Add(TableLayoutSizeType.Percent, 100);
+                upperPartPanel.Rows.Add(TableLayoutSizeType.Percent,100);
                 // The button row has a fixed height with a gap of one seventh of that below it.
                 // CalculateHorizontalButtonHeight reserves the same total.
-                upopanel.Rows.Add(TableLayoutSizeType.Absolute, _buttonHeight);
-                upopanel.Rows.Add(TableLayoutSizeType.Absolute, _buttonHeight / 7);
+                upperPartPanel.Rows.Add(TableLayoutSizeType.Absolute, _buttonHeight);
+                upperPartPanel.Rows.Add(TableLayoutSizeType.Absolute, _buttonHeight / 7);
                 int i = 0;
-                upopanel.Controls.Add(_upperPanel, i++, 0);
-                upopanel.Controls.Add(LayoutButtonPanel(Message.Format("Show &Details >>")), i++, 0);
+                upperPartPanel.Controls.Add(_upperPanel, i++, 0);
+                upperPartPanel.Controls.Add(LayoutButtonPanel(Message.Format("Show &Details >>")), i++, 0);
                 // An empty label fills the spacer row under the buttons.
-                upopanel.Controls.Add(new Label(), i++, 0);
+                upperPartPanel.Controls.Add(new Label(), i++, 0);
                 
                 // When details are shown, the upper part is fixed at _suggestHeight and the detail
                 // box takes all remaining height.
@@ -853,7 +853,7 @@ namespace Melmedex.UI.Dialogs
                 {
                     basePanel.Rows.Add(TableLayoutSizeType.Absolute, _suggestHeight);
                     basePanel.Rows.Add(TableLayoutSizeType.Percent, 100);
-                    basePanel.Controls.Add(upopanel, 0, 0);
+                    basePanel.Controls.Add(upperPartPanel, 0, 0);
                     basePanel.Controls.Add(_detailText, 1, 0);
                     // This resets the caret to the start so the detail text is shown from its
                     // beginning after each relayout.
@@ -862,7 +862,7 @@ namespace Melmedex.UI.Dialogs
                 else
                 {
                     basePanel.Rows.Add(TableLayoutSizeType.Percent, 100);
-                    basePanel.Controls.Add(upopanel, 0, 0);
+                    basePanel.Controls.Add(upperPartPanel, 0, 0);
                 }
             }
             else
