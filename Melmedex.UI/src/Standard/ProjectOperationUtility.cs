@@ -1627,8 +1627,7 @@ namespace Melmedex.UI.Standard
 
         internal static DialogResult PromptProjectArchiveOptions(GuiOperationContext context)
         {
-            var ac = new ArchiveDialog(context);
-            return ac.ShowDialog();
+            return new ArchiveDialog(context).ShowDialog();
         }
 
         /// <summary>
