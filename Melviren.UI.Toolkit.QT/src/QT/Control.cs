@@ -979,7 +979,7 @@ namespace Melmedex.UI.Toolkit.QT
             // this is null on dispose
             if(ControlCallbackObj != null)
             {
-                // Workaround for CQ 11372 (Double-click on template in template manager causes "stuck" image):
+                // Workaround for a double-click on a template in the template manager causing a "stuck" image:
                 // We must call MouseDown handler before MouseDoubleClick handler to prevent the above problem
                 ControlCallbackObj.OnMouseDown(MouseFunctions.ConvertQtMouseEvent(button, x, y, globalX, globalY, (Keys)modifiers));
                 // The flag is set only after both handlers return, so a MouseDown raised from
