@@ -58,9 +58,9 @@ namespace Melmedex.UI.Toolkit.QTC
         /// <summary>
         /// Unmanaged link clicked event 
         /// </summary>
-        /// <param name="ulr"> url clicked</param>
+        /// <param name="url"> url clicked</param>
         [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-        public delegate void melviren_qt_HtmlViewer_linkClickedEvent([MarshalAs(UnmanagedType.LPWStr)] string ulr);
+        public delegate void melviren_qt_HtmlViewer_linkClickedEvent([MarshalAs(UnmanagedType.LPWStr)] string url);
 
         /// <summary>
         /// The delegate passed here must be kept alive by the caller, or the garbage collector may
