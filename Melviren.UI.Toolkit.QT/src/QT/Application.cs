@@ -46,10 +46,10 @@ namespace Melmedex.UI.Toolkit.QT
                 // The translation file is read from Framework/Language/<lang>/qt_<lang>.qm under
                 // the install root. For example, "de-de" gives
                 // Framework/Language/de-de/qt_de-de.qm.
-                string tpDir = IO.Path.Combine(ApplicationConfiguration.DefaultConfiguration.WorkbenchInstallRootDirectoryPath,
+                string languageDir = IO.Path.Combine(ApplicationConfiguration.DefaultConfiguration.WorkbenchInstallRootDirectoryPath,
                                                 IO.Path.Combine("Framework", "Language"));
                 Melmedex.UI.Toolkit.QTC.Application.melviren_qt_Application_installTranslation(
-                    _pApp, IO.Path.Combine(tpDir, IO.Path.Combine(lang, "qt_" + lang + ".qm")));
+                    _pApp, IO.Path.Combine(languageDir, IO.Path.Combine(lang, "qt_" + lang + ".qm")));
             }
 
             SetNames();
