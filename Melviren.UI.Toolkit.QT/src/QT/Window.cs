@@ -327,9 +327,9 @@ namespace Melmedex.UI.Toolkit.QT
             }
             get
             {
-                bool toplevel;
-                MainWindow.melviren_qt_MainWindow_getTopMost(_pWin, out toplevel);
-                return toplevel;
+                bool topMost;
+                MainWindow.melviren_qt_MainWindow_getTopMost(_pWin, out topMost);
+                return topMost;
             }
         }
 
