@@ -95,16 +95,15 @@ namespace Melmedex.UI.Toolkit.QT.UtilityFunctions
         internal static DragDropEffects ConvertMelvirenDragDropEffects(Melmedex.UI.Toolkit.DragDropEffects effects)
         {
             DragDropEffects dragDropEffects = new DragDropEffects();
-            long num = (long)effects;
-            if ((num & 1) == 1)
+            if ((effects & Melmedex.UI.Toolkit.DragDropEffects.Copy) == Melmedex.UI.Toolkit.DragDropEffects.Copy)
             {
                 dragDropEffects = dragDropEffects | DragDropEffects.CopyAction;
             }
-            if ((num & 2) == 2)
+            if ((effects & Melmedex.UI.Toolkit.DragDropEffects.Move) == Melmedex.UI.Toolkit.DragDropEffects.Move)
             {
                 dragDropEffects = dragDropEffects | DragDropEffects.MoveAction;
             }
-            if ((num & 4) == 4)
+            if ((effects & Melmedex.UI.Toolkit.DragDropEffects.Link) == Melmedex.UI.Toolkit.DragDropEffects.Link)
                 dragDropEffects = dragDropEffects | DragDropEffects.LinkAction;
             return dragDropEffects;
         }
