@@ -83,93 +83,93 @@ namespace Melmedex.UI.Toolkit.QT.UtilityFunctions
 							// With Shift held, shifted digit and punctuation keys map to the
 							// symbol they produce. The resulting value still carries the Shift
 							// modifier taken from modifiers.
-							Keys noShiftKeys = (Keys)Enum.Parse(typeof(Keys), modifiers.ToString(), false);
+							Keys qtModifiers = (Keys)Enum.Parse(typeof(Keys), modifiers.ToString(), false);
 						
 							switch(key)
 							{
 								case (Melmedex.UI.Toolkit.Keys.Oemtilde):
 									{
-										return Keys.Tilde | noShiftKeys;
+										return Keys.Tilde | qtModifiers;
 									}
 								case (Melmedex.UI.Toolkit.Keys.D1):
 									{
-										return Keys.ExclamationMark | noShiftKeys;
+										return Keys.ExclamationMark | qtModifiers;
 									}
 								case (Melmedex.UI.Toolkit.Keys.D2):
 									{
-										return Keys.AtSymbol | noShiftKeys;
+										return Keys.AtSymbol | qtModifiers;
 									}
 								case (Melmedex.UI.Toolkit.Keys.D3):
 									{
-										return Keys.PoundSign | noShiftKeys;
+										return Keys.PoundSign | qtModifiers;
 									}
 								case (Melmedex.UI.Toolkit.Keys.D4):
 									{
-										return Keys.DollarSign | noShiftKeys;
+										return Keys.DollarSign | qtModifiers;
 									}
 								case (Melmedex.UI.Toolkit.Keys.D5):
 									{
-										return Keys.PercentSign | noShiftKeys;
+										return Keys.PercentSign | qtModifiers;
 									}
 								case (Melmedex.UI.Toolkit.Keys.D6):
 									{
-										return Keys.Carot | noShiftKeys;
+										return Keys.Carot | qtModifiers;
 									}
 								case (Melmedex.UI.Toolkit.Keys.D7):
 									{
-										return Keys.Ampersand | noShiftKeys;
+										return Keys.Ampersand | qtModifiers;
 									}
 								case (Melmedex.UI.Toolkit.Keys.D8):
 									{
-										return Keys.Multiply | noShiftKeys;
+										return Keys.Multiply | qtModifiers;
 									}
 								case (Melmedex.UI.Toolkit.Keys.D9):
 									{
-										return Keys.LeftParenthesis | noShiftKeys;
+										return Keys.LeftParenthesis | qtModifiers;
 									}
 								case (Melmedex.UI.Toolkit.Keys.D0):
 									{
-										return Keys.RightParanthesis | noShiftKeys;
+										return Keys.RightParanthesis | qtModifiers;
 									}
 								case (Melmedex.UI.Toolkit.Keys.Subtract):
 									{
-										return Keys.Underscore | noShiftKeys;
+										return Keys.Underscore | qtModifiers;
 									}
 								case (Melmedex.UI.Toolkit.Keys.Oemplus):
 									{
-										return Keys.Add | noShiftKeys;
+										return Keys.Add | qtModifiers;
 									}
 								case (Melmedex.UI.Toolkit.Keys.OemOpenBrackets):
 									{
-										return Keys.LeftBrace | noShiftKeys;
+										return Keys.LeftBrace | qtModifiers;
 									}
 								case (Melmedex.UI.Toolkit.Keys.OemCloseBrackets):
 									{
-										return Keys.RightBrace | noShiftKeys;
+										return Keys.RightBrace | qtModifiers;
 									}
 								case (Melmedex.UI.Toolkit.Keys.OemPipe):
 									{
-										return Keys.Bar | noShiftKeys;
+										return Keys.Bar | qtModifiers;
 									}
 								case (Melmedex.UI.Toolkit.Keys.OemSemicolon):
 									{
-										return Keys.Colon | noShiftKeys;
+										return Keys.Colon | qtModifiers;
 									}
 								case (Melmedex.UI.Toolkit.Keys.OemQuotes):
 									{
-										return Keys.DoubleQuotes | noShiftKeys;
+										return Keys.DoubleQuotes | qtModifiers;
 									}
 								case (Melmedex.UI.Toolkit.Keys.Oemcomma):
 									{
-										return Keys.LessThan | noShiftKeys;
+										return Keys.LessThan | qtModifiers;
 									}
 								case (Melmedex.UI.Toolkit.Keys.OemPeriod):
 									{
-										return Keys.GreaterThan | noShiftKeys;
+										return Keys.GreaterThan | qtModifiers;
 									}
 								case (Melmedex.UI.Toolkit.Keys.OemQuestion):
 									{
-										return Keys.QuestionMark | noShiftKeys;
+										return Keys.QuestionMark | qtModifiers;
 									}
 								default: 
 									{
