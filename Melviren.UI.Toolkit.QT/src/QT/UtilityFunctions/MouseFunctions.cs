@@ -6,10 +6,10 @@ namespace Melmedex.UI.Toolkit.QT.UtilityFunctions
     {
         internal static MouseEventArgs ConvertQtMouseEvent(int button, int x, int y, int globalX, int globalY, Melmedex.UI.Toolkit.QT.Keys modifiers)
         {
-            MouseButton but = ConvertQtMouseButton(button);
+            MouseButton mouseButton = ConvertQtMouseButton(button);
             Melmedex.UI.Toolkit.Keys modifierKeys = QT.UtilityFunctions.KeyFunctions.ConvertQtKeysToMelvirenKeys(modifiers);
 
-            return new MouseEventArgs(but, x, y, globalX, globalY, modifierKeys);
+            return new MouseEventArgs(mouseButton, x, y, globalX, globalY, modifierKeys);
         }
 
         /// <summary>
