@@ -177,7 +177,7 @@ namespace Melmedex.UI.Toolkit.QT.CustomMarshalers
                 ArrayStruct arrayStruct = (ArrayStruct)Marshal.PtrToStructure(pNativeData, typeof(ArrayStruct));
 
                 // obtain a copy of the array length
-                int iLength = (int)arrayStruct.Length;
+                int iLength = arrayStruct.Length;
 
                 // s/t to hold the data copied from unmanaged memory into
                 byte[] managedData = new byte[iLength];
@@ -188,7 +188,7 @@ namespace Melmedex.UI.Toolkit.QT.CustomMarshalers
 
                 // The bytes are copied, so the caller must still release pNativeData with
                 // CleanUpNativeData.
-                return (object)managedData;
+                return managedData;
             }
             catch (System.Exception)
             {
