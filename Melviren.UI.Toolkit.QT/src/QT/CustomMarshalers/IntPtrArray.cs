@@ -118,12 +118,12 @@ namespace Melmedex.UI.Toolkit.QT.CustomMarshalers
         /// <summary>
         /// Deletes a IntPtrArray Object allocated in Managed Memory
         /// </summary>
-        static void DeleteManagedObject(IntPtr pArrayStruct, ArrayStruct arayStruct)
+        static void DeleteManagedObject(IntPtr pArrayStruct, ArrayStruct arrayStruct)
         {
 
-            // arayStruct is a copy read before this call, so freeing the struct block afterwards
+            // arrayStruct is a copy read before this call, so freeing the struct block afterwards
             // does not lose ArrayPointer.
-            Marshal.FreeHGlobal(arayStruct.ArrayPointer);
+            Marshal.FreeHGlobal(arrayStruct.ArrayPointer);
             Marshal.FreeHGlobal(pArrayStruct);
         }
     }
