@@ -47,7 +47,7 @@ namespace Melmedex.UI.Toolkit.QT.CustomMarshalers
         }
 
         [DllImport("Melviren.QT.dll", EntryPoint = "delete_melviren_qt_PointFArray")]
-        static extern void delete_melviren_qt_PointFArray(IntPtr pFloatArray);
+        static extern void delete_melviren_qt_PointFArray(IntPtr pPointFArray);
 
         public static PointFArray GetInstance(string cookie)
         {
