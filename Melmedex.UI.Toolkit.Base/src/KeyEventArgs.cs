@@ -81,7 +81,7 @@ namespace Melmedex.UI.Toolkit
         /// The value of this property is always the same as <see cref="KeyData"/>, but with the modifier information 
         /// removed.</value>
         [Published]
-        public int KeyValue { get { return (int)_keys & 0xFFFF; } }
+        public int KeyValue { get { return (int)(_keys & Keys.KeyCode); } }
 
         /// <summary>
         /// Gets a value indicating which modifier keys (CONTROL, SHIFT, and/or ALT) that were pressed.

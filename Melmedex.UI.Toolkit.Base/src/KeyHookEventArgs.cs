@@ -50,7 +50,7 @@ namespace Melmedex.UI.Toolkit
         /// <value>The key value for the key that was pressed. 
         /// The value of this property is always the same as <see cref="KeyData"/>, but with the modifier information 
         /// removed.</value>
-        public int KeyValue { get { return (int)_keys & 0xFFFF; } }
+        public int KeyValue { get { return (int)(_keys & Keys.KeyCode); } }
 
         /// <summary>
         /// Gets a value indicating which modifier keys (CONTROL, SHIFT, and/or ALT) that were pressed.
