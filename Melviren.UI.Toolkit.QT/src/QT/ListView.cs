@@ -420,8 +420,8 @@ namespace Melmedex.UI.Toolkit.QT
                 return;
             }
 
-            int a = Left;
-            int b = Right;
+            int start = Left;
+            int end = Right;
 
             System.Random rNum = new Random();
             // Random.Next excludes its upper bound, so the pivot is drawn from Left..Right-1.
@@ -467,10 +467,10 @@ namespace Melmedex.UI.Toolkit.QT
 
             // A sub-range is recursed into only when it spans more than one position past its
             // start.
-            if (key > a + 1)
-                ItemCompareSort(a, key, invert);
-            if (b > key + 1)
-                ItemCompareSort(key + 1, b, invert);
+            if (key > start + 1)
+                ItemCompareSort(start, key, invert);
+            if (end > key + 1)
+                ItemCompareSort(key + 1, end, invert);
         }
 
         /// <summary>
