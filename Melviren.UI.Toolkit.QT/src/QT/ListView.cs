@@ -379,7 +379,7 @@ namespace Melmedex.UI.Toolkit.QT
 
             for (int i = 0; i < n; i++)
             {
-                arr[i] = ((ListViewItem)items[i]).InternalObject;
+                arr[i] = items[i].InternalObject;
             }
 
             // With managed sorting off, native sorting is switched on only around the bulk add and
