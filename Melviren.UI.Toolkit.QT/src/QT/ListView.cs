@@ -651,7 +651,7 @@ namespace Melmedex.UI.Toolkit.QT
         /// callback, the text of sub-item _col is compared with string.Compare, which is
         /// culture-sensitive and orders null before any string.
         /// </summary>
-        private void OnItemCompare(int itemXid, int itemYid, ref int _result)
+        private void OnItemCompare(int itemXid, int itemYid, ref int result)
         {
             if (_callbackObj != null || !_comparisonCallbackEnabled)
             {
@@ -661,11 +661,11 @@ namespace Melmedex.UI.Toolkit.QT
                 {
                     ListViewItemCompareArgs args = new ListViewItemCompareArgs(X as IListViewItem, Y as IListViewItem);
                     _callbackObj.OnItemCompare(args);
-                    _result = args.Result;
+                    result = args.Result;
                 }
                 else
                 {
-                    _result = string.Compare(X.SubItems[_col].Text, Y.SubItems[_col].Text);
+                    result = string.Compare(X.SubItems[_col].Text, Y.SubItems[_col].Text);
                 }
             }
         }
