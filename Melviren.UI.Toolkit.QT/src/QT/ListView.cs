@@ -659,7 +659,7 @@ namespace Melmedex.UI.Toolkit.QT
                 ListViewItem Y = _lviCollection[itemYid] as ListViewItem;
                 if (_comparisonCallbackEnabled)
                 {
-                    ListViewItemCompareArgs args = new ListViewItemCompareArgs(X as IListViewItem, Y as IListViewItem);
+                    ListViewItemCompareArgs args = new ListViewItemCompareArgs(X, Y);
                     _callbackObj.OnItemCompare(args);
                     result = args.Result;
                 }
