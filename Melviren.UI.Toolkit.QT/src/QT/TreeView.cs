@@ -165,8 +165,7 @@ namespace Melmedex.UI.Toolkit.QT
 			{
 				TreeNode[] tempArray = new TreeNode[_selectedNodes.Values.Count];
 				_selectedNodes.Values.CopyTo(tempArray, 0);
-				ITreeNode[] selectedNodes = tempArray;
-				return selectedNodes;
+				return tempArray;
 			}
 			set 
 			{ 
