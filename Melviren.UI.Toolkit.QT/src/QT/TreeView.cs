@@ -554,10 +554,10 @@ namespace Melmedex.UI.Toolkit.QT
 		
 			// Uses the first entry of the cached selection, so the double-clicked node is
 			// whichever node the selection map returns first.
-			TreeViewItemDoubleClickedEventArgs tvceArgs =
+			TreeViewItemDoubleClickedEventArgs doubleClickedArgs =
 				new TreeViewItemDoubleClickedEventArgs(tempArray[0], x, y, globalX, globalY);
 
-			_callbackObj.OnItemDoubleClicked(tvceArgs);
+			_callbackObj.OnItemDoubleClicked(doubleClickedArgs);
 		}
 		#endregion
 		#region fields
