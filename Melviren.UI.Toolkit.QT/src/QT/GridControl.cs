@@ -387,8 +387,8 @@ namespace Melmedex.UI.Toolkit.QT
          */
         public I.IGridColumn Add()
         {
-            System.IntPtr cell = QTC.GridControl.melviren_qt_GridControl_GridColumnCollection_Add(_pGridCtrl);
-            GridColumn col = new GridColumn(cell);
+            System.IntPtr pColumn = QTC.GridControl.melviren_qt_GridControl_GridColumnCollection_Add(_pGridCtrl);
+            GridColumn col = new GridColumn(pColumn);
             _columns.Add(col);
             return col;
         }
@@ -417,10 +417,10 @@ namespace Melmedex.UI.Toolkit.QT
         /// </summary>
         public void Dispose()
         {
-            foreach (GridColumn node in _columns)
+            foreach (GridColumn column in _columns)
             {
                 _tag = null;
-                node.Dispose();
+                column.Dispose();
             }
         }
 
@@ -849,9 +849,9 @@ namespace Melmedex.UI.Toolkit.QT
 
         public void Dispose()
         {
-            foreach (GridRow node in _rows)
+            foreach (GridRow row in _rows)
             {
-                node.Dispose();
+                row.Dispose();
             }
         }
 
