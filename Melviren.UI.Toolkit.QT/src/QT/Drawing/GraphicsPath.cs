@@ -178,13 +178,13 @@ namespace Melmedex.UI.Toolkit.QT.Drawing
         public void Reverse()
         {
             CheckDisposed();
-            IntPtr oldPath;
-            QTC.Drawing.GraphicsPath.melviren_qt_GraphicsPath_Reverse(_pPath, out oldPath);
+            IntPtr newPath;
+            QTC.Drawing.GraphicsPath.melviren_qt_GraphicsPath_Reverse(_pPath, out newPath);
 
-            // The native call hands back a path pointer through oldPath, and that pointer becomes
+            // The native call hands back a path pointer through newPath, and that pointer becomes
             // this object's path. Anything that kept an earlier InternalObject value must read it
             // again after this call.
-            _pPath = oldPath;
+            _pPath = newPath;
         }
 
         /// <summary>
@@ -194,10 +194,10 @@ namespace Melmedex.UI.Toolkit.QT.Drawing
         public void Transform(Drawing.Matrix matrix)
         {
             CheckDisposed();
-            IntPtr oldPath;
-            QTC.Drawing.GraphicsPath.melviren_qt_GraphicsPath_Transform(_pPath, QT.UtilityFunctions.DrawingFunctions.ConvertMelvirenMatrix(matrix), out oldPath);
+            IntPtr newPath;
+            QTC.Drawing.GraphicsPath.melviren_qt_GraphicsPath_Transform(_pPath, QT.UtilityFunctions.DrawingFunctions.ConvertMelvirenMatrix(matrix), out newPath);
             // Same replacement as Reverse: _pPath is whatever the native transform returns.
-            _pPath = oldPath;
+            _pPath = newPath;
         }
 
         /// <summary>
@@ -428,11 +428,11 @@ namespace Melmedex.UI.Toolkit.QT.Drawing
         public void Flatten()
         {
             CheckDisposed();
-            IntPtr oldPath;
-            QTC.Drawing.GraphicsPath.melviren_qt_GraphicsPath_Flatten(_pPath, out oldPath);
+            IntPtr newPath;
+            QTC.Drawing.GraphicsPath.melviren_qt_GraphicsPath_Flatten(_pPath, out newPath);
 
             // Same replacement as Reverse: the flattened result becomes this object's path.
-            _pPath = oldPath;
+            _pPath = newPath;
         }
         #endregion
 
