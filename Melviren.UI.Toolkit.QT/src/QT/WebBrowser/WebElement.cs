@@ -257,12 +257,12 @@ namespace Melmedex.UI.Toolkit.QT.WebBrowser
 		}
 
 		/// <summary>
-		/// The text passed as name is forwarded unchanged to the native side.
+		/// The text passed as scriptSource is forwarded unchanged to the native side.
 		/// </summary>
-		public void ExecuteJavaScript(string name)
+		public void ExecuteJavaScript(string scriptSource)
 		{
 			CheckDisposed();
-			melviren_qt_WebElement_executeJavaScript(_pWebElement, name);
+			melviren_qt_WebElement_executeJavaScript(_pWebElement, scriptSource);
 		}
 
 		public string InnerXml

@@ -332,12 +332,12 @@ namespace Melmedex.UI.Toolkit.QT.WebBrowser
         /// <summary>
         /// Executes the "script" on the frame.
         /// </summary>
-        /// <param name="name">The name of the file sent for execution.</param>
-        public void ExecuteJavaScript(String name)
+        /// <param name="scriptSource">The script sent for execution.</param>
+        public void ExecuteJavaScript(String scriptSource)
         {
             CheckDisposed();
             // The string is handed to the native frame unchanged.
-            QTC.WebFrame.melviren_qt_WebFrame_executeJavaScript(_pMelvirenWebFrame, name);
+            QTC.WebFrame.melviren_qt_WebFrame_executeJavaScript(_pMelvirenWebFrame, scriptSource);
         }
         #endregion IWebFrame Interface
 
