@@ -168,10 +168,10 @@ namespace Melmedex.UI.Toolkit.QT.WebBrowser
             get
             {
                 CheckDisposed();
-                Size cntntSz;
+                Size contentSize;
                 // The size comes back through the out parameter.
-                QTC.WebFrame.melviren_qt_WebFrame_getContentSize(_pMelvirenWebFrame, out cntntSz);
-                return cntntSz;
+                QTC.WebFrame.melviren_qt_WebFrame_getContentSize(_pMelvirenWebFrame, out contentSize);
+                return contentSize;
             }
         }
 
