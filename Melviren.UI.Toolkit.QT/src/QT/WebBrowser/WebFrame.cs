@@ -183,8 +183,7 @@ namespace Melmedex.UI.Toolkit.QT.WebBrowser
             get
             {
                 CheckDisposed();
-                int val = QTC.WebFrame.melviren_qt_WebFrame_getHorizontalScrollBarValue(_pMelvirenWebFrame);
-                return val;
+                return QTC.WebFrame.melviren_qt_WebFrame_getHorizontalScrollBarValue(_pMelvirenWebFrame);
             }
             set
             {
@@ -203,8 +202,7 @@ namespace Melmedex.UI.Toolkit.QT.WebBrowser
             get
             {
                 CheckDisposed();
-                int val = QTC.WebFrame.melviren_qt_WebFrame_getVerticalScrollBarValue(_pMelvirenWebFrame);
-                return val;
+                return QTC.WebFrame.melviren_qt_WebFrame_getVerticalScrollBarValue(_pMelvirenWebFrame);
             }
             set
             {
@@ -223,8 +221,7 @@ namespace Melmedex.UI.Toolkit.QT.WebBrowser
             get
             {
                 CheckDisposed();
-                int maximumValue = QTC.WebFrame.melviren_qt_WebFrame_getHorizontalScrollBarMaximumValue(_pMelvirenWebFrame);
-                return maximumValue;
+                return QTC.WebFrame.melviren_qt_WebFrame_getHorizontalScrollBarMaximumValue(_pMelvirenWebFrame);
             }
         }
 
@@ -236,8 +233,7 @@ namespace Melmedex.UI.Toolkit.QT.WebBrowser
             get
             {
                 CheckDisposed();
-                int maximumValue = QTC.WebFrame.melviren_qt_WebFrame_getVerticalScrollBarMaximumValue(_pMelvirenWebFrame);
-                return maximumValue;
+                return QTC.WebFrame.melviren_qt_WebFrame_getVerticalScrollBarMaximumValue(_pMelvirenWebFrame);
             }
         }
 
