@@ -211,14 +211,14 @@ namespace Melmedex.UI.Toolkit.QT.Drawing
 		/// <returns></returns>
 		public Interfaces.Drawing.IImage FromIcon(Interfaces.Drawing.IIcon icon)
 		{
-			Icon ncHandle = icon as Icon;
+			Icon qtIcon = icon as Icon;
 
 			if(!(icon is Icon))
 			{
 				throw new ArgumentException("Type mismatch. Incorrect Icon type.");
 			}
 
-			return new Image(ncHandle);
+			return new Image(qtIcon);
 		}
 
 		/// <summary>
