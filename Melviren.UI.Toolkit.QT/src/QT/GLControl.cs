@@ -103,12 +103,12 @@ namespace Melmedex.UI.Toolkit.QT
         /// </summary>
         public GLControl(GLFormat format)
         {
-            QGLFormat _format = new QGLFormat();
-            _format.Format = format;
+            QGLFormat qtFormat = new QGLFormat();
+            qtFormat.Format = format;
 
             // The native control must exist before the callbacks are registered on its widget, and
             // InitializeControl runs last.
-            _context = new GLContext(QTC.GLControl.new_melviren_qt_GLControl(_format.Handle, out _pMelvirenCtrl, _deletedDel));
+            _context = new GLContext(QTC.GLControl.new_melviren_qt_GLControl(qtFormat.Handle, out _pMelvirenCtrl, _deletedDel));
 
             // Delegates are kept in fields so they outlive the native registration.
             _OnInitializeGL = new QTC.GLControl.melviren_qt_GLControl_InitializeGL(OnInitializeGL);
