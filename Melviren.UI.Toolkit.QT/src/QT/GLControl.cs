@@ -293,30 +293,30 @@ namespace Melmedex.UI.Toolkit.QT
                 glf.RGBA = QTC.GLFormat.melviren_qt_GLFormat_HasRGBA(_qtGLFormat);
                 glf.DirectRendering = QTC.GLFormat.melviren_qt_GLFormat_HasDirectRendering(_qtGLFormat);
 
-                GLFormat.NamedBuffers b = GLFormat.NamedBuffers.None;
+                GLFormat.NamedBuffers buffers = GLFormat.NamedBuffers.None;
 
                 if (QTC.GLFormat.melviren_qt_GLFormat_HasAccum(_qtGLFormat))
-                    b |= GLFormat.NamedBuffers.Accum;
+                    buffers |= GLFormat.NamedBuffers.Accum;
 
                 if (QTC.GLFormat.melviren_qt_GLFormat_HasAlpha(_qtGLFormat))
-                    b |= GLFormat.NamedBuffers.Alpha;
+                    buffers |= GLFormat.NamedBuffers.Alpha;
 
                 if (QTC.GLFormat.melviren_qt_GLFormat_HasDepth(_qtGLFormat))
-                    b |= GLFormat.NamedBuffers.Depth;
+                    buffers |= GLFormat.NamedBuffers.Depth;
 
                 if (QTC.GLFormat.melviren_qt_GLFormat_HasDouble(_qtGLFormat))
-                    b |= GLFormat.NamedBuffers.Double;
+                    buffers |= GLFormat.NamedBuffers.Double;
 
                 if (QTC.GLFormat.melviren_qt_GLFormat_HasSample(_qtGLFormat))
-                    b |= GLFormat.NamedBuffers.Sample;
+                    buffers |= GLFormat.NamedBuffers.Sample;
 
                 if (QTC.GLFormat.melviren_qt_GLFormat_HasStereo(_qtGLFormat))
-                    b |= GLFormat.NamedBuffers.Stereo;
+                    buffers |= GLFormat.NamedBuffers.Stereo;
 
                 if (QTC.GLFormat.melviren_qt_GLFormat_HasStencil(_qtGLFormat))
-                    b |= GLFormat.NamedBuffers.Stencil;
+                    buffers |= GLFormat.NamedBuffers.Stencil;
 
-                glf.Buffers = b;
+                glf.Buffers = buffers;
 
                 glf.SamplesPerPixel = QTC.GLFormat.melviren_qt_GLFormat_SamplesPerPixel(_qtGLFormat);
                 glf.SetBufferSize(GLFormat.NamedBuffers.Accum, QTC.GLFormat.melviren_qt_GLFormat_AccumSize(_qtGLFormat));
