@@ -61,10 +61,10 @@ namespace Melmedex.UI.Toolkit.QT
                 {
                     // The native string is copied to managed memory and then released, so the
                     // returned string does not depend on native storage.
-                    IntPtr str = ComboBoxExtern.melviren_qt_ComboBox_getSelectedText(_pComboBox);
-                    String nativeStr = CustomMarshalers.String.MarshalNativeToManaged(str) as String;
-                    CustomMarshalers.String.CleanUpNativeData(str);
-                    return nativeStr;
+                    IntPtr pSelectedText = ComboBoxExtern.melviren_qt_ComboBox_getSelectedText(_pComboBox);
+                    String selectedText = CustomMarshalers.String.MarshalNativeToManaged(pSelectedText) as String;
+                    CustomMarshalers.String.CleanUpNativeData(pSelectedText);
+                    return selectedText;
                 }
 
                 // Holds the text captured during explicit disposal, or null if the control was
@@ -107,10 +107,10 @@ namespace Melmedex.UI.Toolkit.QT
             get
             {
                 CheckDisposed();
-                IntPtr str = ComboBoxExtern.melviren_qt_ComboBox_getText(_pComboBox);
-                String nativeStr = CustomMarshalers.String.MarshalNativeToManaged(str) as String;
-                CustomMarshalers.String.CleanUpNativeData(str);
-                return nativeStr;
+                IntPtr pText = ComboBoxExtern.melviren_qt_ComboBox_getText(_pComboBox);
+                String text = CustomMarshalers.String.MarshalNativeToManaged(pText) as String;
+                CustomMarshalers.String.CleanUpNativeData(pText);
+                return text;
             }
 
             set
@@ -220,9 +220,9 @@ namespace Melmedex.UI.Toolkit.QT
                     // Selection state is copied before the native object is deleted so that
                     // SelectedIndex and SelectedText still answer after disposal.
                     _selectedIndexMirror = ComboBoxExtern.melviren_qt_ComboBox_getSelectedIndex(_pComboBox);
-                    IntPtr str = ComboBoxExtern.melviren_qt_ComboBox_getSelectedText(_pComboBox);
-                    _selectedTextMirror = CustomMarshalers.String.MarshalNativeToManaged(str) as String;
-                    CustomMarshalers.String.CleanUpNativeData(str);
+                    IntPtr pSelectedText = ComboBoxExtern.melviren_qt_ComboBox_getSelectedText(_pComboBox);
+                    _selectedTextMirror = CustomMarshalers.String.MarshalNativeToManaged(pSelectedText) as String;
+                    CustomMarshalers.String.CleanUpNativeData(pSelectedText);
                 
                     // Dropping the callback object and delegate releases references only on
                     // explicit disposal; finalization skips this step.
@@ -279,9 +279,9 @@ namespace Melmedex.UI.Toolkit.QT
                 {
                     // The native text is marshalled and freed only when a callback object exists;
                     // otherwise it is left untouched.
-                    String nativeStr = CustomMarshalers.String.MarshalNativeToManaged(text) as String;
+                    String editText = CustomMarshalers.String.MarshalNativeToManaged(text) as String;
                     CustomMarshalers.String.CleanUpNativeData(text);
-                    _callbackObj.OnEditTextFinalized(new TextBoxTextFinalizedEventArgs(nativeStr));
+                    _callbackObj.OnEditTextFinalized(new TextBoxTextFinalizedEventArgs(editText));
                 }
                 if (EditTextFinalized != null) {
                     this.EditTextFinalized(this, new EventArgs());
