@@ -45,11 +45,11 @@ namespace Melmedex.UI.Toolkit.QT
     {
       get
       {
-        int lvOrientation;
-        QTC.Slider.melviren_qt_Slider_getOrientation(_pSlider, out lvOrientation);
+        int orientation;
+        QTC.Slider.melviren_qt_Slider_getOrientation(_pSlider, out orientation);
         // The native integer is cast straight to Orientation, so the enum values must match the
         // native codes.
-        return (Orientation)lvOrientation;
+        return (Orientation)orientation;
       }
       set
       {
