@@ -63,9 +63,9 @@ namespace Melmedex.UI.Toolkit.QT
         // returned instead.
         if (_pScrollBar != IntPtr.Zero)
         {
-          int lvValue;
-          QTC.ScrollBar.melviren_qt_ScrollBar_getValue(_pScrollBar, out lvValue);
-          return lvValue;
+          int currentValue;
+          QTC.ScrollBar.melviren_qt_ScrollBar_getValue(_pScrollBar, out currentValue);
+          return currentValue;
         }
         else
         {
