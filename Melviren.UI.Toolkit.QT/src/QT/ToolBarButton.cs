@@ -222,26 +222,26 @@ namespace Melmedex.UI.Toolkit.QT
                 // (ToolBarButtonStyle)9 sends 2 to native, like TextUnderIcon, while the getter
                 // still returns 9.
                 _buttonStyle = value;
-                int i;
+                int nativeStyle;
                 switch (_buttonStyle)
                 {
                     case ToolBarButtonStyle.TextOnly:
-                        i = 0;
+                        nativeStyle = 0;
                         break;
                     case ToolBarButtonStyle.TextBesideIcon:
-                        i = 1;
+                        nativeStyle = 1;
                         break;
                     case ToolBarButtonStyle.TextUnderIcon:
-                        i = 2;
+                        nativeStyle = 2;
                         break;
                     case ToolBarButtonStyle.IconOnly:
-                        i = 3;
+                        nativeStyle = 3;
                         break;
                     default:
-                        i = 2;
+                        nativeStyle = 2;
                         break;
                 }
-                QTC.ToolBarButton.melviren_qt_ToolBarButton_setButtonStyle(_pButton, i);
+                QTC.ToolBarButton.melviren_qt_ToolBarButton_setButtonStyle(_pButton, nativeStyle);
             }
         }
 

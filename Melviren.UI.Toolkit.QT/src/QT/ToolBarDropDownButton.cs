@@ -174,26 +174,26 @@ namespace Melmedex.UI.Toolkit.QT
                 // An undefined style maps to native 2, like TextUnderIcon, while the getter keeps
                 // returning the raw value.
                 _buttonStyle = value;
-                int i;
+                int nativeStyle;
                 switch (_buttonStyle)
                 {
                     case ToolBarButtonStyle.TextOnly:
-                        i = 0;
+                        nativeStyle = 0;
                         break;
                     case ToolBarButtonStyle.TextBesideIcon:
-                        i = 1;
+                        nativeStyle = 1;
                         break;
                     case ToolBarButtonStyle.TextUnderIcon:
-                        i = 2;
+                        nativeStyle = 2;
                         break;
                     case ToolBarButtonStyle.IconOnly:
-                        i = 3;
+                        nativeStyle = 3;
                         break;
                     default:
-                        i = 2;
+                        nativeStyle = 2;
                         break;
                 }
-                QTC.ToolBarDropDownButton.melviren_qt_ToolBarDropDownButton_setButtonStyle(_pButton, i);
+                QTC.ToolBarDropDownButton.melviren_qt_ToolBarDropDownButton_setButtonStyle(_pButton, nativeStyle);
             }
         }
 
