@@ -111,8 +111,7 @@ namespace Melmedex.UI.Toolkit.QT.WebBrowser
         /// </summary>
         internal static new DataObject FromPtr(IntPtr ptr)
         {
-            object _target = DisposableObject.FromPtr(ptr);
-            return _target as DataObject;
+            return DisposableObject.FromPtr(ptr) as DataObject;
         }
 
         protected override IntPtr InternalQtDisposableObject
