@@ -179,7 +179,7 @@ namespace Melmedex.UI.Toolkit.QT.WebBrowser
             {
                 get
                 {
-                    return this._items[index] as Melmedex.UI.Toolkit.Interfaces.WebBrowser.IDataObject;
+                    return this._items[index];
                 }
 
                 // Only the managed slot is replaced. No native add or remove is made.
@@ -244,7 +244,7 @@ namespace Melmedex.UI.Toolkit.QT.WebBrowser
             {
                 get
                 {
-                    return this._items[index] as Melmedex.UI.Toolkit.Interfaces.WebBrowser.IProperty;
+                    return this._items[index];
                 }
 
                 // Only the managed slot is replaced. The native object is not told.
