@@ -36,11 +36,11 @@ namespace Melmedex.UI.Toolkit.QT
         {
             get
             {
-                IntPtr pIndicesCount = ListViewAPI.melviren_qt_ListView_getSelectedIndices(_owner.InternalQtControl);
-                int[] indices = CustomMarshalers.IntegerArray.MarshalNativeToManaged(pIndicesCount) as int[];
+                IntPtr pIndexArray = ListViewAPI.melviren_qt_ListView_getSelectedIndices(_owner.InternalQtControl);
+                int[] indices = CustomMarshalers.IntegerArray.MarshalNativeToManaged(pIndexArray) as int[];
                 // The native buffer is released once the indices are copied into the managed
                 // array.
-                CustomMarshalers.IntegerArray.CleanUpNativeData(pIndicesCount);
+                CustomMarshalers.IntegerArray.CleanUpNativeData(pIndexArray);
                 return indices;
             }
         }

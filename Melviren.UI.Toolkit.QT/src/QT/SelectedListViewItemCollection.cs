@@ -302,11 +302,11 @@ namespace Melmedex.UI.Toolkit.QT
         {
             get
             {
-                IntPtr pSelectedItemsCount = ListViewAPI.melviren_qt_ListView_getSelectedItems(listView.InternalQtControl);
+                IntPtr pSelectedItemArray = ListViewAPI.melviren_qt_ListView_getSelectedItems(listView.InternalQtControl);
                 // Native item pointers are copied into a managed array and mapped to wrappers;
                 // pointers with no matching wrapper are dropped.
-                IntPtr[] pSelectedItems = CustomMarshalers.IntPtrArray.MarshalNativeToManaged(pSelectedItemsCount) as IntPtr[];
-                CustomMarshalers.IntPtrArray.CleanUpNativeData(pSelectedItemsCount);
+                IntPtr[] pSelectedItems = CustomMarshalers.IntPtrArray.MarshalNativeToManaged(pSelectedItemArray) as IntPtr[];
+                CustomMarshalers.IntPtrArray.CleanUpNativeData(pSelectedItemArray);
 
                 List<ListViewItem> selectedItems = new List<ListViewItem>();
 
