@@ -138,7 +138,7 @@ namespace Melmedex.UI.Toolkit.QT
             {
                 // Each indexed access rebuilds the whole selected item array from the native side,
                 // so enumerating n items costs n full rebuilds.
-                return ((ListViewItem[])SelectedItems)[index];
+                return SelectedItems[index];
             }
         }
 
