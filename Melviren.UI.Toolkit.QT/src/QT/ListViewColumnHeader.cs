@@ -34,12 +34,12 @@ namespace Melmedex.UI.Toolkit.QT
             get
             {
                 int index = GetIndex();
-                IntPtr text = melviren_qt_ListView_getColumnText(_owner.InternalQtControl, index);
+                IntPtr pText = melviren_qt_ListView_getColumnText(_owner.InternalQtControl, index);
                 // The native string is copied before it is freed; the pointer is not used after
                 // CleanUpNativeData.
-                String txt = CustomMarshalers.String.MarshalNativeToManaged(text) as String;
-                CustomMarshalers.String.CleanUpNativeData(text);
-                return txt;
+                String text = CustomMarshalers.String.MarshalNativeToManaged(pText) as String;
+                CustomMarshalers.String.CleanUpNativeData(pText);
+                return text;
             }
             set
             {
