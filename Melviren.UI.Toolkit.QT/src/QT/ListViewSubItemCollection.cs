@@ -123,7 +123,7 @@ namespace Melmedex.UI.Toolkit.QT
 
         IEnumerator IEnumerable.GetEnumerator()
         {
-            return (IEnumerator)_subItems.GetEnumerator();
+            return _subItems.GetEnumerator();
         }
 
         #endregion
