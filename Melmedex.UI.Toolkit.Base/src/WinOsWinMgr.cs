@@ -117,33 +117,33 @@ namespace Melmedex.UI.Toolkit
         {
             // The grid side is the smallest n with n*n >= count, e.g. 5 processes give a 3 by 3
             // grid.
-            int processes = plist.Count;
+            int processCount = plist.Count;
             int squareRoot = 1;
 
             // An empty list still yields a grid side of 1, but that row is trimmed to zero
             // windows, so nothing is moved.
-            while ((squareRoot * squareRoot) < processes)
+            while ((squareRoot * squareRoot) < processCount)
                 squareRoot++;
 
             // Each entry holds how many windows go in one row (or column when not horizontal).
-            int[] sqRoots = new int[squareRoot];
+            int[] windowsPerRow = new int[squareRoot];
 
             // initialize boxes with equal windows per row/column
             for (int i = 0; i < squareRoot; i++)
-                sqRoots[i] = squareRoot;
+                windowsPerRow[i] = squareRoot;
 
             // determine windows split per row/column
-            int lastRowIndex = squareRoot * squareRoot;
+            int cellCount = squareRoot * squareRoot;
             // Cells are removed one at a time from the last row backwards until the cell count
             // equals the process count, e.g. 5 processes give rows of 1, 2, 2 windows.
-            while (lastRowIndex > processes)
+            while (cellCount > processCount)
             {
                 for (int j = squareRoot - 1; j >= 0; j--)
                 {
-                    if (lastRowIndex > processes)
+                    if (cellCount > processCount)
                     {
-                        sqRoots[j]--;
-                        lastRowIndex--;
+                        windowsPerRow[j]--;
+                        cellCount--;
                     }
                 }
             }
@@ -152,7 +152,7 @@ namespace Melmedex.UI.Toolkit
 
             // initialize windows
             for (int i = 0; i < squareRoot; i++)
-                windows[i] = new Rectangle[sqRoots[i]];
+                windows[i] = new Rectangle[windowsPerRow[i]];
 
             int procIndex = 0;
             // fill out "windows" array with proper windows
