@@ -32,13 +32,13 @@ namespace Melmedex.UI.Toolkit.Windows7API
         /// Reads the value stored for the key.
         /// </summary>
         [PreserveSig, MethodImpl(MethodImplOptions.InternalCall)]
-        int GetValue([In] ref PropertyKey propertykey, out PropVariant propvarinat);
+        int GetValue([In] ref PropertyKey propertykey, out PropVariant propvariant);
 
         /// <summary>
         /// The change is not saved until Commit is called.
         /// </summary>
         [PreserveSig, MethodImpl(MethodImplOptions.InternalCall)]
-        int SetValue([In] ref PropertyKey propertykey, [In] PropVariant propvarinat);
+        int SetValue([In] ref PropertyKey propertykey, [In] PropVariant propvariant);
 
         /// <summary>
         /// Saves the changes made with SetValue.
