@@ -1,4 +1,4 @@
-// Namespaces that files of this part import without using a type from them.
+// Namespaces that files of this assembly import without using a type from them.
 namespace Melmedex.UI.Toolkit.Base.Controls {}
 namespace Melmedex.UI.Toolkit.Collections {}
 namespace Melmedex.UI.Toolkit.Base.Interfaces {}
