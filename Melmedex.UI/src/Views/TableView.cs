@@ -466,7 +466,7 @@ namespace Melmedex.UI.Views
             {
                 cell = ((GridViewButton)sender).ParentGridViewCell;
             }
-            void h3()
+            void ApplyEditButtonClick()
             {
                 string newValue = TableModel.OnEditButtonClick(GetRowFromIndex(cell.StartRowIndex), GetColumnFromIndex(cell.StartColumnIndex), cell.Text);
                 if (newValue != cell.Text)
@@ -474,7 +474,7 @@ namespace Melmedex.UI.Views
                     cell.Text = newValue;
                 }
             };
-            InvokeOperation("Table Edit", h3);
+            InvokeOperation("Table Edit", ApplyEditButtonClick);
         }
         /// <summary>
         /// Default behavior of icon button click.
@@ -780,7 +780,7 @@ namespace Melmedex.UI.Views
 
             bool hasModified = false;
 
-            void h1()
+            void CommitEditedValues()
             {
                 try
                 {
@@ -989,7 +989,7 @@ namespace Melmedex.UI.Views
                     UIManager.Instance.SignalUnexpectedException(e);
                 }
             };
-            InvokeOperation("Table Edit", h1);
+            InvokeOperation("Table Edit", CommitEditedValues);
             // Reports false for a read-only focus cell even after a commit, so the grid keeps its
             // own text.
             return (!cellWithFocus.ReadOnly && hasModified);
@@ -1444,8 +1444,8 @@ namespace Melmedex.UI.Views
             }
             else
             {
-                void h2() { DoSelectedCellChanged(sender, selectedCells); };
-                InvokeOperation("TableView.SelectionChanged", h2, false);
+                void ChangeSelectedCells() { DoSelectedCellChanged(sender, selectedCells); };
+                InvokeOperation("TableView.SelectionChanged", ChangeSelectedCells, false);
             }
             
         }
