@@ -2466,20 +2466,20 @@ namespace Melmedex.UI.Views
             }
 
 
-            int n = 0;
+            int busyStateChangeCount = 0;
             foreach (ViewModelEvent evt in this.EventsForRefreshSession)
             {
                 if (evt.Source == Name || evt.Source == tableModel.Name)
                 {
                     if (evt.Name == ViewModelEvent.BUSYSTATECHANGE)
                     {
-                        n += 1;
+                        busyStateChangeCount += 1;
                     }
                 }
             }
             // Busy changes come in pairs; an even count means busy was entered and left within one
             // session, so the cells need no change.
-            if (n % 2 == 1)
+            if (busyStateChangeCount % 2 == 1)
             {
                 RefreshForBusyStateChange();
                 AfterRefresh();
