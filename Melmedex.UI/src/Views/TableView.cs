@@ -2190,12 +2190,12 @@ namespace Melmedex.UI.Views
 
                 // Only the last path segment is replaced; the parent path and the separator are
                 // kept.
-                int loc = oldPath.LastIndexOf(TreePathSeparator[0]);
-                int occurence = oldPath.LastIndexOf(TreePathAppendixSeparator);
+                int lastSeparatorIndex = oldPath.LastIndexOf(TreePathSeparator[0]);
+                int appendixIndex = oldPath.LastIndexOf(TreePathAppendixSeparator);
                 string newPath = null;
-                if (loc >= 0)
+                if (lastSeparatorIndex >= 0)
                 {
-                    newPath = oldPath.Substring(0, loc + 1);
+                    newPath = oldPath.Substring(0, lastSeparatorIndex + 1);
                 }
                 newPath = newPath + values[r, groupCellIndexInValue];
                 // If the new name already exists, rows with the same path are ordered by grid
@@ -2254,13 +2254,13 @@ namespace Melmedex.UI.Views
                 ReplaceGroupName(oldPath, newPath);
 
                 // update path occurence
-                if (_groupNameRepeatCounter.ContainsKey(oldPath) || occurence > 0)
+                if (_groupNameRepeatCounter.ContainsKey(oldPath) || appendixIndex > 0)
                 {
-                    string processedPath = occurence > 0 ? oldPath.Substring(0, occurence) : oldPath;
+                    string processedPath = appendixIndex > 0 ? oldPath.Substring(0, appendixIndex) : oldPath;
                     int startRepeat = 0;
-                    if (occurence > 0)
+                    if (appendixIndex > 0)
                     {
-                        startRepeat = int.Parse(oldPath.Substring(occurence + TreePathAppendixSeparator.Length));
+                        startRepeat = int.Parse(oldPath.Substring(appendixIndex + TreePathAppendixSeparator.Length));
                     }
                     // Assumes processedPath is present in _groupNameRepeatCounter whenever this
                     // branch runs.
