@@ -3557,10 +3557,10 @@ namespace Melmedex.UI.Views
 
                 // Returns the new cell through cell; when no widget is created the position is
                 // left without a new cell.
-                WidgetBase w = WidgetFactory.Instance.CreateCellWidget(cellData, this, out cell);
-                if (w != null)
+                WidgetBase widget = WidgetFactory.Instance.CreateCellWidget(cellData, this, out cell);
+                if (widget != null)
                 {
-                    CreateCellPostProcess(row, column, cellData, cell, w);
+                    CreateCellPostProcess(row, column, cellData, cell, widget);
 
                     if (headerCellButton)
                     {
@@ -3569,7 +3569,7 @@ namespace Melmedex.UI.Views
                     }
 
                     // hook evetnt handlers
-                    HookCellEvent(row, column, cellData, cell, w);
+                    HookCellEvent(row, column, cellData, cell, widget);
 
                     if (cell != null)
                     {
