@@ -4147,8 +4147,8 @@ namespace Melmedex.UI.Views
         // fill row and column header text
         private void FillHeaders(List<Row> rows, List<Column> columns)
         {
-            bool outerFilled = false;
-            bool innerFilled = false;
+            bool hasRowHeaderText = false;
+            bool hasColumnHeaderText = false;
             int frozenRowAdded = 0;
             foreach (Row row in rows)
             {
@@ -4162,9 +4162,9 @@ namespace Melmedex.UI.Views
                 gvr.Tag = row.Tag;
                 // Row headers are shown only if some row has header text, and column headers only
                 // if some column has one.
-                if (!outerFilled && row.Header != null)
+                if (!hasRowHeaderText && row.Header != null)
                 {
-                    outerFilled = true;
+                    hasRowHeaderText = true;
                 }
                 if (row.Style == Row.RowStyle.HeaderRow || row.Style == Row.RowStyle.InputRow)
                 {
@@ -4183,14 +4183,14 @@ namespace Melmedex.UI.Views
                 GridViewColumn gvcol = _tableControl.Columns[column.Index];
                 gvcol.Text = column.Header;
                 gvcol.Tag = column.Tag;
-                if (!innerFilled && column.Header != null)
+                if (!hasColumnHeaderText && column.Header != null)
                 {
-                    innerFilled = true;
+                    hasColumnHeaderText = true;
                 }
             }
 
-            _tableControl.RowHeadersVisible = outerFilled && columns.Count != 0 && !OptionsHelper.NewLookAndFeel;
-            _tableControl.ColumnHeadersVisible = innerFilled && rows.Count != 0 && !OptionsHelper.NewLookAndFeel;
+            _tableControl.RowHeadersVisible = hasRowHeaderText && columns.Count != 0 && !OptionsHelper.NewLookAndFeel;
+            _tableControl.ColumnHeadersVisible = hasColumnHeaderText && rows.Count != 0 && !OptionsHelper.NewLookAndFeel;
         }
         #endregion // Property assignment
         #region sorting
