@@ -3092,14 +3092,14 @@ namespace Melmedex.UI.Views
                     // and deletes are never deduplicated.
                     if (updatedSet.Add(tableEvent as UpdateTableCellEvent))
                     {
-                        finalEvents.Push(tableEvent as UpdateTableCellEvent);
+                        finalEvents.Push(tableEvent);
                     }
                 }
                 else if (tableEvent is UpdateCellEventWithoutIndex)
                 {
                     if (updatedSet.Add(tableEvent as UpdateCellEventWithoutIndex))
                     {
-                        finalEvents.Push(tableEvent as UpdateCellEventWithoutIndex);
+                        finalEvents.Push(tableEvent);
                     }
                 }
             }
