@@ -560,13 +560,13 @@ namespace Melmedex.UI.Views
             int colIndex = 0;
             foreach (TabularDataSheetProvider provider in _sheetProviders)
             {
-                List<Column> tmp = provider.GetColumns();
+                List<Column> providerColumns = provider.GetColumns();
                 if (ArrangeSheetsVeritcally)
                 {
                     // When stacked vertically, all sheets share the same columns, so each
                     // provider's list replaces the previous one and the last provider's columns
                     // are kept.
-                    columns = tmp;
+                    columns = providerColumns;
                     if (provider.ColumnToFocus >= 0)
                     {
                         // A pending focus request is taken once and then cleared on the provider,
@@ -582,7 +582,7 @@ namespace Melmedex.UI.Views
                     // start at 0 and 3, and give columns 0 to 6 labelled alphabetically from index
                     // 0 to 6.
                     _sheetLocationIndexes[provider] = colIndex;
-                    foreach (Column c in tmp)
+                    foreach (Column c in providerColumns)
                     {
                         Column newCol = new Column(IDManager.GetAlphabeticLabelFromIndex(colIndex), colIndex++);
                         newCol.HasUnit = c.HasUnit;
