@@ -161,7 +161,7 @@ namespace Melmedex.UI.Views
         public TabularDataTableModel(DataReference tabularDataRef, IEnumerable<ISheetInfo> sheets)
             : this()
         {
-            SetTabularData(tabularDataRef, (IEnumerable<ISheetInfo>)sheets);
+            SetTabularData(tabularDataRef, sheets);
         }
 
         /// <summary>
@@ -854,7 +854,7 @@ namespace Melmedex.UI.Views
                         {
                             // Cell coordinates are offsets from the provider-local start, so a
                             // paste that runs past this sheet is still sent to the same provider.
-                            changed |= provider.SetCellValue(rowIndex + i, colIndex + j, (string)values[i, j]);
+                            changed |= provider.SetCellValue(rowIndex + i, colIndex + j, values[i, j]);
                         }
                     }
                 } 
