@@ -2161,21 +2161,21 @@ namespace Melmedex.UI.Views
                     {
                         // Test all Columns the same.
                         IVariableInfoIter varInfoIter = tabularData.GetVariableInfoIter(firstSheet);
-                        IVariableInfoIter varInfoIter1 = tabularData.GetVariableInfoIter(sheetInfoIter.Current);
+                        IVariableInfoIter sheetVarInfoIter = tabularData.GetVariableInfoIter(sheetInfoIter.Current);
                         bool headerMatch = true;
                         // headerMatch stays true only if every pair of variables matches in name,
                         // dependency, type and quantity.
                         while (varInfoIter.MoveNext())
                         {
-                            if (!varInfoIter1.MoveNext())
+                            if (!sheetVarInfoIter.MoveNext())
                             {
                                 headerMatch = false;
                                 break;
                             }
-                            if (!(varInfoIter1.Current.Name == varInfoIter.Current.Name &&
-                                varInfoIter1.Current.Dependent == varInfoIter.Current.Dependent &&
-                                varInfoIter1.Current.DataType == varInfoIter.Current.DataType &&
-                                varInfoIter1.Current.QuantityType == varInfoIter.Current.QuantityType))
+                            if (!(sheetVarInfoIter.Current.Name == varInfoIter.Current.Name &&
+                                sheetVarInfoIter.Current.Dependent == varInfoIter.Current.Dependent &&
+                                sheetVarInfoIter.Current.DataType == varInfoIter.Current.DataType &&
+                                sheetVarInfoIter.Current.QuantityType == varInfoIter.Current.QuantityType))
                             {
                                 headerMatch = false;
                                 break;
@@ -2183,7 +2183,7 @@ namespace Melmedex.UI.Views
                         }
 
                         // Should reach the end.
-                        if (headerMatch && !varInfoIter1.MoveNext())
+                        if (headerMatch && !sheetVarInfoIter.MoveNext())
                         {
                             yield return sheetInfoIter.Current;
                         }
