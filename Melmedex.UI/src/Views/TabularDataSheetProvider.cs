@@ -72,7 +72,7 @@ namespace Melmedex.UI.Views
         private int _varNameRow = -999;
         private int _qualifierRow = -999;
         private List<string> _qualifiers = new List<string>();
-        private string _groupLabelPostfix = string.Empty;
+        private string _groupLabelPrefix = string.Empty;
 
         private bool _stayOnNewDataRow;
         protected bool _needRefilter;
@@ -148,8 +148,8 @@ namespace Melmedex.UI.Views
 
         internal string GroupLabelPrefix
         {
-            get { return _groupLabelPostfix; }
-            set { _groupLabelPostfix = value; }
+            get { return _groupLabelPrefix; }
+            set { _groupLabelPrefix = value; }
         }
 
         internal bool ReadOnly
