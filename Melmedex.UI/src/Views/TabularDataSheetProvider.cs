@@ -505,11 +505,11 @@ namespace Melmedex.UI.Views
                 curUnit = GetCurrentUnitForColumn(_columns[colIndex].Index);
             }
             
-            bool ifUnit = IsUnitColumn(colIndex + 1);
+            bool hasUnitColumn = IsUnitColumn(colIndex + 1);
             while (valueIter.MoveNext())
             {
                 cell = new TableCellInfo(GenerateSpecForVariable(varInfo), string.Empty);
-                if (ifUnit)
+                if (hasUnitColumn)
                     curUnit = valueIter.GetUnit();
                 // The cell has to be stored at the sorted position, but the row index passed on
                 // for read-only and validity checks is the index in the unfiltered table.
@@ -518,7 +518,7 @@ namespace Melmedex.UI.Views
                 if (_valCells == null)
                     return;
                 _valCells[_sortedIndex[rowIndex], colIndex] = cell;
-                if (ifUnit)
+                if (hasUnitColumn)
                 {
                     curUnit = valueIter.GetUnit();
                     cell = GetUnitCellForRow(varInfo, curUnit, valueIter, rowIndex);
@@ -536,7 +536,7 @@ namespace Melmedex.UI.Views
                 // row reserved when the cache was sized.
                 _valCells[rowIndex, colIndex] = cell;
                 // add a cell for unit
-                if (ifUnit)
+                if (hasUnitColumn)
                 {
                     cell = GetUnitCell(colIndex);
                     // The unit chosen for the new row is kept in the static _newValueUnits. A
