@@ -801,7 +801,7 @@ namespace Melmedex.UI.Views
 
             if (varInfo == null)
                 return false;
-            string var = varInfo.Name;
+            string variableName = varInfo.Name;
             
             // Header edits: only the unit row can be edited, and that edit changes the whole
             // column's unit.
