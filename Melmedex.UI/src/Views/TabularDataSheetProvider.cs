@@ -917,13 +917,13 @@ namespace Melmedex.UI.Views
                     {
                         Quantity q = null;
                         string unit = string.Empty;
-                        double value_d = UndefinedDoubleValue;
+                        double doubleValue = UndefinedDoubleValue;
                         if (IsValueColumn(column))
                         {
                             // Plain numbers are parsed first. Only when that fails is the text
                             // parsed as a quantity with its own unit, such as "5 m". When neither
                             // works the edit is rejected.
-                            if (value != string.Empty && !double.TryParse(value, NumberStyles.Float | NumberStyles.AllowTrailingSign, CultureInfo.InvariantCulture, out value_d))
+                            if (value != string.Empty && !double.TryParse(value, NumberStyles.Float | NumberStyles.AllowTrailingSign, CultureInfo.InvariantCulture, out doubleValue))
                             {
                                 if (value != string.Empty && !Quantity.TryParse(value, out q))
                                 {
@@ -951,19 +951,19 @@ namespace Melmedex.UI.Views
                             unit = value;
                             // Editing a unit cell keeps the value to the left and re-sends it with
                             // the new unit. The number is not converted, only relabelled.
-                            string sValue = _valCells[rowInSheet, column - 1].DisplayText;
-                            if (string.IsNullOrEmpty(sValue))
-                                value_d = UndefinedDoubleValue;
+                            string valueText = _valCells[rowInSheet, column - 1].DisplayText;
+                            if (string.IsNullOrEmpty(valueText))
+                                doubleValue = UndefinedDoubleValue;
                             else
-                                value_d = double.Parse(sValue, NumberStyles.Float | NumberStyles.AllowTrailingSign, CultureInfo.InvariantCulture);
+                                doubleValue = double.Parse(valueText, NumberStyles.Float | NumberStyles.AllowTrailingSign, CultureInfo.InvariantCulture);
                         }
                         if (q == null)
                         {
                             // The undefined-unit marker is stored as an empty unit.
                             if (!string.IsNullOrEmpty(unit) && unit != UndefinedUnit)
-                                q = new Quantity(value_d, unit);
+                                q = new Quantity(doubleValue, unit);
                             else
-                                q = new Quantity(value_d, string.Empty);
+                                q = new Quantity(doubleValue, string.Empty);
                         }
                         if (q == null)
                             return false;
@@ -989,8 +989,8 @@ namespace Melmedex.UI.Views
                 default:
                     return false;
             }
-            List<string> var = new List<string>();
-            List<List<object>> val = new List<List<object>>();            
+            List<string> variableNames = new List<string>();
+            List<List<object>> variableValues = new List<List<object>>();            
 
             // A new row while filtering carries the active filter values, so the added row still
             // matches the filter and stays visible.
@@ -1002,13 +1002,13 @@ namespace Melmedex.UI.Views
                     // a new row need to be actually added, and the filtering values should be applied.
                     foreach (TabularData.IVariableInfo info in _tableModel.FilterTableModel.Variables)
                     {
-                        string fValue = _tableModel.FilterTableModel.GetActiveFilteringValue(info);
-                        if (!string.IsNullOrEmpty(fValue))
+                        string filterValue = _tableModel.FilterTableModel.GetActiveFilteringValue(info);
+                        if (!string.IsNullOrEmpty(filterValue))
                         {
-                            var.Add(info.Name);
-                            List<object> fValues = new List<object>();
-                            fValues.Add(fValue);
-                            val.Add(fValues);
+                            variableNames.Add(info.Name);
+                            List<object> filterValues = new List<object>();
+                            filterValues.Add(filterValue);
+                            variableValues.Add(filterValues);
                         }
                     }
                 }
@@ -1021,8 +1021,8 @@ namespace Melmedex.UI.Views
                 return false;
             }
 
-            var.Add(TabularData.Utils.GetUniqueName(_tabularData, _sheetInfo, varInfo));
-            val.Add(values);
+            variableNames.Add(TabularData.Utils.GetUniqueName(_tabularData, _sheetInfo, varInfo));
+            variableValues.Add(values);
             
             CommandManager.ArgDictionary args = new CommandManager.ArgDictionary();
             args.Add("TabularData", TabularDataRef);
@@ -1032,8 +1032,8 @@ namespace Melmedex.UI.Views
             {
                 args.Add("SheetQualifiers", qualifiers);
             }
-            args.Add("Variables", var);
-            args.Add("Values", val);
+            args.Add("Variables", variableNames);
+            args.Add("Values", variableValues);
             args.Add("Index", rowInTable);
             // The command is awaited synchronously, so the model already holds the value when this
             // returns.
