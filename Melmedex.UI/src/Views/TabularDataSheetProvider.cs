@@ -1111,8 +1111,8 @@ namespace Melmedex.UI.Views
             int colCount = values.GetLength(1);
             int validRowCount = ValueRowCount;
 
-            List<string> var = new List<string>();
-            List<List<object>> val = new List<List<object>>();
+            List<string> variableNames = new List<string>();
+            List<List<object>> variableValues = new List<List<object>>();
 
             for (int col = 0; col < colCount; col++)
             {
@@ -1126,7 +1126,7 @@ namespace Melmedex.UI.Views
 
                 // A quantity's value column and unit column map to the same variable. The variable
                 // is added once, from whichever of the two comes first.
-                if (var.Contains(varInfo.Name))
+                if (variableNames.Contains(varInfo.Name))
                     continue;
 
                 bool sameUnit = _tableModel.UseSingleUnitForColumn;
@@ -1137,7 +1137,7 @@ namespace Melmedex.UI.Views
                     unit = GetCurrentUnitForColumn(startColIndex + col);
                 }
 
-                List<object> values_ = new List<object>(rowCount);
+                List<object> columnValues = new List<object>(rowCount);
                 for (int rowIndex = 0; rowIndex < rowCount; rowIndex++)
                 {
                     string value = values[startRow + rowIndex, col];
@@ -1151,7 +1151,7 @@ namespace Melmedex.UI.Views
                         value = _tableModel.ProcessOutOfSheetNewValue(_sheetInfo, varInfo, value, _varSpecs[varInfo]) as string;
                     }
                     bool valueInvalid = false;
-                    values_.Add(null);
+                    columnValues.Add(null);
                     try
                     {
                         if (string.IsNullOrEmpty(value))
@@ -1160,35 +1160,35 @@ namespace Melmedex.UI.Views
                             {
                                 case TabularData.DatamType.Bool:
                                     {
-                                        values_[rowIndex] = bool.Parse(value);
+                                        columnValues[rowIndex] = bool.Parse(value);
                                         break;
                                     }
                                 case TabularData.DatamType.Double:
                                     {
                                         double parsedDouble;
                                         if (double.TryParse(value, NumberStyles.Float | NumberStyles.AllowTrailingSign, CultureInfo.InvariantCulture, out parsedDouble))
-                                            values_[rowIndex] = parsedDouble;
+                                            columnValues[rowIndex] = parsedDouble;
                                         else
                                             valueInvalid = true;
                                         break;
                                     }
                                 case TabularData.DatamType.Float:
                                     {
-                                        values_[rowIndex] = float.Parse(value, NumberStyles.Float | NumberStyles.AllowTrailingSign, CultureInfo.InvariantCulture);
+                                        columnValues[rowIndex] = float.Parse(value, NumberStyles.Float | NumberStyles.AllowTrailingSign, CultureInfo.InvariantCulture);
                                         break;
                                     }
                                 case TabularData.DatamType.Int:
                                     {
-                                        values_[rowIndex] = int.Parse(value, NumberStyles.Float | NumberStyles.AllowTrailingSign);
+                                        columnValues[rowIndex] = int.Parse(value, NumberStyles.Float | NumberStyles.AllowTrailingSign);
                                         break;
                                     }
                                 case TabularData.DatamType.Quantity:
                                     {
                                         Quantity q = null;
-                                        double value_d = UndefinedDoubleValue;
+                                        double doubleValue = UndefinedDoubleValue;
                                         if (IsValueColumn(startColIndex + col))
                                         {
-                                            if (!double.TryParse(value, NumberStyles.Float | NumberStyles.AllowTrailingSign, CultureInfo.InvariantCulture, out value_d))
+                                            if (!double.TryParse(value, NumberStyles.Float | NumberStyles.AllowTrailingSign, CultureInfo.InvariantCulture, out doubleValue))
                                             {
                                                 return false;
                                             }
@@ -1213,29 +1213,29 @@ namespace Melmedex.UI.Views
                                         {
                                             // Inputting Unit
                                             unit = value;
-                                            string sValue = _valCells[startRowIndex + rowIndex, startColIndex + col - 1].DisplayText;
-                                            if (string.IsNullOrEmpty(sValue))
-                                                value_d = UndefinedDoubleValue;
+                                            string valueText = _valCells[startRowIndex + rowIndex, startColIndex + col - 1].DisplayText;
+                                            if (string.IsNullOrEmpty(valueText))
+                                                doubleValue = UndefinedDoubleValue;
                                             else
-                                                value_d = double.Parse(sValue, NumberStyles.Float | NumberStyles.AllowTrailingSign, CultureInfo.InvariantCulture);
+                                                doubleValue = double.Parse(valueText, NumberStyles.Float | NumberStyles.AllowTrailingSign, CultureInfo.InvariantCulture);
                                         }
                                         if (!string.IsNullOrEmpty(unit) && unit != UndefinedUnit)
-                                            q = new Quantity(value_d, unit);
+                                            q = new Quantity(doubleValue, unit);
                                         else
-                                            q = new Quantity(value_d, string.Empty);
+                                            q = new Quantity(doubleValue, string.Empty);
                                         if (q == null)
                                             return false;
-                                        values_[rowIndex] = q;
+                                        columnValues[rowIndex] = q;
                                         break;
                                     }
                                 case TabularData.DatamType.String:
                                     {
-                                        values_[rowIndex] = value.ToString();
+                                        columnValues[rowIndex] = value.ToString();
                                         break;
                                     }
                                 case TabularData.DatamType.UnsignedInt:
                                     {
-                                        values_[rowIndex] = uint.Parse(value, NumberStyles.Float | NumberStyles.AllowTrailingSign);
+                                        columnValues[rowIndex] = uint.Parse(value, NumberStyles.Float | NumberStyles.AllowTrailingSign);
                                         break;
                                     }
                                 default:
@@ -1251,7 +1251,7 @@ namespace Melmedex.UI.Views
                     if (!valueInvalid)
                     {
                         if (_tableModel.IsValueAcceptable(_sheetInfo, varInfo,
-                            startRowIndexInTable == -1 ? -1 : startRowIndexInTable + rowIndex, OptionsHelper.ConvertInputObjectToString(values_[rowIndex])))
+                            startRowIndexInTable == -1 ? -1 : startRowIndexInTable + rowIndex, OptionsHelper.ConvertInputObjectToString(columnValues[rowIndex])))
                             continue;
                     }
                     // restore the default value for invalid cells
@@ -1263,34 +1263,34 @@ namespace Melmedex.UI.Views
                         case TabularData.DatamType.Bool:
                             {
                                 if (attachRow)
-                                    values_[rowIndex] = false;
+                                    columnValues[rowIndex] = false;
                                 else
-                                    values_[rowIndex] = bool.Parse(_valCells[startRowIndex + rowIndex, startColIndex + col].DisplayText);
+                                    columnValues[rowIndex] = bool.Parse(_valCells[startRowIndex + rowIndex, startColIndex + col].DisplayText);
                                 break;
                             }
                         case TabularData.DatamType.Double:
                             {
                                 if (attachRow)
-                                    values_[rowIndex] = UndefinedDoubleValue;
+                                    columnValues[rowIndex] = UndefinedDoubleValue;
                                 else
-                                    values_[rowIndex] = GetDatumValueAt(varInfo, startRowIndex + rowIndex);
+                                    columnValues[rowIndex] = GetDatumValueAt(varInfo, startRowIndex + rowIndex);
                                     
                                 break;
                             }
                         case TabularData.DatamType.Float:
                             {
                                 if (attachRow)
-                                    values_[rowIndex] = UndefinedDoubleValue;
+                                    columnValues[rowIndex] = UndefinedDoubleValue;
                                 else
-                                    values_[rowIndex] = GetDatumValueAt(varInfo, startRowIndex + rowIndex);
+                                    columnValues[rowIndex] = GetDatumValueAt(varInfo, startRowIndex + rowIndex);
                                 break;
                             }
                         case TabularData.DatamType.Int:
                             {
                                 if (attachRow)
-                                    values_[rowIndex] = UndefinedIntValue;
+                                    columnValues[rowIndex] = UndefinedIntValue;
                                 else
-                                    values_[rowIndex] = GetDatumValueAt(varInfo, startRowIndex + rowIndex);
+                                    columnValues[rowIndex] = GetDatumValueAt(varInfo, startRowIndex + rowIndex);
                                 break;
                             }
                         case TabularData.DatamType.Quantity:
@@ -1310,36 +1310,36 @@ namespace Melmedex.UI.Views
                                         }
                                     }
                                     if (!string.IsNullOrEmpty(unit) && unit != UndefinedUnit)
-                                        values_[rowIndex] = new Quantity(UndefinedDoubleValue, unit);
+                                        columnValues[rowIndex] = new Quantity(UndefinedDoubleValue, unit);
                                     else
-                                        values_[rowIndex] = new Quantity(UndefinedDoubleValue, string.Empty);
+                                        columnValues[rowIndex] = new Quantity(UndefinedDoubleValue, string.Empty);
                                 }
                                 else
-                                    values_[rowIndex] = GetDatumValueAt(varInfo, startRowIndex + rowIndex);
+                                    columnValues[rowIndex] = GetDatumValueAt(varInfo, startRowIndex + rowIndex);
                                 break;
                             }
                         case TabularData.DatamType.String:
                             {
                                 if (attachRow)
-                                    values_[rowIndex] = string.Empty;
+                                    columnValues[rowIndex] = string.Empty;
                                 else
-                                    values_[rowIndex] = GetDatumValueAt(varInfo, startRowIndex + rowIndex);
+                                    columnValues[rowIndex] = GetDatumValueAt(varInfo, startRowIndex + rowIndex);
                                 break;
                             }
                         case TabularData.DatamType.UnsignedInt:
                             {
                                 if (attachRow)
-                                    values_[rowIndex] = UndefinedIntValue;
+                                    columnValues[rowIndex] = UndefinedIntValue;
                                 else
-                                    values_[rowIndex] = GetDatumValueAt(varInfo, startRowIndex + rowIndex);
+                                    columnValues[rowIndex] = GetDatumValueAt(varInfo, startRowIndex + rowIndex);
                                 break;
                             }
                         default:
                             return false;
                     }
                 }
-                var.Add(TabularData.Utils.GetUniqueName(_tabularData, _sheetInfo, varInfo));
-                val.Add(values_);
+                variableNames.Add(TabularData.Utils.GetUniqueName(_tabularData, _sheetInfo, varInfo));
+                variableValues.Add(columnValues);
             }
 
             // Filter columns are filled with the active filter value for every row in the run, so
@@ -1348,14 +1348,14 @@ namespace Melmedex.UI.Views
             {
                 foreach (TabularData.IVariableInfo info in _tableModel.FilterTableModel.Variables)
                 {
-                    string fValue = _tableModel.FilterTableModel.GetActiveFilteringValue(info);
-                    if (!string.IsNullOrEmpty(fValue))
+                    string filterValue = _tableModel.FilterTableModel.GetActiveFilteringValue(info);
+                    if (!string.IsNullOrEmpty(filterValue))
                     {
-                        List<object> values_ = new List<object>();
+                        List<object> filterValues = new List<object>();
                         for (int rowIndex = 0; rowIndex < rowCount; rowIndex++)
-                            values_.Add(fValue);
-                        var.Add(info.Name);
-                        val.Add(values_);
+                            filterValues.Add(filterValue);
+                        variableNames.Add(info.Name);
+                        variableValues.Add(filterValues);
                     }
                 }
             }
@@ -1367,8 +1367,8 @@ namespace Melmedex.UI.Views
             {
                 args.Add("SheetQualifiers", qualifiers);
             }
-            args.Add("Variables", var);
-            args.Add("Values", val);
+            args.Add("Variables", variableNames);
+            args.Add("Values", variableValues);
             args.Add("Index", startRowIndexInTable);
             UIManager.SafeCommandContext.InvokeAsync("SetTabularData", args).Wait();
             
