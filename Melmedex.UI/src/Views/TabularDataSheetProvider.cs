@@ -1886,14 +1886,14 @@ namespace Melmedex.UI.Views
             {
                 if (varInfo.DataType == TabularData.DatamType.Quantity)
                 {                    
-                    double val = dataIter.GetAsDouble();
-                    double val1 = val;
-                    if (!IsUndefinedValue(val) && dataIter.GetUnit() != unit)
+                    double storedValue = dataIter.GetAsDouble();
+                    double convertedValue = storedValue;
+                    if (!IsUndefinedValue(storedValue) && dataIter.GetUnit() != unit)
                     {
                         // For example, 2500 in "mm" changed to "m" is stored as 2.5 in "m".
-                        val1 = UnitsManager.ConvertUnit(val, dataIter.GetUnit(), unit, varInfo.QuantityType);
+                        convertedValue = UnitsManager.ConvertUnit(storedValue, dataIter.GetUnit(), unit, varInfo.QuantityType);
                     }
-                    values.Add(new Quantity(val1, unit));
+                    values.Add(new Quantity(convertedValue, unit));
                 }
                 else
                     return false;
@@ -1901,10 +1901,10 @@ namespace Melmedex.UI.Views
 
             if (values.Count > 0)
             {
-                List<string> var = new List<string>();
-                var.Add(TabularData.Utils.GetUniqueName(_tabularData, _sheetInfo, varInfo));
-                List<List<object>> val = new List<List<object>>();
-                val.Add(values);
+                List<string> variableNames = new List<string>();
+                variableNames.Add(TabularData.Utils.GetUniqueName(_tabularData, _sheetInfo, varInfo));
+                List<List<object>> variableValues = new List<List<object>>();
+                variableValues.Add(values);
                 CommandManager.ArgDictionary args = new CommandManager.ArgDictionary();
                 args.Clear();
                 args.Add("TabularData", TabularDataRef);
@@ -1914,8 +1914,8 @@ namespace Melmedex.UI.Views
                 {
                     args.Add("SheetQualifiers", qualifiers);
                 }
-                args.Add("Variables", var);
-                args.Add("Values", val);
+                args.Add("Variables", variableNames);
+                args.Add("Values", variableValues);
                 args.Add("Index", 0);
                 UIManager.SafeCommandContext.InvokeAsync("SetTabularData", args).Wait();
             }
