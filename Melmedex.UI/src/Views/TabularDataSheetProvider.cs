@@ -2092,17 +2092,17 @@ namespace Melmedex.UI.Views
             TabularData.IVariableDataIter valueIter =
                 _tabularData.GetVariableDataIter(_sheetInfo, varInfo);
             int tempIndex = 0;
-            bool result = false;
+            bool found = false;
             while (valueIter.MoveNext())
             {
                 if (tempIndex == index)
                 {
-                    result = true;
+                    found = true;
                     break;
                 }
                 tempIndex++;
             }
-            if (!result)
+            if (!found)
                 return null;
             switch (varInfo.DataType)
             {
