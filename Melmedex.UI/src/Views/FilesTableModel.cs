@@ -338,9 +338,9 @@ namespace Melmedex.UI.Views
             foreach (KeyValuePair<string, FileRecord> item in _allFiles)
             {
                 // check file visibility by its type
-                bool is_visible = VisibleByType(item.Key, item.Value);
+                bool isVisible = VisibleByType(item.Key, item.Value);
 
-                if (is_visible == true)
+                if (isVisible == true)
                 {
                     UT.Row row = new UT.Row((i + 1).ToString(), i++);
 
@@ -1456,9 +1456,9 @@ namespace Melmedex.UI.Views
                 _pathByReference[dataRef] = pathKey;  
             }
 
-            bool is_visible = VisibleByType(pathKey, fileInfo);
+            bool isVisible = VisibleByType(pathKey, fileInfo);
 
-            if (is_visible == false)
+            if (isVisible == false)
             {
                 return;
             }
@@ -1497,9 +1497,9 @@ namespace Melmedex.UI.Views
                 _pathByReference.Remove(dataRef);
             }
 
-            bool is_visible = VisibleByType(pathKey, fileInfo);
+            bool isVisible = VisibleByType(pathKey, fileInfo);
 
-            if (is_visible == false)
+            if (isVisible == false)
             {
                 return;
             }
@@ -1614,9 +1614,9 @@ namespace Melmedex.UI.Views
                 }
             }
 
-            bool is_visible = VisibleByType(pathKey, fileInfo);
+            bool isVisible = VisibleByType(pathKey, fileInfo);
 
-            if (is_visible == false)
+            if (isVisible == false)
             {
                 return;
             }
