@@ -793,7 +793,7 @@ namespace Melmedex.UI.Views
         private static void FillSizeCell(TableCellInfo cell, string filePath, FileRecord fileInfo)
         {
             long size = 0;
-            bool fileExists = false;
+            bool fileMissing = false;
 
             try
             {
@@ -803,7 +803,7 @@ namespace Melmedex.UI.Views
                 }
                 else if ((bool)fileInfo.Properties["Exists"] == false)
                 {
-                    fileExists = true;
+                    fileMissing = true;
                 }
                 else
                 {
@@ -815,7 +815,7 @@ namespace Melmedex.UI.Views
                 return;
             }
 
-            if (!fileExists)
+            if (!fileMissing)
             {
                 cell.DisplayText = FileSystem.ConvertFileSizeToProperUnit(size);
                 cell.TextAlignment = Alignment.CenterRight;
@@ -835,7 +835,7 @@ namespace Melmedex.UI.Views
         private static void FillTimeCell(TableCellInfo cell, string filePath, FileRecord fileInfo)
         {
             DateTime time;
-            bool fileExists = false;
+            bool fileMissing = false;
 
             try
             {
@@ -850,7 +850,7 @@ namespace Melmedex.UI.Views
                     {
                         // As in the size cell, this flag marks a missing file, so the date is
                         // stored for sorting but not shown.
-                        fileExists = true;
+                        fileMissing = true;
                     }
 
                     time = (DateTime)fileInfo.Properties["LastModifiedTime"];
@@ -861,7 +861,7 @@ namespace Melmedex.UI.Views
                 return;
             }
 
-            if (!fileExists)
+            if (!fileMissing)
             {
                 cell.DisplayText = time.ToString();
             }
