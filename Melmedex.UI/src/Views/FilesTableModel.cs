@@ -516,11 +516,11 @@ namespace Melmedex.UI.Views
         private static DataReference GetFileType(IQueryContext context, string filePath, FileRecord fileInfo)
         {
             // first consult properties, if present;
-            object x;
+            object fileTypeValue;
             DataReference fileType;
-            if (fileInfo.Properties != null && fileInfo.Properties.TryGetValue("FileType", out x))
+            if (fileInfo.Properties != null && fileInfo.Properties.TryGetValue("FileType", out fileTypeValue))
             {
-                fileType = (DataReference)x;
+                fileType = (DataReference)fileTypeValue;
             }
                 // otherwise take it from the cache;
             else if (!_cachedFileTypeByPath.TryGetValue(filePath, out fileType))
