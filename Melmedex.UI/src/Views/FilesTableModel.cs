@@ -757,7 +757,7 @@ namespace Melmedex.UI.Views
 
                     if (coordMap != null && coordMap.Count > 0)
                     {
-                        var _coordList = new List<string>();
+                        var coordList = new List<string>();
 
                         foreach (var containerRef in containerRefList)
                         {
@@ -765,16 +765,16 @@ namespace Melmedex.UI.Views
                             {
                                 foreach (Melmedex.UI.Coordinate crd in coordMap[containerRef])
                                 {
-                                    _coordList.Add(IDManager.GetAlphabeticLabelFromCoordinate(crd));
+                                    coordList.Add(IDManager.GetAlphabeticLabelFromCoordinate(crd));
                                 }
                             }
                         }
 
-                        if (_coordList.Count > 0)
+                        if (coordList.Count > 0)
                         {
                             // A file tied to several cells gets a comma-separated list, for
                             // example "A1,B2".
-                            coords = String.Join(",", _coordList.ToArray());
+                            coords = String.Join(",", coordList.ToArray());
                         }
                     }
                 }
