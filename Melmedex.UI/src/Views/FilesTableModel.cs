@@ -543,9 +543,7 @@ namespace Melmedex.UI.Views
         {
             // The table has no separate visibility check: a row shows exactly when AddFileType
             // returns true for its name and label.
-            bool add_type_once = FileTypeFilter.AddFileType(fileInfo.TypeName, fileInfo.TypeLabel);
-
-            return add_type_once;
+            return FileTypeFilter.AddFileType(fileInfo.TypeName, fileInfo.TypeLabel);
         }
 
         #region Cells
