@@ -1359,12 +1359,12 @@ namespace Melmedex.UI.Views
                 }
 
 
-                Dictionary<int, TableCellInfo> _cells;
-                if (_allCells.TryGetValue(pathKey, out _cells))
+                Dictionary<int, TableCellInfo> cells;
+                if (_allCells.TryGetValue(pathKey, out cells))
                 {
-                    if (_cells.ContainsKey(COLUMN_INDEX_COORD))
+                    if (cells.ContainsKey(COLUMN_INDEX_COORD))
                     {
-                        _cells.Remove(COLUMN_INDEX_COORD);
+                        cells.Remove(COLUMN_INDEX_COORD);
                     }
 
                     // Only a visible row is sent an update; VisibleByType is false for a type
