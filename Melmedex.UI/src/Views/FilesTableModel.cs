@@ -1534,10 +1534,10 @@ namespace Melmedex.UI.Views
                 return;
             }
 
-            Dictionary<int, TableCellInfo> _cells;
-            if (!_allCells.TryGetValue(oldPathKey, out _cells))
+            Dictionary<int, TableCellInfo> cells;
+            if (!_allCells.TryGetValue(oldPathKey, out cells))
             {
-                _cells = new Dictionary<int, TableCellInfo>();
+                cells = new Dictionary<int, TableCellInfo>();
             }
 
             // The reference is always overwritten, so a null here turns the record into an
@@ -1569,7 +1569,7 @@ namespace Melmedex.UI.Views
                 
                 if (!_allCells.ContainsKey(pathKey))
                 {
-                    _allCells.Add(pathKey, _cells);
+                    _allCells.Add(pathKey, cells);
                 }
 
                 _allFiles.Remove(oldPathKey);
@@ -1590,24 +1590,24 @@ namespace Melmedex.UI.Views
                 fileInfo.Properties = null;
             }
 
-            List<UT.Column> _changedColumns = new List<UT.Column>();
+            List<UT.Column> columnsToUpdate = new List<UT.Column>();
 
             if (changedColumns == null)
             {
                 // A null column list means the whole row is refreshed, so all cached cells for the
                 // key are dropped.
-                _changedColumns = _columns;
+                columnsToUpdate = _columns;
                 _allCells.Remove(pathKey);
             }
             else
             {
                 foreach (int item in changedColumns)
                 {
-                    _changedColumns.Add(_columns[item]);
+                    columnsToUpdate.Add(_columns[item]);
 
-                    if (_cells.ContainsKey(item))
+                    if (cells.ContainsKey(item))
                     {
-                        _cells.Remove(item);
+                        cells.Remove(item);
                     }
                 }
             }
@@ -1619,7 +1619,7 @@ namespace Melmedex.UI.Views
                 return;
             }
 
-            NotifyObservers(new UpdateRowEventWithoutIndex(this, record, _changedColumns));
+            NotifyObservers(new UpdateRowEventWithoutIndex(this, record, columnsToUpdate));
         }
 
         
