@@ -1425,13 +1425,13 @@ namespace Melmedex.UI.Views
 
 
             // Index -1 leaves the position to the table that receives AddTableRowEvent.
-            UT.Row record = new UT.Row(index);
-            record.Tag = dataRef ?? ((object)pathKey);
+            UT.Row row = new UT.Row(index);
+            row.Tag = dataRef ?? ((object)pathKey);
 
             FileRecord fileInfo = new FileRecord();
             fileInfo.FileReference = dataRef;
             fileInfo.LocalLocation = filePath;
-            fileInfo.Row = record;
+            fileInfo.Row = row;
             fileInfo.IsDirty = true;
 
             if (dataRef != null)
@@ -1544,7 +1544,7 @@ namespace Melmedex.UI.Views
             // unregistered one and drops its properties below.
             fileInfo.FileReference = dataRef;
             fileInfo.IsDirty = true;
-            var record = fileInfo.Row;
+            var row = fileInfo.Row;
 
             var pathKey = oldPathKey;
 
@@ -1576,9 +1576,9 @@ namespace Melmedex.UI.Views
                 _allCells.Remove(oldPathKey);
             }
 
-            if (record != null)
+            if (row != null)
             {
-                record.Tag = dataRef ?? ((object)pathKey);
+                row.Tag = dataRef ?? ((object)pathKey);
             }
             
             if (dataRef != null)
@@ -1619,7 +1619,7 @@ namespace Melmedex.UI.Views
                 return;
             }
 
-            NotifyObservers(new UpdateRowEventWithoutIndex(this, record, columnsToUpdate));
+            NotifyObservers(new UpdateRowEventWithoutIndex(this, row, columnsToUpdate));
         }
 
         
