@@ -371,7 +371,7 @@ namespace Melmedex.UI.Views
             _projectFilesDirectory = UIManager.SafeQueryContext.Project.FileManager.ProjectFilesDirectoryPath;
 
             // Gather all registerd files struct that for info not directly read from System.IO.File
-            Dictionary<DataReference, Dictionary<string, object>> registeredFiles = (Dictionary<DataReference, Dictionary<string, object>>)GetAllFileEntityPropertiesQuery.InvokeAndWait(context);
+            Dictionary<DataReference, Dictionary<string, object>> registeredFiles = GetAllFileEntityPropertiesQuery.InvokeAndWait(context);
 
             var allFiles = new Dictionary<string, FileRecord>();
 
@@ -464,7 +464,7 @@ namespace Melmedex.UI.Views
 
                 try
                 {
-                    record.Properties = (Dictionary<string,object>)GetFileEntityPropertiesQuery.InvokeAndWait(context, record.FileReference);
+                    record.Properties = GetFileEntityPropertiesQuery.InvokeAndWait(context, record.FileReference);
                 }
                 catch (CommandFailedException commandFailedException)
                 {
