@@ -316,7 +316,7 @@ namespace Melmedex.UI.Views
             }
 
             // The coordinate stays in grid indexes, with -1 marking the header axis.
-            point = new TableModel.Coordinate(cell.StartRowIndex, cell.StartColumnIndex, (TableView)null);
+            point = new TableModel.Coordinate(cell.StartRowIndex, cell.StartColumnIndex, null);
             ShowContextMenu("TableOperation", point, _tableControl, globalPoint);
         }
         #endregion
