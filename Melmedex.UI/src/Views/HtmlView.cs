@@ -483,7 +483,7 @@ namespace Melmedex.UI.Views
             // while every other property change counts as a value edit.
             if (_actions != null && _actions.Contains(name))
             {
-                OnActionTriggered(name, (Dictionary<string, object>)null);
+                OnActionTriggered(name, null);
             }
             else
             {
