@@ -1112,7 +1112,7 @@ namespace Melmedex.UI.Views
         {
             //Add the entity to the sandbox for the property editor
             var entity = Sandbox.AddPotentialEntity(args.Container.ContainerReference, args.Spec.TypeString);
-            Sandbox.SetEntitySpec(entity, (DataEntitySpec)args.Spec);
+            Sandbox.SetEntitySpec(entity, args.Spec);
 
             //Add the entity to the tracker for the property editor
             var record = new PropertyRecord(entity, args.Spec);
@@ -1128,7 +1128,7 @@ namespace Melmedex.UI.Views
         {
             //Add the entity to the sandbox for the property editor
             var entity = Sandbox.AddPotentialEntity(args.Container.ContainerReference, args.Spec.TypeString);
-            Sandbox.SetEntitySpec(entity, (DataEntitySpec)args.Spec);
+            Sandbox.SetEntitySpec(entity, args.Spec);
 
             //Add the entity to the tracker for the property editor
             var record = new PropertyRecord(entity, args.Spec);
