@@ -112,7 +112,7 @@ namespace Melmedex.UI.Views
             DataEntitySpec entitySpec = spec as DataEntitySpec;
             bool isParameterizable = (entitySpec != null) && entitySpec.IsParameterizable;
 
-            var properties = LoadProperties(entity, handler, referenceProperties as IDictionary, (StructSpec)spec, null, isParameterizable, pendingParamChanges, sandbox);
+            var properties = LoadProperties(entity, handler, referenceProperties as IDictionary, spec, null, isParameterizable, pendingParamChanges, sandbox);
 
             // Insertion order numbers run on from the given start across every record, nested ones
             // included, in the order they are yielded. For a start of 10 and five records, the
