@@ -65,7 +65,7 @@ namespace Melmedex.UI.Views
                             if ((row.AssociatedGroups != null) && (row.AssociatedGroups.MemberOf != null))
                             {
                                 // See if this row's direct parent is the visible row
-                                var parent = row.AssociatedGroups.MemberOf.Parent as Melmedex.UI.Toolkit.GridViewRow;
+                                var parent = row.AssociatedGroups.MemberOf.Parent;
                                 if ((parent != null) && (parent == visibleRow))
                                 {
                                     row.Visible = true;
@@ -95,7 +95,7 @@ namespace Melmedex.UI.Views
                         if ((row.AssociatedGroups != null) && (row.AssociatedGroups.MemberOf != null) && row.Visible)
                         {
                             //If this row is visible, then its parent should be visible too
-                            var parent = row.AssociatedGroups.MemberOf.Parent as Melmedex.UI.Toolkit.GridViewRow;
+                            var parent = row.AssociatedGroups.MemberOf.Parent;
                             if ((parent != null) && !parent.Visible)
                             {
                                 // Parents are shown directly but not added to _visibleRows.
