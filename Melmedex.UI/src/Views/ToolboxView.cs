@@ -70,7 +70,7 @@ namespace Melmedex.UI.Views
          _label.MouseLeave += new EventDelegate( _label_MouseLeave );
 
          TableLayoutPanelObsolete modelSwitchPanel = new TableLayoutPanelObsolete();
-         modelSwitchPanel.BorderStyle = (BorderStyle) ( BorderStyle.Raised | BorderStyle.Filled );
+         modelSwitchPanel.BorderStyle = BorderStyle.Raised | BorderStyle.Filled;
          modelSwitchPanel.AddRow( SizeType.Exact, 25 );
          modelSwitchPanel.AddColumn( SizeType.Percent, 100 );
          // The label column is the measured text width plus 12 pixels of slack; a label measuring
