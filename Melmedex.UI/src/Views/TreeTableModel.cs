@@ -634,7 +634,7 @@ namespace Melmedex.UI.Views
                 // Column 0 shows the node itself as a cell, after UpdateNode has had a chance to
                 // fill it.
                 UpdateNode(ref node);
-                return node as TableCellInfo;
+                return node;
             }
 
             return GetCellData(node, GetCellIndexInNode(node, row.Index, column.Index));
