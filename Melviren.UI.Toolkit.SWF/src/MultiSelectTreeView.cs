@@ -86,8 +86,8 @@ namespace Melmedex.UI.Toolkit.SWF
                 {
                     // System.Windows.Forms.Cursor.Position is already in screen coordinates, so PointToScreen shifts it
                     // a second time. Both values are passed on as the callback receives them.
-                    Point whatIsThis = this.PointToScreen(System.Windows.Forms.Cursor.Position);
-                    TreeViewItemDoubleClickedEventArgs eventArgs = new TreeViewItemDoubleClickedEventArgs(_lastHighlightedNode, System.Windows.Forms.Cursor.Position.X, System.Windows.Forms.Cursor.Position.Y, whatIsThis.X, whatIsThis.Y);
+                    Point globalPoint = this.PointToScreen(System.Windows.Forms.Cursor.Position);
+                    TreeViewItemDoubleClickedEventArgs eventArgs = new TreeViewItemDoubleClickedEventArgs(_lastHighlightedNode, System.Windows.Forms.Cursor.Position.X, System.Windows.Forms.Cursor.Position.Y, globalPoint.X, globalPoint.Y);
                     // The message is swallowed here, so the native control never sees the
                     // double-click and does not expand the node.
                     _callbackObj.OnItemDoubleClicked(eventArgs);
