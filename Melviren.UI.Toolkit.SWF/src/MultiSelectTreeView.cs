@@ -611,10 +611,10 @@ namespace Melmedex.UI.Toolkit.SWF
         {
             base.OnDragOver(drgevent);
 
-            Point PointToClient = this.PointToClient(new Point(drgevent.X, drgevent.Y));
+            Point clientPoint = this.PointToClient(new Point(drgevent.X, drgevent.Y));
             // Inside the middle band the timer stops. Within 10 px of the top or bottom edge it
             // starts, so holding a drag near an edge keeps scrolling.
-            if (PointToClient.Y < this.DisplayRectangle.Height - AUTOSCROLL_REGION_THICKNESS && PointToClient.Y > AUTOSCROLL_REGION_THICKNESS)
+            if (clientPoint.Y < this.DisplayRectangle.Height - AUTOSCROLL_REGION_THICKNESS && clientPoint.Y > AUTOSCROLL_REGION_THICKNESS)
             {
                 if (null != _autoScrollTimer)
                     _autoScrollTimer.Stop();
@@ -636,8 +636,8 @@ namespace Melmedex.UI.Toolkit.SWF
         {
             // The position is read again at each tick, since DragOver is not raised while the
             // mouse is still.
-            Point anotherPointToClient = this.PointToClient(System.Windows.Forms.Cursor.Position);
-            System.Windows.Forms.TreeNode nodeAtPoint = this.GetNodeAt(anotherPointToClient);
+            Point cursorClientPoint = this.PointToClient(System.Windows.Forms.Cursor.Position);
+            System.Windows.Forms.TreeNode nodeAtPoint = this.GetNodeAt(cursorClientPoint);
 
             // With the cursor over empty space no reference row exists, and the tick does nothing.
             if (nodeAtPoint == null)
@@ -645,7 +645,7 @@ namespace Melmedex.UI.Toolkit.SWF
                 return;
             }
             
-            if (anotherPointToClient.Y < AUTOSCROLL_REGION_THICKNESS)
+            if (cursorClientPoint.Y < AUTOSCROLL_REGION_THICKNESS)
             {
                 System.Windows.Forms.TreeNode prevNode = nodeAtPoint.PrevVisibleNode;
                 if (null != prevNode)
@@ -654,7 +654,7 @@ namespace Melmedex.UI.Toolkit.SWF
                     return;
                 }
             }
-            else if (anotherPointToClient.Y > this.DisplayRectangle.Height - AUTOSCROLL_REGION_THICKNESS)
+            else if (cursorClientPoint.Y > this.DisplayRectangle.Height - AUTOSCROLL_REGION_THICKNESS)
             {
                 System.Windows.Forms.TreeNode nextVisibleNode = nodeAtPoint.NextVisibleNode;
                 if (null != nextVisibleNode)
