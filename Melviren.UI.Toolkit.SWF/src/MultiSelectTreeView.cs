@@ -958,19 +958,19 @@ namespace Melmedex.UI.Toolkit.SWF
                 bounds = new System.Drawing.Rectangle(bounds.X, bounds.Y, bounds.Width + 5, bounds.Height);
             }
 
-            SolidBrush backgroundBush = new SolidBrush(backgroundColor);
-            SolidBrush textBush = new SolidBrush(textColor);
+            SolidBrush backgroundBrush = new SolidBrush(backgroundColor);
+            SolidBrush textBrush = new SolidBrush(textColor);
 
             // Text is offset by 1 px inside the filled row and allowed to run 5 px past it, so
             // with NoWrap and no trimming the label is never cut.
             System.Drawing.Rectangle renderedTextArea =
                 new System.Drawing.Rectangle(bounds.X + 1, bounds.Y + 1, bounds.Width + 5, bounds.Height);
 
-            graphics.FillRectangle   ( backgroundBush, bounds );
+            graphics.FillRectangle   ( backgroundBrush, bounds );
 
             StringFormat format = new StringFormat(StringFormatFlags.NoWrap);
             format.Trimming = StringTrimming.None;
-            graphics.DrawString(node.Text, this.Font, textBush, renderedTextArea, format);
+            graphics.DrawString(node.Text, this.Font, textBrush, renderedTextArea, format);
 
 
 
