@@ -1166,7 +1166,7 @@ namespace Melmedex.UI.Toolkit.SWF
             {
                 // Fires only when the selection actually differs from the last report. The
                 // snapshot is refreshed on both paths.
-                TreeViewSelectionChangedEventArgs evenArgs = new TreeViewSelectionChangedEventArgs();
+                TreeViewSelectionChangedEventArgs eventArgs = new TreeViewSelectionChangedEventArgs();
 
                 TreeNode[] addedNodes,
                            removedNodes;
@@ -1182,13 +1182,13 @@ namespace Melmedex.UI.Toolkit.SWF
                     return;
                 }
 
-                evenArgs.AddedNodes = addedNodes;
-                evenArgs.RemovedNodes = removedNodes;
+                eventArgs.AddedNodes = addedNodes;
+                eventArgs.RemovedNodes = removedNodes;
                 TreeNode[] allNodes = new TreeNode[_selectedNodes.Count];
                 _selectedNodes.Values.CopyTo(allNodes, 0);
-                evenArgs.SelectedNodes = allNodes;
+                eventArgs.SelectedNodes = allNodes;
 
-                _callbackObj.OnSelectionChanged(evenArgs);
+                _callbackObj.OnSelectionChanged(eventArgs);
 
                 this._selectedNodesFromLastSelectionChangedEvent = new Dictionary<int, TreeNode>(this._selectedNodes);
             }
