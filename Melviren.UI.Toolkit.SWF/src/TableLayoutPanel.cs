@@ -52,7 +52,6 @@ namespace Melmedex.UI.Toolkit.SWF
             // ColumnCount are zero, like the panel's style collections, until AddRow or AddColumn.
             _cells = new Melmedex.Utilities.DynamicMatrix<ChildControlInfo>(
                 5, 5);
-            System.Drawing.Size s = _tableLayout.Size;
             // The wrapped panel must exist before InitializeControl runs, since the base class
             // reaches it through InternalSWFControl.
             InitializeControl();
