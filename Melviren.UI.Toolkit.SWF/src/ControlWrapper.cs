@@ -1269,12 +1269,12 @@ namespace Melmedex.UI.Toolkit.SWF
                         keyData |= System.Windows.Forms.Keys.Shift;
                     }
 
-                    ToolStripMenuItem cmds = null;
+                    ToolStripMenuItem menuItem = null;
                     // A key that is registered with a null menu item is skipped rather than
                     // clicked.
-                    if ( Melmedex.UI.Toolkit.SWF.Application.ShortcutDictionary.TryGetValue(keyData, out cmds) && cmds != null)
+                    if ( Melmedex.UI.Toolkit.SWF.Application.ShortcutDictionary.TryGetValue(keyData, out menuItem) && menuItem != null)
                     {
-                        cmds.PerformClick();
+                        menuItem.PerformClick();
                     }
                 }
             }
