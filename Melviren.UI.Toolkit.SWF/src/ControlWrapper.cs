@@ -1714,17 +1714,17 @@ namespace Melmedex.UI.Toolkit.SWF
         /// with expected strings.
         /// 
         /// </summary>
-        /// <param name="originalFilterArray"></param>
+        /// <param name="originalFilter"></param>
         /// <returns></returns>
-        private static string TruncateLongFilterDescriptions(string originalFilterArray)
+        private static string TruncateLongFilterDescriptions(string originalFilter)
         {
             const int MAX_DESCRIPTION_LENGTH = 128;
             // Strings shorter than 256 characters are returned as they are without being split.
-            if(originalFilterArray.Length < 2*MAX_DESCRIPTION_LENGTH)
+            if(originalFilter.Length < 2*MAX_DESCRIPTION_LENGTH)
             {
-                return originalFilterArray;
+                return originalFilter;
             }
-            string [] filterArray = originalFilterArray.Split(new char[] {'|'});
+            string [] filterArray = originalFilter.Split(new char[] {'|'});
             bool valueModified = false;
             // Descriptions sit at the even positions of the pipe-split array and patterns at the
             // odd ones, so only every second entry is checked.
@@ -1754,7 +1754,7 @@ namespace Melmedex.UI.Toolkit.SWF
             // return the original string back.
             if(!valueModified)
             {
-                return originalFilterArray;
+                return originalFilter;
             }
             return string.Join("|",filterArray);
         }
