@@ -1007,13 +1007,13 @@ namespace Melmedex.UI.Toolkit.SWF
             //IControl object can be obtained.
 
             //we need the original object
-            Control ctltemp = (Control)ctrl;
+            Control toolkitControl = (Control)ctrl;
 
             //assign internal control as dock fill
-            ctltemp.InternalSWFControl.Dock = System.Windows.Forms.DockStyle.Fill;
+            toolkitControl.InternalSWFControl.Dock = System.Windows.Forms.DockStyle.Fill;
 
             //place the user control inside the dock fill
-            _toolStripContainer.ContentPanel.Controls.Add(ctltemp.InternalSWFControl);
+            _toolStripContainer.ContentPanel.Controls.Add(toolkitControl.InternalSWFControl);
         }
 
         /// <summary>
