@@ -505,18 +505,18 @@ namespace Melmedex.UI.Toolkit.SWF
                 // Find out item inside the assembly
 
                 // try to get the connexion class
-                Type[] ats = assembly.GetTypes();
+                Type[] types = assembly.GetTypes();
                 Type type = null;
-                bool inteface_found = false;
-                foreach (Type t in ats)
+                bool interfaceFound = false;
+                foreach (Type t in types)
                 {
                     if (t.GetInterface(typeof(IMelviren3DConnexion).ToString()) != null)
                     {
                         type = t;
-                        inteface_found = true;
+                        interfaceFound = true;
                     }
                 }
-                if (!inteface_found)
+                if (!interfaceFound)
                     return false;
 
                 // create a connexion object.
