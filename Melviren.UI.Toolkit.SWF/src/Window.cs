@@ -153,12 +153,12 @@ namespace Melmedex.UI.Toolkit.SWF
                 // Only icons from the SD backend are accepted, because the form needs the native
                 // icon inside them. Any other icon type throws before the form or the cached value
                 // is changed.
-                Melmedex.UI.Toolkit.SD.Icon i = value as Melmedex.UI.Toolkit.SD.Icon;
-                if (i == null)
+                Melmedex.UI.Toolkit.SD.Icon icon = value as Melmedex.UI.Toolkit.SD.Icon;
+                if (icon == null)
                     throw new ArgumentException("Type mismatch. Incorrect Icon type.");
 
-                _win.Icon = i.InternalObject;
-                _icon = i;
+                _win.Icon = icon.InternalObject;
+                _icon = icon;
             }
         }
 
