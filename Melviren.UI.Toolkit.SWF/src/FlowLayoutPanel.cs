@@ -77,11 +77,11 @@ namespace Melmedex.UI.Toolkit.SWF
         /// <param name="ctrl"></param>
         public void addControl (IControl ctrl)
         {
-            System.Windows.Forms.Control ctltemp = null;
+            System.Windows.Forms.Control swfControl = null;
             // Casts straight to the toolkit Control, so an IControl from any other implementation
             // throws InvalidCastException.
-            ctltemp = (( Control) ctrl).InternalSWFControl;
-                _flowLayout.Controls.Add( ctltemp );
+            swfControl = (( Control) ctrl).InternalSWFControl;
+                _flowLayout.Controls.Add( swfControl );
         }
         #endregion
 
