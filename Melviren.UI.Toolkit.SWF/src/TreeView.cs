@@ -139,12 +139,12 @@ namespace Melmedex.UI.Toolkit.SWF
         {
             // Hit test returns the wrapper through the framework node's Tag; null when no node is
             // at the point.
-            System.Windows.Forms.TreeNode r = _treeView.GetNodeAt(DrawingFunctions.ConvertMelvirenPoint(pt));
-            if (r == null)
+            System.Windows.Forms.TreeNode node = _treeView.GetNodeAt(DrawingFunctions.ConvertMelvirenPoint(pt));
+            if (node == null)
             {
                 return null;
             }
-            return (r.Tag as ITreeNode);
+            return (node.Tag as ITreeNode);
         }   
 
         public void EnsureTreeNodeIsInVisibleRegion(ITreeNode node)
