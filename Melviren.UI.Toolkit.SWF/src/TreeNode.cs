@@ -84,8 +84,8 @@ namespace Melmedex.UI.Toolkit.SWF
                 // zero returns the framework bounds unchanged.
                 if (_boundsWidthShift != 0)
                 {
-                    Rectangle tmp = _node.Bounds;
-                    return new Rectangle(tmp.X, tmp.Y, tmp.Width + _boundsWidthShift, tmp.Height);
+                    Rectangle bounds = _node.Bounds;
+                    return new Rectangle(bounds.X, bounds.Y, bounds.Width + _boundsWidthShift, bounds.Height);
                 }
                 return _node.Bounds;  
             }
