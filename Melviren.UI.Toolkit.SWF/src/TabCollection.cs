@@ -147,7 +147,7 @@ namespace Melmedex.UI.Toolkit.SWF
             }
             //back up the currently selected tab in case an insertion moves it...
             //this is due to a bug in the .Net implementation
-            var selction = _owner.SelectedTab;
+            var selection = _owner.SelectedTab;
   
             //copy the current tabs to a temporary location
             var oldTabs=new IToolkitTabInterface[count];
@@ -171,8 +171,8 @@ namespace Melmedex.UI.Toolkit.SWF
                 }
             }
             //if the selected item has changed - reset it
-            if(selction != null)
-                _owner.SelectedTab = selction;
+            if(selection != null)
+                _owner.SelectedTab = selection;
         }
         /// <summary>
         /// Inserts an element into the IList at the specified index.
