@@ -400,10 +400,10 @@ namespace Melmedex.UI.Toolkit.SWF
             {
                 get
                 {
-                    ToolStripItem tag = _owner.InternalMenuStrip.Items[index];
+                    ToolStripItem item = _owner.InternalMenuStrip.Items[index];
                     // Returns null when the item's Tag is not an IMenu, unlike the enumerator,
                     // which throws.
-                    return (tag == null) ? null : tag.Tag as IMenu;
+                    return (item == null) ? null : item.Tag as IMenu;
                 }
             }
 
