@@ -131,7 +131,7 @@ namespace Melmedex.UI.Toolkit.SWF
         /// <param name="obj">The callback object.</param>
         public void SetCallbackObject(IScrollBarCallback obj)
         {
-            _callbakObj = obj;
+            _callbackObj = obj;
         }
 
         /// <summary>
@@ -162,7 +162,7 @@ namespace Melmedex.UI.Toolkit.SWF
         #region Fields
 
         private System.Windows.Forms.ScrollBar _scrollBar;
-        private IScrollBarCallback _callbakObj;
+        private IScrollBarCallback _callbackObj;
 
         #endregion //Fields
 
@@ -175,7 +175,7 @@ namespace Melmedex.UI.Toolkit.SWF
         {
             get
             {
-                return _callbakObj;
+                return _callbackObj;
             }
         }
 
@@ -190,9 +190,9 @@ namespace Melmedex.UI.Toolkit.SWF
         /// <param name="e">Event arguments.</param>
         protected virtual void OnValueChanged(object sender, System.EventArgs e)
         {
-            if (_callbakObj != null)
+            if (_callbackObj != null)
             {
-                _callbakObj.OnValueChanged(new ScrollBarValueChangedEventArgs(_scrollBar.Value));
+                _callbackObj.OnValueChanged(new ScrollBarValueChangedEventArgs(_scrollBar.Value));
             }
         }
 
@@ -209,7 +209,7 @@ namespace Melmedex.UI.Toolkit.SWF
                 return;
             }
 
-            if (_callbakObj != null)
+            if (_callbackObj != null)
             {
                 // The scroll type is converted to the toolkit's enumeration so callbacks never see
                 // Windows Forms types.
@@ -217,7 +217,7 @@ namespace Melmedex.UI.Toolkit.SWF
 
                 // The callback may change NewValue in the arguments to redirect or limit the
                 // scroll.
-                _callbakObj.OnScroll(inputArgs);
+                _callbackObj.OnScroll(inputArgs);
 
                 // Writing NewValue back makes the native scroll bar move to the position the
                 // callback chose rather than the user's original position.
