@@ -96,14 +96,14 @@ namespace Melmedex.UI.Toolkit.SWF
                 {
                     CheckDisposed();
 
-                    Image tmpImage = value as Image;
+                    Image image = value as Image;
 
-                    if(tmpImage == null && value != null)
+                    if(image == null && value != null)
                     {
                         throw new ArgumentException("Type mismatch. Incorrect Image type.");
                     }
                     
-                    _image = tmpImage;
+                    _image = image;
                     if (_image == null)
                         _listViewItem.ImageIndex = -1;
                     else
