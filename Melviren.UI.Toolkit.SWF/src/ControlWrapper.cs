@@ -185,8 +185,7 @@ namespace Melmedex.UI.Toolkit.SWF
 
                 // A system cursor made outside this toolkit gets a new wrapper, and its Tag is
                 // then overwritten to point to that wrapper.
-                cursor = new Cursor(curs);
-                return cursor;
+                return new Cursor(curs);
             }
             set
             {
