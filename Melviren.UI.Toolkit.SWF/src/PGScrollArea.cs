@@ -146,14 +146,14 @@ namespace Melmedex.UI.Toolkit.SWF
 	    void _childControl_DockChanged(object sender, System.EventArgs e)
 	    {
 		    // the child control needs proper docking determined by the scroll area
-		    WF.Control designee = sender as WF.Control;
-		    if (designee == null)
+		    WF.Control control = sender as WF.Control;
+		    if (control == null)
 		    {
 			    return;
 		    }
 		    // Any dock set from outside is undone, because Fill would defeat scrolling by fitting
 		    // the child to the panel.
-		    designee.Dock = System.Windows.Forms.DockStyle.None;
+		    control.Dock = System.Windows.Forms.DockStyle.None;
 	    }
 
         /// <summary>
