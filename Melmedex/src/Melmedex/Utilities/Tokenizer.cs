@@ -321,9 +321,9 @@ namespace Melmedex.Utilities
                return _tokenClass;
             }
 
-            // fault becomes true once a parse succeeds. The attempts go hex, then Int64, then
+            // parsed becomes true once a parse succeeds. The attempts go hex, then Int64, then
             // double, and the first success decides the class.
-            bool fault = false;
+            bool parsed = false;
             if (is_hex)
             {
                try
@@ -336,13 +336,13 @@ namespace Melmedex.Utilities
                   _asInteger = long.Parse(literal,
                      System.Globalization.NumberStyles.AllowHexSpecifier);
                   _tokenClass = TokenClass.INTEGER;
-                  fault = true;
+                  parsed = true;
                }
                catch {}
             }
 
             // Try to handle value as an integer
-            if (!fault)
+            if (!parsed)
             {
                try
                {
@@ -350,18 +350,18 @@ namespace Melmedex.Utilities
                   // so "99999999999999999999" comes back as FLOAT.
                   _asInteger = Convert.ToInt64(_token,
                      System.Globalization.CultureInfo.InvariantCulture);
-                  fault = true;
+                  parsed = true;
                   _tokenClass = TokenClass.INTEGER;
                }
                catch {}
             }
 
             // Try to handle value as a floating point
-            if (!fault)
+            if (!parsed)
             {
                try
                {
-                  if (fault = double.TryParse(_token,
+                  if (parsed = double.TryParse(_token,
                      System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands,
                      System.Globalization.CultureInfo.InvariantCulture, out _asDouble))
                      _tokenClass = TokenClass.FLOAT;
@@ -370,7 +370,7 @@ namespace Melmedex.Utilities
             }
 
             // Value must be a name
-            if (!fault)
+            if (!parsed)
             {
                _tokenClass = TokenClass.NAME;
                return _tokenClass;
