@@ -92,27 +92,27 @@ namespace Melmedex.Utilities
         {
             StringComparison comp = StringComparison.InvariantCultureIgnoreCase;
             info = new AlbionInstallDirInfo();
-            DirectoryInfo path_parent = new DirectoryInfo(iDir);
+            DirectoryInfo dllDir = new DirectoryInfo(iDir);
             DirectoryInfo binDir = null;
-            DirectoryInfo dlldir = path_parent.Parent;
+            DirectoryInfo dllParentDir = dllDir.Parent;
 
             // The short form module/bin/platform has no config level, so config stays empty and
             // the last folder name is taken as the platform.
-            if (dlldir.Name.Equals("bin", comp))
+            if (dllParentDir.Name.Equals("bin", comp))
             {
-                binDir = dlldir;
+                binDir = dllParentDir;
                 info.config = string.Empty;
-                info.platform = path_parent.Name;                
+                info.platform = dllDir.Name;                
             }
             else
             { 
-                info.config = path_parent.Name;
-                binDir = dlldir.Parent;
+                info.config = dllDir.Name;
+                binDir = dllParentDir.Parent;
                 if (!binDir.Name.Equals("bin", comp))
                     return false;
                 // Platform is taken from the folder above config here. For a path ending in
                 // bin/Win64/Release, platform is "Win64" and config is "Release".
-                info.platform = dlldir.Name;
+                info.platform = dllParentDir.Name;
             }
             DirectoryInfo moduleDir = binDir.Parent;
             info.module = moduleDir.Name;
