@@ -153,7 +153,7 @@ namespace Melmedex.Utilities
         public static AlbionInfo DetermineAlbionInfo(bool iUseSemi)
         {
             AlbionInfo result = new AlbionInfo();
-            char equiv = PathSeperationChar(iUseSemi);
+            char pathSeparator = PathSeperationChar(iUseSemi);
             result.DllPath = PlatformSettings.GetEnvironmentVariable("ALBION_REGISTRY");
 
             string config = result.ConfigName;
@@ -222,7 +222,7 @@ namespace Melmedex.Utilities
                 if (pathsAdded != string.Empty)
                 {
                     if (result.DllPath != string.Empty)
-                        result.DllPath += equiv.ToString();
+                        result.DllPath += pathSeparator.ToString();
                     result.DllPath += pathsAdded;
                 }
             }
@@ -251,7 +251,7 @@ namespace Melmedex.Utilities
                     if (pathsAdded != string.Empty)
                     {
                         if (result.DllPath != string.Empty)
-                            result.DllPath += equiv.ToString();
+                            result.DllPath += pathSeparator.ToString();
                         result.DllPath += pathsAdded;
                     }
                 }
@@ -273,7 +273,7 @@ namespace Melmedex.Utilities
         {
             char dirsep = PlatformSettings.Dirsep;
             string result = string.Empty;
-            char equiv = PathSeperationChar(iUseSemi);
+            char pathSeparator = PathSeperationChar(iUseSemi);
 
             DirectoryInfo[] pathDirs = null;
 
@@ -324,7 +324,7 @@ namespace Melmedex.Utilities
                     if (diProposal.Exists)
                     {
                         if (result != string.Empty)
-                            result += equiv.ToString();
+                            result += pathSeparator.ToString();
                         result += pathadd;
                     }
                 }
@@ -338,12 +338,12 @@ namespace Melmedex.Utilities
         /// </summary>
         public static char PathSeperationChar(bool iUseSemi)
         {
-            char equiv;
+            char pathSeparator;
             if (iUseSemi)
-                equiv = ';';
+                pathSeparator = ';';
             else
-                equiv = PlatformSettings.ShobjPathSep;
-            return equiv;
+                pathSeparator = PlatformSettings.ShobjPathSep;
+            return pathSeparator;
         }
     }
 }
