@@ -490,8 +490,7 @@ namespace Melmedex.Utilities
                 foreach (var entry in _featuresDict)
                 {
                     bool enabled = entry.Value.IsEnabled;
-                    // Despite its name, this is true when the feature is on by default.
-                    bool disabledOverride = !entry.Value.DisabledByDefaultIfUserControllable;
+                    bool enabledByDefault = !entry.Value.DisabledByDefaultIfUserControllable;
                     bool userControllable = entry.Value.UserControllable;
                     // Lists features whose state differs from what their level normally gives.
                     // Disabled features are listed with the "=off" suffix.
@@ -499,7 +498,7 @@ namespace Melmedex.Utilities
                     {
                         if (entry.Value.Level == FeatureLevel.Beta)
                         {
-                            if (!InBetaMode || (InBetaMode && userControllable && !disabledOverride))
+                            if (!InBetaMode || (InBetaMode && userControllable && !enabledByDefault))
                                 result.Add(entry.Key);
                         }
                         else if (entry.Value.Level != FeatureLevel.Release)
@@ -509,7 +508,7 @@ namespace Melmedex.Utilities
                     {
                         if (entry.Value.Level == FeatureLevel.Beta)
                         {
-                            if (InBetaMode && (!userControllable || disabledOverride))
+                            if (InBetaMode && (!userControllable || enabledByDefault))
                                 result.Add(entry.Key + "=off");
                         }
                         else if (entry.Value.Level != FeatureLevel.Off && entry.Value.Level != FeatureLevel.Development)
