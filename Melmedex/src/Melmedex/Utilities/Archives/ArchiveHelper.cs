@@ -41,12 +41,12 @@ namespace Melmedex.Utilities.Archives
 
         private static IArchiver getArchiver(string archivePath)
         {
-            return isZip(archivePath) ? (IArchiver)new ZipArchiver2() : new TarArchiver(getTarCompression(archivePath));
+            return isZip(archivePath) ? new ZipArchiver2() : new TarArchiver(getTarCompression(archivePath));
         }
 
         private static IUnarchiver getUnarchiver(string archivePath)
         {
-            return isZip(archivePath) ? (IUnarchiver)new ZipUnarchiver() : new TarUnarchiver(getTarCompression(archivePath));
+            return isZip(archivePath) ? new ZipUnarchiver() : new TarUnarchiver(getTarCompression(archivePath));
         }
 
         private static bool isZip(string archivePath)
