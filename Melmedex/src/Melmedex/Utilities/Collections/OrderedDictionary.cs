@@ -107,6 +107,6 @@ namespace Melmedex.Utilities.Collections
     }
     bool ICollection.IsSynchronized { get { return false; } }
     object ICollection.SyncRoot { get { return this; } }
-    void ICollection.CopyTo(Array array, int index) { ((ICollection)this.ToArray()).CopyTo(array, index); }
+    void ICollection.CopyTo(Array array, int index) { this.ToArray().CopyTo(array, index); }
   }
 }
