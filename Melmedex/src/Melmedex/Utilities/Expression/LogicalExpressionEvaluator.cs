@@ -17,11 +17,11 @@ namespace Melmedex.Utilities.Expression
 			_parser = new Parser();
 			_parser.OpAnd = (Object a, Object b) =>
 			{
-				return (Object)(T)OpAnd(a, b);
+				return (T)OpAnd(a, b);
 			};
 			_parser.OpOr = (Object a, Object b) =>
 			{
-				return (Object)(T)OpOr(a, b);
+				return (T)OpOr(a, b);
 			};
 		}
 
