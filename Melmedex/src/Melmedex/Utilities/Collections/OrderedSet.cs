@@ -47,12 +47,12 @@ namespace Melmedex.Utilities.Collections
 
         public bool Add(T item)
         {
-            bool set = _set.Add(item);
+            bool added = _set.Add(item);
             // The list only grows when the set accepts the item, so re-adding an item keeps its
             // original position.
-            if (set)
+            if (added)
                 _list.Add(item);
-            return set;
+            return added;
         }
 
         public void AddMany(IEnumerable<T> items)
