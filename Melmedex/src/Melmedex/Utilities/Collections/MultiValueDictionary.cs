@@ -177,9 +177,9 @@ namespace Melmedex.Utilities.Collections
 				// Walks every key each time it is read, so it costs time in proportion to the
 				// number of keys.
 				int count = 0;
-                foreach (var value in _storage)
+                foreach (var entry in _storage)
 				{
-					count += value.Value.Count;
+					count += entry.Value.Count;
 				}
 
 				return count;
@@ -197,9 +197,9 @@ namespace Melmedex.Utilities.Collections
 		{
 			// Follows GetEnumerator order and does no bounds check; a too-small array throws
 			// IndexOutOfRangeException after some items have already been written.
-			foreach (var thing in this)
+			foreach (var pair in this)
 			{
-				array[arrayIndex++] = thing;
+				array[arrayIndex++] = pair;
 			}
 		}
 
