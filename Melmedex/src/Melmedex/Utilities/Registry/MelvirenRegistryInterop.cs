@@ -216,7 +216,7 @@ namespace Melmedex.Utilities.Registry
 		/// key name, whatever its name says.
 		/// </summary>
 		[DllImport(ComponentSystemDllName, EntryPoint = "MelvirenRegRenameKeyUTF16", CharSet = CharSet.Unicode, CallingConvention = MelvirenRegistryCallingConvention)]
-		internal static extern RegistryResult MelvirenRegRenameKey(IntPtr registryKey, [MarshalAs(UnmanagedType.LPWStr)] string oldValueName,
+		internal static extern RegistryResult MelvirenRegRenameKey(IntPtr registryKey, [MarshalAs(UnmanagedType.LPWStr)] string oldKeyName,
 																 [MarshalAs(UnmanagedType.LPWStr)] string newKeyName);
 
 		/// <summary>
@@ -224,7 +224,7 @@ namespace Melmedex.Utilities.Registry
 		/// parameter name.
 		/// </summary>
 		[DllImport(ComponentSystemDllName, EntryPoint = "MelvirenRegRenameValueUTF16", CharSet = CharSet.Unicode, CallingConvention = MelvirenRegistryCallingConvention)]
-		internal static extern RegistryResult MelvirenRegRenameValue(IntPtr registryKey, [MarshalAs(UnmanagedType.LPWStr)] string oldKeyName,
+		internal static extern RegistryResult MelvirenRegRenameValue(IntPtr registryKey, [MarshalAs(UnmanagedType.LPWStr)] string oldValueName,
 																   [MarshalAs(UnmanagedType.LPWStr)] string newValueName);
 
 
