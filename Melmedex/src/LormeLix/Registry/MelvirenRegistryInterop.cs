@@ -168,14 +168,14 @@ namespace LormeLix.Registry
         /// positionally, so the name has no effect on marshalling.
         /// </summary>
         [DllImport(ComponentSystemDllName, CharSet = CharSet.Unicode, EntryPoint = "MelvirenRegRenameKeyUTF16", CallingConvention = MelvirenRegistryCallingConvention)]
-        internal static extern MelvirenRegResult MelvirenRegRenameKey(IntPtr registryKey, [MarshalAs(UnmanagedType.LPWStr)] string oldValueName, [MarshalAs(UnmanagedType.LPWStr)] string newKeyName);
+        internal static extern MelvirenRegResult MelvirenRegRenameKey(IntPtr registryKey, [MarshalAs(UnmanagedType.LPWStr)] string oldKeyName, [MarshalAs(UnmanagedType.LPWStr)] string newKeyName);
 
         /// <summary>
         /// The second argument is named oldKeyName although this renames a value; as with the key
         /// rename, only position matters.
         /// </summary>
         [DllImport(ComponentSystemDllName, CharSet = CharSet.Unicode, EntryPoint = "MelvirenRegRenameValueUTF16", CallingConvention = MelvirenRegistryCallingConvention)]
-        internal static extern MelvirenRegResult MelvirenRegRenameValue(IntPtr registryKey, [MarshalAs(UnmanagedType.LPWStr)] string oldKeyName, [MarshalAs(UnmanagedType.LPWStr)] string newValueName);
+        internal static extern MelvirenRegResult MelvirenRegRenameValue(IntPtr registryKey, [MarshalAs(UnmanagedType.LPWStr)] string oldValueName, [MarshalAs(UnmanagedType.LPWStr)] string newValueName);
 
         [DllImport(ComponentSystemDllName, CharSet = CharSet.Unicode, EntryPoint = "_loadDefaultRegistry", CallingConvention = MelvirenRegistryCallingConvention)]
         internal static extern MelvirenRegResult _loadDefaultRegistry();
