@@ -253,7 +253,7 @@ namespace Melmedex.UI.Toolkit
 
             // Unhooks first so a late native exception cannot call into a disposed application.
             _app.UnhandledException -= OnUnhandledException;
-            ((IDisposable)_app).Dispose();
+            _app.Dispose();
             _app = null;
         }
 

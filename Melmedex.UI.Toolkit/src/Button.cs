@@ -143,7 +143,7 @@ namespace Melmedex.UI.Toolkit
         [Published]
         public override void Dispose()
         {
-            ((IDisposable)_button).Dispose();
+            _button.Dispose();
         }
 
         /// <summary>

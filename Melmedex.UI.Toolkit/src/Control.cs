@@ -69,7 +69,7 @@ namespace Melmedex.UI.Toolkit
             // The native control is disposed only once, so Dispose can be called more than once.
             if (!InternalControl.IsDisposed)
             {
-                ((IDisposable)InternalControl).Dispose();
+                InternalControl.Dispose();
             }
         }
 

@@ -457,7 +457,7 @@ namespace Melmedex.UI.Toolkit
         public override void Dispose()
         {
             //Note this is calling the implicit (internal) IDisposable.Dispose()
-            ((IDisposable)_textBox).Dispose();
+            _textBox.Dispose();
         }
 
         /// <summary>

@@ -101,7 +101,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 
         public void Dispose()
         {
-            ((IDisposable)_region).Dispose();
+            _region.Dispose();
         }
 
         /// <summary>

@@ -113,7 +113,7 @@ namespace Melmedex.UI.Toolkit.Drawing
 
         public void Dispose()
         {
-            ((IDisposable)_stringFormat).Dispose();
+            _stringFormat.Dispose();
         }
 
         /// <summary>

@@ -48,7 +48,7 @@ namespace Melmedex.UI.Toolkit.WebBrowser
     {
       if(_socket != null)
       {
-        ((IDisposable) _socket).Dispose();
+        _socket.Dispose();
         _socket = null;
       }
     }
