@@ -421,7 +421,7 @@ namespace Melmedex.UI.Toolkit
             PointF diagPt = WorldConverter.TransformToWorldPoint(pt);
             IDiagramItem item = block.GetChildDiagramItemAtPoint(diagPt);
 
-            return item == null ? (IDiagramItem)block : item;
+            return item == null ? block : item;
         }
 
         /// <summary>
@@ -1606,7 +1606,7 @@ namespace Melmedex.UI.Toolkit
             }
             System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
             {
-                return (System.Collections.IEnumerator)this.GetEnumerator();
+                return this.GetEnumerator();
             }
             internal void InternalAdd(DiagramLink link)
             {
