@@ -37,7 +37,7 @@ namespace Melmedex.UI.Toolkit
             // End editing if the block being edited is being left.
             if (_owner.IsItemBeingEdited)
             {
-                ((IEditorHost) _owner.ItemBeingEdited).EndEdit();
+                _owner.ItemBeingEdited.EndEdit();
             }
 
             // Any in-place edit ends first, even for buttons that are otherwise ignored.

@@ -26,7 +26,7 @@ namespace Melmedex.UI.Toolkit {
             // Only one item may be edited at a time, so any edit already running is ended before
             // this one starts.
             if(_host.ParentDiagram.IsItemBeingEdited)
-                ((IEditorHost)_host.ParentDiagram.ItemBeingEdited).EndEdit();
+                _host.ParentDiagram.ItemBeingEdited.EndEdit();
                 
             // The value is passed as null here, so handlers of the begin event cannot read the
             // value being edited from these arguments.
