@@ -1562,7 +1562,7 @@ namespace Melmedex.UI.Toolkit.Drawing
         {
             // The back-end path is cloned, not shared, so changes to the copy do not affect this
             // path. The clone gets its own wrapper and must be disposed separately.
-            return new GraphicsPath((Iface.Drawing.IGraphicsPath)((ICloneable)_graphicsPath).Clone());
+            return new GraphicsPath((Iface.Drawing.IGraphicsPath)_graphicsPath.Clone());
         }
 
 		/// <summary>
