@@ -53,7 +53,7 @@ namespace Melmedex.UI.Toolkit
                 // after that.
                 if (_controlCollection == null)
                 {
-                    _controlCollection = new GraphicsControlControlCollection((IGraphicsControlControlCollection)((IControl)this.InternalGraphicsControl).Controls);
+                    _controlCollection = new GraphicsControlControlCollection((IGraphicsControlControlCollection)this.InternalGraphicsControl.Controls);
                 }
                 
                 return _controlCollection;
@@ -149,7 +149,7 @@ namespace Melmedex.UI.Toolkit
         {   
             if (_mainWindow != null)
             {
-                ((IControl3DConnexion)_mainWindow.InternalWindow).Grab3D();
+                _mainWindow.InternalWindow.Grab3D();
             }
             base.OnGotFocus(args);
         }
@@ -158,7 +158,7 @@ namespace Melmedex.UI.Toolkit
         {   
             if (_mainWindow != null)
             {
-                ((IControl3DConnexion)_mainWindow.InternalWindow).Release3D();
+                _mainWindow.InternalWindow.Release3D();
             }
             base.OnLostFocus(args);
         }
