@@ -314,7 +314,7 @@ namespace Melmedex.UI.Toolkit.PodsAndExplorers
 	    protected virtual void OnPreferredSizeChanged(EventArgs args)
         {
             if (PreferredSizeChanged != null)
-                PreferredSizeChanged(this, (System.EventArgs) args);
+                PreferredSizeChanged(this, args);
         }
         
         /// <summary>
