@@ -47,7 +47,7 @@ namespace Melmedex.UI.Toolkit
         internal Menu(IMenu iMenu)
         {
             _menu = iMenu;
-            ((ITag)_menu).Tag = this;
+            _menu.Tag = this;
             _menu.SetCallbackObject(new Callback(this));
             _menuEntityCollection = new MenuEntityCollection(_menu.Items);
 
@@ -428,7 +428,7 @@ namespace Melmedex.UI.Toolkit
         {
             // Tagging the native menu with this wrapper lets entity lookups map back to the Menu.
             IMenu menu = UIFactory.newMenu();
-            ((ITag)menu).Tag = this;
+            menu.Tag = this;
             menu.SetCallbackObject(new Callback(this));
             return menu;
         }
