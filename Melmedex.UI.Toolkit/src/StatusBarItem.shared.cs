@@ -40,9 +40,8 @@ namespace Melmedex.UI.Toolkit
         {
             get
             {
-                // The cast fails if the toolkit parent is not an IStatusBar. The wrapper is
-                // reached through the Tag back-reference of the toolkit parent.
-                IStatusBar parent = (IStatusBar)InternalStatusBarItem.Parent;
+                // The wrapper is reached through the Tag back-reference of the toolkit parent.
+                IStatusBar parent = InternalStatusBarItem.Parent;
                 if (parent == null) return null;
                 return parent.Tag as StatusBar;
             }
