@@ -22,7 +22,7 @@ namespace Melmedex.UI.Toolkit
         {
             // Holds the toolkit list; every member works on it directly, so this wrapper keeps no
             // copy.
-            _itemCollection = itemCollection as IStatusBarItemCollection;
+            _itemCollection = itemCollection;
         }
 
         /// <summary>
