@@ -560,7 +560,7 @@ namespace Melmedex.UI.Toolkit
         internal void SetHeaderRow(GridViewHeaderRow headerRow)
         {
             _headerCell.AssociatedRows.Clear();
-            _headerCell.AssociatedRows.Add((GridViewRow)headerRow);
+            _headerCell.AssociatedRows.Add(headerRow);
         }
 
         internal void InternalSetSelected(bool value, bool checkStateOfOtherCellsInColumn)
