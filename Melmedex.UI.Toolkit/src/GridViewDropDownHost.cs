@@ -83,7 +83,7 @@ namespace Melmedex.UI.Toolkit
                 width += 1;
                 // The popup's right edge lines up with the cell's right edge, so a wide list grows
                 // to the left.
-                int x = _parentCell.ParentGridView.PointToGlobal(new Point((int)cellBounds.Right, 0)).X + 1 - width;
+                int x = _parentCell.ParentGridView.PointToGlobal(new Point(cellBounds.Right, 0)).X + 1 - width;
                 height = controlSize.Height;
                 if (Application.IsUsingQt)
                 {
