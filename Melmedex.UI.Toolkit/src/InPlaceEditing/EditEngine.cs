@@ -276,7 +276,7 @@ namespace Melmedex.UI.Toolkit.InPlaceEditing
             }
 
             bool cancel;
-            object init = initValue as object;
+            object init = initValue;
             OnBeginEdit(reason, ref init, out cancel);
             // A hook that sets the value to something other than a string makes initValue null.
             initValue = init as string;
