@@ -143,7 +143,7 @@ namespace Melmedex.UI.Toolkit.WindowManager
         [Melmedex.Utilities.Sdk.Published(Level = SupportLevel.Supported)]
         public string GetCurrentLayoutState()
         {
-            return _windowList.CaptureStateObject() as string;
+            return _windowList.CaptureStateObject();
         }
 
         private static bool _enableControlUpdate = true;
@@ -250,7 +250,7 @@ namespace Melmedex.UI.Toolkit.WindowManager
                 if (!_subLayoutStates.ContainsKey(decoratedSubLayoutName))
                     _subLayoutStates[decoratedSubLayoutName] = new LayoutState(String.Empty);
 
-                _subLayoutStates[decoratedSubLayoutName].State = this.WindowList.CaptureStateObject() as string;
+                _subLayoutStates[decoratedSubLayoutName].State = this.WindowList.CaptureStateObject();
 
                 // So that when context changes the sublayout state can still
                 // use the placement of panes last time this sub layout is visited
@@ -268,7 +268,7 @@ namespace Melmedex.UI.Toolkit.WindowManager
                 if (!_subLayoutStates.ContainsKey(SubLayout))
                     _subLayoutStates[SubLayout] = new LayoutState(String.Empty);
 
-                _subLayoutStates[SubLayout].State = this.WindowList.CaptureStateObject() as string;
+                _subLayoutStates[SubLayout].State = this.WindowList.CaptureStateObject();
             }
         }
 
