@@ -27,7 +27,7 @@ namespace Melmedex.UI.Toolkit
             // The backend node is created by the tree view, but it is not added to any collection;
             // the caller still has to add it.
             this._treeNode = treeView.GenerateITreeNode();
-            (this._treeNode as ITag).Tag = this;
+            this._treeNode.Tag = this;
             // The child collection wrapper is made once here, so Nodes always returns the same
             // instance.
             this._subNodes = new TreeNodeCollection(this._treeNode.Nodes);
@@ -43,7 +43,7 @@ namespace Melmedex.UI.Toolkit
         public TreeNode(Melmedex.UI.Toolkit.TreeView treeView, string text)
         {
             this._treeNode = treeView.GenerateITreeNode(text);
-            (this._treeNode as ITag).Tag = this;
+            this._treeNode.Tag = this;
             this._subNodes = new TreeNodeCollection(this._treeNode.Nodes);
             this._tag = null;
         }
@@ -55,7 +55,7 @@ namespace Melmedex.UI.Toolkit
         internal TreeNode(ITreeNode treeNode)
         {
             this._treeNode = treeNode;
-            (this._treeNode as ITag).Tag = this;
+            this._treeNode.Tag = this;
             this._subNodes = new TreeNodeCollection(this._treeNode.Nodes);
             this._tag = null;
         }
