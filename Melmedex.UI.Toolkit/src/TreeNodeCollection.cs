@@ -35,7 +35,7 @@ namespace Melmedex.UI.Toolkit
         [Published]
         public void Add(TreeNode node)
 		{
-            ((IToolkitList<ITreeNode>)this._treeNodeCollection).Add(node.InternalNode);
+            this._treeNodeCollection.Add(node.InternalNode);
 		}
 
 		/// <summary>
@@ -49,7 +49,7 @@ namespace Melmedex.UI.Toolkit
             // null sequence throws here.
             foreach(TreeNode node in nodes)
             {
-                ((IToolkitList<ITreeNode>)this._treeNodeCollection).Add(node.InternalNode);
+                this._treeNodeCollection.Add(node.InternalNode);
             }
 		}
 
@@ -60,7 +60,7 @@ namespace Melmedex.UI.Toolkit
         [Published]
         public void Remove(TreeNode node)
 		{
-            ((IToolkitList<ITreeNode>)this._treeNodeCollection).Remove(node.InternalNode);
+            this._treeNodeCollection.Remove(node.InternalNode);
 		}
 
         /// <summary>
@@ -70,7 +70,7 @@ namespace Melmedex.UI.Toolkit
         [Published]
         public void RemoveAt(int index)
         {
-            ((System.Collections.IList)this._treeNodeCollection).RemoveAt(index);
+            this._treeNodeCollection.RemoveAt(index);
         }
 
         /// <summary>
@@ -81,7 +81,7 @@ namespace Melmedex.UI.Toolkit
         [Published]
         public void Insert(int index, TreeNode node)
         {
-            ((IToolkitList<ITreeNode>)this._treeNodeCollection).Insert(index, node.InternalNode);
+            this._treeNodeCollection.Insert(index, node.InternalNode);
         }
 
         /// <summary>
@@ -90,7 +90,7 @@ namespace Melmedex.UI.Toolkit
         [Published]
         public void Clear()
         {
-            ((System.Collections.IList)this._treeNodeCollection).Clear();
+            this._treeNodeCollection.Clear();
         }
 
         /// <summary>
@@ -216,19 +216,19 @@ namespace Melmedex.UI.Toolkit
         {
             get
             {
-                return ((System.Collections.ICollection)_treeNodeCollection).Count;
+                return _treeNodeCollection.Count;
             }
         }
 
         [Published]
         public IEnumerator<TreeNode> GetEnumerator()
         {
-            return new TagEnumerator<TreeNode>(((System.Collections.Generic.IEnumerable<ITreeNode>)_treeNodeCollection).GetEnumerator());
+            return new TagEnumerator<TreeNode>(_treeNodeCollection.GetEnumerator());
         }
 
         IEnumerator IEnumerable.GetEnumerator()
         {
-            return new TagEnumerator<TreeNode>(((System.Collections.Generic.IEnumerable<ITreeNode>)_treeNodeCollection).GetEnumerator());
+            return new TagEnumerator<TreeNode>(_treeNodeCollection.GetEnumerator());
         }
 
         [Published]
@@ -237,7 +237,7 @@ namespace Melmedex.UI.Toolkit
             get
             {
                 // Gives null when the backend node's Tag is not a TreeNode.
-                return ((ITag)_treeNodeCollection[index]).Tag as TreeNode;
+                return _treeNodeCollection[index].Tag as TreeNode;
             }
         }
 
