@@ -121,7 +121,7 @@ namespace Melmedex.UI.Toolkit
         /// </summary>
         void SetSelectedNode(ITreeNode selectedNode)
         {
-            _selectedNode = ((ITag)selectedNode).Tag as TreeNode;
+            _selectedNode = selectedNode.Tag as TreeNode;
         }
     }
 }

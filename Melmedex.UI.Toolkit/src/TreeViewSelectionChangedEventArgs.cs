@@ -52,7 +52,7 @@ namespace Melmedex.UI.Toolkit
             var selected = new TreeNode[selectedNodes.Length];
             for (var i = 0; i < selectedNodes.Length; i++)
             {
-                selected[i] = ((ITag)selectedNodes[i]).Tag as TreeNode;
+                selected[i] = selectedNodes[i].Tag as TreeNode;
             }
             _selectedNodes = selected;
         }
@@ -81,7 +81,7 @@ namespace Melmedex.UI.Toolkit
             
             for (var i = 0; i < addedNodes.Length; i++)
             {
-                added[i] = ((ITag)addedNodes[i]).Tag as TreeNode;
+                added[i] = addedNodes[i].Tag as TreeNode;
             }
             _addedNodes = added;
         }
@@ -109,7 +109,7 @@ namespace Melmedex.UI.Toolkit
             var removed = new TreeNode[removedNodes.Length];
             for (var i = 0; i < removedNodes.Length; i++)
             {
-                removed[i] = ((ITag)removedNodes[i]).Tag as TreeNode;
+                removed[i] = removedNodes[i].Tag as TreeNode;
             }
             _removedNodes = removed;
         }
