@@ -161,7 +161,7 @@ namespace Melmedex.UI.Toolkit
         {
             // The callback has to be registered before base initialization so that early paint and
             // size events reach this wrapper.
-            InternalUserControl.SetCallbackObject((IUserControlCallback)new Callback(this));
+            InternalUserControl.SetCallbackObject(new Callback(this));
             OwnerDrawn = true;
             base.InitializeControl();
         }
