@@ -18,7 +18,7 @@ namespace Melmedex.UI.Toolkit
             _scrollBar = UIFactory.newScrollBar(false/*NOT horizontal*/);
             // The callback is set before InitializeControl so events raised during initialization
             // reach this wrapper.
-            _scrollBar.SetCallbackObject((Interfaces.IScrollBarCallback)new Callback(this));
+            _scrollBar.SetCallbackObject(new Callback(this));
             InitializeControl();
         }
     }
