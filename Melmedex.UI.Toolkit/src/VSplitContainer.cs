@@ -18,7 +18,7 @@ namespace Melmedex.UI.Toolkit
 			_splitContainer = UIFactory.newVSplitContainer();
 			// The callback is attached before InitializeControl so initialization events are
 			// delivered.
-			_splitContainer.SetCallbackObject((Interfaces.ISplitContainerCallback)new Callback(this));
+			_splitContainer.SetCallbackObject(new Callback(this));
 			InitializeControl();
 		}
 	}
