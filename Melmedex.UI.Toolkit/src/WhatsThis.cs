@@ -24,7 +24,7 @@ namespace Melmedex.UI.Toolkit
             _whatsThis = UIFactory.newWhatsThis();
             // The Tag maps the backend object back to this wrapper.
             _whatsThis.Tag = this;
-            _whatsThis.SetCallbackObject((Interfaces.IWhatsThisCallback)new Callback(this));
+            _whatsThis.SetCallbackObject(new Callback(this));
         }
 
         /// <summary>
