@@ -200,7 +200,7 @@ namespace Melmedex.UI.Toolkit.WebBrowser
             /// </summary>
             public int Count
             {
-                get { return ((ICollection)_collection).Count; }
+                get { return _collection.Count; }
             }
 
             /// <summary>
@@ -209,7 +209,7 @@ namespace Melmedex.UI.Toolkit.WebBrowser
             /// <param name="prop">Property to add to the IPropertyCollection.</param>
             public void Add(Property prop)
             {
-                ((IToolkitList<IProperty>)_collection).Add(prop.InternalObject);
+                _collection.Add(prop.InternalObject);
             }
 
             /// <summary>
@@ -248,7 +248,7 @@ namespace Melmedex.UI.Toolkit.WebBrowser
             /// <param name="prop">Property object to insert into the IPropertyCollection.</param>
             public void Insert(int index, Property prop)
             {
-                ((IToolkitList<IProperty>)_collection).Insert(index, prop.InternalObject);
+                _collection.Insert(index, prop.InternalObject);
             }
 
             /// <summary>
@@ -269,7 +269,7 @@ namespace Melmedex.UI.Toolkit.WebBrowser
             /// <param name="prop">Property to remove from this IPropertyCollection.</param>
             public void Remove(Property prop)
             {
-                ((IToolkitList<IProperty>)_collection).Remove(prop.InternalObject);
+                _collection.Remove(prop.InternalObject);
             }
 
             /// <summary>
@@ -289,7 +289,7 @@ namespace Melmedex.UI.Toolkit.WebBrowser
             /// <param name="index">The index position of the Property to remove.</param>
             public void RemoveAt(int index)
             {
-                ((IList)_collection).RemoveAt(index);
+                _collection.RemoveAt(index);
             }
 
             /// <summary>
@@ -297,7 +297,7 @@ namespace Melmedex.UI.Toolkit.WebBrowser
             /// </summary>
             public void Clear()
             {
-                ((IList)_collection).Clear();
+                _collection.Clear();
             }
 
             /// <summary>
@@ -376,7 +376,7 @@ namespace Melmedex.UI.Toolkit.WebBrowser
             }
             object ICollection.SyncRoot
             {
-                get { return ((ICollection)_collection).SyncRoot; }
+                get { return _collection.SyncRoot; }
             }
             bool IList.IsFixedSize
             {
