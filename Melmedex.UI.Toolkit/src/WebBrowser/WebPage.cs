@@ -21,7 +21,7 @@ namespace Melmedex.UI.Toolkit.WebBrowser
     {
       // The browser wrapper is found through the Tag of the underlying browser; this gives null if
       // that Tag holds something other than a WebBrowser.
-      get { return _webPage.WebBrowser != null ? ((ITag) _webPage.WebBrowser).Tag as WebBrowser : null; }
+      get { return _webPage.WebBrowser != null ? _webPage.WebBrowser.Tag as WebBrowser : null; }
     }
 
     public WebFrame MainFrame
