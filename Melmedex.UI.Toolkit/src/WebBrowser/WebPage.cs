@@ -91,13 +91,13 @@ namespace Melmedex.UI.Toolkit.WebBrowser
 
       public void OnGeometryChangeRequested(WebPageGeometryChangeRequestedEventArgs args)
       {
-        if(_callback != (WebPage) null)
+        if(_callback != null)
           _callback.OnGeometryChangeRequested(args);
       }
 
       public void OnNavigationRequested(Interfaces.WebBrowser.WebPageNavigationRequestedArgs origArgs)
       {
-        if(_callback != (WebPage) null)
+        if(_callback != null)
         {
           // The interface-level arguments are rebuilt so that handlers get a WebFrame wrapper
           // rather than the raw IWebFrame.
@@ -108,19 +108,19 @@ namespace Melmedex.UI.Toolkit.WebBrowser
 
       public void OnJavaScriptAlert(WebPageJavaScriptDialogEventArgs args)
       {
-        if(_callback != (WebPage) null)
+        if(_callback != null)
           _callback.OnJavaScriptAlert(args);
       }
 
       public void OnJavaScriptConfirm(WebPageJavaScriptDialogEventArgs args)
       {
-        if(_callback != (WebPage) null)
+        if(_callback != null)
           _callback.OnJavaScriptConfirm(args);
       }
 
       public void OnJavaScriptTimeout(WebPageJavaScriptTimeoutEventArgs args)
       {
-        if(_callback != (WebPage) null)
+        if(_callback != null)
           _callback.OnJavaScriptTimeout(args);
       }
     }
@@ -149,7 +149,7 @@ namespace Melmedex.UI.Toolkit.WebBrowser
     public override bool Equals(object obj)
     {
       var webPage = obj as WebPage;
-      return webPage != (WebPage) null && _webPage == webPage._webPage;
+      return webPage != null && _webPage == webPage._webPage;
     }
 
     public static bool operator ==(WebPage x, WebPage y)
