@@ -149,7 +149,7 @@ namespace Melmedex.UI.Toolkit.WebBrowser
     public override bool Equals(object obj)
     {
       var webFrame = obj as WebFrame;
-      return webFrame != (WebFrame) null && _webFrame == webFrame._webFrame;
+      return webFrame != null && _webFrame == webFrame._webFrame;
     }
 
     /// <summary>
