@@ -335,40 +335,40 @@ namespace Melmedex.UI.Toolkit.WindowManager
 
             if ( IsHorizontal )
             {
-                int topPos = lhsVisible.X + lhsVisible.Width;
+                int leftPos = lhsVisible.X + lhsVisible.Width;
                 // A left neighbour of zero or negative width puts the splitter at its start.
-                if ( topPos - lhsVisible.X <= 0 )
+                if ( leftPos - lhsVisible.X <= 0 )
                 {
-                    topPos = lhsVisible.X;
+                    leftPos = lhsVisible.X;
                 }
 
                 int rhsRightEdge = rhsVisible.X + rhsVisible.Width;
 
                 // If the splitter would overrun the right neighbour, it is pulled back to end at
                 // that neighbour's far edge.
-                if ( rhsRightEdge - ( topPos + splitter.Thickness ) <= 0 )
-                {
-                    topPos = rhsRightEdge - splitter.Thickness;
-                }
-
-                splitter.setRectangle( topPos, _rect.Y, splitter.Thickness, _rect.Height );
-            }
-            else if ( IsVertical )
-            {
-                int leftPos = lhsVisible.Y + lhsVisible.Height;
-                if ( leftPos - lhsVisible.Y <= 0 )
-                {
-                    leftPos = lhsVisible.Y;
-                }
-
-                int rhsRightEdge = rhsVisible.Y + rhsVisible.Height;
-
                 if ( rhsRightEdge - ( leftPos + splitter.Thickness ) <= 0 )
                 {
                     leftPos = rhsRightEdge - splitter.Thickness;
                 }
 
-                splitter.setRectangle( _rect.X, leftPos, _rect.Width, splitter.Thickness );
+                splitter.setRectangle( leftPos, _rect.Y, splitter.Thickness, _rect.Height );
+            }
+            else if ( IsVertical )
+            {
+                int topPos = lhsVisible.Y + lhsVisible.Height;
+                if ( topPos - lhsVisible.Y <= 0 )
+                {
+                    topPos = lhsVisible.Y;
+                }
+
+                int rhsBottomEdge = rhsVisible.Y + rhsVisible.Height;
+
+                if ( rhsBottomEdge - ( topPos + splitter.Thickness ) <= 0 )
+                {
+                    topPos = rhsBottomEdge - splitter.Thickness;
+                }
+
+                splitter.setRectangle( _rect.X, topPos, _rect.Width, splitter.Thickness );
             }
         }
 
