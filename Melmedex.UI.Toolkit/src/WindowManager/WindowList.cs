@@ -1019,18 +1019,18 @@ namespace Melmedex.UI.Toolkit.WindowManager
             // splitter i between windows i and i + 1.
             _splitList.Insert( winIndex, splitter );
 
-            int winSize, windowXOffset, leftOverSize;
+            int winSize, windowOffset, leftOverSize;
             if ( IsHorizontal )
             {
                 winSize = (int)( (float)foundWin.Width * splitPercent ) - splitter.Thickness / 2;
                 leftOverSize = foundWin.Width - winSize - splitter.Thickness;
-                windowXOffset = foundWin.X;
+                windowOffset = foundWin.X;
             }
             else
             {
                 winSize = (int)( (float)foundWin.Height * splitPercent ) - splitter.Thickness / 2;
                 leftOverSize = foundWin.Height - winSize - splitter.Thickness;
-                windowXOffset = foundWin.Y;
+                windowOffset = foundWin.Y;
             }
 
             if ( IsHorizontal )
@@ -1038,23 +1038,23 @@ namespace Melmedex.UI.Toolkit.WindowManager
                 // Adjust the size/position of the sub-windows
                 if ( docLoc == WindowDockLocation.Left )
                 {
-                    win.setRectangle( windowXOffset, _rect.Y, winSize, _rect.Height );
-                    windowXOffset = win.X + win.Width;
+                    win.setRectangle( windowOffset, _rect.Y, winSize, _rect.Height );
+                    windowOffset = win.X + win.Width;
 
-                    splitter.setRectangle( windowXOffset, _rect.Y, splitter.Thickness, _rect.Height );
-                    windowXOffset = splitter.X + splitter.Width;
+                    splitter.setRectangle( windowOffset, _rect.Y, splitter.Thickness, _rect.Height );
+                    windowOffset = splitter.X + splitter.Width;
 
-                    foundWin.setRectangle( windowXOffset, _rect.Y, leftOverSize, _rect.Height );
+                    foundWin.setRectangle( windowOffset, _rect.Y, leftOverSize, _rect.Height );
                 }
                 else
                 {
-                    foundWin.setRectangle( windowXOffset, _rect.Y, leftOverSize, _rect.Height );
-                    windowXOffset = foundWin.X + foundWin.Width;
+                    foundWin.setRectangle( windowOffset, _rect.Y, leftOverSize, _rect.Height );
+                    windowOffset = foundWin.X + foundWin.Width;
 
-                    splitter.setRectangle( windowXOffset, _rect.Y, splitter.Thickness, _rect.Height );
-                    windowXOffset = splitter.X + splitter.Width;
+                    splitter.setRectangle( windowOffset, _rect.Y, splitter.Thickness, _rect.Height );
+                    windowOffset = splitter.X + splitter.Width;
 
-                    win.setRectangle( windowXOffset, _rect.Y, winSize, _rect.Height );
+                    win.setRectangle( windowOffset, _rect.Y, winSize, _rect.Height );
                 }
             }
             else
@@ -1062,23 +1062,23 @@ namespace Melmedex.UI.Toolkit.WindowManager
                 // Adjust the size/position of the sub-windows
                 if ( docLoc == WindowDockLocation.Top )
                 {
-                    win.setRectangle( _rect.X, windowXOffset, _rect.Width, winSize );
-                    windowXOffset = win.Y + win.Height;
+                    win.setRectangle( _rect.X, windowOffset, _rect.Width, winSize );
+                    windowOffset = win.Y + win.Height;
 
-                    splitter.setRectangle( _rect.X, windowXOffset, _rect.Width, splitter.Thickness );
-                    windowXOffset = splitter.Y + splitter.Height;
+                    splitter.setRectangle( _rect.X, windowOffset, _rect.Width, splitter.Thickness );
+                    windowOffset = splitter.Y + splitter.Height;
 
-                    foundWin.setRectangle( _rect.X, windowXOffset, _rect.Width, leftOverSize );
+                    foundWin.setRectangle( _rect.X, windowOffset, _rect.Width, leftOverSize );
                 }
                 else
                 {
-                    foundWin.setRectangle( _rect.X, windowXOffset, _rect.Width, leftOverSize );
-                    windowXOffset = foundWin.Y + foundWin.Height;
+                    foundWin.setRectangle( _rect.X, windowOffset, _rect.Width, leftOverSize );
+                    windowOffset = foundWin.Y + foundWin.Height;
 
-                    splitter.setRectangle( _rect.X, windowXOffset, _rect.Width, splitter.Thickness );
-                    windowXOffset = splitter.Y + splitter.Height;
+                    splitter.setRectangle( _rect.X, windowOffset, _rect.Width, splitter.Thickness );
+                    windowOffset = splitter.Y + splitter.Height;
 
-                    win.setRectangle( _rect.X, windowXOffset, _rect.Width, winSize );
+                    win.setRectangle( _rect.X, windowOffset, _rect.Width, winSize );
                 }
             }
         }
