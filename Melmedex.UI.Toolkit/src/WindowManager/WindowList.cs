@@ -1290,8 +1290,8 @@ namespace Melmedex.UI.Toolkit.WindowManager
             {
                 if ( IsHorizontal )
                 {
-                    int lhsWidth = (int)Math.Round( (double)( lhsSplit * Width ) );
-                    int rhsWidth = 0;
+                    int widthToAdd = (int)Math.Round( (double)( lhsSplit * Width ) );
+                    int windowWidthToAdd = 0;
                     int addedWidth = 0;
 
                     int lhsLimit = _winList.IndexOf( lhsWin );
@@ -1319,9 +1319,9 @@ namespace Melmedex.UI.Toolkit.WindowManager
                                 // Each window gets the left amount in proportion to its size among
                                 // the receiving windows. Windows to its right shift by what was
                                 // added so far.
-                                rhsWidth = (int)Math.Round( (double)( (float)( iwin.Width * lhsWidth ) / (float)scalableUnderarea ) );
+                                windowWidthToAdd = (int)Math.Round( (double)( (float)( iwin.Width * widthToAdd ) / (float)scalableUnderarea ) );
                                 int origWidth = iwin.Width;
-                                iwin.setRectangle( iwin.X + addedWidth, Y, iwin.Width + rhsWidth, Height );
+                                iwin.setRectangle( iwin.X + addedWidth, Y, iwin.Width + windowWidthToAdd, Height );
                                 addedWidth += iwin.Width - origWidth;
                             }
                             else
@@ -1339,8 +1339,8 @@ namespace Melmedex.UI.Toolkit.WindowManager
                 }
                 else if ( IsVertical )
                 {
-                    int lhsHeight = (int)Math.Round( (double)( lhsSplit * Height ) );
-                    int rhsHeight = 0;
+                    int heightToAdd = (int)Math.Round( (double)( lhsSplit * Height ) );
+                    int windowHeightToAdd = 0;
                     int addedHeight = 0;
 
                     int lhsLimit = _winList.IndexOf( lhsWin );
@@ -1366,9 +1366,9 @@ namespace Melmedex.UI.Toolkit.WindowManager
                         {
                             if ( iwin.VerticalScaleOnResize || iwin.Height < iwin.MinHeight )
                             {
-                                rhsHeight = (int)Math.Round( (double)( (float)( iwin.Height * lhsHeight ) / (float)scalableUnderarea ) );
+                                windowHeightToAdd = (int)Math.Round( (double)( (float)( iwin.Height * heightToAdd ) / (float)scalableUnderarea ) );
                                 int origHeight = iwin.Height;
-                                iwin.setRectangle( X, iwin.Y + addedHeight, Width, iwin.Height + rhsHeight );
+                                iwin.setRectangle( X, iwin.Y + addedHeight, Width, iwin.Height + windowHeightToAdd );
                                 addedHeight += iwin.Height - origHeight;
                             }
                             else
@@ -1388,11 +1388,11 @@ namespace Melmedex.UI.Toolkit.WindowManager
             {
                 if ( IsHorizontal )
                 {
-                    int lhsWidth = (int)Math.Round( (double)( rhsSplit * Width ) );
-                    int rhsWidth = 0;
+                    int widthToAdd = (int)Math.Round( (double)( rhsSplit * Width ) );
+                    int windowWidthToAdd = 0;
                     // Windows right of the gap move toward it by the part not yet absorbed. Each
                     // window that grows reduces the shift for the ones after it.
-                    int subtractedWidth = lhsWidth;
+                    int subtractedWidth = widthToAdd;
 
                     int rhsLimit = _winList.IndexOf( rhsWin );
 
@@ -1417,9 +1417,9 @@ namespace Melmedex.UI.Toolkit.WindowManager
                         {
                             if ( iwin.HorizontalScaleOnResize || iwin.Width < iwin.MinWidth )
                             {
-                                rhsWidth = (int)Math.Round( (double)( (float)( iwin.Width * lhsWidth ) / (float)scalableUnderarea ) );
+                                windowWidthToAdd = (int)Math.Round( (double)( (float)( iwin.Width * widthToAdd ) / (float)scalableUnderarea ) );
                                 int origWidth = iwin.Width; 
-                                iwin.setRectangle( iwin.X - subtractedWidth, Y, iwin.Width + rhsWidth, Height );
+                                iwin.setRectangle( iwin.X - subtractedWidth, Y, iwin.Width + windowWidthToAdd, Height );
                                 subtractedWidth -= iwin.Width - origWidth;
                             }
                             else
@@ -1435,9 +1435,9 @@ namespace Melmedex.UI.Toolkit.WindowManager
                 }
                 else if ( IsVertical )
                 {
-                    int lhsHeight = (int)Math.Round( (double)( rhsSplit * Height ) );
-                    int rhsHeight = 0;
-                    int subtractedHeight = lhsHeight;
+                    int heightToAdd = (int)Math.Round( (double)( rhsSplit * Height ) );
+                    int windowHeightToAdd = 0;
+                    int subtractedHeight = heightToAdd;
 
                     int rhsLimit = _winList.IndexOf( rhsWin );
 
@@ -1462,9 +1462,9 @@ namespace Melmedex.UI.Toolkit.WindowManager
                         {
                             if ( iwin.VerticalScaleOnResize || iwin.Height < iwin.MinHeight )
                             {
-                                rhsHeight = (int)Math.Round( (double)( (float)( iwin.Height * lhsHeight ) / (float)scalableUnderarea ) );
+                                windowHeightToAdd = (int)Math.Round( (double)( (float)( iwin.Height * heightToAdd ) / (float)scalableUnderarea ) );
                                 int origHeight = iwin.Height; 
-                                iwin.setRectangle( X, iwin.Y - subtractedHeight, Width, iwin.Height + rhsHeight );
+                                iwin.setRectangle( X, iwin.Y - subtractedHeight, Width, iwin.Height + windowHeightToAdd );
                                 subtractedHeight -= iwin.Height - origHeight;
                             }
                             else
