@@ -1609,8 +1609,8 @@ namespace Melmedex.UI.Toolkit.WindowManager
             {
                 if ( IsHorizontal )
                 {
-                    int lhsWidth = (int)Math.Round( (double)( lhsSplit * Width ) );
-                    int rhsWidth = 0;
+                    int widthToRemove = (int)Math.Round( (double)( lhsSplit * Width ) );
+                    int windowWidthToRemove = 0;
                     int removedWidth = 0;
 
                     int lhsLimit = _winList.IndexOf( lhsWin );
@@ -1636,7 +1636,7 @@ namespace Melmedex.UI.Toolkit.WindowManager
 
                     // When the slack cannot cover the need, every window gives too. The windows
                     // without slack give in proportion to their size over the rest of the list.
-                    bool allExtraed = scalablePortion < lhsWidth;
+                    bool allExtraed = scalablePortion < widthToRemove;
                     for ( int i = 0; i <= lhsLimit; ++i )
                     {
                         IWindow iwin = _winList[i];
@@ -1644,16 +1644,16 @@ namespace Melmedex.UI.Toolkit.WindowManager
                         {
                             if ( iwin.HorizontalScaleOnResize && iwin.Width > iwin.MinWidth )
                             {
-                                rhsWidth = (int)Math.Round( (double)( (float)( ( iwin.Width - iwin.MinWidth ) * lhsWidth ) / (float)scalablePortion ) );
+                                windowWidthToRemove = (int)Math.Round( (double)( (float)( ( iwin.Width - iwin.MinWidth ) * widthToRemove ) / (float)scalablePortion ) );
                                 int origWidth = iwin.Width;
-                                iwin.setRectangle( iwin.X - removedWidth, Y, iwin.Width - rhsWidth, Height );
+                                iwin.setRectangle( iwin.X - removedWidth, Y, iwin.Width - windowWidthToRemove, Height );
                                 removedWidth += origWidth - iwin.Width;
                             }
                             else if ( allExtraed )
                             {
-                                rhsWidth = (int)Math.Round( (double)( (float)( iwin.Width * ( lhsWidth - scalablePortion ) ) / (float)( Width - scalablePortion ) ) );
+                                windowWidthToRemove = (int)Math.Round( (double)( (float)( iwin.Width * ( widthToRemove - scalablePortion ) ) / (float)( Width - scalablePortion ) ) );
                                 int origWidth = iwin.Width;
-                                iwin.setRectangle( iwin.X - removedWidth, Y, iwin.Width - rhsWidth, Height );
+                                iwin.setRectangle( iwin.X - removedWidth, Y, iwin.Width - windowWidthToRemove, Height );
                                 removedWidth += origWidth - iwin.Width;
                             }
                             else
@@ -1662,7 +1662,7 @@ namespace Melmedex.UI.Toolkit.WindowManager
                                 // any rounding remainder, so the total removed matches.
                                 if ( i == lhsLimit )
                                 {
-                                    iwin.setRectangle( iwin.X - removedWidth, Y, iwin.Width - ( lhsWidth - removedWidth ), Height );
+                                    iwin.setRectangle( iwin.X - removedWidth, Y, iwin.Width - ( widthToRemove - removedWidth ), Height );
                                 }
                                 else
                                 {
@@ -1678,8 +1678,8 @@ namespace Melmedex.UI.Toolkit.WindowManager
                 }
                 else if ( IsVertical )
                 {
-                    int lhsHeight = (int)Math.Round( (double)( lhsSplit * Height ) );
-                    int rhsHeight = 0;
+                    int heightToRemove = (int)Math.Round( (double)( lhsSplit * Height ) );
+                    int windowHeightToRemove = 0;
                     int removedHeight = 0;
 
                     int lhsLimit = _winList.IndexOf( lhsWin );
@@ -1703,7 +1703,7 @@ namespace Melmedex.UI.Toolkit.WindowManager
                         scalablePortion = 0;
                     }
 
-                    bool allExtraed = scalablePortion < lhsHeight;
+                    bool allExtraed = scalablePortion < heightToRemove;
                     for ( int i = 0; i <= lhsLimit; ++i )
                     {
                         IWindow iwin = _winList[i];
@@ -1711,23 +1711,23 @@ namespace Melmedex.UI.Toolkit.WindowManager
                         {
                             if ( iwin.VerticalScaleOnResize && iwin.Height > iwin.MinHeight )
                             {
-                                rhsHeight = (int)Math.Round( (double)( (float)( ( iwin.Height - iwin.MinHeight ) * lhsHeight ) / (float)scalablePortion ) );
+                                windowHeightToRemove = (int)Math.Round( (double)( (float)( ( iwin.Height - iwin.MinHeight ) * heightToRemove ) / (float)scalablePortion ) );
                                 int origHeight = iwin.Height;
-                                iwin.setRectangle( X, iwin.Y - removedHeight, Width, iwin.Height - rhsHeight );
+                                iwin.setRectangle( X, iwin.Y - removedHeight, Width, iwin.Height - windowHeightToRemove );
                                 removedHeight += origHeight - iwin.Height;
                             }
                             else if ( allExtraed )
                             {
-                                rhsHeight = (int)Math.Round( (double)( (float)( iwin.Height * ( lhsHeight - scalablePortion ) ) / (float)( Height - scalablePortion ) ) );
+                                windowHeightToRemove = (int)Math.Round( (double)( (float)( iwin.Height * ( heightToRemove - scalablePortion ) ) / (float)( Height - scalablePortion ) ) );
                                 int origHeight = iwin.Height;
-                                iwin.setRectangle( X, iwin.Y - removedHeight, Width, iwin.Height - rhsHeight );
+                                iwin.setRectangle( X, iwin.Y - removedHeight, Width, iwin.Height - windowHeightToRemove );
                                 removedHeight += origHeight - iwin.Height;
                             }
                             else
                             {
                                 if ( i == lhsLimit )
                                 {
-                                    iwin.setRectangle( X, iwin.Y - removedHeight, Width, iwin.Height - ( lhsHeight - removedHeight ) );
+                                    iwin.setRectangle( X, iwin.Y - removedHeight, Width, iwin.Height - ( heightToRemove - removedHeight ) );
                                 }
                                 else
                                 {
@@ -1747,9 +1747,9 @@ namespace Melmedex.UI.Toolkit.WindowManager
             {
                 if ( IsHorizontal )
                 {
-                    int lhsWidth = (int)Math.Round( (double)( rhsSplit * Width ) );
-                    int rhsWidth = 0;
-                    int removedWidth = lhsWidth;
+                    int widthToRemove = (int)Math.Round( (double)( rhsSplit * Width ) );
+                    int windowWidthToRemove = 0;
+                    int removedWidth = widthToRemove;
 
                     int rhsLimit = _winList.IndexOf( rhsWin );
 
@@ -1779,7 +1779,7 @@ namespace Melmedex.UI.Toolkit.WindowManager
                         scalablePortion = 0;
                     }
 
-                    bool allExtraed = scalablePortion < lhsWidth;
+                    bool allExtraed = scalablePortion < widthToRemove;
                     for ( int i = rhsLimit; i < _winList.Count; ++i )
                     {
                         IWindow iwin = _winList[i];
@@ -1787,23 +1787,23 @@ namespace Melmedex.UI.Toolkit.WindowManager
                         {
                             if ( iwin.HorizontalScaleOnResize && iwin.Width > iwin.MinWidth )
                             {
-                                rhsWidth = (int)Math.Round( (double)( (float)( ( iwin.Width - iwin.MinWidth ) * lhsWidth ) / (float)scalablePortion ) );
+                                windowWidthToRemove = (int)Math.Round( (double)( (float)( ( iwin.Width - iwin.MinWidth ) * widthToRemove ) / (float)scalablePortion ) );
                                 int origWidth = iwin.Width;
-                                iwin.setRectangle( iwin.X + removedWidth, Y, iwin.Width - rhsWidth, Height );
+                                iwin.setRectangle( iwin.X + removedWidth, Y, iwin.Width - windowWidthToRemove, Height );
                                 removedWidth -= origWidth - iwin.Width;
                             }
                             else if ( allExtraed )
                             {
-                                rhsWidth = (int)Math.Round( (double)( (float)( iwin.Width * ( lhsWidth - scalablePortion ) ) / (float)( Width - scalablePortion ) ) );
+                                windowWidthToRemove = (int)Math.Round( (double)( (float)( iwin.Width * ( widthToRemove - scalablePortion ) ) / (float)( Width - scalablePortion ) ) );
                                 int origWidth = iwin.Width;
-                                iwin.setRectangle( iwin.X + removedWidth, Y, iwin.Width - rhsWidth, Height );
+                                iwin.setRectangle( iwin.X + removedWidth, Y, iwin.Width - windowWidthToRemove, Height );
                                 removedWidth -= origWidth - iwin.Width;
                             }
                             else
                             {
                                 if ( i == zeroLengthAfterRHSLimit )
                                 {
-                                    iwin.setRectangle( iwin.X + removedWidth, Y, iwin.Width - ( lhsWidth - removedWidth ), Height );
+                                    iwin.setRectangle( iwin.X + removedWidth, Y, iwin.Width - ( widthToRemove - removedWidth ), Height );
                                 }
                                 else
                                 {
@@ -1819,9 +1819,9 @@ namespace Melmedex.UI.Toolkit.WindowManager
                 }
                 else if ( IsVertical )
                 {
-                    int lhsHeight = (int)Math.Round( (double)( rhsSplit * Height ) );
-                    int rhsHeight = 0;
-                    int removedHeight = lhsHeight;
+                    int heightToRemove = (int)Math.Round( (double)( rhsSplit * Height ) );
+                    int windowHeightToRemove = 0;
+                    int removedHeight = heightToRemove;
 
                     int rhsLimit = _winList.IndexOf( rhsWin );
 
@@ -1851,7 +1851,7 @@ namespace Melmedex.UI.Toolkit.WindowManager
                         scalablePortion = 0;
                     }
 
-                    bool allExtraed = scalablePortion < lhsHeight;
+                    bool allExtraed = scalablePortion < heightToRemove;
                     for ( int i = rhsLimit; i < _winList.Count; ++i )
                     {
                         IWindow iwin = _winList[i];
@@ -1859,23 +1859,23 @@ namespace Melmedex.UI.Toolkit.WindowManager
                         {
                             if ( iwin.VerticalScaleOnResize && iwin.Height > iwin.MinHeight )
                             {
-                                rhsHeight = (int)Math.Round( (double)( (float)( ( iwin.Height - iwin.MinHeight ) * lhsHeight ) / (float)scalablePortion ) );
+                                windowHeightToRemove = (int)Math.Round( (double)( (float)( ( iwin.Height - iwin.MinHeight ) * heightToRemove ) / (float)scalablePortion ) );
                                 int origHeight = iwin.Height;
-                                iwin.setRectangle( X, iwin.Y + removedHeight, Width, iwin.Height - rhsHeight );
+                                iwin.setRectangle( X, iwin.Y + removedHeight, Width, iwin.Height - windowHeightToRemove );
                                 removedHeight -= origHeight - iwin.Height;
                             }
                             else if ( allExtraed )
                             {
-                                rhsHeight = (int)Math.Round( (double)( (float)( iwin.Height * ( lhsHeight - scalablePortion ) ) / (float)( Height - scalablePortion ) ) );
+                                windowHeightToRemove = (int)Math.Round( (double)( (float)( iwin.Height * ( heightToRemove - scalablePortion ) ) / (float)( Height - scalablePortion ) ) );
                                 int origHeight = iwin.Height;
-                                iwin.setRectangle( X, iwin.Y + removedHeight, Width, iwin.Height - rhsHeight );
+                                iwin.setRectangle( X, iwin.Y + removedHeight, Width, iwin.Height - windowHeightToRemove );
                                 removedHeight -= origHeight - iwin.Height;
                             }
                             else
                             {
                                 if ( i == zeroLengthAfterRHSLimit )
                                 {
-                                    iwin.setRectangle( X, iwin.Y + removedHeight, Width, iwin.Height - ( lhsHeight - removedHeight ) );
+                                    iwin.setRectangle( X, iwin.Y + removedHeight, Width, iwin.Height - ( heightToRemove - removedHeight ) );
                                 }
                                 else
                                 {
