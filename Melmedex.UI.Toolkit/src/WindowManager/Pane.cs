@@ -474,10 +474,9 @@ namespace Melmedex.UI.Toolkit.WindowManager
             }
 
             // Bring up the desired layout
-            Rectangle bounds = _bounds;
             // Re-assigning the last stored bounds reruns layout so the new control gets its size;
             // this is skipped while floating or when control update is disabled.
-            this.Bounds = bounds;
+            this.Bounds = _bounds;
         }
 
         /// <summary>
