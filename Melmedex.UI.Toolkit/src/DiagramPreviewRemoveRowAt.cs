@@ -50,12 +50,12 @@ namespace Melmedex.UI.Toolkit
                 throw new InvalidOperationException("Can't call \'Undo\' before calling \'Do\'");
             }
 
-            int iR = _diagram.Columns.Count;
+            int columnCount = _diagram.Columns.Count;
             // The column count is read before the row is reinserted, and it must match the count
             // captured in Do.
             _diagram.Blocks.InsertRow(_rowIndex);
 
-            for (int i = 0; i < iR; i++)
+            for (int i = 0; i < columnCount; i++)
             {
                 DiagramBlock db = _existingBlocksInRow[i];
                 // Null entries stand for empty cells and are skipped.
