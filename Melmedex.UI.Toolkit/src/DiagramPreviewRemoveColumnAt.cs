@@ -50,12 +50,12 @@ namespace Melmedex.UI.Toolkit
                 throw new InvalidOperationException("Can't call \'Undo\' before calling \'Do\'");
             }
 
-            int iR = _diagram.Rows.Count;
+            int rowCount = _diagram.Rows.Count;
             // The row count is read before the column is reinserted, and it must match the count
             // captured in Do or the list lookup fails.
             _diagram.Blocks.InsertColumn(_columnIndex);
 
-            for (int i = 0; i < iR; i++)
+            for (int i = 0; i < rowCount; i++)
             {
                 DiagramBlock db = _existingBlocksInColumn[i];
                 // Null entries stand for empty cells and are skipped.
@@ -63,7 +63,7 @@ namespace Melmedex.UI.Toolkit
                 {
                     // A block that spanned rows is re-added once, over all of its rows.
                     int rowSpan = 1;
-                    while (i + rowSpan < iR && ReferenceEquals(_existingBlocksInColumn[i + rowSpan], db))
+                    while (i + rowSpan < rowCount && ReferenceEquals(_existingBlocksInColumn[i + rowSpan], db))
                         rowSpan++;
                     _diagram.Blocks.AddBlock(db, i, _columnIndex, rowSpan, 1);
                 }
