@@ -303,8 +303,8 @@ namespace Melmedex.UI.Toolkit
       
       bool failed = false;
       int step = 1;
-      int nct = cols.Count;
-      int nrt = rows.Count;
+      int spannedColumnCount = cols.Count;
+      int spannedRowCount = rows.Count;
       while (!failed && (null == cell || !cell.IsSelectable))
       {
         int colIndex = -1;
@@ -328,7 +328,7 @@ namespace Melmedex.UI.Toolkit
             }
             break;
           case DiagramGridBlockCellSearchDirection.Right:
-            colIndex = cols[nct - 1].Index + step;
+            colIndex = cols[spannedColumnCount - 1].Index + step;
             rowIndex = rows[0].Index;
             if (wrap)
             {
@@ -361,7 +361,7 @@ namespace Melmedex.UI.Toolkit
             break;
           case DiagramGridBlockCellSearchDirection.Down:
             colIndex = cols[0].Index;
-            rowIndex = rows[nrt - 1].Index + step;
+            rowIndex = rows[spannedRowCount - 1].Index + step;
             if (wrap)
             {
               if (rowIndex >= rowCount)
