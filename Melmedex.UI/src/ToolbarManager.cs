@@ -75,8 +75,8 @@ namespace Melmedex.UI
         [Melmedex.Utilities.Sdk.Published(Level = Melmedex.Utilities.Sdk.SupportLevel.Public)]
         public ToolBar GetToolBar(string name)
         {
-            GuiEntity_ToolBar q = GetToolBarEntity(name);
-            if (q != null) return q.ToolBar;
+            GuiEntity_ToolBar toolbarEntity = GetToolBarEntity(name);
+            if (toolbarEntity != null) return toolbarEntity.ToolBar;
 
             return null;
         }
@@ -157,9 +157,9 @@ namespace Melmedex.UI
                 GuiEntity[] tbs = new GuiEntity[_toolbars.Count];
                 int i = 0;
 
-                foreach (GuiEntity_ToolBar menu in _toolbars.Values)
+                foreach (GuiEntity_ToolBar toolbar in _toolbars.Values)
                 {
-                    tbs[i] = menu;
+                    tbs[i] = toolbar;
                     i++;
                 }
 
@@ -266,15 +266,15 @@ namespace Melmedex.UI
             }
 
             string result;
-            GuiEntity_ToolBar menu = _toolbars[category];
+            GuiEntity_ToolBar toolbar = _toolbars[category];
             GuiEntity guiEntity = null;
             if (entry.IsToolBarDropDownButton)
             {
-                guiEntity = menu.AddToolBarDropDownButton(entry);
+                guiEntity = toolbar.AddToolBarDropDownButton(entry);
             }
             else if (entry.IsToolBarComboBox)
             {
-                guiEntity = menu.AddToolBarComboBox(entry);
+                guiEntity = toolbar.AddToolBarComboBox(entry);
             }
             else if (entry.IsMenu)
             {
@@ -282,20 +282,20 @@ namespace Melmedex.UI
                 // empty string is returned.
                 if (entry.ButtonMenuLocation != null)
                 {
-                    guiEntity = menu.AddMenu(entry, new List<string>(entry.ButtonMenuLocation));
+                    guiEntity = toolbar.AddMenu(entry, new List<string>(entry.ButtonMenuLocation));
                 }
             }
             else if (entry.IsMenuItem)
             {
                 if (entry.ButtonMenuLocation != null)
                 {
-                    guiEntity = menu.AddMenuItem(entry,
+                    guiEntity = toolbar.AddMenuItem(entry,
                         new List<string>(entry.ButtonMenuLocation));
                 }
             }
             else
             {
-                guiEntity = menu.AddToolBarButton(entry);
+                guiEntity = toolbar.AddToolBarButton(entry);
             }
 
             if (guiEntity != null)
@@ -449,12 +449,12 @@ namespace Melmedex.UI
                 {
                     category = TOOLBAR_PROJECT;
                 }
-                GuiEntity_ToolBar menu = _toolbars[category];
+                GuiEntity_ToolBar toolbar = _toolbars[category];
 
                 if (metaData.ButtonMenuLocation != null)
                 {
-                    List<string> entryName = new List<string>(metaData.ButtonMenuLocation);
-                    menu.AddMenu(metaData, entryName);
+                    List<string> location = new List<string>(metaData.ButtonMenuLocation);
+                    toolbar.AddMenu(metaData, location);
                 }
                 else
                 {
@@ -470,12 +470,12 @@ namespace Melmedex.UI
                 {
                     category = TOOLBAR_PROJECT;
                 }
-                GuiEntity_ToolBar menu = _toolbars[category];
+                GuiEntity_ToolBar toolbar = _toolbars[category];
 
                 if (metaData.ButtonMenuLocation != null)
                 {
-                    List<string> entryName = new List<string>(metaData.ButtonMenuLocation);
-                    menu.AddMenuItem(metaData, entryName);
+                    List<string> location = new List<string>(metaData.ButtonMenuLocation);
+                    toolbar.AddMenuItem(metaData, location);
                 }
                 else
                 {
@@ -543,31 +543,31 @@ namespace Melmedex.UI
             }
             if (_toolbars.ContainsKey(category))
             {
-                GuiEntity bar = null;
+                GuiEntity removedItem = null;
                 GuiEntity_ToolBar toolbar = _toolbars[category];
                 if (metaData.IsToolBarDropDownButton)
                 {
-                    bar = toolbar.RemoveToolBarDropDownButton(metaData.Name);
+                    removedItem = toolbar.RemoveToolBarDropDownButton(metaData.Name);
                 }
                 else if (metaData.IsToolBarComboBox)
                 {
-                    bar = toolbar.RemoveToolBarComboBox(metaData.Name);
+                    removedItem = toolbar.RemoveToolBarComboBox(metaData.Name);
                 }
                 else
                 {
-                    bar = toolbar.RemoveToolBarButton(metaData.Name);
+                    removedItem = toolbar.RemoveToolBarButton(metaData.Name);
                 }
 
-                if (bar == null)
+                if (removedItem == null)
                 {
                     // A missing item is only logged, not thrown, so unload can continue past
                     // entries that were never added.
                     Console.WriteLine("Error Removing item from toolbar " + metaData.Name + ", No Entity Found");
                 }
 
-                if (bar != null)
+                if (removedItem != null)
                 {
-                    GuiPreference.RemoveEntityFromPreference(bar.PreferenceID, bar);
+                    GuiPreference.RemoveEntityFromPreference(removedItem.PreferenceID, removedItem);
                 }
             }
         }
@@ -711,12 +711,12 @@ namespace Melmedex.UI
         private GuiEntity_ToolBar MakeToolBar(string category)
         {
             ToolBar toolbar = _owner.CreateToolBar();
-            GuiEntity_ToolBar t = new GuiEntity_ToolBar();
-            t.ToolBar = toolbar;
+            GuiEntity_ToolBar toolbarEntity = new GuiEntity_ToolBar();
+            toolbarEntity.ToolBar = toolbar;
             // Toolbars start hidden, except in unit testing, so a later refresh can decide
             // visibility and mark them first-time visible.
-            t.Visible = GuiEntity.UnitTesting ? true : false;
-            t.EntityName = category;
+            toolbarEntity.Visible = GuiEntity.UnitTesting ? true : false;
+            toolbarEntity.EntityName = category;
 
             ColorScheme.SetToolbarStyle(toolbar);
 
@@ -724,10 +724,10 @@ namespace Melmedex.UI
             // ToolbarNames or layout.
             if (category != TOOLBAR_QUICKACCESS)
             {
-                _toolbars.Add(category, t);
+                _toolbars.Add(category, toolbarEntity);
             }
 
-            return t;
+            return toolbarEntity;
         }
 
         public void Dispose()
