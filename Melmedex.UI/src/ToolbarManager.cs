@@ -578,7 +578,7 @@ namespace Melmedex.UI
             // Throws NullReferenceException if no Project toolbar exists.
             bool projectToolbarVisible = this[TOOLBAR_PROJECT].Visible;
 
-            int skipped = 0;
+            int newlyVisibleCount = 0;
             // Starts at 200 as an upper bound, so minTop ends as the smallest Top among visible
             // toolbars, capped at 200.
             int minTop = 200;
@@ -598,7 +598,7 @@ namespace Melmedex.UI
                     {
                         // Counts toolbars that became visible for the first time in this refresh;
                         // they are placed by the layout below.
-                        skipped++;
+                        newlyVisibleCount++;
                     }
 
                     if(guiEntity.Visible && minTop > (guiEntity as GuiEntity_ToolBar).ToolBar.Top)
@@ -620,7 +620,7 @@ namespace Melmedex.UI
 
             // Layout runs only when a toolbar first appeared, leaving user-arranged positions
             // untouched otherwise.
-            if (skipped != 0)
+            if (newlyVisibleCount != 0)
             {
                 int columnNumber = 0;
                 int rowBeginHeight = minTop;
@@ -636,7 +636,7 @@ namespace Melmedex.UI
                             // Each newly shown toolbar is assumed to take one row. Example: with 2
                             // new toolbars of height 25, existing bars below minTop move up by 50
                             // before the new ones are placed.
-                            toolBar.Top -= toolBar.Height * skipped;
+                            toolBar.Top -= toolBar.Height * newlyVisibleCount;
                         }
                     }
                 }
