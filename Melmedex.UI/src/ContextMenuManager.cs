@@ -425,14 +425,14 @@ namespace Melmedex.UI
         /// </summary>
         internal void FireContextMenuEvent(string contextMenu, object source, Melmedex.UI.Views.View sendingView, UIContextMenuManagerEvent.ContextMenuManagerEventType eventType, GuiOperationArgs args = null, bool isQueryOnly = false)
         {
-            UIContextMenuManagerEvent contextChangedEvent = new UIContextMenuManagerEvent(contextMenu, source, sendingView, eventType, args);
+            UIContextMenuManagerEvent contextMenuEvent = new UIContextMenuManagerEvent(contextMenu, source, sendingView, eventType, args);
 
             if (isQueryOnly)
             {
-              contextChangedEvent.ForStateQueryOnly = true;;
+              contextMenuEvent.ForStateQueryOnly = true;;
             }
             MenuToPopup = contextMenu;
-            UIManager.Instance.EventManager.Publish(contextChangedEvent, true);
+            UIManager.Instance.EventManager.Publish(contextMenuEvent, true);
         }
 
         private void DoBeforeContextMenu(ContextMenuEventArgs args)
@@ -552,11 +552,11 @@ namespace Melmedex.UI
                 locationList = location.Capture();
             }
 
-            GuiOperationMetaData metaMetaData = GuiOperationMetaData.BuildContextMenuEntry(name, translateName, displayText, imageName, imageLibrary, contextMenu, priority, locationList, 
+            GuiOperationMetaData metaData = GuiOperationMetaData.BuildContextMenuEntry(name, translateName, displayText, imageName, imageLibrary, contextMenu, priority, locationList, 
                 new GuiOperationContext(), operation, allowNestableOperations, isNestableOperation, 
                 opClass, enabled, useCallback);
 
-            return AddEntityToContextMenu(contextMenu, type, isSessionEntry, locationList, metaMetaData);
+            return AddEntityToContextMenu(contextMenu, type, isSessionEntry, locationList, metaData);
         }
 
         public class GuiOperationDisplayInfo
@@ -575,7 +575,7 @@ namespace Melmedex.UI
         {
             string contextMenu = MenuToPopup;
 
-            var nestableOptions = OpClass.None;
+            var opClass = OpClass.None;
 
             PopulateContextMenus();
 
@@ -589,7 +589,7 @@ namespace Melmedex.UI
             foreach (GuiOperationDisplayInfo operationInfo in operationInfos)
             {
                 GuiOperationMetaData metaData = GuiOperationMetaData.BuildContextMenuEntry(operationInfo.Name, false, null, operationInfo.ImageName, imageLibrary, contextMenu, priority, locationList,
-                    new GuiOperationContext(), operationInfo.GuiOperation, false, false, nestableOptions, enabled, false);
+                    new GuiOperationContext(), operationInfo.GuiOperation, false, false, opClass, enabled, false);
 
                 metaDatas.Add(metaData);
             }
