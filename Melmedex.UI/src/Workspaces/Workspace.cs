@@ -121,9 +121,9 @@ namespace Melmedex.UI.Workspaces
                 if (this.Layout == Workspace.ComponentsLayout && oldLayout != _componentsSubLayout)
                 {
                     //Called explicitly here because this event happens outside 
-                    ActiveLayoutAboutToChangeEvent e = new ActiveLayoutAboutToChangeEvent(
+                    ActiveLayoutAboutToChangeEvent aboutToChangeEvent = new ActiveLayoutAboutToChangeEvent(
                         Workspace.ComponentsLayout, oldLayout, Workspace.ComponentsLayout, _componentsSubLayout);
-                    UIManager.Instance.EventManager.Publish(e);
+                    UIManager.Instance.EventManager.Publish(aboutToChangeEvent);
 
                     // The full layout name combines layout, sub layout and the current tab context
                     // id, so each tab keeps its own Components layout.
@@ -144,9 +144,9 @@ namespace Melmedex.UI.Workspaces
                     if (oldLayout != _componentsSubLayout)
                     {
                         //Called explicitly here because this event happens outside 
-                        ActiveLayoutChangedEvent e2 = new ActiveLayoutChangedEvent(
+                        ActiveLayoutChangedEvent changedEvent = new ActiveLayoutChangedEvent(
                             Workspace.ComponentsLayout, oldLayout, Workspace.ComponentsLayout, _componentsSubLayout);
-                        UIManager.Instance.EventManager.Publish(e2);
+                        UIManager.Instance.EventManager.Publish(changedEvent);
                     }
                 }
             }
