@@ -1798,8 +1798,8 @@ namespace Melmedex.UI.Workspaces
             }
 
             // Called here because event happens outside actually activating layout
-            ActiveLayoutAboutToChangeEvent e = new ActiveLayoutAboutToChangeEvent(old, oldAppName, name, appName);
-            UIManager.Instance.EventManager.Publish(e);
+            ActiveLayoutAboutToChangeEvent aboutToChangeEvent = new ActiveLayoutAboutToChangeEvent(old, oldAppName, name, appName);
+            UIManager.Instance.EventManager.Publish(aboutToChangeEvent);
             // Names of the views visible before the switch. They are compared with visibility
             // afterwards to send visibility changes.
             List<string> oldLayoutVisibilityList = new List<string>();
@@ -1887,8 +1887,8 @@ namespace Melmedex.UI.Workspaces
                 }
             }
             
-            ActiveLayoutChangedEvent e2 = new ActiveLayoutChangedEvent(old, oldAppName, name, appName);
-            UIManager.Instance.EventManager.Publish(e2);
+            ActiveLayoutChangedEvent changedEvent = new ActiveLayoutChangedEvent(old, oldAppName, name, appName);
+            UIManager.Instance.EventManager.Publish(changedEvent);
         }
 
         internal bool IsViewVisible(string viewName)
