@@ -940,7 +940,7 @@ namespace Melmedex.UI.Workspaces
                     null,
                     priority + view.Priority,
                     meta.MenuLocation,
-                    new ViewOp(view, _viewPaneMap[view], false) as IGuiOperation,
+                    new ViewOp(view, _viewPaneMap[view], false),
                     false, true, false);
             }
         }
@@ -2920,7 +2920,7 @@ namespace Melmedex.UI.Workspaces
                             null,
                             Priority += (float)0.01,
                             new List<string>(new string[] { "View", "Toolbars" }),
-                            new ToolBarViewOp(item) as IGuiOperation,
+                            new ToolBarViewOp(item),
                             false, true, false);
                     }
                 }
