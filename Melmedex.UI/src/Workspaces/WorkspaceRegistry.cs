@@ -147,9 +147,9 @@ namespace Melmedex.UI.Workspaces
     /// </summary>
     public void Cancel()
     {
-      foreach (string viewName in _uncommittedWorkspaces)
+      foreach (string workspaceName in _uncommittedWorkspaces)
       {
-        _registeredWorkspaces.Remove(viewName);
+        _registeredWorkspaces.Remove(workspaceName);
       }
 
       _uncommittedWorkspaces.Clear();
