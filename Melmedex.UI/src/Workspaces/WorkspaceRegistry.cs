@@ -86,11 +86,11 @@ namespace Melmedex.UI.Workspaces
 
     internal void RegisterAllFromAssembly(System.Reflection.Assembly assembly)
     {
-      Type regsiterWorkspaceAttrType = typeof(RegisterWorkspaceAttribute);
+      Type registerWorkspaceAttrType = typeof(RegisterWorkspaceAttribute);
       Type[] allTypes = ExportedTypeCache.GetTypes(assembly);
       foreach (Type type in allTypes)
       {
-        if (type.IsDefined(regsiterWorkspaceAttrType, false))
+        if (type.IsDefined(registerWorkspaceAttrType, false))
         {
           RegisterWorkspace(type);
         }
