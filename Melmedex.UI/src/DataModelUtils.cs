@@ -26,9 +26,9 @@ namespace Melmedex.UI
             {
                 IQueryContext context = UIManager.SafeQueryContext;
                 // The property is read while holding the container's read lock.
-                using (((IReadLockContainer)context).ContainerReadLock(dataref.Container))
+                using (context.ContainerReadLock(dataref.Container))
                 {
-                    value = (T)(object)((IExecutionContext)context).Project.GetProperty(dataref, name);
+                    value = (T)((IExecutionContext)context).Project.GetProperty(dataref, name);
                 }
             }
             catch (Exception e)
@@ -46,11 +46,11 @@ namespace Melmedex.UI
             try
             {
                 IQueryContext context = UIManager.SafeQueryContext;
-                using (((IReadLockContainer)context).ContainerReadLock(dataref.Container))
+                using (context.ContainerReadLock(dataref.Container))
                 {
                     // The properties are copied into a new dictionary, and the copy is returned
                     // after the lock is released.
-                    properties = new Dictionary<string, object>((IDictionary<string, object>)((IExecutionContext)context).Project.GetProperties(dataref));
+                    properties = new Dictionary<string, object>(((IExecutionContext)context).Project.GetProperties(dataref));
                 }
             }
             catch (Exception e)
@@ -244,7 +244,7 @@ namespace Melmedex.UI
                     newOptions.Add(option);
                 }
             }
-            return (spec as DataSpec).ConvertToImplementationType(newOptions.ToArray(), (IExecutionContext)UIManager.SafeQueryContext);
+            return (spec as DataSpec).ConvertToImplementationType(newOptions.ToArray(), UIManager.SafeQueryContext);
         }
 
         internal static string[] ConvertToEnumStrings(IOptionSpecProperties spec, object value)
@@ -258,7 +258,7 @@ namespace Melmedex.UI
                     return new string[0];
                 }
                 string[] values = null;
-                OptionSpec.TryConvertToStringArray(dataSpec.ConvertToString(value, (IExecutionContext)UIManager.SafeQueryContext), spec.IsMultiSelect, ref values);
+                OptionSpec.TryConvertToStringArray(dataSpec.ConvertToString(value, UIManager.SafeQueryContext), spec.IsMultiSelect, ref values);
                 // The parts are trimmed so they compare exactly against spec.Options, for example
                 // " B" becomes "B".
                 for (int i = 0; i < values.Length; i++)
