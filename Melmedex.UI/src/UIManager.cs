@@ -79,7 +79,7 @@ namespace Melmedex.UI
 
         public static IQueryContext SafeQueryContext
         {
-            get { return CurrentContext.AsQueryContext ?? (IQueryContext)_instance.Kernel.RootCommandContext; }
+            get { return CurrentContext.AsQueryContext ?? _instance.Kernel.RootCommandContext; }
         }
 
         public static IProtectedContext SafeCommandContext
