@@ -900,7 +900,7 @@ namespace Melmedex.UI
         {
             // Only this overload reads the kernel's root command context. Folder getters without a
             // context go through it.
-            return GetProjectFileUIFolder((IQueryContext)UIManager.Instance.Kernel.RootCommandContext);
+            return GetProjectFileUIFolder(UIManager.Instance.Kernel.RootCommandContext);
         }
         public static string GetProjectFileUIFolder(IQueryContext context)
         {
@@ -1000,7 +1000,7 @@ namespace Melmedex.UI
         [Published]
         public static string GetImportUIFolder()
         {
-            return GetImportUIFolder((IQueryContext)UIManager.Instance.Kernel.RootCommandContext);
+            return GetImportUIFolder(UIManager.Instance.Kernel.RootCommandContext);
         }
         public static string GetImportUIFolder(IQueryContext context)
         {
