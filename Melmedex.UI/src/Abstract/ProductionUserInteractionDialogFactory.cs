@@ -69,7 +69,7 @@ namespace Melmedex.UI.Abstract
         /// </summary>
         public static DialogResult ShowSaveDialog(this IUserInteractionDialogFactory factory, out string filePath)
         {
-            return factory.ShowSaveDialog(OptionsHelper.GetProjectFileUIFolder((IQueryContext)(factory.UserInteractor.CommandContext)),
+            return factory.ShowSaveDialog(OptionsHelper.GetProjectFileUIFolder(factory.UserInteractor.CommandContext),
                                           OpenProjectOperation.c_SelectionFilter, 0, out filePath, null, null, false);
         }
 
