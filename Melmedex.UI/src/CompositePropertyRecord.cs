@@ -205,7 +205,7 @@ namespace Melmedex.UI
                     // Edit actions are kept only when every record has an equal set; one mismatch
                     // leaves _auxEditAction at its constructor value.
                     if (!_records[i].AuxEditAction.IsEqualTo(
-                            (IReadOnlySet<PropertyEditActionRegistry.PropertyEditActionMetaData>)edit))
+                            edit))
                     {
                         return;
                     }
