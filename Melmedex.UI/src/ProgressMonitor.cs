@@ -88,7 +88,7 @@ namespace Melmedex.UI
 
           ProgressEventType eventType = Core.Events.ProgressEventType.TASK_PROGRESS;
 
-          Core.ProgressMonitoring.IProgressMonitor progress = theMonitor as Core.ProgressMonitoring.IProgressMonitor;
+          Core.ProgressMonitoring.IProgressMonitor progress = theMonitor;
           Workspace workspace = UIManager.Instance.GetActiveWorkspace();
 
           switch (progress.ProgressStatus)
