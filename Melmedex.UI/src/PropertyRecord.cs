@@ -1719,7 +1719,7 @@ namespace Melmedex.UI
         {
             if (_displaySpec == null)
             {
-                _displaySpec = PropertySpec.Clone() as DataSpec;
+                _displaySpec = PropertySpec.Clone();
             }
         }
 
