@@ -392,9 +392,7 @@ namespace Melmedex.UI
 
         public Session Session
         {
-            // The root command context is cast to IExecutionContext, so it must implement that
-            // interface.
-            get { return ((IExecutionContext)CommandContext).Session; }
+            get { return CommandContext.Session; }
         }
 
         #endregion
