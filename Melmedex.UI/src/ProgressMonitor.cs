@@ -80,8 +80,8 @@ namespace Melmedex.UI
         )
         {
           // Without an event manager nothing is published, and TASK_INIT may then never be sent.
-          UIEventManager kernel = UIManager.Instance.EventManager;
-          if (kernel == null)
+          UIEventManager eventManager = UIManager.Instance.EventManager;
+          if (eventManager == null)
           {
             return;
           }
@@ -106,7 +106,7 @@ namespace Melmedex.UI
               eventType = Core.Events.ProgressEventType.TASK_COMPLETE;
               // On completion the stop observer stops listening, as no further stop request
               // applies.
-              kernel.Unsubscribe(_progressStopObserver);
+              eventManager.Unsubscribe(_progressStopObserver);
               break;
 
             case Core.ProgressMonitoring.ProgressStatus.ABORTED:
@@ -117,7 +117,7 @@ namespace Melmedex.UI
                 if (!OptionsHelper.IsOnWebUIWorkpage)
                 {
                   eventType = Core.Events.ProgressEventType.TASK_COMPLETE;
-                  kernel.Unsubscribe(_progressStopObserver);
+                  eventManager.Unsubscribe(_progressStopObserver);
                 }
               }
               break;
@@ -128,7 +128,7 @@ namespace Melmedex.UI
               if (!theMonitor.IsLongRunningCancel)
               {
                 eventType = Core.Events.ProgressEventType.TASK_COMPLETE;
-                kernel.Unsubscribe(_progressStopObserver);
+                eventManager.Unsubscribe(_progressStopObserver);
               }
               break;
           }
@@ -177,7 +177,7 @@ namespace Melmedex.UI
             // Steps are sent only with TASK_INIT, where ProgressManager reads them once.
             pen.AddData("Steps", Steps);
           }
-          kernel.Publish(pen, true);
+          eventManager.Publish(pen, true);
         };
     }
 
