@@ -65,7 +65,7 @@ namespace Melmedex.UI.Standard.Actions
                 if (args.ExistingParameter == null)
                 {
                     var output = new Output<DataReference>();
-                    (UIManager.SafeCommandContext as IQueryContext).InvokeAsync("Parameters.CreateParameter",
+                    UIManager.SafeCommandContext.InvokeAsync("Parameters.CreateParameter",
                                                                                 "DisplayText", args.Name,
                                                                                 "Entity", args.Entity,
                                                                                 "PropertyName", args.PropertyName,
@@ -80,11 +80,11 @@ namespace Melmedex.UI.Standard.Actions
                 // A dead reference cannot be detached, so it is only cleared.
                 if (args.ExistingParameter != null && args.ExistingParameter.IsAlive)
                 {
-                    (UIManager.SafeCommandContext as IQueryContext).InvokeAsync("Parameters.DisassociateParameter",
+                    UIManager.SafeCommandContext.InvokeAsync("Parameters.DisassociateParameter",
                                                                                 "Parameter", args.ExistingParameter,
                                                                                 "Entity", args.Entity,
                                                                                 "PropertyName", args.PropertyName).Wait();
-                    (UIManager.SafeCommandContext as IQueryContext).InvokeAsync("Parameters.DeleteParameter",
+                    UIManager.SafeCommandContext.InvokeAsync("Parameters.DeleteParameter",
                                                                                 "Parameter", args.ExistingParameter).Wait();
                 }
                 // Cleared on every path, including when nothing was deleted.
