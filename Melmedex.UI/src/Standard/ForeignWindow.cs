@@ -76,7 +76,7 @@ namespace Melmedex.UI.Standard
             Toolkit.Window pWindow = activeWorkspace.FrameWindow.Window;
             // The workspace frame window is raised by handle before the navigation pane is
             // notified.
-            Toolkit.GlobalAPI.BringWindowToTop(((Toolkit.Control)pWindow).Handle);
+            Toolkit.GlobalAPI.BringWindowToTop(pWindow.Handle);
 
             // In navigation mode, the "ProjectSchematic" pane is told the window was activated; a
             // missing view or pane skips this.
