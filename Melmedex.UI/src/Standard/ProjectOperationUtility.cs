@@ -1245,7 +1245,7 @@ namespace Melmedex.UI.Standard
                     detailed.AppendLine(except.Message);
 
                     // append the subexceptions if any
-                    foreach (Exception subexcp in (except as AggregateException).InnerExceptions)
+                    foreach (Exception subexcp in except.InnerExceptions)
                     {
                         if (subexcp != null)
                         {
@@ -1468,7 +1468,7 @@ namespace Melmedex.UI.Standard
                     detailed.AppendLine(except.Message);
 
                     // append the subexceptions if any
-                    foreach (Exception subexcp in (except as AggregateException).InnerExceptions)
+                    foreach (Exception subexcp in except.InnerExceptions)
                     {
                         if (subexcp != null)
                         {
