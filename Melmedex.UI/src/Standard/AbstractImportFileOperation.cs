@@ -48,7 +48,7 @@ namespace Melmedex.UI.Standard
                 {
                     if (dataReferenceGeneric != null)
                     {
-                        DataReference importFileType = (DataReference)dataReferenceGeneric;
+                        DataReference importFileType = dataReferenceGeneric;
                         string descriptionString = getProperty<string>(importFileType, "Description");
                         string command = getProperty<string>(importFileType, "ImportFileCommandName");
 
@@ -176,7 +176,7 @@ namespace Melmedex.UI.Standard
             // Only one possibility
             if (types.Count == 1)
             {
-                DataReference importFileType = (DataReference)types[0];
+                DataReference importFileType = types[0];
 
                 if (importFileType != null)
                 {
