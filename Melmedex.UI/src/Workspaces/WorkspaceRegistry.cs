@@ -126,7 +126,7 @@ namespace Melmedex.UI.Workspaces
       // after a previous creation is still known to it.
       Melmedex.Utilities.Factory<Workspace>.RegisterType(metaData.WorkspaceClass, metaData.Name);
 
-      return (Workspace)Melmedex.Utilities.Factory<Workspace>.CreateInstance(metaData.Name, args);
+      return Melmedex.Utilities.Factory<Workspace>.CreateInstance(metaData.Name, args);
     }
 
     public void BeginLoading()
