@@ -1248,15 +1248,15 @@ namespace Melmedex.UI.Widgets
                 if (buttonImage == null)
                     buttonImage = UIManager.Instance.ImageLibrary["propertyEdit"];
 
-                (widget as ButtonActionCellWidget).SetDefaultButtonPresentation(null, buttonImage, buttonTooltip);
+                widget.SetDefaultButtonPresentation(null, buttonImage, buttonTooltip);
 
                 //This makes more sense, cell alignment should be a reference to the value of the widget, however all the other widgets
                 //seem to do that anywya we leave this here, this doesnt cause a bug when setting alignment is skipped.
                 (cell as GridViewTextCell).TextAlignment = Alignment.Left;
-                (widget as ButtonActionCellWidget).Enabled = editInfo.Enabled;
-                (widget as ButtonActionCellWidget).ExecuteArgs = editInfo.EditArgs;
-                (widget as ButtonActionCellWidget).ActivationMode = editInfo.Activation;
-                (widget as ButtonActionCellWidget).HookGridViewEvent(container);
+                widget.Enabled = editInfo.Enabled;
+                widget.ExecuteArgs = editInfo.EditArgs;
+                widget.ActivationMode = editInfo.Activation;
+                widget.HookGridViewEvent(container);
 
                 return widget;
             }
