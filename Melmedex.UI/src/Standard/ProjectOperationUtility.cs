@@ -160,24 +160,24 @@ namespace Melmedex.UI.Standard
             // dialog and before the revert, so listeners see it even if the user then backs out.
             UIManager.Instance.EventManager.PublishAndWait(ev);
 
-            StringBuilder bodyMessage2 = new StringBuilder();
-            StringBuilder detailsMessage2 = new StringBuilder();
+            StringBuilder confirmBodyMessage = new StringBuilder();
+            StringBuilder confirmDetailsMessage = new StringBuilder();
 
             if (ProjectModifiedWithoutSaveMessageDialog != null)
             {
-                ProjectModifiedWithoutSaveMessageDialog(context.CommandContext, bodyMessage2, detailsMessage2);
+                ProjectModifiedWithoutSaveMessageDialog(context.CommandContext, confirmBodyMessage, confirmDetailsMessage);
             }
 
             // The second confirmation appears only when a subscriber wrote a body; with no
             // subscribers or an empty body the revert runs without asking again.
-            if (bodyMessage2.Length > 0)
+            if (confirmBodyMessage.Length > 0)
             {
                 // The default button is the second one (No), so pressing Enter keeps the changes
                 // rather than discarding them.
-                MessageDialog messageDialog2 = new MessageDialog(MessageType.Warning,
-                null, bodyMessage2.ToString(), detailsMessage2.ToString(), MessageDialogButtons.YesNo, MessageBoxDefaultButton.Button2);
+                MessageDialog confirmDialog = new MessageDialog(MessageType.Warning,
+                null, confirmBodyMessage.ToString(), confirmDetailsMessage.ToString(), MessageDialogButtons.YesNo, MessageBoxDefaultButton.Button2);
 
-                userThought = messageDialog2.ShowDialog();
+                userThought = confirmDialog.ShowDialog();
 
                 if (userThought == DialogResult.No)
                 {
