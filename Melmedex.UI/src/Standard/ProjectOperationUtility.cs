@@ -727,15 +727,15 @@ namespace Melmedex.UI.Standard
         /// </summary>
         private static List<string> RemoveSessionFilesFromFilesList(string projectFilePath, List<string> files)
         {
-            List<string> removedSessionFiles = new List<string>(files);
+            List<string> remainingFiles = new List<string>(files);
             foreach (string f in files)
             {
                 if (FileManager.IsProjectSessionFile(projectFilePath, f))
                 {
-                    removedSessionFiles.Remove(f);
+                    remainingFiles.Remove(f);
                 }
             }
-            return removedSessionFiles;
+            return remainingFiles;
         }
 
         public static bool ProjectLockCheck(string filepath, string action, IProtectedContext context)
