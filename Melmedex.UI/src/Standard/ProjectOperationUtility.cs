@@ -1219,11 +1219,11 @@ namespace Melmedex.UI.Standard
         /// </summary>
         private static bool ProjectNormalSave(IUserInteractor context, string filePath, bool overwrite)
         {
-            using (IProgressMonitor fsm = context.ConstructProgressMonitor())
+            using (IProgressMonitor progressMonitor = context.ConstructProgressMonitor())
             {
                 try
                 {
-                        SaveCommand.InvokeAndWait(context.CommandContext, fsm, filePath, overwrite);
+                        SaveCommand.InvokeAndWait(context.CommandContext, progressMonitor, filePath, overwrite);
                 }
                 catch (CommandFailedException e)
                 {
