@@ -426,12 +426,12 @@ namespace Melmedex.UI.Widgets
             }
 
             //only gets here if nothing else works
-            var newString = new StringSpec() { Label = spec.Label, Access = spec.Access };
+            var textSpec = new StringSpec() { Label = spec.Label, Access = spec.Access };
 
             // Reached by any spec type not tested above, and by the GuiOperationSpec case without
             // an action. Only Label and Access are carried over to the new StringSpec. The result
             // is always a text or button cell showing the value as text.
-            return Create(newString, cellData.EditInfo, container, cellData.RowSpan, cellData.ColSpan,
+            return Create(textSpec, cellData.EditInfo, container, cellData.RowSpan, cellData.ColSpan,
                 cellData.ForeColor, cellData.BackColor,
                 cellData.Image,
                 cellData.ButtonText,
