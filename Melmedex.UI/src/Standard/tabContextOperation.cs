@@ -46,13 +46,13 @@ namespace Melmedex.UI.Standard
         /// <param name="context">The gui information context.</param>
         public override void GuiItemCallBack(GuiInformationContext context)
         {
-            TabContextView _tabview = context.View as TabContextView;
-            TabContext _tab = context.Source as TabContext;
+            TabContextView tabView = context.View as TabContextView;
+            TabContext tab = context.Source as TabContext;
             // Returning without setting Visible leaves the entry in its initial hidden state.
-            if (_tabview == null || _tab == null) return;
+            if (tabView == null || tab == null) return;
 
             // No close entry is offered for a system tab under the cursor.
-            if (_tab.IsSystemTab) return;
+            if (tab.IsSystemTab) return;
 
             context.Visible = context.Enabled = true;
         }
@@ -136,8 +136,8 @@ namespace Melmedex.UI.Standard
         public override void GuiItemCallBack(GuiInformationContext context)
         {
             TabContextView tabcontextview = context.View as TabContextView;
-            TabContext _tab = context.Source as TabContext;
-            if (tabcontextview == null || _tab == null) return;
+            TabContext tab = context.Source as TabContext;
+            if (tabcontextview == null || tab == null) return;
 
             // && binds tighter than ||. The entry shows with two or more extra tabs, or with
             // exactly one while a system tab is active, so that single user tab can still be
@@ -181,11 +181,11 @@ namespace Melmedex.UI.Standard
             if (!OptionsHelper.EnableAdvancedTabOperations) { context.Visible = context.Enabled = false; return; }
 
             TabContextView tabcontextview = context.View as TabContextView;
-            TabContext _tab = context.Source as TabContext;
-            if (tabcontextview == null || _tab == null) return;
+            TabContext tab = context.Source as TabContext;
+            if (tabcontextview == null || tab == null) return;
 
             // Shown for every tab except the home tab.
-            context.Visible = context.Enabled = _tab != tabcontextview.HomeTabContext;
+            context.Visible = context.Enabled = tab != tabcontextview.HomeTabContext;
         }
         #endregion
     }
