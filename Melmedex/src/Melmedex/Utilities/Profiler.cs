@@ -226,12 +226,12 @@ namespace Melmedex.Utilities
                     sb.Append(kvp.Value.NumCalls.ToString().PadLeft(10));
                     // Ticks divided by 10000 give whole milliseconds, truncated: 25,000 ticks
                     // print as 2.
-                    sb.Append((kvp.Value.Total.Ticks / 10000).ToString().PadLeft(12));
-                    sb.Append((kvp.Value.Slowest.Ticks / 10000).ToString().PadLeft(10));
+                    sb.Append((kvp.Value.Total.Ticks / TimeSpan.TicksPerMillisecond).ToString().PadLeft(12));
+                    sb.Append((kvp.Value.Slowest.Ticks / TimeSpan.TicksPerMillisecond).ToString().PadLeft(10));
                     // A region that was started but never stopped still shows its initial
                     // extremes, TimeSpan.MaxValue and MinValue, in milliseconds.
-                    sb.Append((kvp.Value.Fastest.Ticks / 10000).ToString().PadLeft(10));
-                    sb.Append((kvp.Value.Average.Ticks / 10000).ToString().PadLeft(10));
+                    sb.Append((kvp.Value.Fastest.Ticks / TimeSpan.TicksPerMillisecond).ToString().PadLeft(10));
+                    sb.Append((kvp.Value.Average.Ticks / TimeSpan.TicksPerMillisecond).ToString().PadLeft(10));
                     Console.WriteLine(sb.ToString());
                 }
 
@@ -271,10 +271,10 @@ namespace Melmedex.Utilities
                     // To support callers who expect the '$' delimiter, we can't change this to anything else without segregating the profiler calls
                     // for time and memory. The other option is to split it here, but that might confuse other callers.
                     sb.Append(kvp.Value.NumCalls.ToString() + "$");
-                    sb.Append((kvp.Value.Total.Ticks / 10000).ToString() + "$");
-                    sb.Append((kvp.Value.Slowest.Ticks / 10000).ToString() + "$");
-                    sb.Append((kvp.Value.Fastest.Ticks / 10000).ToString() + "$");
-                    sb.Append((kvp.Value.Average.Ticks / 10000).ToString() + "$");
+                    sb.Append((kvp.Value.Total.Ticks / TimeSpan.TicksPerMillisecond).ToString() + "$");
+                    sb.Append((kvp.Value.Slowest.Ticks / TimeSpan.TicksPerMillisecond).ToString() + "$");
+                    sb.Append((kvp.Value.Fastest.Ticks / TimeSpan.TicksPerMillisecond).ToString() + "$");
+                    sb.Append((kvp.Value.Average.Ticks / TimeSpan.TicksPerMillisecond).ToString() + "$");
                     if (RecordMemory)
                     {
                         sb.Append(kvp.Value.TotalAllocationIncrease.ToString() + "$");
