@@ -204,8 +204,8 @@ namespace Melmedex.UI.Widgets
             // normalised like user input.
             displayText = OptionsHelper.ConvertInputDoubleValueString(displayText);
 
-            double d;
-            Quantity q = null;
+            double number;
+            Quantity quantity = null;
             if (double.TryParse(displayText,
                 NumberStyles.AllowDecimalPoint
                 | NumberStyles.AllowExponent
@@ -214,22 +214,22 @@ namespace Melmedex.UI.Widgets
                 | NumberStyles.AllowTrailingSign
                 | NumberStyles.AllowTrailingWhite,
                 CultureInfo.InvariantCulture,
-                out d))
+                out number))
             {
                 // A bare number is returned without a unit; no unit conversion applies to it.
                 return displayText;
             }
-            else if (Quantity.TryParse(displayText, out q))
+            else if (Quantity.TryParse(displayText, out quantity))
             {
                 // A quantity typed in another unit is converted into the remembered unit, so the
                 // cell keeps one unit; e.g. typing 2 in a unit 1000 times the remembered one gives
                 // 2000 in the remembered unit.
-                if (!String.IsNullOrEmpty(Unit) && Unit != q.Unit)
+                if (!String.IsNullOrEmpty(Unit) && Unit != quantity.Unit)
                 {
-                    d = UnitsManager.ConvertUnit(q.Value, q.Unit, Unit);
-                    q = new Quantity(d, Unit);
+                    number = UnitsManager.ConvertUnit(quantity.Value, quantity.Unit, Unit);
+                    quantity = new Quantity(number, Unit);
                 }
-                return q.ToString();
+                return quantity.ToString();
             }
             else
             {
