@@ -79,15 +79,15 @@ namespace Melmedex.UI.Standard
                 _cmbLayouts = new ComboBox();
                 // If no Schematic layout exists, the first listed layout stays selected.
                 int selectedindex = 0;
-                foreach (Toolkit.WindowManager.Layout L in UIManager.Instance.GetActiveWorkspace().FrameWindow.WindowManager.AllLayouts)
+                foreach (Toolkit.WindowManager.Layout layout in UIManager.Instance.GetActiveWorkspace().FrameWindow.WindowManager.AllLayouts)
                 {
                     // Startpage is never offered, so a tab cannot be created from it.
-                    if (L.Name == "Startpage") continue;
+                    if (layout.Name == "Startpage") continue;
                     // Count is read before AddItem, so it is the index the Schematic entry is
                     // about to take. Skipped Startpage entries take no slot. E.g. Startpage,
                     // Results, Schematic gives index 1.
-                    if (L.Name == "Schematic") selectedindex = _cmbLayouts.Count;
-                    _cmbLayouts.AddItem(L.Name);
+                    if (layout.Name == "Schematic") selectedindex = _cmbLayouts.Count;
+                    _cmbLayouts.AddItem(layout.Name);
                 }
                 _cmbLayouts.SelectedIndex = selectedindex;
                 _pnl.Controls.Add(_cmbLayouts, 1, 1, 1, 2);
