@@ -541,7 +541,7 @@ namespace Melmedex.UI.Dialogs
         {
             // This value only matters when the method returns false, and callers ignore it in that
             // case.
-            result = 0;
+            result = DialogResult.None;
             if (!_offerDoNotShowAgain)
                 return false;
             return Standard.DoNotShowAgain.GetKey(_doNotShowAgainId, UIRegistry.GetRootKey(), out result);
