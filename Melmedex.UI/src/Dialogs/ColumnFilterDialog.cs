@@ -182,8 +182,7 @@ namespace Melmedex.UI.Dialogs
 
             Text = Message.Format("Apply Filter");
             Icon = new Icon(UIManager.Instance.ImageLibrary["filter"]);
-            DialogStyle dialogStyle = DialogStyle.FixedDialog | DialogStyle.TitleBar;
-            Style = dialogStyle;
+            Style = DialogStyle.FixedDialog | DialogStyle.TitleBar;
             MaximizeBox = false;
             this.Width = 290;
             this.Height = 175;
