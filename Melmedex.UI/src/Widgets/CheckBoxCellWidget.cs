@@ -52,8 +52,7 @@ namespace Melmedex.UI.Widgets
                 return;
             }
 
-            bool boolValue = (bool)value;
-            _uiObject.Checked = boolValue;
+            _uiObject.Checked = (bool)value;
         }
 
         /// <summary>

@@ -47,8 +47,7 @@ namespace Melmedex.UI.Widgets
                 return;
             }
 
-            bool boolValue = (bool)value;
-            _uiObject.IsChecked = boolValue;
+            _uiObject.IsChecked = (bool)value;
         }
 
         /// <summary>
