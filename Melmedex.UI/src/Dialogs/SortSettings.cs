@@ -322,18 +322,18 @@ namespace Melmedex.UI.Dialogs
         string colsValues = null;
         for (int i = 0; i < colsToSort.Length; i++)
         {
-          string str;
+          string entry;
           if (colsToSort[i] == columnIndex.ToString() || colsToSort[i] == columnIndex.ToString() + "+")
-            str = columnIndex.ToString() + '-';
+            entry = columnIndex.ToString() + '-';
           else if (colsToSort[i] == columnIndex.ToString() + "-")
-            str = columnIndex.ToString();
+            entry = columnIndex.ToString();
           else
-            str = colsToSort[i];
+            entry = colsToSort[i];
 
           if (colsValues == null)
-            colsValues = str;
+            colsValues = entry;
           else
-            colsValues += ';' + str;
+            colsValues += ';' + entry;
         }
 
         ColumnsToSort = colsValues;
