@@ -391,9 +391,9 @@ namespace Melmedex.UI.Dialogs
                     tlp.Rows.Add(TableLayoutSizeType.Absolute, rowSize);
                     absoluteRowSize += rowSize;
 
-                    Label l = new Label(_displayText);
-                    l.Alignment = Alignment.Left;
-                    tlp.Controls.Add(l, colNumber++, 0);
+                    Label label = new Label(_displayText);
+                    label.Alignment = Alignment.Left;
+                    tlp.Controls.Add(label, colNumber++, 0);
                 }
 
                 rowSize = 24;
