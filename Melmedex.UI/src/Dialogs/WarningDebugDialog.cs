@@ -128,9 +128,9 @@ namespace Melmedex.UI.Dialogs
       _detailBox.WordWrapEnabled = false;
       list.SetCell(_detailBox, 3, 0, 1, 4);
 
-      Button b = new Button("&" + Message.Format("OK"));
-      list.SetCell(b, 4, 1);
-      b.Click += new EventDelegate(OK_Click);
+      Button okButton = new Button("&" + Message.Format("OK"));
+      list.SetCell(okButton, 4, 1);
+      okButton.Click += new EventDelegate(OK_Click);
 
       Button copy = new Button("&" + Message.Format("Copy"));
       list.SetCell(copy, 4, 2);
