@@ -322,21 +322,21 @@ namespace Melmedex.UI.Toolkit.SWF.UtilityFunctions
         }
 
         /// <summary>
-        /// Tests the toolkit flags by raw bit values 1, 2 and 4 rather than by name; these must
-        /// stay equal to Copy, Move and Link in the toolkit enum.
+        /// Inverse of ConvertSWFDragDropEffects: only Copy, Move and Link carry over, and no
+        /// matching flag gives None.
         /// </summary>
         internal static swf.DragDropEffects ConvertMelvirenDragDropEffects(DragDropEffects effects)
         {
             swf.DragDropEffects result = swf.DragDropEffects.None;
-            if (((int)effects & 1) != 0)
+            if ((effects & DragDropEffects.Copy) != 0)
             {
                 result |= swf.DragDropEffects.Copy;
             }
-            if (((int)effects & 2) != 0)
+            if ((effects & DragDropEffects.Move) != 0)
             {
                 result |= swf.DragDropEffects.Move;
             }
-            if (((int)effects & 4) != 0)
+            if ((effects & DragDropEffects.Link) != 0)
             {
                 result |= swf.DragDropEffects.Link;
             }
