@@ -975,9 +975,9 @@ namespace Melmedex.UI.Views
                     {
                         break;
                     }
-                    foreach (int index2 in entityRecordsIndex[entities[i]])
+                    foreach (int otherIndex in entityRecordsIndex[entities[i]])
                     {
-                        PropertyRecord current = properties[index2];
+                        PropertyRecord current = properties[otherIndex];
                         // Only the first match per entity is taken; a property of the first entity
                         // with a null spec never matches.
                         if (existRecord.FullPropertyName == current.FullPropertyName &&
