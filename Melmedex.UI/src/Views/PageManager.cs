@@ -1010,10 +1010,10 @@ namespace Melmedex.UI.Views
             // After all chart views are added, the "Charts" view, if there is one, becomes the
             // active tab in the pane. GetView is called with false, which presumably leaves out
             // side effects such as creating the view.
-            View tmData = _workspace.GetView("Charts", false);
-            if (tmData != null)
+            View chartsView = _workspace.GetView("Charts", false);
+            if (chartsView != null)
             {
-                _chartPane.ActivateControl(tmData.Control);
+                _chartPane.ActivateControl(chartsView.Control);
             }
         }
 
@@ -1033,10 +1033,10 @@ namespace Melmedex.UI.Views
                 }
             }
 
-            View tmData = _workspace.GetView("TabularDataView", false);
-            if (tmData != null)
+            View tabularDataView = _workspace.GetView("TabularDataView", false);
+            if (tabularDataView != null)
             {
-                _tablePane.ActivateControl(tmData.Control);
+                _tablePane.ActivateControl(tabularDataView.Control);
             }
         }
         #endregion
