@@ -1409,14 +1409,14 @@ namespace Melmedex.UI.Views
                 View view = _workspace.GetView(viewName);
                 if (view != null)
                 {
-                    Pane pane0 = _workspace.GetPane(view);
-                    if (pane0 != null)
+                    Pane viewPane = _workspace.GetPane(view);
+                    if (viewPane != null)
                     {
-                        if (pane0 == CustomerPane1)
+                        if (viewPane == CustomerPane1)
                         {
                             hasCustomerPane1 = true;
                         }
-                        else if (pane0 == CustomerPane2)
+                        else if (viewPane == CustomerPane2)
                         {
                             hasCustomerPane2 = true;
                         }
@@ -1424,15 +1424,16 @@ namespace Melmedex.UI.Views
                 }
             }
 
-            Pane pane = null;
-            Pane pane2 = null;
+            Pane beforeDataPane = null;
+            Pane afterChartPane = null;
 
             List<string> viewsBeforeData = new List<string>();
             List<string> viewsAfterChart = new List<string>();
 
             // The second pass sorts registered views into the before-data and after-chart customer
-            // categories. Names the registry does not know are skipped. For each category, pane or
-            // pane2 takes the pane of the first view found there, even when that pane is null.
+            // categories. Names the registry does not know are skipped. For each category,
+            // beforeDataPane or afterChartPane takes the pane of the first view found there, even
+            // when that pane is null.
             foreach (string viewName in viewList)
             {
                 ViewMetaData viewMetaData = null;
@@ -1452,21 +1453,21 @@ namespace Melmedex.UI.Views
                     {
                         viewsBeforeData.Add(viewName);
 
-                        if (pane == null)
+                        if (beforeDataPane == null)
                         {
                             // This runs when the view does not exist yet: GetView gave null and
                             // GetPane is called with null. If it gives no pane, a predefined pane
                             // is created further down.
-                            pane = _workspace.GetPane(view);
+                            beforeDataPane = _workspace.GetPane(view);
                         }
                     }
                     else if (viewMetaData.ViewCategory == ViewCategory.CustomerAfterChart)
                     {
                         viewsAfterChart.Add(viewName);
 
-                        if (pane2 == null)
+                        if (afterChartPane == null)
                         {
-                            pane2 = _workspace.GetPane(view);
+                            afterChartPane = _workspace.GetPane(view);
                         }
                     }
                 }
@@ -1495,21 +1496,21 @@ namespace Melmedex.UI.Views
 
             // With no existing pane, each before-data view goes into the same pane named
             // layoutName + "BeforeDataPane". CreatePredefinedPane reuses that pane after the first
-            // call, so the loop leaves pane set to the one shared pane.
+            // call, so the loop leaves beforeDataPane set to the one shared pane.
             if (viewsBeforeData.Count > 0)
             {
-                if (pane == null)
+                if (beforeDataPane == null)
                 {
                     foreach (string viewName in viewsBeforeData)
                     {
-                        pane = CreatePredefinedPane(layoutName + "BeforeDataPane", viewName);
+                        beforeDataPane = CreatePredefinedPane(layoutName + "BeforeDataPane", viewName);
                     }
                 }
 
-                layout.Add(pane, RightPane, WindowDockLocation.Left, 0.3f);
+                layout.Add(beforeDataPane, RightPane, WindowDockLocation.Left, 0.3f);
                 // The pane is added and hidden straight away. It becomes visible only when one of
                 // its views is shown or when registry values show it.
-                layout.Hide(pane);
+                layout.Hide(beforeDataPane);
             }
 
             if (hasOutline)
@@ -1549,16 +1550,16 @@ namespace Melmedex.UI.Views
 
             if (viewsAfterChart.Count > 0)
             {
-                if (pane2 == null)
+                if (afterChartPane == null)
                 {
                     foreach (string viewName in viewsAfterChart)
                     {
-                        pane2 = CreatePredefinedPane(layoutName + "AfterChartPane", viewName);
+                        afterChartPane = CreatePredefinedPane(layoutName + "AfterChartPane", viewName);
                     }
                 }
 
-                layout.Add(pane2, LeftPane, WindowDockLocation.Left, 0.2f);
-                layout.Hide(pane2);
+                layout.Add(afterChartPane, LeftPane, WindowDockLocation.Left, 0.2f);
+                layout.Hide(afterChartPane);
             }
 
             // The auxiliary and uncommon panes are hidden before the registry load, so saved
