@@ -652,7 +652,7 @@ namespace Melmedex.UI.Views
 
 		IEnumerator<ViewMetaData> IEnumerable<ViewMetaData>.GetEnumerator()
 		{
-			return (IEnumerator <ViewMetaData>)_registeredViews.Values.GetEnumerator();
+			return _registeredViews.Values.GetEnumerator();
 		}
 		#endregion
 
