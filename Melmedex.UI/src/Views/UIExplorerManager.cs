@@ -86,25 +86,25 @@ namespace Melmedex.UI.Views
             view.TabTextChanged += new EventDelegate(view_TabTextChanged);
 
             view.Control.Focus();
-            Explorer ux = new Explorer(view.TabText);
+            Explorer explorer = new Explorer(view.TabText);
             if (view.Workspace != null)
             {
-                ux.Parent = view.Workspace.FrameWindow.Window;
+                explorer.Parent = view.Workspace.FrameWindow.Window;
             }
             // Registered before the toolbar is built and before the window is shown, so GetView,
             // GetExplorer and the sibling scan in CloseUntouchedExplorers already see this view; a
             // view that is already present throws ArgumentException.
-            _views.Add(view, ux);
+            _views.Add(view, explorer);
 
             view.Refresh();
-            ux.MainControl = view.Control;
+            explorer.MainControl = view.Control;
 
 
-            ux.BeforeClose += new WindowCloseEventDelegate(explorer_BeforeClose);
-            ux.Closed += new Melmedex.UI.Toolkit.EventDelegate(explorer_Closed);
+            explorer.BeforeClose += new WindowCloseEventDelegate(explorer_BeforeClose);
+            explorer.Closed += new Melmedex.UI.Toolkit.EventDelegate(explorer_Closed);
 
-            PopulateGuiOperations(ux, view);
-            return ux;
+            PopulateGuiOperations(explorer, view);
+            return explorer;
 
         }
 
@@ -325,10 +325,10 @@ namespace Melmedex.UI.Views
 
             // Recursion closes grandchildren first, depth first, before each child itself; the
             // list is collected first because closing changes _views.
-            foreach (View ux in viewsToClose)
+            foreach (View childView in viewsToClose)
             {
-                CloseSubExplorer(ux);
-                (ux as CommitableTableView).Close();
+                CloseSubExplorer(childView);
+                (childView as CommitableTableView).Close();
             }
         }
 
