@@ -294,8 +294,8 @@ namespace Melmedex.UI.Views
             // modified is always reported as true.
             modified = true;
             // With no invoking view, the active workspace is used instead.
-            Melmedex.UI.Workspaces.Workspace wb = (invokingView == null) ? UIManager.Instance.GetActiveWorkspace() : invokingView.Workspace;
-            cbInfo = new GuiInformationContext(wb, invokingView);
+            Melmedex.UI.Workspaces.Workspace workspace = (invokingView == null) ? UIManager.Instance.GetActiveWorkspace() : invokingView.Workspace;
+            cbInfo = new GuiInformationContext(workspace, invokingView);
             cbInfo.Text = MetaData.DisplayText;
             if (Checkable)
             {
