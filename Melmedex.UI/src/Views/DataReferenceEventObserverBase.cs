@@ -136,13 +136,13 @@ namespace Melmedex.UI.Views
             StandardDataEvent eventData = eventInfo as StandardDataEvent;
             if (eventData != null && _model is IDataReferenceTableModel)
             {
-                var modelableView = _model as IDataReferenceTableModel;
+                var dataReferenceModel = _model as IDataReferenceTableModel;
                 foreach (DataReference dataRef in eventData.GetDataEntities())
                 {
                     // Bail out of quickly entities without associated extended properties. This can boost performance over
                     // doing expensive data model operations for entities that aren't part of the data being presented.
                     // This is a performance trick for scenarios where a property was changed on some unrelated entity.
-                    if (modelableView.HasProperties(dataRef))
+                    if (dataReferenceModel.HasProperties(dataRef))
                     {
                         bool refreshNeeded = true;
                         var readModel = UIManager.SafeQueryContext.Project;
@@ -150,12 +150,12 @@ namespace Melmedex.UI.Views
                         // to avoid a data mismatch.
                         if (!DataModelUtils.IsValid(dataRef))
                         {
-                            modelableView.Editor.FlagIgnoredModifications(dataRef);
+                            dataReferenceModel.Editor.FlagIgnoredModifications(dataRef);
                             refreshNeeded = false;
                         }
                         // Don't send an expensive update to GRID unless a refresh is needed. Certain instances like validation changes that invalidate 
                         // an entity don't need to cause table refreshes. 
-                        if (modelableView.ReuseSandboxState(dataRef))
+                        if (dataReferenceModel.ReuseSandboxState(dataRef))
                         {
                             if (refreshNeeded)
                             {
@@ -164,7 +164,7 @@ namespace Melmedex.UI.Views
                                 {
                                     // Computed once per entity and passed along with every member
                                     // path.
-                                    bool hasMemorySandbox = modelableView.Editor.Sandbox.ReuseStateAfterCommit(UIManager.SafeQueryContext, dataRef);
+                                    bool hasMemorySandbox = dataReferenceModel.Editor.Sandbox.ReuseStateAfterCommit(UIManager.SafeQueryContext, dataRef);
 
                                     // All member reads happen under the container's read lock;
                                     // readModel itself is fetched before the lock is taken.
@@ -177,12 +177,12 @@ namespace Melmedex.UI.Views
                                             if (readModel.HasExpression(dataRef, dataPath))
                                             {
                                                 var expObj = readModel.GetExpressionObject(dataRef, dataPath);
-                                                modelableView.NotifyExternalDataModification(dataRef, dataPath, expObj, hasMemorySandbox);
+                                                dataReferenceModel.NotifyExternalDataModification(dataRef, dataPath, expObj, hasMemorySandbox);
                                             }
                                             else
                                             {
                                                 object propVal = readModel.GetProperty(dataRef, dataPath);
-                                                modelableView.NotifyExternalDataModification(dataRef, dataPath, propVal, hasMemorySandbox);
+                                                dataReferenceModel.NotifyExternalDataModification(dataRef, dataPath, propVal, hasMemorySandbox);
                                             }
                                         }
                                     }
@@ -191,7 +191,7 @@ namespace Melmedex.UI.Views
                         }
                         if (refreshNeeded)
                         {
-                            modelableView.ClearCachedProperties(dataRef);
+                            dataReferenceModel.ClearCachedProperties(dataRef);
                         }
                     }
                 }
