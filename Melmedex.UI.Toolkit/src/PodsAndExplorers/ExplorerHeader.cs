@@ -208,7 +208,7 @@ namespace Melmedex.UI.Toolkit.PodsAndExplorers
             {
                 // Offset the window by the distance this control was moved.
                 Point cursorPositionGlobal = Cursor.Position;
-                bool constrainedToMonitorConstains = false;
+                bool constrainedToMonitor = false;
 
                 // Get the area we should constrain the drag to. For now, it's the arealof the monitor the cursor's currently in.
                 Screen screen = Screen.FindScreenFromPoint(args.GlobalLocation);
@@ -220,31 +220,31 @@ namespace Melmedex.UI.Toolkit.PodsAndExplorers
                     if (cursorPositionGlobal.X < workingRectGlobal.X)
                     {
                         cursorPositionGlobal.X = workingRectGlobal.X;
-                        constrainedToMonitorConstains = true;
+                        constrainedToMonitor = true;
                     }
                     else if (cursorPositionGlobal.X > workingRectGlobal.Right)
                     {
                         cursorPositionGlobal.X = workingRectGlobal.Right;
-                        constrainedToMonitorConstains = true;
+                        constrainedToMonitor = true;
                     }
 
                     // Constrain the vertical part of the cursor position so the window doesn't shoot off the screen (i.e: into the negative coordinates where it can't be seen or retrieved).
                     if (cursorPositionGlobal.Y < workingRectGlobal.Y)
                     {
                         cursorPositionGlobal.Y = workingRectGlobal.Y;
-                        constrainedToMonitorConstains = true;
+                        constrainedToMonitor = true;
                     }
                     else if (cursorPositionGlobal.Y > workingRectGlobal.Bottom)
                     {
                         cursorPositionGlobal.Y = workingRectGlobal.Bottom;
-                        constrainedToMonitorConstains = true;
+                        constrainedToMonitor = true;
                     }
 
                 }
 
                 // Moves the real cursor back to the clamped point so later moves start from where
                 // the window actually stopped.
-                if (constrainedToMonitorConstains)
+                if (constrainedToMonitor)
                     Cursor.Position = cursorPositionGlobal;
 
                 // For example, a press at (30, 5) inside the explorer with the cursor at (500,
