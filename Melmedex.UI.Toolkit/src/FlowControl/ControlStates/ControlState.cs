@@ -478,11 +478,10 @@ namespace Melmedex.UI.Toolkit.FlowControl.ControlStates
 
             //Find the translation vector
             PointF center = TransformToWorldPoint(width / 2, height / 2);
-            // Moves the centre of the bounds onto the centre of the view; dX holds the vertical
-            // offset despite its name.
-            float cX = center.X - (((bounds.BottomRightPoint.X - bounds.X) / 2) + bounds.X);
-            float dX = center.Y - (((bounds.BottomRightPoint.Y - bounds.Y) / 2) + bounds.Y);
-            _matrix.Translate(cX, dX);
+            // Moves the centre of the bounds onto the centre of the view.
+            float offsetX = center.X - (((bounds.BottomRightPoint.X - bounds.X) / 2) + bounds.X);
+            float offsetY = center.Y - (((bounds.BottomRightPoint.Y - bounds.Y) / 2) + bounds.Y);
+            _matrix.Translate(offsetX, offsetY);
 
             _parent.Invalidate();
         }
