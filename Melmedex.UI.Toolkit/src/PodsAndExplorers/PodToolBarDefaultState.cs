@@ -92,7 +92,7 @@ namespace Melmedex.UI.Toolkit.PodsAndExplorers
 
             if (_buttonMouseIsDownOn != null)
             {
-                bool rv = _buttonMouseIsDownOn.ProcessMouseUp(args);
+                _buttonMouseIsDownOn.ProcessMouseUp(args);
                 // The capture is released only when the mouse button that started the press comes
                 // up.
                 if (_initialMouseButtonPressedOnButton == args.Button)
