@@ -336,7 +336,7 @@ namespace Melmedex.UI.Toolkit
             SizeF preferredSize = Graphics.MeasureStringWithNonspecificGraphics(_text, font);
 
             // Add the area for the left image and its padding
-            preferredSize.Width += 5 + 16 + 5 + 5;
+            preferredSize.Width += PADDING_BETWEEN_LEFT_EDGE_AND_IMAGE + IMAGE_WIDTH + PADDING_BETWEEN_TEXT_AND_IMAGE + 5;
 
             // Add padding
             if (preferredSize.Height < IMAGE_HEIGHT + 6.0f)
@@ -345,7 +345,7 @@ namespace Melmedex.UI.Toolkit
             }
 
             // Add some more room for after the text
-            preferredSize.Width += 15.0f + 16.0f + 4.0f;
+            preferredSize.Width += 15.0f + IMAGE_WIDTH + 4.0f;
             return preferredSize;
         }
 
