@@ -514,7 +514,7 @@ namespace Melmedex.UI.Toolkit
         public Image RenderToImage()
         {
             // A scale of 10 is used as the default high-quality rendering.
-            return RenderToImage(10.0f);
+            return RenderToImage(RenderingQuality.High);
         }
 
         /// <summary>
