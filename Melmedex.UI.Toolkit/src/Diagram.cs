@@ -946,9 +946,9 @@ namespace Melmedex.UI.Toolkit
         internal void InternalRaiseBlockSelectionChangedEvent()
         {
             int numSelectedBlocks = _selectedBlocks.Count;
-            int selectedBlocksDisplayDemeanorChanges = _selectedBlocksFromLastSelectionChangedEvent.Length;
+            int numPreviouslySelectedBlocks = _selectedBlocksFromLastSelectionChangedEvent.Length;
 
-            if (numSelectedBlocks == 0 && selectedBlocksDisplayDemeanorChanges == 0)
+            if (numSelectedBlocks == 0 && numPreviouslySelectedBlocks == 0)
             {
                 // Nothing was selected before and nothing is selected now, so we're done
                 return;
@@ -973,7 +973,7 @@ namespace Melmedex.UI.Toolkit
             // Ensure that we are actually changing the selection. There are
             // cases where a block could be deselected and then selected in the same
             // mouse operation  
-            if (diagBlocksChanged.Count == 0 && (selectedBlocksDisplayDemeanorChanges == numSelectedBlocks))
+            if (diagBlocksChanged.Count == 0 && (numPreviouslySelectedBlocks == numSelectedBlocks))
             {
                 // The list of selected blocks hasn't changed something, so we're done.
                 return;
@@ -991,9 +991,9 @@ namespace Melmedex.UI.Toolkit
         internal void InternalRaiseLinkSelectionChangedEvent()
         {
             int numSelectedLinks = _selectedLinks.Count;
-            int selectedLinksDisplayDemeanorChanges = _selectedLinksFromLastSelectionChangedEvent.Length;
+            int numPreviouslySelectedLinks = _selectedLinksFromLastSelectionChangedEvent.Length;
 
-            if (numSelectedLinks == 0 && selectedLinksDisplayDemeanorChanges == 0)
+            if (numSelectedLinks == 0 && numPreviouslySelectedLinks == 0)
             {
                 // Nothing was selected before and nothing is selected now, so we're done
                 return;
@@ -1017,7 +1017,7 @@ namespace Melmedex.UI.Toolkit
             // Ensure that we are actually changing the selection. There are
             // cases where a link could be deselected and then selected in the same
             // mouse operation  
-            if (diagLinksChanged.Count == 0 && (selectedLinksDisplayDemeanorChanges == numSelectedLinks))
+            if (diagLinksChanged.Count == 0 && (numPreviouslySelectedLinks == numSelectedLinks))
             {
                 // The list of selected links hasn't changed something, so we're done.
                 return;
