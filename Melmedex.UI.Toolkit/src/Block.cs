@@ -690,15 +690,15 @@ namespace Melmedex.UI.Toolkit {
 			}
 
 			// Refresh widths.
-			int numRows = this.ParentDiagram.Rows.Count - 1;
+			int lastRowIndex = this.ParentDiagram.Rows.Count - 1;
 			foreach (DiagramColumn column in _associatedColumns) {
-				column.CheckWidth(0, numRows);
+				column.CheckWidth(0, lastRowIndex);
 			}
 
 			// Refresh heights.
-			int numCols = this.ParentDiagram.Columns.Count - 1;
+			int lastColumnIndex = this.ParentDiagram.Columns.Count - 1;
 			foreach (DiagramRow row in _associatedRows) {
-				row.CheckHeight(0, numCols);
+				row.CheckHeight(0, lastColumnIndex);
 			}
 		}
 
