@@ -667,11 +667,11 @@ namespace Melmedex.UI.Toolkit
             }
             // The end row is clamped to the last row. It also becomes the last row when that row
             // lies before startRow, in which case the loop below does not run.
-            int totalrows = _gridView.Cells.RowCount - 1;
+            int lastRowIndex = _gridView.Cells.RowCount - 1;
 
-            if (endRow > totalrows || totalrows < startRow)
+            if (endRow > lastRowIndex || lastRowIndex < startRow)
             {
-                endRow = totalrows;
+                endRow = lastRowIndex;
             }
 
             float maxwidth = 0;
