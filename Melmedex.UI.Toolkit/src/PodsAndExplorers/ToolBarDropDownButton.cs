@@ -327,7 +327,7 @@ namespace Melmedex.UI.Toolkit.PodsAndExplorers
                 Melmedex.UI.Toolkit.Drawing.Rectangle imageBounds = ImageBounds;
                 Melmedex.UI.Toolkit.Drawing.Rectangle textBounds = TextBounds;
 
-                int x, y, triangleWidth;
+                int top, triangleHeight, triangleWidth;
 
                 int left;
                 // The triangle sits right after the text when text is shown, and otherwise right
@@ -343,20 +343,18 @@ namespace Melmedex.UI.Toolkit.PodsAndExplorers
 
                 if (DropDownStyle == ToolBarDropDownStyle.DropDown)
                 {
-                    // In this block x is the vertical position and y the height; both are passed
-                    // in that order to the Rectangle at the end. E.g. a 24-high button at Y 0
-                    // gives a top of (24 - 5) / 2 = 9.
-                    x = b.Y + (b.Height - DROPDOWN_TRIANGLE_HEIGHT) / 2;
-                    y = DROPDOWN_TRIANGLE_HEIGHT;
+                    // E.g. a 24-high button at Y 0 gives a top of (24 - 5) / 2 = 9.
+                    top = b.Y + (b.Height - DROPDOWN_TRIANGLE_HEIGHT) / 2;
+                    triangleHeight = DROPDOWN_TRIANGLE_HEIGHT;
                     triangleWidth = DROPDOWN_TRIANGLE_WIDTH;
                 }
                 else
                 {
-                    x = b.Y + (b.Height - DROPDOWN_TRIANGLE_WIDTH) / 2;
-                    y = DROPDOWN_TRIANGLE_WIDTH;
+                    top = b.Y + (b.Height - DROPDOWN_TRIANGLE_WIDTH) / 2;
+                    triangleHeight = DROPDOWN_TRIANGLE_WIDTH;
                     triangleWidth = DROPDOWN_TRIANGLE_HEIGHT;
                 }
-                return new Rectangle(left, x, triangleWidth, y);
+                return new Rectangle(left, top, triangleWidth, triangleHeight);
             }
         }
 
