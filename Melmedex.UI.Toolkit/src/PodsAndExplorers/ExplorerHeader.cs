@@ -249,11 +249,11 @@ namespace Melmedex.UI.Toolkit.PodsAndExplorers
 
                 // For example, a press at (30, 5) inside the explorer with the cursor at (500,
                 // 300) puts the explorer at (470, 295).
-                int deltaX = cursorPositionGlobal.X - _pointMouseWentDownAt_ClientCoords.X;
-                int deltaY = cursorPositionGlobal.Y - _pointMouseWentDownAt_ClientCoords.Y;
+                int explorerX = cursorPositionGlobal.X - _pointMouseWentDownAt_ClientCoords.X;
+                int explorerY = cursorPositionGlobal.Y - _pointMouseWentDownAt_ClientCoords.Y;
 
-                // This is no the deltaX|Y as we need the relative offset of the Explorer to the Parent Window or Monitor and not just the Delta.
-                _parentExplorer.Location = new Point(deltaX, deltaY);
+                // This is the relative offset of the Explorer to the Parent Window or Monitor and not just the Delta.
+                _parentExplorer.Location = new Point(explorerX, explorerY);
                 // Recorded so mouse-up raises LocationChangedByMouse.
                 _explorerMovedWhileMouseWasDown = true;
                 _parentExplorer.Invalidate();
