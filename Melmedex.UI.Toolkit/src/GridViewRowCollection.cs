@@ -654,7 +654,7 @@ namespace Melmedex.UI.Toolkit
             float remainingHeight = curHeight - nonFillRowHeightSum;
 
             //Calculate wrt weights of each fill row
-            float columnHeightLeftOver = remainingHeight;
+            float heightLeftOver = remainingHeight;
 
             // Set all but last row
             for (int i = 0; i < fillRowCount - 1; i++)
@@ -671,23 +671,23 @@ namespace Melmedex.UI.Toolkit
 
                 // The leftover subtracts clamped heights, so clamping an earlier row changes the
                 // share of the last one.
-                columnHeightLeftOver -= desiredHeight;
+                heightLeftOver -= desiredHeight;
 
                 currRow.SetHeight(desiredHeight, false);
             }
 
             // Set last row with the height left over
-            GridViewRow lastColumn = orderedFillRows[fillRowCount - 1];
-            float lastColumnHeight = columnHeightLeftOver;
+            GridViewRow lastRow = orderedFillRows[fillRowCount - 1];
+            float lastRowHeight = heightLeftOver;
          
-            if (lastColumnHeight < lastColumn.MinimumHeight)
-                lastColumnHeight = lastColumn.MinimumHeight;
+            if (lastRowHeight < lastRow.MinimumHeight)
+                lastRowHeight = lastRow.MinimumHeight;
 
-            if (lastColumnHeight > lastColumn.MaximumHeight)
-                lastColumnHeight = lastColumn.MaximumHeight;
+            if (lastRowHeight > lastRow.MaximumHeight)
+                lastRowHeight = lastRow.MaximumHeight;
 
             // Only the last row is cut to a whole number; earlier rows keep fractional heights.
-            lastColumn.SetHeight((int)lastColumnHeight, false);
+            lastRow.SetHeight((int)lastRowHeight, false);
 
             // Fill rows are collected in row order, so this is the topmost fill row.
             return orderedFillRows[0].Index;
