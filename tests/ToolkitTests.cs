@@ -131,6 +131,19 @@ namespace Melmedex.Tests
             public void Key(TK.Keys keys) { OnKeyDown(new TK.KeyEventArgs(keys)); }
         }
 
+        // Removing a selected link from a diagram also drops it from the diagram's selected links.
+        [Fact]
+        public void DiagramRemovingSelectedLinkDropsItFromSelection()
+        {
+            Assert.True(TK.Application.Initialize());
+            var diagram = new TK.Diagram();
+            var link = new TK.DiagramLink(null, null);
+            diagram.Links.Add(link);
+            link.Selected = true;
+            diagram.Links.Remove(link);
+            Assert.False(diagram.SelectedLinks.Contains(link));
+        }
+
         // Construct.Color(uint) unpacks RRGGBBAA, most significant byte first, into the r,g,b,a fields.
         [Fact]
         public void ConstructColorUnpacksRgbaFromHighByte()

@@ -48,14 +48,14 @@ namespace Melmedex.UI.Toolkit
         public void Remove(DiagramLink link)
         {
             _links.Remove(link);
-            // Ownership is dropped before deselecting, so InternalSetSelected no longer reaches
-            // the diagram's selected-link list; that list is not updated for this link here.
-            link.ParentDiagram = null;
+            // Deselecting while the link still has its owner drops it from the diagram's
+            // selected-link list.
             if (link.Selected)
             {
                 // Throws if the link is selected but no longer selectable.
                 link.Selected = false;
             }
+            link.ParentDiagram = null;
             _owner.RefreshRegion(new Melmedex.UI.Toolkit.Drawing.RectangleF());
         }
         /// <summary>
