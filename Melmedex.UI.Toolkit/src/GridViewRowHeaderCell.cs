@@ -72,9 +72,9 @@ namespace Melmedex.UI.Toolkit
 
         protected override void SelectAssociatedCells(MouseEventArgs args, bool respectClickBehaviorSettings)
         {
-            // Only the built-in setting selects cells here; any other setting hands the click to
-            // the grid view with a read-only row list.
-            if (ParentGridView.RowHeaderCellClickBehavior == GridViewHeaderCellClickBehavior.AutoSelectAssociatedCells)
+            // Only the built-in setting, or a caller not respecting the settings, selects cells
+            // here; any other setting hands the click to the grid view with a read-only row list.
+            if (!respectClickBehaviorSettings || ParentGridView.RowHeaderCellClickBehavior == GridViewHeaderCellClickBehavior.AutoSelectAssociatedCells)
                 SelectAssociatedCells(args.Button, (args.Modifiers & Keys.Control) != Keys.None, (args.Modifiers & Keys.Shift) != Keys.None);
             else
                 ParentGridView.ProcessRowHeaderCellClick(new GridViewRowHeaderCellClickEventArgs(AssociatedRows.AsReadOnly(), args));
