@@ -126,6 +126,24 @@ namespace Melmedex.Tests
             Assert.Equal("old", text.Text);
         }
 
+        // F2 on a password-masked cell starts the edit from the real text, so ending the edit
+        // without retyping keeps the value instead of storing the mask characters.
+        [Fact]
+        public void GridViewMaskedCellF2EditKeepsText()
+        {
+            Assert.True(TK.Application.Initialize());
+            var grid = new KeyGrid();
+            grid.Columns.Add();
+            grid.Rows.Add();
+            var text = new TK.GridViewTextCell("secret") { PasswordMask = true };
+            grid.Cells.SetCell(0, 0, text);
+            grid.FocusedCell = text;
+            grid.Key(TK.Keys.F2);
+            Assert.True(text.IsEditing);
+            text.EndEdit();
+            Assert.Equal("secret", text.Text);
+        }
+
         class KeyGrid : TK.GridView
         {
             public void Key(TK.Keys keys) { OnKeyDown(new TK.KeyEventArgs(keys)); }

@@ -391,9 +391,9 @@ namespace Melmedex.UI.Toolkit
 
             if (_editEngine.IsEditKey(args.KeyCode))
             {
-                // An edit key starts editing with the current text selected. Note that for a
-                // masked cell EditText returns mask characters.
-                _editEngine.BeginEdit (EditText, true, EditEngine.BeginEditReason.Keyboard);
+                // An edit key starts editing with the current text selected. The unmasked text
+                // is used, since EditText returns mask characters for a masked cell.
+                _editEngine.BeginEdit (_editText ?? Text, true, EditEngine.BeginEditReason.Keyboard);
                 return true;
             }
             return false;
