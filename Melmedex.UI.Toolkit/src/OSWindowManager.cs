@@ -156,14 +156,14 @@ namespace Melmedex.UI.Toolkit {
 					// same grid is transposed into columns.
 					if (horizontal) {
 						GlobalAPI.SetWindowBounds(GlobalAPI.FindMainWindowHandle(plist[processIndex]),
-						                          j * screenBounds.Width / rects[i].Length,
-						                          i * screenBounds.Height / winSize,
+						                          screenBounds.X + j * screenBounds.Width / rects[i].Length,
+						                          screenBounds.Y + i * screenBounds.Height / winSize,
 						                          screenBounds.Width / rects[i].Length,
 						                          screenBounds.Height / winSize);
 					} else {
 						GlobalAPI.SetWindowBounds(GlobalAPI.FindMainWindowHandle(plist[processIndex]),
-						                          i * screenBounds.Width / winSize,
-						                          j * screenBounds.Height / rects[i].Length,
+						                          screenBounds.X + i * screenBounds.Width / winSize,
+						                          screenBounds.Y + j * screenBounds.Height / rects[i].Length,
 						                          screenBounds.Width / winSize,
 						                          screenBounds.Height / rects[i].Length);
 					}
