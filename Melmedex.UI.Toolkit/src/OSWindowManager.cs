@@ -325,7 +325,8 @@ namespace Melmedex.UI.Toolkit {
                  WinHandle = GlobalAPI.GetForegroundWindowHandle();
                 return true;
             }
-            return false;
+            // A later key in the same registered window is still accepted.
+            return handle == WinHandle && SearchIfProcessRegisteredAlready(processId);
         }
 		
 		private static void process_Exited(object sender, System.EventArgs e) {
