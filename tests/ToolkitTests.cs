@@ -162,6 +162,19 @@ namespace Melmedex.Tests
             Assert.False(diagram.SelectedLinks.Contains(link));
         }
 
+        // Setting a tab through the collection's indexer detaches the old tab and attaches the new.
+        [Fact]
+        public void TabCollectionIndexerReplacesTab()
+        {
+            Assert.True(TK.Application.Initialize());
+            var tabs = new TK.TabControl2();
+            tabs.Tabs.Add("a");
+            TK.Tab2 old = tabs.Tabs.Add("b");
+            var tab = new TK.Tab2("c");
+            tabs.Tabs[1] = tab;
+            Assert.Equal(new[] { 1, -1 }, new[] { tab.Index, old.Index });
+        }
+
         // Construct.Color(uint) unpacks RRGGBBAA, most significant byte first, into the r,g,b,a fields.
         [Fact]
         public void ConstructColorUnpacksRgbaFromHighByte()

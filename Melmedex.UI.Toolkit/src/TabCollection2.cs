@@ -309,9 +309,10 @@ namespace Melmedex.UI.Toolkit
             }
             set
             {
-                // Replaces the entry directly, without setting the new tab's parent or laying out
-                // the headers.
-                _tabs[index] = value;
+                // Replaces the entry by removing the old tab and inserting the new one, so both
+                // parents, the layout and the selection are kept up to date.
+                RemoveAt(index);
+                Insert(index, value);
             }
         }
 
