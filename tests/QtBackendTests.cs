@@ -21,5 +21,21 @@ namespace Melmedex.Tests
             }
             Assert.Equal(IntPtr.Zero, IntegerArray.MarshalManagedToNative(new[] { 1f }));
         }
+
+        [Fact]
+        public void PointFArrayRoundTripsThroughNativeStruct()
+        {
+            var marshaler = typeof(IntegerArray).Assembly.GetType("Melmedex.UI.Toolkit.QT.CustomMarshalers.PointFArray");
+            var points = new[] { new Melmedex.UI.Toolkit.Drawing.PointF(1.5f, -2f), new Melmedex.UI.Toolkit.Drawing.PointF(3f, 4.25f) };
+            var p = (IntPtr)marshaler.GetMethod("MarshalManagedToNative").Invoke(null, new object[] { points });
+            try
+            {
+                Assert.Equal(points, (Melmedex.UI.Toolkit.Drawing.PointF[])marshaler.GetMethod("MarshalNativeToManaged").Invoke(null, new object[] { p }));
+            }
+            finally
+            {
+                marshaler.GetMethod("CleanUpNativeData").Invoke(null, new object[] { p });
+            }
+        }
     }
 }

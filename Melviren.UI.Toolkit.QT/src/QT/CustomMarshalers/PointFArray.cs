@@ -114,15 +114,15 @@ namespace Melmedex.UI.Toolkit.QT.CustomMarshalers
             {
                 PointFArrayStruct pointFArrayStruct = (PointFArrayStruct)Marshal.PtrToStructure(pNativeData, typeof(PointFArrayStruct));
                 int length = pointFArrayStruct.Length;
-                // On the way back, the block is read as pointers, and each pointer is dereferenced
-                // to one PointF.
-                IntPtr[] values = new IntPtr[length];
-                CopyIntPtrArray(pointFArrayStruct.PointFArrayPointer, values, length);
+                // On the way back, the block is read as inline points, point i at i * pointSize
+                // bytes in, as MarshalManagedToNative writes it.
+                int pointSize = Marshal.SizeOf(typeof(Melmedex.UI.Toolkit.Drawing.PointF));
 
                 Melmedex.UI.Toolkit.Drawing.PointF[] points = new Melmedex.UI.Toolkit.Drawing.PointF[length];
                 for (int i = 0; i < length; i++)
                 {
-                    points[i] = (Melmedex.UI.Toolkit.Drawing.PointF)Marshal.PtrToStructure(values[i], typeof(Melmedex.UI.Toolkit.Drawing.PointF));
+                    IntPtr pInt = new IntPtr(pointFArrayStruct.PointFArrayPointer.ToInt64() + (pointSize * i));
+                    points[i] = (Melmedex.UI.Toolkit.Drawing.PointF)Marshal.PtrToStructure(pInt, typeof(Melmedex.UI.Toolkit.Drawing.PointF));
                 }
 
                 return points;
