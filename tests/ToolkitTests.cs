@@ -126,8 +126,8 @@ namespace Melmedex.Tests
             Assert.Equal("old", text.Text);
         }
 
-        // F2 on a password-masked cell starts the edit from the real text, so ending the edit
-        // without retyping keeps the value instead of storing the mask characters.
+        // F2 or BeginEdit on a password-masked cell starts the edit from the real text, so ending
+        // the edit without retyping keeps the value instead of storing the mask characters.
         [Fact]
         public void GridViewMaskedCellF2EditKeepsText()
         {
@@ -140,6 +140,9 @@ namespace Melmedex.Tests
             grid.FocusedCell = text;
             grid.Key(TK.Keys.F2);
             Assert.True(text.IsEditing);
+            text.EndEdit();
+            Assert.Equal("secret", text.Text);
+            text.BeginEdit();
             text.EndEdit();
             Assert.Equal("secret", text.Text);
         }

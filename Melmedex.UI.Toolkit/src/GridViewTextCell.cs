@@ -759,7 +759,8 @@ namespace Melmedex.UI.Toolkit
         {
             get
             {
-                return EditText;
+                // The editor starts from the unmasked text, so committing it keeps the value.
+                return _editText ?? Text;
             }
             set
             {
