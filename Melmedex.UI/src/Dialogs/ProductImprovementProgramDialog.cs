@@ -85,12 +85,13 @@ namespace Melmedex.UI.Dialogs
             Toolkit.Drawing.Rectangle screenArea = Toolkit.Screen.FindScreenFromControl(window).WorkingArea;
 
             ProductImprovementProgramDialog dialog = new ProductImprovementProgramDialog(apipConfiguration, onStartUp);
-            // The location and focus are set only after ShowDialog returns.
-            dialog.ShowDialog(window);
+            // The location and focus are set before ShowDialog, which returns only when the dialog
+            // is closed.
             dialog.Location = new Toolkit.Drawing.Point(
                  screenArea.X + (screenArea.Width - dialog.Size.Width) / 2,
                  screenArea.Y + (screenArea.Height - dialog.Size.Height) / 2);
             dialog.Focus();
+            dialog.ShowDialog(window);
         }
 
         /// <summary>
