@@ -1,4 +1,5 @@
 using System.Linq;
+using Melmedex.Core.DataSpecs;
 using Melmedex.UI;
 using Melmedex.UI.Standard;
 using Melmedex.UI.Views;
@@ -70,6 +71,17 @@ namespace Melmedex.Tests
             back.RestoreContext(context);
             Assert.Equal(new object[] { "Part1" }, back.SelectedTags);
             Assert.Equal(new[] { 0 }, back.SelectedCellIndices);
+        }
+
+        // Two selected entities whose property offers different edit actions share one row that
+        // offers none, not the first entity's actions for both.
+        [Fact]
+        public void CombinedRecordsWithDifferentEditActionsOfferNone()
+        {
+            var withAction = new PropertyRecord(null, new StringSpec(), "Name", "x", false, 0);
+            withAction._auxEditAction = new PropertyEditActionRegistry.PropertyEditActionCollection { new PropertyEditActionRegistry.PropertyEditActionMetaData(RegisterAllOf011().GetMetaDataForType(typeof(ExitOperation))) };
+            var without = new PropertyRecord(null, new StringSpec(), "Name", "x", false, 1);
+            Assert.Empty(new CompositePropertyRecord(new[] { withAction, without }).AuxEditAction);
         }
     }
 }

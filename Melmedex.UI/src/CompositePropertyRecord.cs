@@ -203,10 +203,11 @@ namespace Melmedex.UI
                 for (int i = 1; i < _records.Count; i++)
                 {
                     // Edit actions are kept only when every record has an equal set; one mismatch
-                    // leaves _auxEditAction at its constructor value.
+                    // leaves no edit actions.
                     if (!_records[i].AuxEditAction.IsEqualTo(
                             edit))
                     {
+                        _auxEditAction = PropertyEditActionRegistry.PropertyEditActionCollection.NonActionCollection;
                         return;
                     }
                 }
