@@ -1,8 +1,10 @@
 using System.Linq;
+using Melmedex.Core;
 using Melmedex.Core.DataSpecs;
 using Melmedex.UI;
 using Melmedex.UI.Standard;
 using Melmedex.UI.Views;
+using Melmedex.UI.Widgets;
 using Melmedex.UI.Workspaces;
 using Xunit;
 using TK = Melmedex.UI.Toolkit;
@@ -82,6 +84,20 @@ namespace Melmedex.Tests
             withAction._auxEditAction = new PropertyEditActionRegistry.PropertyEditActionCollection { new PropertyEditActionRegistry.PropertyEditActionMetaData(RegisterAllOf011().GetMetaDataForType(typeof(ExitOperation))) };
             var without = new PropertyRecord(null, new StringSpec(), "Name", "x", false, 1);
             Assert.Empty(new CompositePropertyRecord(new[] { withAction, without }).AuxEditAction);
+        }
+
+        // An action set to start on blank or invalid text starts on "abc" in an integer cell.
+        [Fact]
+        public void BlankOrInvalidActionStartsOnInvalidText()
+        {
+            Assert.True(TK.Application.Initialize());
+            if (UIManager.Instance == null)
+                new UIManager(new Kernel());
+            var cell = new TK.GridViewTextCell();
+            var widget = new ActionWidget(new StringSpec(), null, cell) { ActivationMode = PropertyEditActionRegistry.ActivationMode.AutoStartOnlyWhenBlankOrInvalid };
+            widget.Spec = new IntegerSpec<int>();
+            cell.Text = "abc";
+            Assert.True(widget.AutoStart);
         }
     }
 }

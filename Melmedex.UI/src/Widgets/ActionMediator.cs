@@ -103,14 +103,23 @@ namespace Melmedex.UI.Widgets
         public bool AutoStart(GridViewCell cell)
         {
             // The blank-only flags are checked before plain AutoStart. A blank-only mode therefore
-            // starts only on empty text, even when the AutoStart bit is also set.
+            // starts only on empty (or, for BlankOrInvalid, refused) text, even when the AutoStart
+            // bit is also set.
             if ((ActivationMode & PropertyEditActionRegistry.ActivationMode.AutoStartOnlyWhenBlank) == PropertyEditActionRegistry.ActivationMode.AutoStartOnlyWhenBlank)
             {
                 return (string.IsNullOrEmpty(cell.Text));
             }
             if ((ActivationMode & PropertyEditActionRegistry.ActivationMode.AutoStartOnlyWhenBlankOrInvalid) == PropertyEditActionRegistry.ActivationMode.AutoStartOnlyWhenBlankOrInvalid)
             {
-                return (string.IsNullOrEmpty(cell.Text));
+                // Text the widget's spec refuses counts as invalid.
+                try
+                {
+                    return (string.IsNullOrEmpty(cell.Text) || !_actionWidget.CanAccept(_actionWidget.Spec, cell.Text));
+                }
+                catch (Melmedex.Core.Units.ValidationException)
+                {
+                    return true;
+                }
             }
             return ((ActivationMode & PropertyEditActionRegistry.ActivationMode.AutoStart) == PropertyEditActionRegistry.ActivationMode.AutoStart);
         }
