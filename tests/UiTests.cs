@@ -99,5 +99,15 @@ namespace Melmedex.Tests
             cell.Text = "abc";
             Assert.True(widget.AutoStart);
         }
+
+        // A progress cell for a spec with a fractional bound is still linked to its widget.
+        [Fact]
+        public void ProgressCellWithFractionalBoundIsLinkedToItsWidget()
+        {
+            Assert.True(TK.Application.Initialize());
+            var cell = new TK.GridViewProgressBarCell();
+            var widget = new ProgressCellWidget<double>(new RealSpec<double> { Min = 0.5, Max = 10.0 }, cell);
+            Assert.Same(widget, cell.Tag);
+        }
     }
 }

@@ -5,7 +5,7 @@ using Melmedex.UI.Toolkit;
 namespace Melmedex.UI.Widgets
 {
   /// <summary>
-  /// Progress-bar cell whose bounds and value come from a numeric spec parsed as Int32.
+  /// Progress-bar cell whose bounds and value come from a numeric spec taken as Int32.
   /// </summary>
   internal class ProgressCellWidget<T>:Widget<GridViewProgressBarCell> where T:struct,IComparable
   {
@@ -14,17 +14,17 @@ namespace Melmedex.UI.Widgets
       :base(spec,uiObject)
     {
       _spec = spec;
-      // A bound that does not parse as Int32 aborts the rest of this setup, leaving Tag, ReadOnly
-      // and the text unset.
+      // A bound is rounded to the nearest Int32; one outside the Int32 range aborts the rest of
+      // this setup, leaving Tag, ReadOnly and the text unset.
       try
       {
         if (spec.Min != null)
-          uiObject.Minimum = Int32.Parse(spec.Min.ToString());
+          uiObject.Minimum = Convert.ToInt32(spec.Min);
         else
           uiObject.Minimum = 0;
 
         if (spec.Max != null)
-          uiObject.Maximum = Int32.Parse(spec.Max.ToString());
+          uiObject.Maximum = Convert.ToInt32(spec.Max);
         else
           uiObject.Maximum = 100;
 
