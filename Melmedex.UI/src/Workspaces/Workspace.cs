@@ -2374,9 +2374,12 @@ namespace Melmedex.UI.Workspaces
             {
                 workspace.FrameWindow.Window.BringToFront();
             }
-            // The subLayout worked out above is not passed on; only the layout name, source and
-            // owner reach ActivatePage.
             workspace._pageManager.ActivatePage(layoutName, source, owner, null);
+            // The Components sub layout worked out above is applied through ActiveComponentsLayout.
+            if (layoutName == ComponentsLayout)
+            {
+                workspace.ActiveComponentsLayout = subLayout;
+            }
             workspace.FindViewToActivate();
         }
 
