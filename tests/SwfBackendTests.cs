@@ -62,5 +62,15 @@ namespace Melmedex.Tests
                 win.Close();
             }
         }
+
+        // The last point of a closed figure carries the close-subpath flag; it is still a line.
+        [Fact]
+        public void ClosedFigurePathTypesKeepTheirLineType()
+        {
+            var path = new System.Drawing.Drawing2D.GraphicsPath();
+            path.AddRectangle(new System.Drawing.RectangleF(0, 0, 10, 10));
+            Assert.Equal(new[] { TK.Drawing.PathPointType.Start, TK.Drawing.PathPointType.Line, TK.Drawing.PathPointType.Line, TK.Drawing.PathPointType.Line },
+                TK.SD.UtilityFunctions.DrawingFunctions.ConvertSDPathPointTypes(path.PathTypes));
+        }
     }
 }

@@ -461,10 +461,10 @@ namespace Melmedex.UI.Toolkit.SD.UtilityFunctions
         /// <returns>Melmedex.UI.Toolkit PathPointType</returns>
         public static ANSBASE.Drawing.PathPointType ConvertSDPathPointType(System.Drawing.Drawing2D.PathPointType sdType)
         {
-            // Only exact Start, Line and Bezier values are matched. A type value that also carries
-            // flag bits in its upper bits does not equal any case and goes to the default. An
-            // example is a point that closes a subpath, which has the 0x80 bit set.
-            switch (sdType)
+            // Only the type bits under PathTypeMask are matched, so flag bits in the upper bits
+            // are dropped. An example is a point that closes a subpath, which has the 0x80 bit
+            // set; the toolkit type has no flag to keep it.
+            switch (sdType & System.Drawing.Drawing2D.PathPointType.PathTypeMask)
             {
                 case System.Drawing.Drawing2D.PathPointType.Start: return ANSBASE.Drawing.PathPointType.Start;
                 case System.Drawing.Drawing2D.PathPointType.Line: return ANSBASE.Drawing.PathPointType.Line;
@@ -503,7 +503,7 @@ namespace Melmedex.UI.Toolkit.SD.UtilityFunctions
         {
             // This overload takes the raw byte form of path types. Each byte is cast to
             // PathPointType unchanged, so any flag bits are kept. A byte with flag bits therefore
-            // follows the same default rule and becomes -1.
+            // follows the same mask and keeps its Line or Bezier type.
             int count = sdTypes.Length;
             ANSBASE.Drawing.PathPointType[] types = new ANSBASE.Drawing.PathPointType[count];
             for (int index = 0; index < count; ++index)
