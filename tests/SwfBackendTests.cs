@@ -72,5 +72,14 @@ namespace Melmedex.Tests
             Assert.Equal(new[] { TK.Drawing.PathPointType.Start, TK.Drawing.PathPointType.Line, TK.Drawing.PathPointType.Line, TK.Drawing.PathPointType.Line },
                 TK.SD.UtilityFunctions.DrawingFunctions.ConvertSDPathPointTypes(path.PathTypes));
         }
+
+        // A maximum stretch of 0 removes the limit; it must not push the compression to -1.
+        [Fact]
+        public void ScrollAreaStretchLimitCanBeRemovedUnderCompression()
+        {
+            var area = new TK.SWF.PGScrollArea { VMaximumCompression = 50, VMaximumStretch = 100 };
+            area.VMaximumStretch = 0;
+            Assert.Equal(50, area.VMaximumCompression);
+        }
     }
 }

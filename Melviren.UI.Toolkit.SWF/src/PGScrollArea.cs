@@ -662,8 +662,8 @@ namespace Melmedex.UI.Toolkit.SWF
                     }
 
                     // Stretch is kept above compression by moving compression to value - 1. A
-                    // value of 0 here turns into compression -1, which that setter rejects.
-                    if (_vMaxCompression != 0 && value <= _vMaxCompression)
+                    // value of 0 means no limit, so compression stays.
+                    if (value != 0 && _vMaxCompression != 0 && value <= _vMaxCompression)
                     {
                         // it there is a stretch and it is less than what this value would be then move it.
                         this.VMaximumCompression = value - 1;
@@ -732,7 +732,7 @@ namespace Melmedex.UI.Toolkit.SWF
                     {
                         throw new ArgumentOutOfRangeException("HMaximumStretch");
                     }
-                    if (_hMaxCompression != 0 && value <= _hMaxCompression)
+                    if (value != 0 && _hMaxCompression != 0 && value <= _hMaxCompression)
                     {
                         // it there is a stretch and it is less than what this value would be then move it.
                         this.HMaximumCompression = value - 1;
