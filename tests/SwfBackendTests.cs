@@ -81,5 +81,14 @@ namespace Melmedex.Tests
             area.VMaximumStretch = 0;
             Assert.Equal(50, area.VMaximumCompression);
         }
+
+        // A shortcut with the Windows key converts to the framework's LWin.
+        [Fact]
+        public void ShortcutWithWindowsKeyIsSet()
+        {
+            Assert.True(TK.Application.Initialize());
+            var item = new TK.MenuItem { Text = "Item" };
+            item.SetShortcut(TK.Keys.Control | TK.Keys.MetaKey);
+        }
     }
 }

@@ -44,14 +44,15 @@ namespace Melmedex.UI.Toolkit.SWF.UtilityFunctions
             Keys key = (Keys)(((int)melvirenKeys) & unchecked((int)0xFFFF0000));
 
             // Only the ALT-alone modifier gets this mapping, to the framework Menu key plus the
-            // key by name; other values convert by their full name.
+            // key by name; other values convert by value, which both enums share (names such as
+            // AltKey and MetaKey are the toolkit's own).
             if (modifier == (int)Keys.Alt)
             {
                 return System.Windows.Forms.Keys.Menu | (System.Windows.Forms.Keys)Enum.Parse
                     (typeof(System.Windows.Forms.Keys), key.ToString(), false);
             }
 
-            return (System.Windows.Forms.Keys)Enum.Parse(typeof(System.Windows.Forms.Keys), melvirenKeys.ToString(), false);
+            return (System.Windows.Forms.Keys)melvirenKeys;
         }
 
         internal static Keys ConvertSWFKeysToMelvirenKeys(System.Windows.Forms.Keys swfKeys)
