@@ -1,7 +1,10 @@
 using System;
 using System.IO;
+using Melmedex.Apip.Client;
 using Melmedex.Utilities;
+using Melmedex.Utilities.Apip;
 using Melmedex.Utilities.Archives;
+using Melmedex.Utilities.EnvInterface;
 using Melmedex.Utilities.Expression;
 using Melmedex.Utilities.Files;
 using Melmedex.Utilities.Registry;
@@ -139,6 +142,46 @@ namespace Melmedex.Tests
             Assert.False(File.Exists(Path.Combine(copy, "sub", "gone.txt")));
             Assert.False(File.Exists(Path.Combine(copy, DirectoryDiffChecker.DiffFileName)));
             Directory.Delete(dir, true);
+        }
+
+        class NoServerClientInfo : IApipClientInfo
+        {
+            public string AnalyticsServerUrl => null;
+            public string ApplicationGuid => "";
+            public string ApplicationName => "";
+            public string ApplicationVersion => "";
+            public bool UseSsl => false;
+        }
+
+        // Each send of a usage counter reports the increments since its last send. With every gate off the client
+        // is never started (nothing is posted); in debug mode each sent record is dumped to a folder instead.
+        [Fact]
+        public void ApipCounterStartsAgainFromZeroAfterItsKeyIsSent()
+        {
+            string dir = NewTempDir();
+            IFeatureStatus features = Features.Current;
+            Features.Current = new DefaultFeatureStatus(true);
+            Environment.SetEnvironmentVariable(MelvirenEnvConstants.MELMEDEX_FRAMEWORK_APIP_DUMP_FOLDER, dir);
+            try
+            {
+                Type type = typeof(IApipService).Assembly.GetType("Melmedex.Utilities.Apip.StandardApipService");
+                var service = (IDisposableApipService)Activator.CreateInstance(type,
+                    new Func<IApipConfiguration, IApipClientInfo>(c => new NoServerClientInfo()), new AlwaysOffApipConfiguration());
+                for (int i = 0; i < 2; i++)
+                {
+                    type.GetMethod("IncrementCounter").Invoke(service, new object[] { "Opened" });
+                    service.Send("Opened", false);
+                }
+                service.Dispose();
+                Assert.Equal(2, Directory.GetFiles(dir).Length);
+                Assert.All(Directory.GetFiles(dir), f => Assert.Contains("\"Value\":1}", File.ReadAllText(f)));
+            }
+            finally
+            {
+                Features.Current = features;
+                Environment.SetEnvironmentVariable(MelvirenEnvConstants.MELMEDEX_FRAMEWORK_APIP_DUMP_FOLDER, null);
+                Directory.Delete(dir, true);
+            }
         }
     }
 }

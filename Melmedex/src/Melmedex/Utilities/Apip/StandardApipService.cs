@@ -269,10 +269,13 @@ mnkPIAou1Z5jJh5VkpTYghdae9C8x49OhgQ=\n
         {
             int count;
             // A pending count for the key is added as data just before sending, so counter and
-            // data values for one key go out together.
+            // data values for one key go out together. The sent count is then taken back off the
+            // counter (the uint wraps to its negative), which resets it to 0 while keeping any
+            // increment made meanwhile.
             if (_apipCounter.TryGet(dataKey, out count))
             {
                 _apipClient.AddData(dataKey, count);
+                _apipCounter.IncrementBy(dataKey, (uint)-count);
             }
             _apipClient.Send(dataKey);
         }
