@@ -183,5 +183,21 @@ namespace Melmedex.Tests
                 Directory.Delete(dir, true);
             }
         }
+
+        // Zero cells of a value-type matrix are neither counted nor copied, so an array sized from ItemCount fits.
+        [Fact]
+        public void ValueMatrixCopiesItsNonZeroCellsIntoArrayOfItemCount()
+        {
+            var matrix = new DynamicMatrix<int>(2, 2);
+            matrix.AddRow();
+            matrix.AddColumn();
+            matrix.AddColumn();
+            matrix.AddColumn();
+            matrix[0, 0] = 4;
+            matrix[0, 2] = 7;
+            var array = new int[matrix.ItemCount];
+            matrix.CopyTo(array);
+            Assert.Equal(new[] { 4, 7 }, array);
+        }
     }
 }

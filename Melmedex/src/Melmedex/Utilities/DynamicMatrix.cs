@@ -20,7 +20,7 @@ namespace Melmedex.Utilities
         private T[,] _matrix;
 
         /// <summary>
-        /// Counts non-null cells written through the setter. Insert, remove and clear do not adjust
+        /// Counts non-default (non-null, non-zero) cells written through the setter. Insert, remove and clear do not adjust
         /// it, so it can drift from the visible contents.
         /// </summary>
         private int _numItems;
@@ -87,8 +87,8 @@ namespace Melmedex.Utilities
         /// <remarks>Does not copy zero or null values to the array, only nonzero or non-null.</remarks>
         public void CopyTo(T[] array)
         {
-            // The size check uses ItemCount, but the copy writes every non-null item yielded by
-            // enumeration. Non-null default values such as 0 for value types are copied too.
+            // The size check uses ItemCount, and the copy writes only the non-default items yielded
+            // by enumeration, which are the ones ItemCount counts (0 for value types is skipped).
             if (array.Length < ItemCount)
             {
                 throw new ArgumentException("Destination array was not long enough.");
@@ -97,7 +97,7 @@ namespace Melmedex.Utilities
             int j = 0;
             foreach (T item in this)
             {
-                if (item != null)
+                if (!EqualityComparer<T>.Default.Equals(item, default(T)))
                 {
                     array[j++] = item;
                 }
@@ -126,13 +126,13 @@ namespace Melmedex.Utilities
 
             set
             {
-                // Only a null to non-null transition or the reverse changes the item count. For
-                // value types neither ever holds, so the count stays 0.
-                if (value != null && _matrix[row, column] == null)
+                // Only a default (null or zero) to non-default transition or the reverse changes the
+                // item count.
+                if (!EqualityComparer<T>.Default.Equals(value, default(T)) && EqualityComparer<T>.Default.Equals(_matrix[row, column], default(T)))
                 {
                     _numItems++;
                 }
-                else if (value == null && _matrix[row, column] != null)
+                else if (EqualityComparer<T>.Default.Equals(value, default(T)) && !EqualityComparer<T>.Default.Equals(_matrix[row, column], default(T)))
                 {
                     _numItems--;
                 }
