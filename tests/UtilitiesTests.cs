@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using Melmedex.Apip.Client;
 using Melmedex.Utilities;
@@ -7,6 +8,7 @@ using Melmedex.Utilities.Archives;
 using Melmedex.Utilities.EnvInterface;
 using Melmedex.Utilities.Expression;
 using Melmedex.Utilities.Files;
+using Melmedex.Utilities.Graphs;
 using Melmedex.Utilities.Registry;
 using Xunit;
 
@@ -198,6 +200,25 @@ namespace Melmedex.Tests
             var array = new int[matrix.ItemCount];
             matrix.CopyTo(array);
             Assert.Equal(new[] { 4, 7 }, array);
+        }
+
+        class MapNavigator : IGraphNavigator<string>
+        {
+            public Dictionary<string, string[]> Children = new Dictionary<string, string[]>();
+            public IGraphItemColorizer<string, TColor> CreateItemColorizer<TColor>() => new StandardCallbackColorizer<string, string, TColor>(n => n);
+            public IEnumerable<string> GetChildren(string node) => Children.TryGetValue(node, out var c) ? c : new string[0];
+            public bool CyclicDependenciesAllowed => false;
+        }
+
+        // A target reached along two paths, and also given as a starting node, comes out once, before its ancestors.
+        [Fact]
+        public void AncestorsOfTargetReachedOnSeveralPathsComeOutOnce()
+        {
+            var navigator = new MapNavigator();
+            navigator.Children["a"] = new[] { "b", "c" };
+            navigator.Children["b"] = new[] { "t" };
+            navigator.Children["c"] = new[] { "t" };
+            Assert.Equal(new[] { "t", "b", "c", "a" }, GraphAlgorithms.FindAncestors("t", new[] { "t", "a" }, navigator));
         }
     }
 }

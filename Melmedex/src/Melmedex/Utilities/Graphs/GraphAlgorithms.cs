@@ -149,10 +149,11 @@ namespace Melmedex.Utilities.Graphs
 		{
 			switch( colorizer.GetOrCreate(node, SearchColoring.Unseen) )
 			{
-				// Target keeps its color for the whole search and its children are never walked,
-				// so it is yielded again each time another path reaches it.
+				// The target's children are never walked. It is yielded on the first path that
+				// reaches it and then becomes SeenAndFound, so later paths still count it as found.
 				case SearchColoring.Target:
 					yield return node;
+					colorizer.Set( node, SearchColoring.SeenAndFound );
 					break;
 
 				case SearchColoring.Working:
