@@ -20,8 +20,8 @@ namespace Melmedex.Utilities
         private T[,] _matrix;
 
         /// <summary>
-        /// Counts non-default (non-null, non-zero) cells written through the setter. Insert, remove and clear do not adjust
-        /// it, so it can drift from the visible contents.
+        /// Counts non-default (non-null, non-zero) cells written through the setter. Insert, remove
+        /// and clear do not adjust it, so it can drift from the visible contents.
         /// </summary>
         private int _numItems;
         private int _colCap;
