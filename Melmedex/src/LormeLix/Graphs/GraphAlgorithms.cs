@@ -131,8 +131,10 @@ namespace LormeLix.Graphs
                     break;
 
                 case SearchColoring.Target:
-                    // The target itself is returned
+                    // The target itself is returned once; as SeenAndFound it still marks later
+                    // parents as found.
                     yield return node;
+                    colorizer.Set(node, SearchColoring.SeenAndFound);
                     break;
 
                 case SearchColoring.SeenAndFound:
