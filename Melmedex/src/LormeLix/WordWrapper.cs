@@ -386,7 +386,7 @@ namespace LormeLix
                     else
                     {
                         RetLines.AppendFormat("{0}.", dot);
-                        remainSpace = remainSpace - dot.Length;
+                        remainSpace = remainSpace - (dot.Length + 1);
                     }
                 }
             }
@@ -431,7 +431,7 @@ namespace LormeLix
                     else
                     {
                         RetLines.AppendFormat("{0}{1}", slash, sep);
-                        remainSpace = remainSpace - slash.Length;
+                        remainSpace = remainSpace - (slash.Length + 1);
                     }
                 }
             }
