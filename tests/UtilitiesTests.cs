@@ -220,5 +220,13 @@ namespace Melmedex.Tests
             navigator.Children["c"] = new[] { "t" };
             Assert.Equal(new[] { "t", "b", "c", "a" }, GraphAlgorithms.FindAncestors("t", new[] { "t", "a" }, navigator));
         }
+
+        // With lines to spare, the line-limited wrap of a dotted word breaks where the plain wrap does.
+        [Fact]
+        public void LineLimitedWrapCountsDotsLikePlainWrap()
+        {
+            string text = "aa.bb.cc.dd.ee.ff.gg";
+            Assert.Equal(WordWrapper.Wrap(text, 7, false), WordWrapper.WrapWithLineLimit(text, 7, 20, false));
+        }
     }
 }

@@ -419,7 +419,7 @@ namespace Melmedex.Utilities
                     else
                     {
                         buf.AppendFormat("{0}.", fileWord);
-                        remainSpace = remainSpace - fileWord.Length;
+                        remainSpace = remainSpace - (fileWord.Length + 1);
                     }
                 }
             }
@@ -469,7 +469,7 @@ namespace Melmedex.Utilities
                     else
                     {
                         buf.AppendFormat("{0}{1}", urlWord, separator);
-                        remainSpace = remainSpace - urlWord.Length;
+                        remainSpace = remainSpace - (urlWord.Length + 1);
                     }
                 }
             }
