@@ -103,9 +103,9 @@ namespace Melmedex.UI.Toolkit
         
         protected override void SelectAssociatedCells(MouseEventArgs args, bool respectClickBehaviorSettings)
         {
-            // Only the default click behaviour selects cells here; any other setting passes the
-            // click to the grid as an event.
-            if (ParentGridView.ColumnHeaderCellClickBehavior == GridView.DefaultHeaderClickBehavior)
+            // Only the default click behaviour, or a caller not respecting the settings, selects
+            // cells here; any other setting passes the click to the grid as an event.
+            if (!respectClickBehaviorSettings || ParentGridView.ColumnHeaderCellClickBehavior == GridView.DefaultHeaderClickBehavior)
             {
                 SelectAssociatedCells(args.Button, (args.Modifiers & Keys.Control) != 0, (args.Modifiers & Keys.Shift) != 0);
                 return;
