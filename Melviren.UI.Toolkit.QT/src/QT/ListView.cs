@@ -382,13 +382,13 @@ namespace Melmedex.UI.Toolkit.QT
                 arr[i] = items[i].InternalObject;
             }
 
-            // With managed sorting off, native sorting is switched on only around the bulk add and
-            // switched off again, so the widget ends matching Sorting.
-            if (Sorting == SortOrder.None)
+            // With sorting on, native sorting is switched off only around the bulk add and
+            // switched on again, so the widget ends matching Sorting.
+            if (Sorting != SortOrder.None)
             {
-                melviren_qt_ListView_setSortingEnabled(_pListView, true);
-                melviren_qt_ListView_addRange(_pListView, n, arr);
                 melviren_qt_ListView_setSortingEnabled(_pListView, false);
+                melviren_qt_ListView_addRange(_pListView, n, arr);
+                melviren_qt_ListView_setSortingEnabled(_pListView, true);
             }
             else
             {
