@@ -11,6 +11,7 @@ using System.Collections.Generic;
 using Melmedex.Core.DataModel;
 using Melmedex.Core.DataModel.ProjectSystem;
 using System.Threading;
+using System.Linq;
 
 
 namespace Melmedex.UI.Views
@@ -918,8 +919,9 @@ namespace Melmedex.UI.Views
                 Workspace.HideView(this.Name);
             }
 
-            /// Unsubscribe this observer for 3Dcell related stuff
-            if (_idToTabAgents.Count <= ReservedSystemTabCount)
+            /// Unsubscribe this observer for 3Dcell related stuff once no tab context view holds data tabs
+            if (_idToTabAgents.Count <= ReservedSystemTabCount &&
+                !ViewHelper.GetAllViews(ViewName).Cast<TabContextView>().Any(v => v != this && v._idToTabAgents.Count > v.ReservedSystemTabCount))
             {
                 if (UIManager.Instance.EventManager != null)
                     UIManager.Instance.EventManager.Unsubscribe(Monitor);
@@ -981,8 +983,9 @@ namespace Melmedex.UI.Views
                 Workspace.HideView(this.Name);
             }
 
-            /// Unsubscribe this observer for 3Dcell related stuff
-            if (this._contexts.Count <= ReservedSystemTabCount)
+            /// Unsubscribe this observer for 3Dcell related stuff once no tab context view holds data tabs
+            if (this._contexts.Count <= ReservedSystemTabCount &&
+                !ViewHelper.GetAllViews(ViewName).Cast<TabContextView>().Any(v => v != this && v._idToTabAgents.Count > v.ReservedSystemTabCount))
             {
                 if (UIManager.Instance.EventManager != null)
                     UIManager.Instance.EventManager.Unsubscribe(Monitor);
@@ -1219,7 +1222,7 @@ namespace Melmedex.UI.Views
             UpdateCoordinateLabel(tabagent);
 
             // The shared monitor is subscribed only once; InternalClose unsubscribes it when the
-            // last data tab is gone.
+            // last data tab of every tab context view is gone.
             if (!UIManager.Instance.EventManager.IsObserverSubscribed(Monitor))
             {
                 UIManager.Instance.EventManager.Subscribe(
