@@ -44,5 +44,16 @@ namespace Melmedex.Tests
                 Assert.True(events.IsObserverSubscribed(monitor));
             });
         }
+
+        // Move to Next Window: the moved tab belongs to the window it is moved to.
+        [Fact]
+        public void MovedTabBelongsToTheWindowItIsMovedTo()
+        {
+            RunInTwoWindows((first, second) =>
+            {
+                second.MoveTabFrom(AddDataTab(first, "a"), first);
+                Assert.Same(second.Workspace, second.Tabs.Single(t => !t.IsSystemTab).Workspace);
+            });
+        }
     }
 }

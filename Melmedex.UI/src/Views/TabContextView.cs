@@ -348,6 +348,7 @@ namespace Melmedex.UI.Views
             // A new agent is built from the old one because Close below deactivates the old agent
             // and removes it from the source view.
             TabContext newTab = new TabContext(tab);
+            newTab.View = this;
             tab.OnDeactivated();
             // The appendix is reset so the label can be renumbered in the new pane.
             tab.UniqueLabelAppendix = 0;
