@@ -55,5 +55,18 @@ namespace Melmedex.Tests
                 Assert.Same(second.Workspace, second.Tabs.Single(t => !t.IsSystemTab).Workspace);
             });
         }
+
+        // Duplicate This Tab, then Close Tab on the copy: the original stays among the view's tabs.
+        [Fact]
+        public void ClosingTheCopyOfADuplicatedTabKeepsTheOriginal()
+        {
+            RunInTwoWindows((first, second) =>
+            {
+                TabContext tab = AddDataTab(first, "a");
+                first.Duplicate(tab);
+                first.InternalClose(first.Tabs.Single(t => !t.IsSystemTab));
+                Assert.Same(tab, first.Tabs.Single(t => !t.IsSystemTab));
+            });
+        }
     }
 }

@@ -899,6 +899,9 @@ namespace Melmedex.UI.Views
             // leave a stale Tab2 or key.
             _tabToAgents.Remove(tab);
             _idToTabAgents.Remove(tabagent.SourceCriteria);
+            // A twin left by Duplicate, which shares the key, takes the key back.
+            foreach (TabContext twin in _tabToAgents.Values.Where(t => Equals(t.SourceCriteria, tabagent.SourceCriteria)))
+                _idToTabAgents[twin.SourceCriteria] = twin;
             _pageControl.Tabs.Remove(tab);
 
             //if we don't remove the layout here, we will see the workspaceundo memories every time we import workspace. It is weird but an issue though.
